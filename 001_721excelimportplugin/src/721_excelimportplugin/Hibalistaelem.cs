@@ -1,0 +1,9 @@
+namespace kontirdotnetplugin
+{
+    class Hibalistaelem
+    {
+        public Hibalistaelem()
+        {
+        }
+    }
+}

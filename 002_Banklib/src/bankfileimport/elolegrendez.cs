@@ -1,0 +1,13 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Xml.Serialization;
+
+[GeneratedCode("xsd", "4.0.30319.33440")]
+[Serializable]
+[XmlType(Namespace = "http://schemas.nav.gov.hu/2013/szamla")]
+public enum eloleg_tipus
+{
+	[XmlEnum("1")] Item1,
+
+	[XmlEnum("2")] Item2
+}

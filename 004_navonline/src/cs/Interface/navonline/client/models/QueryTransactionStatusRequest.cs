@@ -1,0 +1,162 @@
+using System.Xml.Serialization;
+
+namespace navonline
+{
+    [System.SerializableAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://schemas.nav.gov.hu/OSA/3.0/api")]
+    [System.Xml.Serialization.XmlRootAttribute(Namespace="http://schemas.nav.gov.hu/OSA/3.0/api", IsNullable=false)]
+    public partial class QueryTransactionStatusRequest {
+        
+        private header headerField;
+        
+        private user userField;
+        
+        private QueryTransactionStatusRequestSoftware softwareField;
+        
+        private string transactionIdField;
+        
+        private bool returnOriginalRequestField;
+        
+        [System.Xml.Serialization.XmlElementAttribute(Namespace="http://schemas.nav.gov.hu/NTCA/1.0/common")]
+        public header header {
+            get {
+                return this.headerField;
+            }
+            set {
+                this.headerField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlElementAttribute(Namespace="http://schemas.nav.gov.hu/NTCA/1.0/common")]
+        public user user {
+            get {
+                return this.userField;
+            }
+            set {
+                this.userField = value;
+            }
+        }
+        
+        public QueryTransactionStatusRequestSoftware software {
+            get {
+                return this.softwareField;
+            }
+            set {
+                this.softwareField = value;
+            }
+        }
+        
+        public string transactionId {
+            get {
+                return this.transactionIdField;
+            }
+            set {
+                this.transactionIdField = value;
+            }
+        }
+        
+        public bool returnOriginalRequest {
+            get {
+                return this.returnOriginalRequestField;
+            }
+            set {
+                this.returnOriginalRequestField = value;
+            }
+        }
+    }
+    
+    [System.SerializableAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://schemas.nav.gov.hu/OSA/3.0/api")]
+    public partial class QueryTransactionStatusRequestSoftware {
+        
+        private string softwareIdField;
+        
+        private string softwareNameField;
+        
+        private string softwareOperationField;
+        
+        private string softwareMainVersionField;
+        
+        private string softwareDevNameField;
+        
+        private string softwareDevContactField;
+        
+        private string softwareDevCountryCodeField;
+        
+        private string softwareDevTaxNumberField;
+        
+        public string softwareId {
+            get {
+                return this.softwareIdField;
+            }
+            set {
+                this.softwareIdField = value;
+            }
+        }
+        
+        public string softwareName {
+            get {
+                return this.softwareNameField;
+            }
+            set {
+                this.softwareNameField = value;
+            }
+        }
+        
+        public string softwareOperation {
+            get {
+                return this.softwareOperationField;
+            }
+            set {
+                this.softwareOperationField = value;
+            }
+        }
+        
+        public string softwareMainVersion {
+            get {
+                return this.softwareMainVersionField;
+            }
+            set {
+                this.softwareMainVersionField = value;
+            }
+        }
+        
+        public string softwareDevName {
+            get {
+                return this.softwareDevNameField;
+            }
+            set {
+                this.softwareDevNameField = value;
+            }
+        }
+        
+        public string softwareDevContact {
+            get {
+                return this.softwareDevContactField;
+            }
+            set {
+                this.softwareDevContactField = value;
+            }
+        }
+        
+        public string softwareDevCountryCode {
+            get {
+                return this.softwareDevCountryCodeField;
+            }
+            set {
+                this.softwareDevCountryCodeField = value;
+            }
+        }
+        
+        public string softwareDevTaxNumber {
+            get {
+                return this.softwareDevTaxNumberField;
+            }
+            set {
+                this.softwareDevTaxNumberField = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,26 @@
+namespace kontirdotnet
+{
+    public class kontirsavdisplay : kontirsav
+    {
+        public string pnev { get; set; } = default;
+        public string euadoszam { get; set; } = default;
+        public decimal netto { get; set; } = default;
+        public decimal brutto { get; set; } = default;
+        public string veglegesdispl { get; set; } = default;
+        public string konyvtipdispl { get; set; } = default;
+        public int bizonylatid_new { get; set; } = default;
+        public bool fakell { get; set; } = default;
+        public short srsz { get; set; } = default;
+        public string tart { get; set; } = default;
+        public string kov { get; set; } = default;
+        public string jelleg { get; set; } = default;
+        public string fvan { get; set; } = default;
+        public int fc { get; set; } = default;
+        public string bizonylat_egyedi_azonosito { get; set; } = default;
+        public void Alapraallit()
+        {
+        }
+        public System.DateTime deldat { get; set; } = default;
+    }
+
+}

@@ -1,0 +1,9 @@
+namespace kontirdotnet
+{
+	public class krgrjog
+	{
+		public int krusergroupid { get; set; }
+
+		public short jog { get; set; }
+	}
+}

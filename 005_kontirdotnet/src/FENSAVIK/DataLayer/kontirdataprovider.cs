@@ -1,0 +1,326 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.IO;
+using System.Windows;
+using System.Xml.Linq;
+using System.ComponentModel;
+using kontirdotnet.ProgressDialog;
+using System.Data.SqlClient;
+using System.Runtime.CompilerServices;
+using kontirdotnet;
+
+namespace kontirdotnet
+{
+    public partial class kontirdataprovider
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool tagikolcsonlista(ref Listaparams parx)
+        {
+            bool Result = true;
+            string idoszak, msql;
+            List<tagilistaclass> sorok;
+            decimal elsoatlag;
+            int mx, kx, jx;
+            ProgressDialogResult result;
+
+            bool bbreak = false;
+            try
+            {
+                kontirdataEntities context = new kontirdataEntities(ConnString);
+                Listaparams lp = parx;
+
+                int user1 = Convert.ToInt32(prgvar.Aktuseradat.kruserid);
+                decimal nov = 0;
+                decimal csok = 0;
+
+                idoszak =
+                    GetIdoszakParam((int)parx.idoszak_azonosito);
+
+
+                TPDFReport PDFReport = new TPDFReport(strproc.PdfDllPath(), false);
+                if (lp.output == 0)
+                {
+                    pdflistafejlecekkitolt(context, ref PDFReport, lp, idoszak);
+                    lp.pdffilename = PDFReport.fname;
+                    mx = 0;
+                    if (lp.pdfoldaltip == 0) mx = 8; else mx = 9;
+                    PDFReport.r[1].fontsize = mx + 2;
+                    PDFReport.r[1].fejfontstyle = 2;
+                    PDFReport.r[1].fejfontsize = mx + 2;
+                    PDFReport.r[1].fejlecalavonal = true;
+                    PDFReport.r[1].oszlopokszama = 6;
+                    PDFReport.r[1].tablaszelesseg = 100;
+                    PDFReport.r[1].balmargo = 0;
+                    PDFReport.r[1].fejlecadat[0] = 213398.ForditasGetString();
+                    PDFReport.r[1].fejlecadat[1] = 52228.ForditasGetString();
+                    PDFReport.r[1].fejlecadat[2] = 213432.ForditasGetString();
+                    PDFReport.r[1].fejlecadat[3] = 213454.ForditasGetString();
+                    PDFReport.r[1].fejlecadat[4] = 78236.ForditasGetString();
+                    PDFReport.r[1].fejlecadat[5] = 213476.ForditasGetString();
+                    PDFReport.r[1].szelesseg[0] = 10;
+                    PDFReport.r[1].szelesseg[1] = 20;
+                    PDFReport.r[1].szelesseg[2] = 20;
+                    PDFReport.r[1].szelesseg[3] = 20;
+                    PDFReport.r[1].szelesseg[4] = 20;
+                    PDFReport.r[1].szelesseg[5] = 10;
+                    PDFReport.r[1].igazitas[2] = 2;
+                    PDFReport.r[1].igazitas[3] = 2;
+                    PDFReport.r[1].igazitas[4] = 2;
+                    PDFReport.r[1].igazitas[5] = 2;
+                }
+
+                msql = tagikolcsonListasqlosszeallit(lp);
+
+                bool b1 = true;
+                sorok = context.Database.SqlQuery<tagilistaclass>(msql,
+                    new SqlParameter(48264.ForditasGetString(), lp.datumig), new SqlParameter(213490.ForditasGetString(), lp.idoszak_azonosito), new SqlParameter(213526.ForditasGetString(), lp.fokonyviszamtol)).ToList();
+
+                var sorskontrol = sorok.GroupBy(o => 1).Select(i => new { atlag = (decimal?)i.Select(j => j.estevf == 0 ? 0 : j.forgalom / j.estevf).Average() }).ToList();
+
+                elsoatlag = sorskontrol.FirstOrDefault().atlag ?? 0;
+
+                jx = 0;
+                for (DateTime date = lp.datumtol; date <= lp.datumig; date += TimeSpan.FromDays(1.0))
+                {
+                    jx = jx + 1;
+                }
+
+                result = ProgressDialog.ProgressDialog.Execute(App.Current.MainWindow, 78256.ForditasGetString(),
+                      (BackgroundWorker bw, DoWorkEventArgs we) =>
+                      {
+                          if (bw.CancellationPending)
+                          {
+                              we.Cancel = true;
+                              bbreak = true;
+                          }
+                      }
+                        , new ProgressDialogSettings(true, true, false)
+                  );
+                if (lp.output == 0)
+                {
+                    PDFReport.Vonalrajzol(0, 100);
+                    kx = (lp.datumig.DayOfYear - lp.datumtol.DayOfYear + 1);
+                    PDFReport.r[1].oszlopokszama = 1;
+                    PDFReport.r[1].szelesseg[0] = 100;
+                    PDFReport.r[1].fontstyle = 2;
+
+                    PDFReport.r[1].adat[0] = 213540.ForditasGetString() + String.Format(prgvar.numformat, kx != 0 ? elsoatlag / kx : 0);
+
+                    PDFReport.TablazatSorRajzol(1,  b1);
+                    b1 = false;
+                    PDFReport.Veglegesit();
+                    PDFReport.kellsave = true;
+                    var arr = new byte[1];
+                    PDFReport.pdfSave(ref arr);
+                    lp.pdffilename = PDFReport.fname;
+
+                }
+                return Result && !bbreak;
+            }
+            catch
+            {
+                Result = false;
+                return Result;
+            }
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public List<sablon> GetAllSablon(string tipus)
+        {
+            List<sablon> Result = new List<sablon>();
+
+            string[] xsablonok = Directory.GetFiles(prgvar.TemplatePath(), 108992.ForditasGetString(), SearchOption.AllDirectories);
+            foreach (string item in xsablonok)
+            {
+                try
+                {
+                    XElement load = XElement.Load(item);
+                    if (load.Attribute(213646.ForditasGetString()) != null
+                    && load.Attribute(112622.ForditasGetString()) != null && load.Attribute(112622.ForditasGetString()).Value == tipus)
+                    {
+                        Result.Add(new sablon()
+                        {
+                            displnev = load.Attribute(213646.ForditasGetString()).Value,
+                            filenev = item,
+
+                        });
+
+                    }
+                }
+                catch { }
+            }
+            return Result;
+        }
+
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int FizfelszMuv(kontirdataEntities _wkdc, fizfelsz adat, short newormodi)
+        {
+            try
+            {
+                short Result = 0;
+                if (newormodi == 0) _wkdc.fizfelsz.Add(adat);
+                if (newormodi == 1)
+                {
+                    var field = from c in _wkdc.fizfelsz where c.fizfelszid == adat.fizfelszid select c;
+                    foreach (fizfelsz c1 in field)
+                    {
+                        c1.biztipid = adat.biztipid;
+                        c1.bszam = adat.bszam;
+                        c1.ev = adat.ev;
+                        c1.fizfelsz_dat = adat.fizfelsz_dat;
+                    }
+                }
+                if (newormodi == 2)
+                {
+                    var field = from c in _wkdc.fizfelsz where c.fizfelszid == adat.fizfelszid select c;
+                    foreach (fizfelsz c1 in field)
+                    {
+                        _wkdc.fizfelsz.Remove(c1);
+                    }
+                }
+                
+                _wkdc.SaveChanges();
+                
+                if (newormodi == 2) return Result;
+                return adat.fizfelszid;
+            }
+            catch
+            {
+                return -1;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public List<FelszolitoTetelSeged> Getallegyenlegkozlo(string fszamok, bool vevok, DateTime zarodat)
+        {
+            #region kerdezolap
+
+            string ffkk_be;
+            string ffkk_ki;
+            string msql = string.Empty;
+
+            ffkk_be = Fokonyviszamok2like(fszamok, 119738.ForditasGetString());
+            ffkk_ki = Fokonyviszamok2like(fszamok, 119748.ForditasGetString());
+
+            msql = msql + 213672.ForditasGetString() + Environment.NewLine;
+            msql = msql + 213844.ForditasGetString() + Environment.NewLine;
+            msql = msql + 213990.ForditasGetString() + Environment.NewLine;
+            msql = msql + 70046.ForditasGetString() + Environment.NewLine;
+            msql = msql + 214120.ForditasGetString() + Environment.NewLine;
+            msql = msql + 189836.ForditasGetString() + Environment.NewLine;
+            msql = msql + 189856.ForditasGetString() + Environment.NewLine;
+            msql = msql + 190580.ForditasGetString() + ffkk_be + 189944.ForditasGetString() + Environment.NewLine;
+            msql = msql + 190580.ForditasGetString() + ffkk_ki + 214518.ForditasGetString() + Environment.NewLine;
+            msql = msql + 190126.ForditasGetString() + Environment.NewLine;
+            msql = msql + 190242.ForditasGetString() + Environment.NewLine;
+            msql = msql + 190034.ForditasGetString() + Environment.NewLine;
+            msql = msql + 189836.ForditasGetString() + Environment.NewLine;
+            msql = msql + 189856.ForditasGetString() + Environment.NewLine;
+            msql = msql + 190580.ForditasGetString() + ffkk_be + 190650.ForditasGetString() + Environment.NewLine;
+            msql = msql + 190580.ForditasGetString() + ffkk_ki + 190704.ForditasGetString() + Environment.NewLine;
+            msql = msql + 190760.ForditasGetString() + Environment.NewLine;
+            msql = msql + 191042.ForditasGetString() + Environment.NewLine;
+            msql = msql + 189856.ForditasGetString() + Environment.NewLine;
+            msql = msql + 191072.ForditasGetString() + Environment.NewLine;
+            msql = msql + 191234.ForditasGetString() + Environment.NewLine;
+            msql = msql + 191398.ForditasGetString() + Environment.NewLine;
+            msql = msql + 87328.ForditasGetString() + Environment.NewLine;
+            msql = msql + 133604.ForditasGetString() + Environment.NewLine;
+            msql = msql + 191500.ForditasGetString() + Environment.NewLine;
+            msql = msql + 172054.ForditasGetString() + ffkk_be + 169024.ForditasGetString() + Environment.NewLine;
+            msql = msql + 172070.ForditasGetString() + ffkk_ki + 172082.ForditasGetString() + Environment.NewLine;
+            msql = msql + 133990.ForditasGetString() + Environment.NewLine;
+            msql = msql + 95542.ForditasGetString() + Environment.NewLine;
+            msql = msql + 191728.ForditasGetString() + Environment.NewLine;
+            msql = msql + 191812.ForditasGetString() + Environment.NewLine;
+            msql = msql + 214586.ForditasGetString() + Environment.NewLine;
+            msql = msql + 173214.ForditasGetString() + Environment.NewLine;
+            #endregion kerdezolap
+
+            using (kontirdataEntities k1 = new kontirdataEntities(ConnString))
+                return k1.Database.SqlQuery<FelszolitoTetelSeged>(msql,
+                      new SqlParameter(134438.ForditasGetString(), vevok ? 1 : -1),
+                      new SqlParameter(48264.ForditasGetString(), zarodat)).ToList();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public List<FelszolitoTetelSeged> Getallfizfelsz(string fszamok,  int napok , int napontul)
+        {
+            #region kerdezolap
+
+            string ffkk_be;
+            string ffkk_ki;
+            string msql = string.Empty;
+
+            ffkk_be = Fokonyviszamok2like(fszamok, 119738.ForditasGetString());
+            ffkk_ki = Fokonyviszamok2like(fszamok, 119748.ForditasGetString());
+
+            msql = msql + 214752.ForditasGetString() + Environment.NewLine;
+            msql = msql + 213844.ForditasGetString() + Environment.NewLine;
+            msql = msql + 214942.ForditasGetString() + Environment.NewLine;
+            msql = msql + 215074.ForditasGetString() + Environment.NewLine;
+            msql = msql + 70046.ForditasGetString() + Environment.NewLine;
+            msql = msql + 215090.ForditasGetString() + Environment.NewLine;
+            msql = msql + 131896.ForditasGetString() + Environment.NewLine;
+            msql = msql + 131930.ForditasGetString() + Environment.NewLine;
+
+            msql = msql + 215482.ForditasGetString() + ffkk_be + 189944.ForditasGetString() + Environment.NewLine;
+            msql = msql + 215482.ForditasGetString() + ffkk_ki + 214518.ForditasGetString() + Environment.NewLine;
+            msql = msql + 215574.ForditasGetString() + Environment.NewLine;
+            msql = msql + 215712.ForditasGetString() + Environment.NewLine;
+            msql = msql + 132602.ForditasGetString() + Environment.NewLine;
+            msql = msql + 131896.ForditasGetString() + Environment.NewLine;
+            msql = msql + 131930.ForditasGetString() + Environment.NewLine;
+            msql = msql + 215482.ForditasGetString() + ffkk_be + 190650.ForditasGetString() + Environment.NewLine;
+            msql = msql + 215482.ForditasGetString() + ffkk_ki + 190704.ForditasGetString() + Environment.NewLine;
+            msql = msql + 215852.ForditasGetString() + Environment.NewLine;
+            msql = msql + 215920.ForditasGetString() + Environment.NewLine;
+            msql = msql + 131930.ForditasGetString() + Environment.NewLine;
+            msql = msql + 215964.ForditasGetString() + Environment.NewLine;
+            msql = msql + 216148.ForditasGetString() + Environment.NewLine;
+            msql = msql + 216334.ForditasGetString() + Environment.NewLine;
+            msql = msql + 216438.ForditasGetString() + Environment.NewLine;
+            msql = msql + 87328.ForditasGetString() + Environment.NewLine;
+            msql = msql + 133604.ForditasGetString() + Environment.NewLine;
+            msql = msql + 191500.ForditasGetString() + Environment.NewLine;
+            msql = msql + 172054.ForditasGetString() + ffkk_be + 169024.ForditasGetString() + Environment.NewLine;
+            msql = msql + 172070.ForditasGetString() + ffkk_ki + 172082.ForditasGetString() + Environment.NewLine;
+            msql = msql + 133990.ForditasGetString() + Environment.NewLine;
+
+            msql = msql + 216614.ForditasGetString() + Environment.NewLine;
+            msql = msql + 191728.ForditasGetString() + Environment.NewLine;
+            msql = msql + 191812.ForditasGetString() + Environment.NewLine;
+            msql = msql + 216658.ForditasGetString() + Environment.NewLine;
+            msql = msql + 216820.ForditasGetString() + Environment.NewLine;
+            msql = msql + 216852.ForditasGetString() + Environment.NewLine;
+            msql = msql + 216944.ForditasGetString() + Environment.NewLine;
+            msql = msql + 77130.ForditasGetString() + Environment.NewLine;
+            msql = msql + 77130.ForditasGetString() + Environment.NewLine;
+            msql = msql + 216958.ForditasGetString() + Environment.NewLine;
+            msql = msql + 198114.ForditasGetString() + Environment.NewLine;
+            msql = msql + 217132.ForditasGetString() + Environment.NewLine;
+            msql = msql + 217208.ForditasGetString() + Environment.NewLine;
+            msql = msql + 217240.ForditasGetString() + Environment.NewLine;
+            msql = msql + 217350.ForditasGetString() + Environment.NewLine;
+            msql = msql + 169024.ForditasGetString() + Environment.NewLine;
+
+
+            msql = msql + 203296.ForditasGetString() + Environment.NewLine;
+            msql = msql + 77130.ForditasGetString() + Environment.NewLine;
+
+            msql = msql + 217456.ForditasGetString() + Environment.NewLine;
+            msql = msql + 169024.ForditasGetString() + Environment.NewLine;
+            msql = msql + 169024.ForditasGetString() + Environment.NewLine;
+            msql = msql + 173214.ForditasGetString() + Environment.NewLine;
+            #endregion kerdezolap
+
+            using (kontirdataEntities k1 = new kontirdataEntities(ConnString))
+                return k1.Database.SqlQuery<FelszolitoTetelSeged>(msql,
+                      new SqlParameter(134438.ForditasGetString(), 1),
+                      new SqlParameter(217638.ForditasGetString(), napok),  new SqlParameter(217662.ForditasGetString(), napontul)).ToList();
+        }
+    }
+}

@@ -1,0 +1,427 @@
+using Spire.Xls;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Data.Common;
+using System.Data.SqlClient;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Forms;
+using kontirdotnet.kontowindow;
+
+
+namespace kontirdotnet
+{
+    public partial class kontirdataprovider
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool eleltarlista(ref Listaparams parx)
+        {
+
+            try
+            {
+                Listaparams par = parx;
+                bool bbreak = false;
+                kontirdataEntities Entities = new kontirdataEntities(ConnString);
+
+                Int32 aktuserid = Convert.ToInt32(prgvar.Aktuseradat.kruserid);
+                Boolean result = true;
+                string str1;
+                string str2;
+                string str3;
+                Int16 n;
+                int n1 = 0;
+
+                str1 = GetIdoszakParam(parx.idoszak_azonosito);
+
+                TPDFReport PDFReport = new TPDFReport(strproc.PdfDllPath(), false);
+                if (par.output == 0)
+                {
+                    pdflistafejlecekkitolt(Entities, ref PDFReport, par, str1);
+                    parx.pdffilename = PDFReport.fname;
+                    if (par.pdfoldaltip == 0)
+                        n1 = 8;
+                    else
+                        n1 = 9;
+                    PDFReport.r[1].fontsize = n1;
+                    PDFReport.r[1].fejfontstyle = 2;
+                    PDFReport.r[1].fejfontsize = 8;
+                    PDFReport.r[1].fejlecalavonal = true;
+                    PDFReport.r[1].oszlopokszama = 9;
+                    PDFReport.r[1].tablaszelesseg = 100;
+                    PDFReport.r[1].balmargo = 0;
+                    PDFReport.r[1].fejlecadat[0] = "Könyvelési időszak";
+                    PDFReport.r[1].fejlecadat[1] = "Tárgyhó";
+                    PDFReport.r[1].fejlecadat[2] = "Szám";
+                    PDFReport.r[1].fejlecadat[3] = "Kiadmány keltezése";
+                    PDFReport.r[1].fejlecadat[4] = "Utolsó nyilvántartásba vétel dátum";
+                    PDFReport.r[1].fejlecadat[5] = "Bruttó érték";
+                    PDFReport.r[1].fejlecadat[6] = "Nettó érték";
+                    PDFReport.r[1].fejlecadat[7] = "+ECS érték";
+                    PDFReport.r[1].fejlecadat[8] = "=FT érték";
+                    PDFReport.r[1].szelesseg[0] = 12;
+                    PDFReport.r[1].szelesseg[1] = 12;
+                    PDFReport.r[1].szelesseg[2] = 20;
+                    PDFReport.r[1].szelesseg[3] = 8;
+                    PDFReport.r[1].szelesseg[4] = 8;
+                    PDFReport.r[1].szelesseg[5] = 10;
+                    PDFReport.r[1].szelesseg[6] = 10;
+                    PDFReport.r[1].szelesseg[7] = 10;
+                    PDFReport.r[1].szelesseg[8] = 10;
+                    PDFReport.r[1].igazitas[5] = 2;
+                    PDFReport.r[1].igazitas[6] = 2;
+                    PDFReport.r[1].igazitas[7] = 2;
+                    PDFReport.r[1].igazitas[8] = 2;
+                }
+
+                csvcreate csv = new csvcreate();
+                csv.Listakod = par.listakod;
+                if (par.output == 1)
+                {
+                    parx.pdffilename = csv.filename;
+                    n = 1;
+                    csv.Cellamodi(n++, "Szervezet", csvCellState.texString);
+                    csv.Cellamodi(n++, "Könyvelési időszak", csvCellState.texString); 
+                    csv.Cellamodi(n++, "Tárgyhó", csvCellState.texString); 
+                    csv.Cellamodi(n++, "Szám", csvCellState.texString); 
+                    csv.Cellamodi(n++, "Kiadmány keltezése", csvCellState.texString); 
+                    csv.Cellamodi(n++, "Utolsó nyilvántartásba vétel dátum", csvCellState.texString); 
+                    csv.Cellamodi(n++, "Bruttó érték", csvCellState.texString);
+                    csv.Cellamodi(n++, "Nettó érték", csvCellState.texString);
+                    csv.Cellamodi(n++, "+ECS érték", csvCellState.texString);
+                    csv.Cellamodi(n++, "=FT érték", csvCellState.texString);
+                    csv.Write(true);
+                }
+                str3 = EszkozleltariListasqlosszeallit(par);
+                bool b1 = true; 
+                IEnumerable<eszkozleltar> lista = Entities.Database.SqlQuery<eszkozleltar>(str3, new SqlParameter("@mddatum", par.datumig));
+                ObservableCollection<eszkozleltar> observable = new ObservableCollection<eszkozleltar>(lista);
+                Int32 jx = observable.Count();
+                decimal br = 0;
+                decimal net = 0;
+                decimal ecs = 0;
+                decimal ft = 0;
+                var answer = kontirdotnet.ProgressDialog.ProgressDialog.Execute(System.Windows.Application.Current.MainWindow, "Feldolgozás folyamatban ...", (bw, we) =>
+                {
+                    Int32 i = 0;
+                    foreach (var item in observable)
+                    {
+                        str2 = (++i * 100 / jx) + " % - Feldolgozás folyamatban \n " + i + " / " + jx;
+                        bw.ReportProgress(i * 100 / jx, str2);
+
+
+                        decimal x1 = (decimal)item.brutto;
+                        decimal x2 = (decimal)item.netto;
+                        decimal x3 = (decimal)item.ecs;
+                        decimal x4 = x2 + x3;
+                        br = br + x1;
+                        net = net + x2;
+                        ecs = ecs + x3;
+                        ft = ft + x4;
+                        if (par.output == 0)
+                        {
+                            PDFReport.r[1].adat[0] = item.konyvideoszakkodmost.ToString();
+                            PDFReport.r[1].adat[1] = item.konyvidoszak.ToString();
+                            PDFReport.r[1].adat[2] = item.hatarozat.ToString();
+                            PDFReport.r[1].adat[3] = ((DateTime)item.eldatum).ToString(prgvar.datumformat_rovidid);
+                            PDFReport.r[1].adat[4] = ((DateTime)item.szmday).ToString(prgvar.datumformat_rovidid);
+                            PDFReport.r[1].adat[5] = string.Format(prgvar.numformat, x1);
+                            PDFReport.r[1].adat[6] = string.Format(prgvar.numformat, x2);
+                            PDFReport.r[1].adat[7] = string.Format(prgvar.numformat, x3);
+                            PDFReport.r[1].adat[8] = string.Format(prgvar.numformat, x4);
+                            b1 = (bw.CancellationPending == true) || i != jx;
+                            PDFReport.TablazatSorRajzol(1, b1);
+
+                        }
+                        if (par.output == 1)
+                        {
+                            n = 1;
+                            csv.Cell(n++, item.konyvideoszakkodmost.ToString());
+                            csv.Cell(n++, item.konyvidoszak.ToString()); 
+                            csv.Cell(n++, item.hatarozat.ToString()); 
+                            csv.Cell(n++, ((DateTime)item.eldatum).ToString(prgvar.datumformat_rovidid));
+                            csv.Cell(n++, ((DateTime)item.szmday).ToString(prgvar.datumformat_rovidid));
+                            csv.Cell(n++, string.Format(prgvar.numformat, x1));
+                            csv.Cell(n++, string.Format(prgvar.numformat, x2));
+                            csv.Cell(n++, string.Format(prgvar.numformat, x3));
+                            csv.Cell(n++, string.Format(prgvar.numformat, x4));
+                            csv.Write(bw.CancellationPending);
+                        }
+
+
+                    }
+                }, new kontirdotnet.ProgressDialog.ProgressDialogSettings(true, true, false));
+                if (par.output == 0)
+                {
+                    PDFReport.Vonalrajzol(0, 100);
+                    for (Int32 i = 0; i < PDFReport.r[1].oszlopokszama; i++)
+                        PDFReport.r[1].adat[i] = String.Empty;
+
+                    PDFReport.r[1].adat[5] = string.Format(prgvar.numformat, br);
+                    PDFReport.r[1].adat[6] = string.Format(prgvar.numformat, net);
+                    PDFReport.r[1].adat[7] = string.Format(prgvar.numformat, ecs);
+                    PDFReport.r[1].adat[8] = string.Format(prgvar.numformat, ft);
+                    PDFReport.TablazatSorRajzol(1, b1);
+
+                    PDFReport.Soremeles(20);
+                    PDFReport.r[1].fontsize = n1;
+                    PDFReport.r[1].oszlopokszama = 3;
+                    PDFReport.r[1].tablaszelesseg = 100;
+                    PDFReport.r[1].balmargo = 0;
+                    PDFReport.r[1].szelesseg[0] = 33.33;
+                    PDFReport.r[1].szelesseg[1] = 33.33;
+                    PDFReport.r[1].szelesseg[2] = 33.33;
+                    PDFReport.r[1].igazitas[0] = 1;
+                    PDFReport.r[1].igazitas[1] = 1;
+                    PDFReport.r[1].igazitas[2] = 1;
+                    PDFReport.r[1].adat[0] = "...............................................";
+                    PDFReport.r[1].adat[1] = "...............................................";
+                    PDFReport.r[1].adat[2] = "...............................................";
+                    PDFReport.TablazatSorRajzol(1, false);
+                    PDFReport.r[1].adat[0] = "ügyintéző";
+                    PDFReport.r[1].adat[1] = "tételes nyilvántartást vezető";
+                    PDFReport.r[1].adat[2] = "pénzügyi ellenőr";
+                    PDFReport.TablazatSorRajzol(1, false);
+
+                    PDFReport.Veglegesit();
+                    PDFReport.kellsave = true;
+                    byte[] rawoutmp = new byte[1];
+                    PDFReport.pdfSave(ref rawoutmp);
+                    parx.pdffilename = PDFReport.fname;
+
+                }
+                if (par.output == 1)
+                {
+                    csv.Save();
+
+                }
+
+                return result && !bbreak;
+
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public String EszkozmegszuntListasqlosszeallit(Listaparams par)
+        {
+            String sqltxt = String.Empty;
+            sqltxt = "select " + Environment.NewLine;
+            sqltxt = sqltxt + " ko.veghatarozat, " + Environment.NewLine;
+            sqltxt = sqltxt + " ko.hatarozatseged, " + Environment.NewLine;
+            sqltxt = sqltxt + " ToMKE.azonosito as hu_mke_id, " + Environment.NewLine;
+            sqltxt = sqltxt + " ToMKe.motkod as hu_mke_kod, " + Environment.NewLine;
+            sqltxt = sqltxt + " ToMKe.megn as hu_mke_megn, " + Environment.NewLine;
+            sqltxt = sqltxt + " ko.kelt as kelt, " + Environment.NewLine;
+            sqltxt = sqltxt + " ko.txt4 as megnev, " + Environment.NewLine;
+            sqltxt = sqltxt + " tomb.tetelazon, " + Environment.NewLine;
+            sqltxt = sqltxt + " meg5.megn as megszunteteselszamakod, " + Environment.NewLine;
+            sqltxt = sqltxt + " meg5.megnev as megszunteteselszamanev, " + Environment.NewLine;
+            sqltxt = sqltxt + " eltsz.skod " + Environment.NewLine;
+            sqltxt = sqltxt + " from kontodokumentum ko with (nolock) " + Environment.NewLine;
+            sqltxt = sqltxt + " join elutalasitetel eti with (nolock) on ko.elutalasitetelekcimkeid = eti.cimkeid " + Environment.NewLine;
+            sqltxt = sqltxt + " join elutalasitetelek eltsz with (nolock) on eltsz.cimkeid = eti.ktid " + Environment.NewLine;
+            sqltxt = sqltxt + " join lastsztetel5 lte5 with (nolock) on lte5.ELUTALASITETELTIPUSCIMKEID = eti.ktid and lte5.ktipus = 5 " + Environment.NewLine;
+            sqltxt = sqltxt + " join megszamlaloitetelek meg5 with (nolock) on lte5.SZAMLATETELID = meg5.cimkeid " + Environment.NewLine;
+            sqltxt = sqltxt + " join tomb with (nolock) on ko.tombid = tomb.ID" + Environment.NewLine;
+            sqltxt = sqltxt + " join faneve fa with (nolock) on ko.hudokfa = fa.azon " + Environment.NewLine;
+            sqltxt = sqltxt + " join eltiroda eltt with (nolock) on ko.HUELTIRODA = eltt.azonosito " + Environment.NewLine;
+            sqltxt = sqltxt + " left join tomeg ToMKE with (nolock) on ToMKE.motkod = ko.hukod " + Environment.NewLine;
+            sqltxt = sqltxt + " join kotetelek kogon with (nolock) on ko.cimkeid = kogon.cimkeid and kogon.ktid in (acttetel10,acttetel3) " + Environment.NewLine;
+            sqltxt = sqltxt + " left join kotetelek kogonpasszto with (nolock) on kogon.cimkeid = kogonpasszto.cimkeid and kogonpasszto.ktid in (passztoasz) " + Environment.NewLine;
+            sqltxt = sqltxt + " where ko.mfra between @datumtol and @mddatum and kogonpasszto.ktsorsz is NULL   " + Environment.NewLine;
+            sqltxt = sqltxt + " order by " + Environment.NewLine;
+            if (par.sorrend == 0) sqltxt = sqltxt + " megizon,hu_mke_kod,atadas,elutazon " + Environment.NewLine;
+            if (par.sorrend == 1) sqltxt = sqltxt + " eltt.kod,hu_mke_kod,atadas,elutazon " + Environment.NewLine;
+            if (par.sorrend == 2) sqltxt = sqltxt + " ko.hukod,ReverseMegn,atadas,elutazon " + Environment.NewLine;
+            if (par.sorrend == 3) sqltxt = sqltxt + " rogzitesido" + Environment.NewLine;
+            if (par.sorrend == 4) sqltxt = sqltxt + " megizon " + Environment.NewLine;
+
+            return sqltxt;
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool emegszuneslista(ref Listaparams parx)
+        {
+
+            try
+            {
+                Listaparams par = parx;
+                bool bbreak = false;
+                kontirdataEntities Entities = new kontirdataEntities(ConnString);
+
+                Int32 aktuserid = Convert.ToInt32(prgvar.Aktuseradat.kruserid);
+                Boolean result = true;
+                string str1;
+                string str2;
+                string str3;
+                Int16 n;
+
+                str1 = GetIdoszakParam(parx.idoszak_azonosito);
+
+                TPDFReport PDFReport = new TPDFReport(strproc.PdfDllPath(),false);
+                if (par.output == 0)
+                {
+                    pdflistafejlecekkitolt(Entities, ref PDFReport, par, str1);
+                    parx.pdffilename = PDFReport.fname;
+                    int n1;
+                    if (par.pdfoldaltip == 0)
+                        n1 = 8;
+                    else
+                        n1 = 9;
+                    PDFReport.r[1].fontsize = n1;
+                    PDFReport.r[1].fejfontstyle = 2;
+                    PDFReport.r[1].fejfontsize = 8;
+                    PDFReport.r[1].fejlecalavonal = true;
+                    PDFReport.r[1].oszlopokszama = 10;
+                    PDFReport.r[1].tablaszelesseg = 100;
+                    PDFReport.r[1].balmargo = 0;
+                    PDFReport.r[1].fejlecadat[0] = "Könyvelési időszak";
+                    PDFReport.r[1].fejlecadat[1] = "Tárgyhó";
+                    PDFReport.r[1].fejlecadat[2] = "Szám";
+                    PDFReport.r[1].fejlecadat[3] = "Megszüntetés elszámolásának számlaszáma";
+                    PDFReport.r[1].fejlecadat[4] = "Kiadmány keltezése";
+                    PDFReport.r[1].fejlecadat[5] = "Megszüntetés elszámolásának száma";
+                    PDFReport.r[1].fejlecadat[6] = "Utolsó nyilvántartásba vétel dátum";
+                    PDFReport.r[1].fejlecadat[7] = "Bruttó érték";
+                    PDFReport.r[1].fejlecadat[8] = "Nettó érték";
+                    PDFReport.r[1].fejlecadat[9] = "Bruttó érték elszámolása";
+        
+                    PDFReport.r[1].szelesseg[0] = 10;
+                    PDFReport.r[1].szelesseg[1] = 10;
+                    PDFReport.r[1].szelesseg[2] = 13;
+                    PDFReport.r[1].szelesseg[3] = 13;
+                    PDFReport.r[1].szelesseg[4] = 8;
+                    PDFReport.r[1].szelesseg[5] = 8;
+                    PDFReport.r[1].szelesseg[6] = 8;
+                    PDFReport.r[1].szelesseg[7] = 10;
+                    PDFReport.r[1].szelesseg[8] = 10;
+                    PDFReport.r[1].szelesseg[9] = 10;
+                    PDFReport.r[1].igazitas[7] = 2;
+                    PDFReport.r[1].igazitas[8] = 2;
+                    PDFReport.r[1].igazitas[9] = 2;
+
+                }
+
+                csvcreate csv = new csvcreate();
+                csv.Listakod = par.listakod;
+                if (par.output == 1)
+                {
+                    parx.pdffilename = csv.filename;
+                    n = 1;
+                    csv.Cellamodi(n++, "Szervezet kód", csvCellState.texString);
+                    csv.Cellamodi(n++, "Szervezet", csvCellState.texString);
+                    csv.Cellamodi(n++, "Könyvelési időszak", csvCellState.texString);
+                    csv.Cellamodi(n++, "Tárgyhó", csvCellState.texString);
+                    csv.Cellamodi(n++, "Szám", csvCellState.texString);
+                    csv.Cellamodi(n++, "Megszüntetés elszámolásának számlaszáma", csvCellState.texString);
+                    csv.Cellamodi(n++, "Kiadmány keltezése", csvCellState.texString);
+                    csv.Cellamodi(n++, "Megszüntetés elszámolásának száma", csvCellState.texString);
+                    csv.Cellamodi(n++, "Utolsó nyilvántartásba vétel dátum", csvCellState.texString);
+                    csv.Cellamodi(n++, "Bruttó érték", csvCellState.texString);
+                    csv.Cellamodi(n++, "Nettó érték", csvCellState.texString);
+                    csv.Cellamodi(n++, "Bruttó érték elszámolása", csvCellState.texString);
+                    csv.Write(true);
+                }
+                str3 = EszkozmegszuntListasqlosszeallit(par);
+                bool b1 = true;
+                IEnumerable<eszkozleltar> lista = Entities.Database.SqlQuery<eszkozleltar>(str3, new SqlParameter("@mddatum", par.datumig), new SqlParameter("@datumtol", par.datumtol));
+                ObservableCollection<eszkozleltar> observable = new ObservableCollection<eszkozleltar>(lista);
+                Int32 jx = observable.Count();
+                eszkozleltar sumi = new eszkozleltar();
+                sumi.brutto = 0;
+                sumi.elszecs = 0;
+                var answer = kontirdotnet.ProgressDialog.ProgressDialog.Execute(System.Windows.Application.Current.MainWindow, "Feldolgozás folyamatban ...", (bw, we) =>
+                {
+                    Int32 i = 0;
+                    foreach (var item in observable)
+                    {
+                        str2 = (++i * 100 / jx) + " % - Feldolgozás folyamatban \n " + i + " / " + jx;
+                        bw.ReportProgress(i * 100 / jx, str2);
+
+                        sumi.brutto = sumi.brutto + item.brutto;
+                        sumi.elszecs = sumi.elszecs + item.elszecs;
+                        if (par.output == 0)
+                        {
+                            PDFReport.r[1].adat[0] = item.konyvideoszakkodmost.ToString();
+                            PDFReport.r[1].adat[1] = item.konyvidoszak.ToString();
+                            PDFReport.r[1].adat[2] = item.hatarozat.ToString();
+                            PDFReport.r[1].adat[3] = item.atvevoelszamolas.ToString();
+                            PDFReport.r[1].adat[4] = ((DateTime)item.eldatum).ToString(prgvar.datumformat_rovidid);
+                            PDFReport.r[1].adat[5] = item.megszelszamcimkeid.ToString();
+                            PDFReport.r[1].adat[6] = ((DateTime)item.szmday).ToString(prgvar.datumformat_rovidid);
+                            PDFReport.r[1].adat[7] = string.Format(prgvar.numformat, sumi.brutto);
+                            PDFReport.r[1].adat[8] = string.Format(prgvar.numformat, sumi.brutto - sumi.elszecs);
+                            PDFReport.r[1].adat[9] = string.Format(prgvar.numformat, sumi.elszecs);
+                            b1 = (bw.CancellationPending == true) || i != jx;
+                            PDFReport.r[1].fontstyle = 2;
+                            PDFReport.TablazatSorRajzol(1, b1);
+
+                        }
+                        if (par.output == 1)
+                        {
+                            n = 1;
+                            csv.Cell(n++, item.megszelszamkod.ToString());
+                            csv.Cell(n++, item.konyvideoszakkodmost.ToString());
+                            csv.Cell(n++, item.konyvidoszak.ToString());
+                            csv.Cell(n++, item.hatarozat.ToString());
+                            csv.Cell(n++, item.atvevoelszamolas.ToString());
+                            csv.Cell(n++, ((DateTime)item.eldatum).ToString(prgvar.datumformat_rovidid));
+                            csv.Cell(n++, item.megszelszamcimkeid.ToString());
+                            csv.Cell(n++, ((DateTime)item.szmday).ToString(prgvar.datumformat_rovidid));
+                            csv.Cell(n++, string.Format(prgvar.numformat, sumi.brutto));
+                            csv.Cell(n++, string.Format(prgvar.numformat, sumi.brutto - sumi.elszecs));
+                            csv.Cell(n++, string.Format(prgvar.numformat, sumi.elszecs));
+
+                            csv.Write(b1);
+                        }
+
+
+                    }
+
+
+                }, new kontirdotnet.ProgressDialog.ProgressDialogSettings(true, true, false));
+
+                if (par.output == 0)
+                {
+                    PDFReport.Vonalrajzol(0, 100);
+                    for (Int32 i = 0; i<=PDFReport.r[1].oszlopokszama; i++)
+                        PDFReport.r[1].adat[i] = String.Empty;
+
+                    PDFReport.r[1].adat[7] = string.Format(prgvar.numformat, sumi.brutto);
+                    PDFReport.r[1].adat[8] = string.Format(prgvar.numformat, sumi.brutto - sumi.elszecs);
+                    PDFReport.r[1].adat[9] = string.Format(prgvar.numformat, sumi.elszecs);
+                    PDFReport.r[1].fontstyle = 2;
+                    PDFReport.TablazatSorRajzol(1, b1);
+                    PDFReport.Veglegesit();
+                    PDFReport.kellsave = true;
+                    byte[] rawoutmp = new byte[1];
+                    PDFReport.pdfSave(ref rawoutmp);
+                    parx.pdffilename = PDFReport.fname;
+
+                }
+
+                if (par.output == 1)
+                {
+                    csv.Save();
+
+                }
+
+                return result && !bbreak;
+
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+
+    }
+
+}

@@ -1,0 +1,533 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.IO;
+using System.Data.OleDb;
+using System.Data.SqlClient;
+using System.Windows.Documents;
+using System.Collections.ObjectModel;
+using Xceed.Wpf.Toolkit;
+using System.Runtime.ExceptionServices;
+using Microsoft.Win32;
+using adatlista;
+using System.Security.Cryptography;
+using System.Windows.Controls;
+using System.Security;
+using Spire.Xls;
+using System.Drawing.Imaging;
+using jsnsav.ReceiptService;
+using System.Net.NetworkInformation;
+using System.ServiceModel;
+using System.Security.Cryptography.X509Certificates;
+using System.Xml.Serialization;
+using System.ServiceModel.Security;
+using System.Security.Authentication;
+using wfsoap;
+using OpusVerzio;
+using ParamsCommon;
+using ProgressDialogNS;
+using WPF = System.Windows.Controls;
+using LibraryBase;
+using kontiranyagok;
+using kontiraktiveszt;
+using jsnsav;
+using kontiradatok;
+using bank;
+
+
+namespace kontirdotnet
+{
+    public partial class kontirdataprovider
+    {
+
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public string EszkozselejtListasqlosszeallit(Listaparams par)
+        {
+            string tss = string.Empty;
+
+            tss += 
+            "SELECT "
+            + " LEFT(AF.NYILVAN, 1)   AS csoport "
+            + " ,eca.leltari AS ucsop "
+            + " , eca.azon "
+            + " , eca.enev "
+            + " , eca.brutto "
+            + " , el.devertek AS elszecs "
+            + " , el.bizonylatszam "
+            + " , el.bizonylatkelt "
+            + " , (SELECT nev FROM [dbo].[pusers] WHERE azon = el.userid) AS elkonyvelte "
+            + " FROM EGYSZTARTELESZK ESZ "
+            + " INNER JOIN EGYSZTARTSZAM eca ON ESZ.EGYSZTAZON = eca.AZON "
+            + " LEFT OUTER JOIN AFAKOD AF ON eca.ANALITIKA = AF.AFAKOD "
+            + " LEFT OUTER JOIN ESZSZAMOSIT ON ESZSZAMOSIT.EGYSZTARTAZON = eca.AZON AND ESZSZAMOSIT.HELYREALL=0 "
+            + " LEFT OUTER JOIN (SELECT di.PARTNERAZON, di.BIZONYLATAZON, di.EGYSZTARAZON, sum(di.DEVERTEK) AS DEVERTEK "
+            + " , b.BIZONYLATSZAM , b.BIZONYLATKELT, di.USERID "
+            + " FROM DEVIZAHONAP di "
+            + " INNER JOIN BIZONYLATFEJ b ON b.AZON = DI.BIZONYLATAZON AND B.BIZONYLATTIPUS = 28 "
+            + " WHERE di.EGYSZTARAZON IS NOT NULL AND di.BIZONYLATOSSZEG=1 AND b.BIZONYLATKELT<=@datumig "
+            + " GROUP BY di.PARTNERAZON, di.BIZONYLATAZON, di.EGYSZTARAZON, b.BIZONYLATKELT,b.BIZONYLATSZAM, di.USERID "
+            + " ) AS el ON ESZ.PARTNERID = el.PARTNERAZON AND ESZ.EGYSZTAZON = el.EGYSZTARAZON "
+            + " WHERE eca.AKTIV=0 AND ISNULL(ESZSZAMOSIT.DATUM,eca.BEKERULESDAT)<=@datumig ";
+            tss += System.Environment.NewLine;
+
+
+            tss += " UNION ALL ";
+            tss += System.Environment.NewLine;
+            tss += 
+            " SELECT  "
+            + " LEFT(AF.NYILVAN, 1) AS csoport "
+            + " ,eca.leltari AS ucsop "
+            + " , eca.azon "
+            + " , eca.nev AS enev "
+            + " , eca.ar1 AS brutto "
+            + " , ISNULL(ztar.szjell,0) AS elszecs "
+            + " , ztar.bizonylatszam "
+            + " , ztar.bizonylatkelt AS bizonylatkelt "
+            + " , (SELECT nev FROM [dbo].[pusers] WHERE azon = ztar.userid) AS elkonyvelte "
+            + " from EGYSZTARTELESZK ESZ " 
+            + " INNER JOIN EGYSZTARTSZAM eca ON ESZ.EGYSZTAZON = eca.AZON " 
+            + " LEFT OUTER JOIN AFAKOD AF ON eca.ANALITIKA = AF.AFAKOD "
+            + " LEFT OUTER JOIN (SELECT di.PARTNERAZON, di.BIZONYLATAZON, di.MARADVANY AS EGYSZTARAZON, di.MARADVANY AS arf, sum(di.DEVERTEK) AS DEVERTEK "
+            + " , b.BIZONYLATKELT, b.BIZONYLATSZAM, szak.jell AS szjell, di.USERID   "
+            + " FROM DEVIZAHONAP di "
+            + " INNER JOIN BIZONYLATFEJ b ON b.AZON = DI.BIZONYLATAZON AND B.BIZONYLATTIPUS = 16 "
+            + " LEFT OUTER JOIN SZAKFORG szak on szak.szak=di.MARADVANY AND szak.mezo=83 "
+            + " WHERE di.MARADVANY IS NOT NULL AND di.BIZONYLATOSSZEG=1 AND b.BIZONYLATKELT<=@datumig "
+            + " GROUP BY di.PARTNERAZON, di.BIZONYLATAZON, di.MARADVANY, di.MARADVANY, szak.jell, b.BIZONYLATKELT, b.BIZONYLATSZAM, di.USERID  ) "
+            + " AS ztar ON ESZ.PARTNERID = ztar.PARTNERAZON AND ESZ.EGYSZTAZON = CONVERT(nchar, ztar.EGYSZTARAZON)  "
+            + " WHERE eca.AKTIV=0 AND ISNULL(ESZSZAMOSIT.DATUM,eca.BEKERULESDAT)<=@datumig ";
+            tss += System.Environment.NewLine;
+            if (par.sorrend == 0) tss += "order by csoport,ucsop,azon " + System.Environment.NewLine;
+            if (par.sorrend == 1) tss += "order by azon " + System.Environment.NewLine;
+            if (par.sorrend == 2) tss += "order by enev " + System.Environment.NewLine;
+
+            return tss;
+        }
+
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public bool eselejtlista(ref Listaparams parx)
+        {
+            try
+            {
+                uo uo = new uo();
+                int colsize = 0;
+
+            Listaparams par = parx;
+                uo.bbreak = false;
+
+                kontirdataEntities ds = new kontirdataEntities(ConnString);
+
+                int userid = Convert.ToInt32(prgvar.Aktuseradat.kruserid);
+                bool ret = true;
+
+                string idoszaktol = GetIdoszakParam((int)parx.idoszak_azonosito);
+
+                uo.PDFReport = new TPDFReport(strproc.PdfDllPath(), false);
+                pdflistafejlecekkitolt(ds, ref uo.PDFReport, par, idoszaktol);
+
+                par.pdffilename = uo.PDFReport.fname;
+
+                if (par.pdfoldaltip == 0) //álló/fekvő
+                {
+                    colsize = 8;
+                }
+                else
+                {
+                    colsize = 9;
+                }
+
+                uo.PDFReport.r[1].fontsize = colsize;                
+                uo.PDFReport.r[1].fejfontstyle = 2;
+                uo.PDFReport.r[1].fejfontsize = 8;
+                uo.PDFReport.r[1].fejlecalavonal = true;
+                uo.PDFReport.r[1].oszlopokszama = 6;
+                uo.PDFReport.r[1].tablaszelesseg = 100;
+                uo.PDFReport.r[1].balmargo = 0;
+                uo.PDFReport.r[1].fejlecadat[0] = "Csoport/Út./Ccs";
+                uo.PDFReport.r[1].fejlecadat[1] = "Azonosító";
+                uo.PDFReport.r[1].fejlecadat[2] = "Név";
+                uo.PDFReport.r[1].fejlecadat[3] = "Brutto";
+                uo.PDFReport.r[1].fejlecadat[4] = "Kiadás ÁFA nélkül";
+                uo.PDFReport.r[1].fejlecadat[5] = "Bizonylatkelt";
+                uo.PDFReport.r[1].szelesseg[0] = 12;
+                uo.PDFReport.r[1].szelesseg[1] = 12;
+                uo.PDFReport.r[1].szelesseg[2] = 30;
+                uo.PDFReport.r[1].szelesseg[3] = 12;
+                uo.PDFReport.r[1].szelesseg[4] = 12;
+                uo.PDFReport.r[1].szelesseg[5] = 22;
+                uo.PDFReport.r[1].igazitas[3] = 2;
+                uo.PDFReport.r[1].igazitas[4] = 2;
+
+                string sql = this.EszkozselejtListasqlosszeallit(par);
+
+                uo.b1 = true;
+
+                var kimenet = ds.Database.SqlQuery<eszkozleltar>(sql
+                    , new SqlParameter("@datumig", par.datumig));
+                
+                uo.observable = new ObservableCollection<eszkozleltar>(kimenet);
+                uo.jx = uo.observable.Count();
+                uo.sumi = new eszkozleltar();
+                uo.sumi.brutto = 0;
+                uo.sumi.elszecs = 0;
+
+
+                kontirdotnet.ProgressDialog.ProgressDialogResult res = kontirdotnet.ProgressDialog.ProgressDialog.Execute(Application.Current.MainWindow, "Listázás ...",
+                            uo.czi,
+                        new kontirdotnet.ProgressDialog.ProgressDialogSettings(true, true, false));
+
+                uo.PDFReport.Vonalrajzol(0, 100);
+                for (int r = 0; r <= uo.PDFReport.r[1].oszlopokszama; r++)
+                {
+                    uo.PDFReport.r[1].adat[r] = string.Empty;
+                }
+                uo.PDFReport.r[1].adat[3] = String.Format(prgvar.numformat, uo.sumi.brutto);
+                uo.PDFReport.r[1].adat[4] = String.Format(prgvar.numformat, uo.sumi.brutto - uo.sumi.elszecs);
+                uo.PDFReport.r[1].fontstyle = 2;
+                uo.PDFReport.TablazatSorRajzol(1, uo.b1);
+
+                uo.PDFReport.Ujoldal();
+
+                uo.PDFReport.r[1].fontsize = colsize;
+                uo.PDFReport.r[1].oszlopokszama = 1;
+                uo.PDFReport.r[1].tablaszelesseg = 100;
+                uo.PDFReport.r[1].balmargo = 0;
+                uo.PDFReport.r[1].szelesseg[0] = 100;
+                uo.PDFReport.Soremeles(30);
+                uo.PDFReport.r[1].igazitas[0] = 1;
+                uo.PDFReport.r[1].fontstyle = 2;
+                uo.PDFReport.r[1].adat[0] = "ELEINTÉZÉSI KIMUTATÁS";
+                uo.PDFReport.TablazatSorRajzol(1, false);
+                uo.PDFReport.r[1].adat[0] = "a 4/2016 (VI.30) NGM rendelet a készletgazdálkodási szabályok II.számú mellékletében leírtak alapján";
+                uo.PDFReport.TablazatSorRajzol(1, false);
+
+                uo.PDFReport.Soremeles(10);
+                uo.PDFReport.r[1].igazitas[0] = 0;
+                uo.PDFReport.r[1].fontstyle = 0;
+                uo.PDFReport.r[1].adat[0] = String.Format("A ……………………………… Gazdasági Társaság ezúton tájékoztatja a kedves Partnert, hogy a gazdálkodási formájából adódóan időközönként felül kell vizsgáltatni a Vagyontárgyak állapotát, használhatóságát. A {0}-ig elvégzett helyszíni fizikai leltár alapján, könyv szerinti állításunkat ellenőriztük. A leltárral kapcsolatos tapasztalatok alapján arról tájékoztatjuk, hogy a felül nem vizsgált vagyontárgyak selejtezése a Vonatkozó jogszabályoknak và a belső szabályzatnak megfelelő-en {1} során megtörténik. Adóalapot csökkentő bizonylatként első számlánkban érvényesítjük."
+                , par.datumig.ToShortDateString(), par.cegnev);
+                uo.PDFReport.TablazatSorRajzol(1, false);
+                uo.PDFReport.Soremeles(1);
+                uo.PDFReport.r[1].igazitas[0] = 0;
+                uo.PDFReport.r[1].fontstyle = 0;
+                uo.PDFReport.r[1].adat[0] = "(Az adóalapot csökkentő bizonylat a selejtezés forintszámláján jelenik meg.)";
+                uo.PDFReport.TablazatSorRajzol(1, false);
+
+                uo.PDFReport.Soremeles(1);
+                uo.PDFReport.r[1].igazitas[0] = 0;
+                uo.PDFReport.r[1].fontstyle = 0;
+                uo.PDFReport.r[1].adat[0] = "Az a vagyontárgy, amelynek az a√ญ 12 hónapig´ tartó üzembehelyezési adatot nem rögzítjük és nem koordináljuk – és a selejtezésre az engedélyt a csak a 13. hónap végétől kapjuk meg – előzetesen számított értékcsökkenés adt CSOPORT szerint " ;
+                uo.PDFReport.TablazatSorRajzol(1, false);
+
+                uo.PDFReport.Soremeles(10);
+                uo.PDFReport.r[1].igazitas[0] = 0;
+                uo.PDFReport.r[1].fontstyle = 0;
+                uo.PDFReport.r[1].adat[0] = "A nem üzembe helyezett vagyontelemet önmagában nem tekintjük mesterige készletnek" + par.elnok;
+                uo.PDFReport.TablazatSorRajzol(1, false);                      
+                uo.PDFReport.Soremeles(1);
+                uo.PDFReport.r[1].igazitas[0] = 0;
+                uo.PDFReport.r[1].fontstyle = 0;
+                uo.PDFReport.r[1].adat[0] = "Az üzembe helyezhetetlen, kiselejtezett vagyontárgy napvégi maradványértéke: " + par.tag1;
+                uo.PDFReport.TablazatSorRajzol(1, false);
+                    uo.PDFReport.Soremeles(1);
+                uo.PDFReport.r[1].igazitas[0] = 0;
+                uo.PDFReport.r[1].fontstyle = 0;
+                uo.PDFReport.r[1].adat[0] = "Az üzembe helyezhetetlen, kiselejtezett vagyontárgy napvégi maradványértéke: " + par.tag2;
+                uo.PDFReport.TablazatSorRajzol(1, false);
+
+                uo.PDFReport.Soremeles(10);
+                uo.PDFReport.r[1].igazitas[0] = 0;
+                uo.PDFReport.r[1].fontstyle = 2;
+                uo.PDFReport.r[1].adat[0] = "Kiselejtezett eszközök teljes listáját melléklet tartalmazza.";
+                uo.PDFReport.TablazatSorRajzol(1, false);
+
+                uo.PDFReport.Soremeles(1);
+                uo.PDFReport.r[1].igazitas[0] = 3;
+                uo.PDFReport.r[1].fontstyle = 0;
+                uo.PDFReport.r[1].adat[0] = "Elkonyvelt eszkozok";
+                uo.PDFReport.TablazatSorRajzol(1, false);
+                
+                uo.PDFReport.Soremeles(10);
+                uo.PDFReport.r[1].igazitas[0]= 0;
+                uo.PDFReport.r[1].fontstyle = 0;
+                uo.PDFReport.r[1].adat[0] = "" + 
+                "A Selejtezési eljárásokhoz kapcsolódó okmányok biztonságos tárolásáról a Gazdálkodó szervezet gondoskodik.";
+                uo.PDFReport.TablazatSorRajzol(1, false);
+
+                uo.PDFReport.Soremeles(10);
+                uo.PDFReport.r[1].igazitas[0] = 3;
+                uo.PDFReport.r[1].fontstyle = 0;
+                uo.PDFReport.r[1].adat[0] = "Ezúton tájékoztatjuk a kedves ügyfelünket, hogy amennyiben nem ért egyet a selejtezési kimutatásunkban szereplő adatokkal, bizonylattal, számlával kapcsolatos adatokkal, vagyontárgyakkal, civil szervezet, oktatási intézmény, képzési intézmény, nevelési intézmény perceptuális véleményéving" +
+                    " – Amennyiben nem ért egyet azzal, hogy a selejtezésre váró vagyonelemhez kapcsolódó számlán az egyszerűsített selejtezés szerint önkényesen egy összegű számlaként bekönyveltük, hanem egyenként lebontásban igényli, a benyújtott leltárról a sorszámot felírva, a sorszámhoz tartozó forintértéket, a sorszámhoz tartozó nevesítés, a készletként nem kezelt háztartási állomány névsoron feltüntetve 20-5 munkanapig szíveskedjen velünk kapcsolatba lépni, amennyiben 20 munkanap alatt jelzést nem kap tőlünk, akkor a kibocsátott számla a megosztott forintösszegében is az„egyszerűsített” selejtezési”-kimutatás szerint kerül megjelenítésre. Selejtezhetetlen, kifutó, jó állapotú hadi álláspontján készletek esetében a gyártó által közzétett gyárilag tényleges rögzített – és ez egyben jogi szabályozáshoz kapcsolódó kérdéskör is –maradványértéke a napvégi maradványérték – árhoz tipikusan hosszabb üzemelhetőségi időszak lehetséges.";
+                uo.PDFReport.TablazatSorRajzol(1, false);
+
+                uo.PDFReport.Soremeles(10);
+                uo.PDFReport.r[1].igazitas[0] = 0;
+                uo.PDFReport.r[1].fontstyle = 0;
+                uo.PDFReport.r[1].adat[0] = "" +
+                "A negatív selejtezési tételek összege:";
+                uo.PDFReport.TablazatSorRajzol(1, false);
+                uo.PDFReport.Soremeles(1);
+                uo.PDFReport.r[1].igazitas[0] = 0;
+                uo.PDFReport.r[1].fontstyle = 0;
+                uo.PDFReport.r[1].adat[0] = "" +
+                "A selejtezési tételek összege: " +
+                String.Format(prgvar.numformat, uo.sumi.brutto - uo.sumi.elszecs);
+                uo.PDFReport.TablazatSorRajzol(1, false);
+
+                uo.PDFReport.Soremeles(1);
+                uo.PDFReport.r[1].igazitas[0] = 0;
+                uo.PDFReport.r[1].fontstyle = 0;
+                uo.PDFReport.r[1].adat[0] = "" +
+                "A kiselejtezésre kerülő vagyontárgyak – eszközök maradványértéke maradványértéke: " +
+                string.Format(prgvar.numformat, uo.sumi.brutto);
+                uo.PDFReport.TablazatSorRajzol(1, false);
+
+                uo.PDFReport.Soremeles(10);
+                uo.PDFReport.r[1].igazitas[0] = 0;
+                uo.PDFReport.r[1].fontstyle = 2;
+                uo.PDFReport.r[1].adat[0] = "" +
+                "A kiselejtezési csoportosítási –átvételi listák aljára kerülnek az összesítők.";
+                uo.PDFReport.TablazatSorRajzol(1, false);
+
+                uo.PDFReport.Soremeles(1);
+                uo.PDFReport.r[1].igazitas[0] = 3;
+                uo.PDFReport.r[1].fontstyle = 0;
+                uo.PDFReport.r[1].adat[0] = "Napvégi marading érték nem minášľ készlet maradvány nélkül";
+                uo.PDFReport.TablazatSorRajzol(1, false);
+
+                uo.PDFReport.Soremeles(30);
+
+                uo.PDFReport.r[1].fontsize = colsize;
+                uo.PDFReport.r[1].oszlopokszama = 3;
+                uo.PDFReport.r[1].tablaszelesseg = 100;
+                uo.PDFReport.r[1].balmargo = 0;
+                uo.PDFReport.r[1].szelesseg[0] = 33.33;
+                uo.PDFReport.r[1].szelesseg[1] = 33.33;
+                uo.PDFReport.r[1].szelesseg[2] = 33.33;
+                uo.PDFReport.r[1].igazitas[0] = 1;
+                uo.PDFReport.r[1].igazitas[1] = 1;
+                uo.PDFReport.r[1].igazitas[2] = 1;
+                uo.PDFReport.r[1].adat[0] = "Dr. Minta Péter";
+                uo.PDFReport.r[1].adat[1] = "Dr. Minta Péter";
+                uo.PDFReport.r[1].adat[2] = "Dr. Minta Péter";
+                uo.PDFReport.TablazatSorRajzol(1, false);
+
+                uo.PDFReport.r[1].adat[0] = "...................................";
+                uo.PDFReport.r[1].adat[1] = "...................................";
+                uo.PDFReport.r[1].adat[2] = "...................................";
+                uo.PDFReport.TablazatSorRajzol(1, false);
+                
+                uo.PDFReport.Veglegesit();
+                uo.PDFReport.kellsave = true;
+                byte[] upl = new byte[1];
+                uo.PDFReport.pdfSave(ref upl);
+
+                par.pdffilename = uo.PDFReport.fname;
+
+                return ret && !(uo.bbreak);
+
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public int FileDownLoadService(short tipus,int ev,ref string tpath,DateTime? d2)
+        {
+
+            try
+            {
+                kontirdotnet.FVService.IFVService client = new kontirdotnet.FVService.FVServiceClient("BasicHttpBinding_IFVService");
+
+                kontirdotnet.FVService.DownloadRequest dr = new kontirdotnet.FVService.DownloadRequest();
+                dr.RegkodMd5 = strproc.Md5AddSecret("RegSTP" + prgvar.Cegnyitasbolcegadat.Reg);
+                dr.PrgKod = prgvar.Regkod;
+                dr.DateD2 = d2;
+                dr.Tipus = tipus;
+                dr.Ev = ev;
+                dr.Licenszkod= prgvar.Cegnyitasbolcegadat.Licenszkod;
+
+                kontirdotnet.FVService.RemoteFileInfo rf = new kontirdotnet.FVService.RemoteFileInfo();
+
+                if (string.IsNullOrEmpty(tpath)) tpath = strproc.Teljesutvonal(Environment.GetEnvironmentVariable("TEMP"));
+
+                rf = client.DownloadFile(dr);
+
+                string fn = System.IO.Path.GetFileName(rf.FileName ?? string.Empty);
+
+                if (string.IsNullOrEmpty(System.IO.Path.GetExtension(fn))) fn += ".zip";
+
+                if (rf.Status == 0)
+                {
+                    using (System.IO.FileStream fileStream = System.IO.File.Create(tpath + fn))
+                    {
+                        rf.FileByteStream.CopyTo(fileStream);
+                    }
+                }
+
+                tpath = tpath + fn;
+
+                return rf.Status;
+
+
+            }
+            catch
+            {
+
+                return -2;
+            }
+
+        }
+
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public DateTime FrissitInfoService(short tipus, int ev, ref string leiras, int lkod=0)
+        {
+            DateTime dt= DateTime.MinValue;
+
+            try
+            {
+                kontirdotnet.FVService.IFVService client = new kontirdotnet.FVService.FVServiceClient();
+
+                kontirdotnet.FVService.DownloadRequest dr = new kontirdotnet.FVService.DownloadRequest();
+                dr.RegkodMd5 = strproc.Md5AddSecret("RegSTP" + prgvar.Cegnyitasbolcegadat.Reg);
+                dr.PrgKod = prgvar.Regkod;
+                dr.DateD2 = null;
+                dr.Tipus = tipus;
+                dr.Ev = ev;
+                dr.Licenszkod = lkod;
+
+                kontirdotnet.FVService.FrissitInfoResponse rf = new kontirdotnet.FVService.FrissitInfoResponse();
+
+                rf = client.FrissitInfo(dr);
+
+                leiras = rf.FrissitesSzoveg;
+
+                if (rf.Status == 0)
+                {
+                    dt = rf.UtolsoFrissitDat;
+                }
+
+
+                return dt;
+
+            }
+            catch
+            {
+
+                return dt;
+            }
+
+        }
+
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public DateTime FrissitInfoServiceSzolg(short tipus, int ev, ref string leiras, int lkod = 0)
+        {
+            DateTime dt= DateTime.MinValue;
+
+            try
+            {
+                kontirdotnet.FVService.IFVService client = new kontirdotnet.FVService.FVServiceClient("BasicHttpBinding_IFVService");
+
+                kontirdotnet.FVService.DownloadRequest dr = new kontirdotnet.FVService.DownloadRequest();
+                dr.RegkodMd5 = strproc.Md5AddSecret("RegSTP" + prgvar.Cegnyitasbolcegadat.Reg);
+                dr.PrgKod = prgvar.Regkod;
+                dr.DateD2 = null;
+                dr.Tipus = tipus;
+                dr.Ev = ev;
+                dr.Licenszkod =lkod;
+
+                kontirdotnet.FVService.SzolgBerlesInfoResponse rf = client.SzolgBerlesInfo(dr);
+
+                if (rf.Status == 0)
+                    dt = rf.LejaratiDatum;
+
+
+                return dt;
+
+            }
+            catch (Exception)
+            {
+
+                return dt;
+            }
+
+        }
+
+
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public List<kontirsavdisplay> Torlesinaplo(string sql)
+        {
+            using (kontirdataEntities ds = new kontirdataEntities(ConnString))
+            {
+                var query = ds.Database.SqlQuery<kontirsavdisplay>(sql, Array.Empty<object>());
+                List<kontirsavdisplay> lista = new List<kontirsavdisplay>();
+                foreach (var item in query)
+                {
+                    kontirsavdisplay sor = new kontirsavdisplay();
+                    sor.afagyujt = item.afagyujt;
+                    sor.afatipid = item.afatipid;
+                    sor.devrovnev = item.devrovnev;
+                    sor.bankid = item.bankid;
+                    sor.rogzdat = item.rogzdat;
+                    sor.vegleges = item.vegleges;
+                    sor.bizonylatid = item.bizonylatid;
+                    sor.kipontoz = item.kipontoz;
+                    sor.sorszam = item.sorszam;
+                    sor.kruserid = item.kruserid;
+                    sor.valos = item.valos;
+                    sor.hivjell = item.hivjell;
+                    sor.afabais = item.afabais;
+                    sor.pbiz = item.pbiz;
+                    sor.fdat = item.fdat;
+                    sor.devarf = item.devarf;
+                    sor.arfolyam = item.arfolyam;
+                    sor.afadat = item.afadat;
+                    sor.kerekit = item.kerekit;
+                    sor.devnetto = item.devnetto;
+                    sor.devafa = item.devafa;
+                    sor.devertek = item.devertek;
+                    sor.s95 = item.s95;
+                    sor.s90 = item.s90;
+                    sor.s85 = item.s85;
+                    sor.partnerid = item.partnerid;
+                    sor.s70 = item.s70;
+                    sor.s65 = item.s65;
+                    sor.s60 = item.s60;
+                    sor.s55 = item.s55;
+                    sor.s50 = item.s50;
+                    sor.s45 = item.s45;
+                    sor.s40 = (item.s40 ?? string.Empty).Trim();
+                    sor.s35 = (item.s35 ?? string.Empty).Trim();
+                    sor.s30 = item.s30;
+                    sor.s27 = item.s27;
+                    sor.s25 = item.s25;
+                    sor.s20 = item.s20;
+                    sor.s05 = item.s05;
+                    sor.sorazonosito = item.sorazonosito;
+                    sor.programkod = item.programkod;
+                    sor.fiokkod = item.fiokkod;
+                    sor.konyvtip = item.konyvtip;
+                    sor.kulcs = item.kulcs;
+                    sor.idoszak_azonosito = item.idoszak_azonosito;
+                    sor.pnev = ((item.partnerid != 0) ? item.pnev : item.s50);
+                    sor.netto = ((!(item.devrovnev == "HUF")) ? Convert.ToDecimal(item.devnetto) : Convert.ToDecimal(item.s65));
+                    sor.brutto = ((!(item.devrovnev == "HUF")) ? Convert.ToDecimal(item.devertek) : Convert.ToDecimal(item.s60));
+                    sor.konyvtipdispl = strproc.KonyvtipToString(item.konyvtip ?? 0);
+                    sor.tart = item.tart;
+                    sor.kov = item.kov;
+                    sor.jelleg = item.jelleg;
+                    sor.fvan = ((item.fc == 0) ? "F" : "S");
+                    sor.deldat = item.deldat;
+                    lista.Add(sor);
+                }
+                return lista;
+            }
+        }
+
+
+    }
+}

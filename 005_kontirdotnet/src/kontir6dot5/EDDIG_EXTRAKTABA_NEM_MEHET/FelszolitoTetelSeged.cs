@@ -1,0 +1,28 @@
+using System;
+
+namespace kontirdotnet
+{
+    public class FelszolitoTetelSeged
+    {
+        public int partnerid { get; set; }
+        public string nev { get; set; }
+        public DateTime? bizkelt { get; set; }
+        public string bszamstr { get; set; }
+        public DateTime? fizhat { get; set; }
+        public decimal? osszeg { get; set; }
+        public string devrovnev { get; set; }
+        public string bszam { get; set; }
+        public int bizid { get; set; }
+    }
+    public class kinekkelfelszolito
+    {
+        public int partnerid { get; set; }
+        public string nev { get; set; }
+        public decimal? osszeg { get; set; }
+        public string devrovnev { get; set; }
+    }
+    public class mennyi
+    {
+        public int darab { get; set; }
+    }
+}

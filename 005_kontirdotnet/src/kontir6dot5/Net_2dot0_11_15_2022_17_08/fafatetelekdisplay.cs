@@ -1,0 +1,7 @@
+namespace kontirdotnet
+{
+    public class fafatetelekdisplay : fafaadatok
+    {
+        public string vtsznev { get; set; }
+    }
+}

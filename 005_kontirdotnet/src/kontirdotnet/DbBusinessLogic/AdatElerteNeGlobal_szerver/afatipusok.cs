@@ -1,0 +1,11 @@
+using System;
+
+namespace kontirdotnet
+{
+    public partial class afatipusok
+    {
+        public int afatipusid { get; set; }
+        public string afatipus_nev { get; set; }
+        public Nullable<short> hasznalt { get; set; }
+    }
+}

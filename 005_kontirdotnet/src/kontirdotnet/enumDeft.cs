@@ -1,0 +1,25 @@
+namespace kontirdotnet
+{
+    public enum csvCellState
+    {
+        texNotUsed = 0,
+        texInteger = 1,
+        texFloat = 2,
+        texString = 3,
+        texBoolean = 4,
+        texDateTime = 5
+    }
+
+    public enum kontirstate
+    {
+        koBizKontIns = 0,
+        koBizModi = 1,
+        koBizCsere = 2,
+        koKontIns = 3,
+        koKontModi = 4,
+        koFelbIns = 5,
+        koFelbModi = 6,
+        koNorm = 7,
+        koBizIns = 8
+    }
+}

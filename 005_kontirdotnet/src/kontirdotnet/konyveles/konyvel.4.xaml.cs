@@ -1,0 +1,482 @@
+using kontirdotnet.lap;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Input;
+using Microsoft.SqlServer.Management.Common;
+using Microsoft.SqlServer.Management.Smo;
+using kontirdotnet.transzfer;
+
+namespace kontirdotnet.konyveles
+
+
+{
+	/// <summary>
+	/// Interaction logic for konyvel.xaml
+	/// </summary>
+	public partial class konyvel : Window
+	{
+		private void btnlist_Click(object sender, RoutedEventArgs e)
+		{
+
+
+			Listaparams p = new Listaparams();
+			p.kvkell = strproc.FindBooleanParam(Hpparam, "mbparams_ListaKVKell", false);
+			p.khkell = strproc.FindBooleanParam(Hpparam, "mbparams_ListaKHKell", false);
+			p.mkell = strproc.FindBooleanParam(Hpparam, "mbparams_ListaMKell", false);
+			p.fokonyviszamtol = Penztar_Bank_Fsz;
+			p.idoszak_azonosito = iid;
+			p.devpenztare = Devpenztar_e;
+			p.devbanke = Devbank_e;
+			p.asc = asc;
+			p.sorrendoszlop = sortHeader;
+			p.sorszamis = sorszamkell;
+
+			if (dbclient.Fioklista(konyvtip, fiok, 0, ref p))
+				prgvar.PdfView(p.pdffilename, false);
+
+
+		}
+
+		private void btnlistexcel_Click(object sender, RoutedEventArgs e)
+		{
+
+
+			Listaparams p = new Listaparams();
+			p.kvkell = strproc.FindBooleanParam(Hpparam, "mbparams_ListaKVKell", false);
+			p.khkell = strproc.FindBooleanParam(Hpparam, "mbparams_ListaKHKell", false);
+			p.mkell = strproc.FindBooleanParam(Hpparam, "mbparams_ListaMKell", false);
+			p.fokonyviszamtol = Penztar_Bank_Fsz;
+			p.idoszak_azonosito = iid;
+			p.devpenztare = Devpenztar_e;
+			p.devbanke = Devbank_e;
+			p.asc = asc;
+			p.sorrendoszlop = sortHeader;
+			p.sorszamis = sorszamkell;
+			if (dbclient.FioklistaExcel(konyvtip, fiok, 0, ref p))
+				prgvar.ListaView(p.pdffilename, 1);
+
+
+		}
+
+		private void btnfinis_Click(object sender, RoutedEventArgs e)
+		{
+
+			string err = string.Empty;
+			bool ciak = Osszescheck(ref err);
+			if (ciak)
+			{
+				errorPopup jform = new errorPopup(err, "Érvénytelen esetek miatt a könyvelt bizonylatban nincs mentés");
+				jform.ShowDialog();
+				return;
+			}
+
+			veglegesitdialog vform = new veglegesitdialog();
+			vform.Owner = this;
+			vform.o = dbclient.Ellenorzovegosszeg(konyvtip, fiok, Penztar_Bank_Fsz, (konyvtip == 1 && Devpenztar_e || (konyvtip == 2 && Devbank_e)));
+			vform.ShowDialog();
+			if (vform.DialogResult.HasValue && vform.DialogResult.Value)
+			{
+
+				Listaparams p = new Listaparams();
+				bool nyomtatas = false;
+				p.kvkell = strproc.FindBooleanParam(Hpparam, "mbparams_ListaKVKell", false);
+				p.khkell = strproc.FindBooleanParam(Hpparam, "mbparams_ListaKHKell", false);
+				p.mkell = strproc.FindBooleanParam(Hpparam, "mbparams_ListaMKell", false);
+				p.fokonyviszamtol = Penztar_Bank_Fsz;
+				p.idoszak_azonosito = iid;
+				p.devpenztare = Devpenztar_e;
+				p.devbanke = Devbank_e;
+				if (dbclient.Fioklista(konyvtip, fiok, 1, ref p))
+					nyomtatas = true;
+
+
+
+				bool realnyomtatas = (nyomtatas && vform.listakell.IsChecked.GetValueOrDefault());
+
+
+				err = string.Empty;
+				bool jo = dbclient.veglegesitfiok(konyvtip, fiok, Penztar_Bank_Fsz, ref err, iid);
+				if (!jo)
+				{
+					errorPopup jform = new errorPopup(err, "Végleges mentés nem történt meg, hiba jött!");
+					jform.ShowDialog();
+				}
+				else
+				{
+					aktbizonylatid = 0;
+					BizonylatGridfrissit(true);
+					MessageBox.Show("Mentés véglegesült!");
+					if (realnyomtatas)
+						prgvar.PdfView(p.pdffilename, false);
+
+
+				}
+
+
+			}
+		}
+
+		private void comboBoxidoszak_SelectionChanged(object sender, SelectionChangedEventArgs e)
+		{
+			if (Tools)
+			{
+				if (comboBoxidoszak.SelectedItem != null)
+				{
+					if (iid != (comboBoxidoszak.SelectedItem as idoszakwidthparams).idoszak_azonosito)
+					{
+
+						iid = (comboBoxidoszak.SelectedItem as idoszakwidthparams).idoszak_azonosito;
+						Torzsekfeltolt();
+
+						BizonylatGridfrissit(true);
+					}
+
+					s05from.SelectedDate = (comboBoxidoszak.SelectedItem as idoszakwidthparams).idoszak_kezdete;
+					s05to.SelectedDate = (comboBoxidoszak.SelectedItem as idoszakwidthparams).idoszak_vege;
+				}
+			}
+		}
+
+		private void btnkereso_Click(object sender, RoutedEventArgs e)
+		{
+
+			LayoutRoot.Visibility = Visibility.Collapsed;
+			reszleteskeres.Visibility = Visibility.Visible;
+		}
+
+		private void btnvisszaakonyveleshez_Click(object sender, RoutedEventArgs e)
+		{
+
+			LayoutRoot.Visibility = Visibility.Visible;
+			reszleteskeres.Visibility = Visibility.Collapsed;
+		}
+
+		private static string Sqlszoveg(string szoveg)
+		{
+			return szoveg.Replace("'", "''");
+		}
+
+		private void btnvszur_Click(object sender, RoutedEventArgs e)
+		{
+			string stat = string.Empty;
+
+			stat += "SELECT  ID " + System.Environment.NewLine;
+			stat += " ,KONYVTIP " + System.Environment.NewLine;
+			stat += " ,FIOKKOD " + System.Environment.NewLine;
+			stat += " ,CASE WHEN MEZO25 IS NOT NULL THEN 'KH' ELSE CASE WHEN MEZO35 IS NULL AND MEZO40 IS NULL THEN 'KV' ELSE " + System.Environment.NewLine;
+			stat += " CASE WHEN (select count(id) FROM KONTIRSAVDATA K16 " + System.Environment.NewLine;
+			stat += " WHERE K16.KONYVTIP = K.KONYVTIP AND K16.FIOKKOD = K.FIOKKOD AND K16.OLDALSORSZAM = K.OLDALSORSZAM AND K16.SORSZAM = K.SORSZAM " + System.Environment.NewLine;
+			stat += " AND  K16.MEZO16 IN ('481','482','461','462')) > 0  THEN 'M'  " + System.Environment.NewLine;
+			stat += " ELSE 'TK' END END END AS MTIPUS" + System.Environment.NewLine;
+			stat += " ,IDOSZAK_AZONOSITO " + System.Environment.NewLine;
+			stat += " ,1 AS BIZTIP " + System.Environment.NewLine;
+			stat += " ,OLDALSORSZAM " + System.Environment.NewLine;
+			stat += " ,KONYVELESEBIZSZAM " + System.Environment.NewLine;
+			stat += " ,BIZONYLATDAT " + System.Environment.NewLine;
+			stat += " ,VISSZONT_FELBONTOTT" + System.Environment.NewLine;
+			stat += " FROM KONTIRSAVDATA K " + System.Environment.NewLine;
+			stat += "Where " + System.Environment.NewLine;
+			stat += " OLDALSORSZAM = SORSZAM " + System.Environment.NewLine;
+			if (konyvtipkell.IsChecked == true)
+			{
+				string kvtipter = string.Empty;
+				if (konyvtip1.IsChecked == true) kvtipter += "1,";
+				if (konyvtip2.IsChecked == true) kvtipter += "2,";
+				if (konyvtip3.IsChecked == true) kvtipter += "3,";
+				if (konyvtip4.IsChecked == true) kvtipter += "4,";
+				if (konyvtip5.IsChecked == true) kvtipter += "5,";
+				if (konyvtip6.IsChecked == true) kvtipter += "6,";
+				if (konyvtip7.IsChecked == true) kvtipter += "7,";
+				if (kvtipter.Length > 0) kvtipter = kvtipter.Substring(0, kvtipter.Length - 1);
+				if (!string.IsNullOrEmpty(kvtipter))
+					stat += " AND KONYVTIP IN (" + kvtipter + ")" + System.Environment.NewLine;
+			}
+			if (s05kell.IsChecked == true)
+			{
+				stat += " AND BIZONYLATDAT BETWEEN '" + (s05from.SelectedDate ?? DateTime.Today).ToString("yyyy-MM-dd") + "' AND '" + (s05to.SelectedDate ?? DateTime.Today).ToString("yyyy-MM-dd") + "'" + System.Environment.NewLine;
+			}
+			if (s35kell.IsChecked == true && !string.IsNullOrEmpty(s35szur.Text))
+			{
+				stat += " AND MEZO35 LIKE '%" + Sqlszoveg(s35szur.Text) + "%'" + System.Environment.NewLine;
+
+			}
+			if (s40kell.IsChecked == true && !string.IsNullOrEmpty(s40szur.Text))
+			{
+				stat += " AND MEZO40 LIKE '%" + Sqlszoveg(s40szur.Text) + "%'" + System.Environment.NewLine;
+
+			}
+			if (s25kell.IsChecked == true && !string.IsNullOrEmpty(s25szur.Text))
+			{
+				stat += " AND (" + System.Environment.NewLine;
+				stat += " MEZO25 IN (select MEZO01 from KONTIRPNEVTORZS WHERE MEZO02 LIKE '%" + Sqlszoveg(s25szur.Text) + "%' and KONYVTIP = 1 AND FIOKKOD = 1)" + System.Environment.NewLine;
+				stat += " OR MEZO25 IN (select MEZO01 from KONTIRPNEVTORZS WHERE MEZO03 LIKE '%" + Sqlszoveg(s25szur.Text) + "%' AND KONYVTIP = 1 AND FIOKKOD = 1) " + System.Environment.NewLine;
+				stat += " OR MEZO25 IN (select MEZO01 from KONTIRPNEVTORZS WHERE MEZO06 LIKE '%" + Sqlszoveg(s25szur.Text) + "%' AND KONYVTIP = 1 AND FIOKKOD = 1)) " + System.Environment.NewLine;
+			}
+			if (s27kell.IsChecked == true && !string.IsNullOrEmpty(s27szur.Text))
+			{
+				stat += " AND (" + System.Environment.NewLine;
+				stat += " MEZO27 IN (select MEZO01 from KONTIRPNEVTORZS WHERE MEZO02 LIKE '%" + Sqlszoveg(s27szur.Text) + "%' and KONYVTIP = 2 AND FIOKKOD = 1)" + System.Environment.NewLine;
+				stat += " OR MEZO27 IN (select MEZO01 from KONTIRPNEVTORZS WHERE MEZO03 LIKE '%" + Sqlszoveg(s27szur.Text) + "%' AND KONYVTIP = 2 AND FIOKKOD = 1) " + System.Environment.NewLine;
+				stat += " OR MEZO27 IN (select MEZO01 from KONTIRPNEVTORZS WHERE MEZO06 LIKE '%" + Sqlszoveg(s27szur.Text) + "%' AND KONYVTIP = 2 AND FIOKKOD = 1)) " + System.Environment.NewLine;
+			}
+			if (s30kell.IsChecked == true && !string.IsNullOrEmpty(s30szur.Text))
+			{
+				stat += " AND MEZO30 LIKE '%" + Sqlszoveg(s30szur.Text) + "%'" + System.Environment.NewLine;
+
+			}
+			if (pnevkell.IsChecked == true && !string.IsNullOrEmpty(pnevszur.Text))
+			{
+				stat += " AND PNEV LIKE '%" + Sqlszoveg(pnevszur.Text) + "%'" + System.Environment.NewLine;
+
+			}
+			if (sorszamszurkell.IsChecked == true && !string.IsNullOrEmpty(sorszamszur.Text))
+			{
+				stat += " AND KONYVELESEBIZSZAM LIKE '%" + Sqlszoveg(sorszamszur.Text) + "%'" + System.Environment.NewLine;
+
+			}
+			if (s60kell.IsChecked == true)
+			{
+				stat += " AND MEZO60 BETWEEN " + nums60.Value.ToString().Replace(',', '.') + " AND " + nums60ig.Value.ToString().Replace(',', '.') + System.Environment.NewLine;
+
+			}
+			if (devbruttokell.IsChecked == true)
+			{
+				stat += " AND DEVBRUTTO BETWEEN " + numdevbrutto.Value.ToString().Replace(',', '.') + " AND " + numdevbruttoig.Value.ToString().Replace(',', '.') + System.Environment.NewLine;
+
+			}
+			using (new StackedCursorOverride(Cursors.Wait))
+			{
+				dgItemskeres.ItemsSource = dbclient.Reszleteskeres(stat);
+			}
+			if ((dgItemskeres.ItemsSource as List<kontirsavdisplay>).Count > 0)
+			{
+				dgItemskeres.SelectedIndex = 0;
+			}
+		}
+
+		private void btnkonyveleshezugrik_Click(object sender, RoutedEventArgs e)
+		{
+			kontirsavdisplay akt = dgItemskeres.SelectedItem as kontirsavdisplay;
+			if (akt == null) return;
+			Konyveleshezugrik(akt);
+			btnvisszaakonyveleshez_Click(btnvisszaakonyveleshez, null);
+			dgItemsbiz.ScrollIntoView(dgItemsbiz.SelectedItem, dgItemsbiz.Columns[0]);
+			dgItemssave.ScrollIntoView(dgItemssave.SelectedItem, dgItemssave.Columns[0]);
+			dgItemsbiz.UpdateLayout();
+		}
+
+		private void Konyveleshezugrik(kontirsavdisplay akt)
+		{
+			cbkonyvtip.SelectionChanged -= cbkonyvtip_SelectionChanged;
+			cbfiok.SelectionChanged -= cbkonyvtip_SelectionChanged;
+			cbpenztarak.SelectionChanged -= cbkonyvtip_SelectionChanged;
+			cbbankok.SelectionChanged -= cbkonyvtip_SelectionChanged;
+			cbkonyvtip.SelectionChanged -= cbkonyvtip_SelectionChanged;
+			cbfiok.SelectionChanged -= cbkonyvtip_SelectionChanged;
+			cbpenztarak.SelectionChanged -= cbkonyvtip_SelectionChanged;
+			cbbankok.SelectionChanged -= cbkonyvtip_SelectionChanged;
+
+			if (akt.idoszak_azonosito != iid)
+			{
+				foreach (idoszakwidthparams item in comboBoxidoszak.ItemsSource as List<idoszakwidthparams>)
+				{
+					if (item.idoszak_azonosito == akt.idoszak_azonosito)
+					{
+						comboBoxidoszak.SelectionChanged -= comboBoxidoszak_SelectionChanged;
+						comboBoxidoszak.SelectedItem = item;
+						iid = item.idoszak_azonosito;
+						Torzsekfeltolt();
+						comboBoxidoszak.SelectionChanged += comboBoxidoszak_SelectionChanged;
+					}
+				}
+			}
+			if (akt.konyvtip == 1)
+			{
+				var x = (cbpenztarak.ItemsSource as List<szamlatukor>).Find(delegate (szamlatukor sz)
+				{
+					return sz.foszamlaszam_fszk == akt.MEZO25;
+				});
+				if (x != null) cbpenztarak.SelectedItem = x;
+			}
+			if (akt.konyvtip == 2)
+			{
+				var x = (cbbankok.ItemsSource as List<szamlatukor>).Find(delegate (szamlatukor sz)
+				{
+					return sz.foszamlaszam_fszk == akt.MEZO27;
+				});
+				if (x != null) cbbankok.SelectedItem = x;
+			}
+			cbkonyvtip.SelectedIndex = (akt.konyvtip ?? 1) - 1;
+			cbfiok.SelectedIndex = (akt.fiokkod ?? 1) - 1;
+			fiok = akt.fiokkod ?? 1;
+			cbkonyvtip_SelectionChanged(cbkonyvtip, null);
+			aktbizonylatid = akt.bizonylatid;
+			aktkulcs = akt.kulcs;
+			var x2 = (dgItemsbiz.ItemsSource as List<bizonylatdisplay>).Find(delegate (bizonylatdisplay sz)
+			{
+				return sz.KULCS == akt.kulcs;
+			});
+			if (x2 != null)
+			{
+
+				dgItemsbiz.SelectedItem = x2;
+				dgItemsbiz.UpdateLayout();
+				dgItemsbiz.ScrollIntoView(dgItemsbiz.SelectedItem, dgItemsbiz.Columns[0]);
+				dgItemsbiz_SelectionChanged(null, null);
+				aktkulcs = akt.kulcs;
+				var x3 = (dgItemssave.ItemsSource as List<kontirsavdisplay>).Find(delegate (kontirsavdisplay sz)
+				{
+					return sz.KULCSCS == akt.kulcscs;
+				});
+				if (x3 != null)
+				{
+
+					dgItemssave.SelectedItem = x3;
+					dgItemssave.UpdateLayout();
+					dgItemssave.ScrollIntoView(dgItemssave.SelectedItem, dgItemssave.Columns[0]);
+				}
+
+			}
+
+
+			cbpenztarak.SelectionChanged += cbkonyvtip_SelectionChanged;
+			cbbankok.SelectionChanged += cbkonyvtip_SelectionChanged;
+		}
+
+		private void btnfelbontkeres_Click(object sender, RoutedEventArgs e)
+		{
+			kontirsavdisplay akt = dgItemskeres.SelectedItem as kontirsavdisplay;
+			if (akt == null) return;
+			Felbontasindit(false, akt);
+		}
+
+		private void btnexport_Click(object sender, RoutedEventArgs e)
+		{
+			auditexport aux = new auditexport();
+			if (aux.ExportFileOpen())
+			{
+				bool ok = false;
+				using (new StackedCursorOverride(Cursors.Wait))
+				{
+					ok = aux.Export(iid);
+				}
+				if (!ok)
+				{
+					MessageBox.Show("Export kész, de hiba történt átvitel közben, ezért a tábla létrehozása nem véglegesül!");
+				}
+				else
+				{
+					MessageBox.Show("Export véglegesítve.");
+				}
+
+			}
+		}
+
+		private void btnamortizacio_Click(object sender, RoutedEventArgs e)
+		{
+			amortizacio form = new amortizacio();
+			form.Owner = this;
+			form.iid = iid;
+
+			form.ShowDialog();
+			if (form.DialogResult ?? false)
+			{
+				DateTime Datum = form.datum.SelectedDate ?? DateTime.Today;
+
+				string hibaszov = string.Empty;
+				int aktbizid = 0;
+				bool ok = false;
+				using (new StackedCursorOverride(Cursors.Wait))
+				{
+					if (form.cbkis.IsChecked == false)
+					{
+
+						ok = dbclient.AmortizacioLinearis(Datum, ref hibaszov, fiok, ref aktbizid, form.cbakt.IsChecked == true);
+					}
+					else
+					{
+						ok = dbclient.AmortizacioKisosszegu(Datum, ref hibaszov, fiok, ref aktbizid, form.cbakt.IsChecked == true);
+					}
+				}
+				if (!ok)
+				{
+					if (string.IsNullOrEmpty(hibaszov))
+					{
+						MessageBox.Show("Amortizáció nem volt elérhető");
+					}
+					else
+					{
+						errorPopup jform = new errorPopup(hibaszov, "Amortizáció nem volt elérhető!");
+						jform.ShowDialog();
+					}
+
+				}
+				else
+				{
+					MessageBox.Show("Amortizáció megtörtént.");
+					aktbizonylatid = aktbizid;
+					BizonylatGridfrissit(true);
+
+				}
+
+
+
+
+			}
+
+		}
+
+		private void btnkivezetés_Click(object sender, RoutedEventArgs e)
+		{
+			kivezetes form = new kivezetes();
+			form.Owner = this;
+			form.iid = iid;
+
+			form.ShowDialog();
+			if (form.DialogResult ?? false)
+			{
+				DateTime Datum = form.datum.SelectedDate ?? DateTime.Today;
+				string hibaszov = string.Empty;
+				int aktbizid = 0;
+				bool ok = false;
+				if (dbclient.Amortizaciomarvan(Datum, form.eszk.Text))
+				{
+					MessageBox.Show("Amortizáció már jött az eszközre!");
+				}
+				else
+				{
+					using (new StackedCursorOverride(Cursors.Wait))
+					{
+						ok = dbclient.Kivezetes(Datum, ref hibaszov, fiok, ref aktbizid, form.eszk.Text, form.akkeszkozkod, form.akkeszkoznev);
+					}
+
+
+					if (!ok)
+					{
+						if (string.IsNullOrEmpty(hibaszov))
+						{
+							MessageBox.Show("Kivezetés nem volt elérhető");
+						}
+						else
+						{
+							errorPopup jform = new errorPopup(hibaszov, "Kivezetés nem volt elérhető!");
+							jform.ShowDialog();
+						}
+
+					}
+					else
+					{
+						MessageBox.Show("Kivezetés megtörtént.");
+						aktbizonylatid = aktbizid;
+						BizonylatGridfrissit(true);
+
+					}
+				}
+			}
+		}
+	}
+}

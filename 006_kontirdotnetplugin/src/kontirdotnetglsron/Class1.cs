@@ -1,0 +1,6 @@
+namespace kontirdotnetpluginglsron
+{
+    public class PluginStub
+    {
+    }
+}
