@@ -1,0 +1,53 @@
+namespace kontirdotnet.Properties
+{
+    /// <summary>
+    /// A strongly-typed resource class, for looking up localized strings, etc.
+    /// </summary>
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    internal class Resources
+    {
+        private static global::System.Resources.ResourceManager resourceMan;
+
+        private static global::System.Globalization.CultureInfo resourceCulture;
+
+        internal Resources()
+        {
+        }
+
+        internal static global::System.Resources.ResourceManager ResourceManager
+        {
+            get
+            {
+                if (object.ReferenceEquals(resourceMan, null))
+                {
+                    resourceMan = new global::System.Resources.ResourceManager("kontirdotnet.Properties.Resources", typeof(Resources).Assembly);
+                }
+                return resourceMan;
+            }
+        }
+
+        internal static global::System.Globalization.CultureInfo Culture
+        {
+            get { return resourceCulture; }
+            set { resourceCulture = value; }
+        }
+
+        /// <summary>
+        /// The Spire licence key handed to Spire.License.LicenseProvider.
+        /// </summary>
+        internal static string Spirelic0
+        {
+            get { return ResourceManager.GetString("Spirelic0", resourceCulture); }
+        }
+
+        /// <summary>
+        /// The century that prgvar.verdate puts before the assembly version (1.YY.MM.DD).
+        /// </summary>
+        internal static string version
+        {
+            get { return ResourceManager.GetString("version", resourceCulture); }
+        }
+    }
+}
