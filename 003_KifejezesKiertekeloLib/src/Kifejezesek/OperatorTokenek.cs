@@ -31,19 +31,19 @@ namespace KifejezesKiertekeloLib
         Ertek e = m_Operandus1.Erteke;
         Ertek o = m_Operandus2.Erteke;
 
-        if (e.ErtekTipus == Ertek.TipusEgesz)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
         {
-          if (o.ErtekTipus == Ertek.TipusEgesz)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
             return NodeFeliratCsere(Ertek.UjEgeszErtek(e.EgeszErtek - o.EgeszErtek));
-          if (o.ErtekTipus == Ertek.TipusLebegopontos)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
             return NodeFeliratCsere(Ertek.UjLebegopontosErtek(e.EgeszErtek - o.LebegopontosErtek));
         }
 
-        if (e.ErtekTipus == Ertek.TipusLebegopontos)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
         {
-          if (o.ErtekTipus == Ertek.TipusEgesz)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
             return NodeFeliratCsere(Ertek.UjLebegopontosErtek(e.LebegopontosErtek - o.EgeszErtek));
-          if (o.ErtekTipus == Ertek.TipusLebegopontos)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
             return NodeFeliratCsere(Ertek.UjLebegopontosErtek(e.LebegopontosErtek - o.LebegopontosErtek));
         }
 
@@ -93,19 +93,19 @@ namespace KifejezesKiertekeloLib
         Ertek e = m_Operandus1.Erteke;
         Ertek o = m_Operandus2.Erteke;
 
-        if (e.ErtekTipus == Ertek.TipusEgesz)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
         {
-          if (o.ErtekTipus == Ertek.TipusEgesz)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
             return NodeFeliratCsere(Ertek.UjEgeszErtek(e.EgeszErtek * o.EgeszErtek));
-          if (o.ErtekTipus == Ertek.TipusLebegopontos)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
             return NodeFeliratCsere(Ertek.UjLebegopontosErtek(e.EgeszErtek * o.LebegopontosErtek));
         }
 
-        if (e.ErtekTipus == Ertek.TipusLebegopontos)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
         {
-          if (o.ErtekTipus == Ertek.TipusEgesz)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
             return NodeFeliratCsere(Ertek.UjLebegopontosErtek(e.LebegopontosErtek * o.EgeszErtek));
-          if (o.ErtekTipus == Ertek.TipusLebegopontos)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
             return NodeFeliratCsere(Ertek.UjLebegopontosErtek(e.LebegopontosErtek * o.LebegopontosErtek));
         }
 
@@ -155,24 +155,24 @@ namespace KifejezesKiertekeloLib
         Ertek e = m_Operandus1.Erteke;
         Ertek o = m_Operandus2.Erteke;
 
-        if (o.ErtekTipus == Ertek.TipusEgesz && o.EgeszErtek == 0)
+        if (o.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ && o.EgeszErtek == 0)
           throw new KifejezesException(this, "Nullával osztás nem értelmezhető!");
-        if (o.ErtekTipus == Ertek.TipusLebegopontos && o.LebegopontosErtek == 0)
+        if (o.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS && o.LebegopontosErtek == 0)
           throw new KifejezesException(this, "Nullával osztás nem értelmezhető!");
 
-        if (e.ErtekTipus == Ertek.TipusEgesz)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
         {
-          if (o.ErtekTipus == Ertek.TipusEgesz)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
             return NodeFeliratCsere(Ertek.UjLebegopontosErtek((double)e.EgeszErtek / (double)o.EgeszErtek));
-          if (o.ErtekTipus == Ertek.TipusLebegopontos)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
             return NodeFeliratCsere(Ertek.UjLebegopontosErtek(e.EgeszErtek / o.LebegopontosErtek));
         }
 
-        if (e.ErtekTipus == Ertek.TipusLebegopontos)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
         {
-          if (o.ErtekTipus == Ertek.TipusEgesz)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
             return NodeFeliratCsere(Ertek.UjLebegopontosErtek(e.LebegopontosErtek / o.EgeszErtek));
-          if (o.ErtekTipus == Ertek.TipusLebegopontos)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
             return NodeFeliratCsere(Ertek.UjLebegopontosErtek(e.LebegopontosErtek / o.LebegopontosErtek));
         }
 
@@ -221,7 +221,7 @@ namespace KifejezesKiertekeloLib
         Ertek e = m_Operandus1.Erteke;
         Ertek o = m_Operandus2.Erteke;
 
-        if (e.ErtekTipus == Ertek.TipusEgesz && o.ErtekTipus == Ertek.TipusEgesz)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ && o.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
         {
           if (o.EgeszErtek == 0)
             throw new KifejezesException(this, "Nullával osztás nem értelmezhető!");
@@ -275,25 +275,25 @@ namespace KifejezesKiertekeloLib
         Ertek e = m_Operandus1.Erteke;
         Ertek o = m_Operandus2.Erteke;
 
-        if (e.ErtekTipus == Ertek.TipusEgesz)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
         {
-          if (o.ErtekTipus == Ertek.TipusEgesz)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
             return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.EgeszErtek == o.EgeszErtek));
-          if (o.ErtekTipus == Ertek.TipusLebegopontos)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
             return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.EgeszErtek == o.LebegopontosErtek));
         }
 
-        if (e.ErtekTipus == Ertek.TipusLebegopontos)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
         {
-          if (o.ErtekTipus == Ertek.TipusEgesz)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
             return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.LebegopontosErtek == o.EgeszErtek));
-          if (o.ErtekTipus == Ertek.TipusLebegopontos)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
             return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.LebegopontosErtek == o.LebegopontosErtek));
         }
 
-        if (e.ErtekTipus == Ertek.TipusSzoveg && o.ErtekTipus == Ertek.TipusSzoveg)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_STRING && o.ErtekTipus == Ertek.ERTEK_TIPUS_STRING)
           return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.SzovegErtek == o.SzovegErtek));
-        if (e.ErtekTipus == Ertek.TipusLogikai && o.ErtekTipus == Ertek.TipusLogikai)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_LOGIKAI && o.ErtekTipus == Ertek.ERTEK_TIPUS_LOGIKAI)
           return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.LogikaiErtek == o.LogikaiErtek));
 
         throw new KifejezesException(this, "Nem értelmezhető kifejezés.");
@@ -330,25 +330,25 @@ namespace KifejezesKiertekeloLib
         Ertek e = m_Operandus1.Erteke;
         Ertek o = m_Operandus2.Erteke;
 
-        if (e.ErtekTipus == Ertek.TipusEgesz)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
         {
-          if (o.ErtekTipus == Ertek.TipusEgesz)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
             return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.EgeszErtek != o.EgeszErtek));
-          if (o.ErtekTipus == Ertek.TipusLebegopontos)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
             return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.EgeszErtek != o.LebegopontosErtek));
         }
 
-        if (e.ErtekTipus == Ertek.TipusLebegopontos)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
         {
-          if (o.ErtekTipus == Ertek.TipusEgesz)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
             return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.LebegopontosErtek != o.EgeszErtek));
-          if (o.ErtekTipus == Ertek.TipusLebegopontos)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
             return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.LebegopontosErtek != o.LebegopontosErtek));
         }
 
-        if (e.ErtekTipus == Ertek.TipusSzoveg && o.ErtekTipus == Ertek.TipusSzoveg)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_STRING && o.ErtekTipus == Ertek.ERTEK_TIPUS_STRING)
           return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.SzovegErtek != o.SzovegErtek));
-        if (e.ErtekTipus == Ertek.TipusLogikai && o.ErtekTipus == Ertek.TipusLogikai)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_LOGIKAI && o.ErtekTipus == Ertek.ERTEK_TIPUS_LOGIKAI)
           return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.LogikaiErtek != o.LogikaiErtek));
 
         throw new KifejezesException(this, "Nem értelmezhető kifejezés.");
@@ -385,23 +385,23 @@ namespace KifejezesKiertekeloLib
         Ertek e = m_Operandus1.Erteke;
         Ertek o = m_Operandus2.Erteke;
 
-        if (e.ErtekTipus == Ertek.TipusEgesz)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
         {
-          if (o.ErtekTipus == Ertek.TipusEgesz)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
             return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.EgeszErtek <= o.EgeszErtek));
-          if (o.ErtekTipus == Ertek.TipusLebegopontos)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
             return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.EgeszErtek <= o.LebegopontosErtek));
         }
 
-        if (e.ErtekTipus == Ertek.TipusLebegopontos)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
         {
-          if (o.ErtekTipus == Ertek.TipusEgesz)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
             return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.LebegopontosErtek <= o.EgeszErtek));
-          if (o.ErtekTipus == Ertek.TipusLebegopontos)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
             return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.LebegopontosErtek <= o.LebegopontosErtek));
         }
 
-        if (e.ErtekTipus == Ertek.TipusSzoveg && o.ErtekTipus == Ertek.TipusSzoveg)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_STRING && o.ErtekTipus == Ertek.ERTEK_TIPUS_STRING)
           return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.SzovegErtek.CompareTo(o.SzovegErtek) <= 0));
 
         throw new KifejezesException(this, "Nem értelmezhető kifejezés.");
@@ -450,23 +450,23 @@ namespace KifejezesKiertekeloLib
         Ertek e = m_Operandus1.Erteke;
         Ertek o = m_Operandus2.Erteke;
 
-        if (e.ErtekTipus == Ertek.TipusEgesz)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
         {
-          if (o.ErtekTipus == Ertek.TipusEgesz)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
             return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.EgeszErtek < o.EgeszErtek));
-          if (o.ErtekTipus == Ertek.TipusLebegopontos)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
             return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.EgeszErtek < o.LebegopontosErtek));
         }
 
-        if (e.ErtekTipus == Ertek.TipusLebegopontos)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
         {
-          if (o.ErtekTipus == Ertek.TipusEgesz)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
             return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.LebegopontosErtek < o.EgeszErtek));
-          if (o.ErtekTipus == Ertek.TipusLebegopontos)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
             return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.LebegopontosErtek < o.LebegopontosErtek));
         }
 
-        if (e.ErtekTipus == Ertek.TipusSzoveg && o.ErtekTipus == Ertek.TipusSzoveg)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_STRING && o.ErtekTipus == Ertek.ERTEK_TIPUS_STRING)
           return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.SzovegErtek.CompareTo(o.SzovegErtek) < 0));
 
         throw new KifejezesException(this, "Nem értelmezhető kifejezés.");
@@ -515,23 +515,23 @@ namespace KifejezesKiertekeloLib
         Ertek e = m_Operandus1.Erteke;
         Ertek o = m_Operandus2.Erteke;
 
-        if (e.ErtekTipus == Ertek.TipusEgesz)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
         {
-          if (o.ErtekTipus == Ertek.TipusEgesz)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
             return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.EgeszErtek >= o.EgeszErtek));
-          if (o.ErtekTipus == Ertek.TipusLebegopontos)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
             return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.EgeszErtek >= o.LebegopontosErtek));
         }
 
-        if (e.ErtekTipus == Ertek.TipusLebegopontos)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
         {
-          if (o.ErtekTipus == Ertek.TipusEgesz)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
             return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.LebegopontosErtek >= o.EgeszErtek));
-          if (o.ErtekTipus == Ertek.TipusLebegopontos)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
             return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.LebegopontosErtek >= o.LebegopontosErtek));
         }
 
-        if (e.ErtekTipus == Ertek.TipusSzoveg && o.ErtekTipus == Ertek.TipusSzoveg)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_STRING && o.ErtekTipus == Ertek.ERTEK_TIPUS_STRING)
           return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.SzovegErtek.CompareTo(o.SzovegErtek) >= 0));
         
         throw new KifejezesException(this, "Nem értelmezhető kifejezés.");
@@ -580,23 +580,23 @@ namespace KifejezesKiertekeloLib
         Ertek e = m_Operandus1.Erteke;
         Ertek o = m_Operandus2.Erteke;
 
-        if (e.ErtekTipus == Ertek.TipusEgesz)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
         {
-          if (o.ErtekTipus == Ertek.TipusEgesz)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
             return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.EgeszErtek > o.EgeszErtek));
-          if (o.ErtekTipus == Ertek.TipusLebegopontos)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
             return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.EgeszErtek > o.LebegopontosErtek));
         }
 
-        if (e.ErtekTipus == Ertek.TipusLebegopontos)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
         {
-          if (o.ErtekTipus == Ertek.TipusEgesz)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ)
             return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.LebegopontosErtek > o.EgeszErtek));
-          if (o.ErtekTipus == Ertek.TipusLebegopontos)
+          if (o.ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS)
             return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.LebegopontosErtek > o.LebegopontosErtek));
         }
 
-        if (e.ErtekTipus == Ertek.TipusSzoveg && o.ErtekTipus == Ertek.TipusSzoveg)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_STRING && o.ErtekTipus == Ertek.ERTEK_TIPUS_STRING)
           return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.SzovegErtek.CompareTo(o.SzovegErtek) > 0));
 
         throw new KifejezesException(this, "Nem értelmezhető kifejezés.");
@@ -645,7 +645,7 @@ namespace KifejezesKiertekeloLib
         Ertek e = m_Operandus1.Erteke;
         Ertek o = m_Operandus2.Erteke;
 
-        if (e.ErtekTipus == Ertek.TipusLogikai && o.ErtekTipus == Ertek.TipusLogikai)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_LOGIKAI && o.ErtekTipus == Ertek.ERTEK_TIPUS_LOGIKAI)
           return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.LogikaiErtek && o.LogikaiErtek));
         
         throw new KifejezesException(this, "Nem értelmezhető kifejezés.");
@@ -682,7 +682,7 @@ namespace KifejezesKiertekeloLib
         Ertek e = m_Operandus1.Erteke;
         Ertek o = m_Operandus2.Erteke;
 
-        if (e.ErtekTipus == Ertek.TipusLogikai && o.ErtekTipus == Ertek.TipusLogikai)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_LOGIKAI && o.ErtekTipus == Ertek.ERTEK_TIPUS_LOGIKAI)
           return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.LogikaiErtek || o.LogikaiErtek));
 
         throw new KifejezesException(this, "Nem értelmezhető kifejezés.");
@@ -719,7 +719,7 @@ namespace KifejezesKiertekeloLib
         Ertek e = m_Operandus1.Erteke;
         Ertek o = m_Operandus2.Erteke;
 
-        if (e.ErtekTipus == Ertek.TipusLogikai && o.ErtekTipus == Ertek.TipusLogikai)
+        if (e.ErtekTipus == Ertek.ERTEK_TIPUS_LOGIKAI && o.ErtekTipus == Ertek.ERTEK_TIPUS_LOGIKAI)
           return NodeFeliratCsere(Ertek.UjLogikaiErtek(e.LogikaiErtek ^ o.LogikaiErtek));
 
         throw new KifejezesException(this, "Nem értelmezhető kifejezés.");
