@@ -65,10 +65,10 @@ namespace KifejezesKiertekeloLib
                     Kezdopozicio += 4;
                     return new VagyOperatorToken(Kezdopozicio - 4);
                 }
-                if (Kifejezes.Length >= Kezdopozicio + 5 && Kifejezes.Substring(Kezdopozicio, 5).ToUpper() == "KIZÁRÓ")
+                if (Kifejezes.Length >= Kezdopozicio + 6 && Kifejezes.Substring(Kezdopozicio, 6).ToUpper() == "KIZÁRÓ")
                 {
-                    Kezdopozicio += 5;
-                    return new KizaroVagyOperatorToken(Kezdopozicio - 5);
+                    Kezdopozicio += 6;
+                    return new KizaroVagyOperatorToken(Kezdopozicio - 6);
                 }
             }
             return null;
