@@ -130,4 +130,19 @@ namespace navonline.taxresponse
 			}
 		}
 	}
+
+	[System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://schemas.nav.gov.hu/OSA/3.0/api")]
+	public class QueryTaxpayerResponseTaxpayerDataTaxpayerAddressList
+	{
+		[System.Xml.Serialization.XmlElementAttribute("taxpayerAddressItem")]
+		public QueryTaxpayerResponseTaxpayerDataTaxpayerAddressListTaxpayerAddressItem[] taxpayerAddressItem { get; set; }
+	}
+
+	[System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://schemas.nav.gov.hu/OSA/3.0/api")]
+	public class QueryTaxpayerResponseTaxpayerDataTaxpayerAddressListTaxpayerAddressItem
+	{
+		public string taxpayerAddressType { get; set; }
+		
+		public navonline30.DetailedAddressType taxpayerAddress { get; set; }
+	}
 }

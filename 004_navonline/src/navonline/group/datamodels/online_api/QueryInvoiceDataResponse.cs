@@ -359,5 +359,9 @@ namespace navonline
 			}
 		}
 	}
+	[System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://schemas.nav.gov.hu/OSA/3.0/api")]
+	public class QueryInvoiceDataResponseResult : GeneralErrorResponseResult
+	{
+	}
 
 }

@@ -50,4 +50,24 @@ namespace navonline
 			}
 		}
 	}
+
+	[Serializable]
+	[System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://schemas.nav.gov.hu/NTCA/1.0/common")]
+	public class userPasswordHash {
+		[System.Xml.Serialization.XmlAttributeAttribute()]
+		public string cryptoType { get; set; }
+		
+		[System.Xml.Serialization.XmlTextAttribute()]
+		public string Value { get; set; }
+	}
+
+	[Serializable]
+	[System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://schemas.nav.gov.hu/NTCA/1.0/common")]
+	public class userRequestSignature {
+		[System.Xml.Serialization.XmlAttributeAttribute()]
+		public string cryptoType { get; set; }
+		
+		[System.Xml.Serialization.XmlTextAttribute()]
+		public string Value { get; set; }
+	}
 }

@@ -102,4 +102,12 @@ namespace navonline
             }
         }
     }
+    
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://schemas.nav.gov.hu/OSA/3.0/api")]
+    public partial class ManageInvoiceResponseResult : GeneralErrorResponseResult {
+    }
+    
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://schemas.nav.gov.hu/OSA/3.0/api")]
+    public partial class ManageInvoiceResponseSoftware : QueryInvoiceCheckResponseSoftware {
+    }
 }

@@ -204,4 +204,23 @@ namespace navonline
             }
         }
     }
+    
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://schemas.nav.gov.hu/OSA/3.0/api")]
+    public partial class QueryTransactionStatusResponseResult : GeneralErrorResponseResult {
+    }
+    
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://schemas.nav.gov.hu/OSA/3.0/api")]
+    public partial class QueryTransactionStatusResponseSoftware : QueryInvoiceCheckResponseSoftware {
+    }
+    
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://schemas.nav.gov.hu/OSA/3.0/api")]
+    public partial class QueryTransactionStatusResponseProcessingResults {
+        
+        [System.Xml.Serialization.XmlElementAttribute("processingResult")]
+        public QueryTransactionStatusResponseProcessingResultsProcessingResult[] processingResult { get; set; }
+    }
+    
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://schemas.nav.gov.hu/OSA/3.0/api")]
+    public partial class QueryTransactionStatusResponseProcessingResultsProcessingResultBusinessValidationMessages : QueryTransactionStatusResponseProcessingResultsProcessingResultTechnicalValidationMessages {
+    }
 }

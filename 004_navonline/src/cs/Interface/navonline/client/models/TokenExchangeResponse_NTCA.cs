@@ -192,4 +192,16 @@ namespace navonline
             }
         }
     }
+    
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://schemas.nav.gov.hu/OSA/3.0/api")]
+    public partial class TokenExchangeResponseResult : GeneralErrorResponseResult {
+    }
+    
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://schemas.nav.gov.hu/OSA/3.0/api")]
+    public partial class TokenExchangeResponseSoftware : QueryInvoiceCheckResponseSoftware {
+    }
+    
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://schemas.nav.gov.hu/OSA/3.0/api")]
+    public partial class GeneralErrorResponseSchemaValidationMessages : QueryTransactionStatusResponseProcessingResultsProcessingResultTechnicalValidationMessages {
+    }
 }
