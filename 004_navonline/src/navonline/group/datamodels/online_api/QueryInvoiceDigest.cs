@@ -46,7 +46,7 @@ namespace navonline
 		public int currentPage { get; set; }
 		public int availablePage { get; set; }
 		[XmlElement("invoiceDigest")]
-		public QueryInvoiceDigestResponseInvoiceDigest[] invoiceDigest { get; set; } = new QueryInvoiceDigestResponseInvoiceDigest[0];
+		public QueryInvoiceDigestResponseInvoiceDigest[] invoiceDigest { get; set; }
 	}
 
 	[XmlType(AnonymousType=true, Namespace="http://schemas.nav.gov.hu/OSA/3.0/api")]
