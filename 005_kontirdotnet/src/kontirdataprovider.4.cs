@@ -18,7 +18,6 @@ using cbar;
 
 using CompanyInformationservices;
 using Ionic.Zip;
-using navJSON = navonline.JSON;
 using SecureBlackbox;
 using SecureBlackbox.XMLSecurity;
 
