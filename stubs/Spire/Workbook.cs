@@ -10,6 +10,8 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using ClosedXML.Excel;
+using DocumentFormat.OpenXml;
+using DocumentFormat.OpenXml.Packaging;
 
 namespace Spire.Xls
 {
@@ -155,15 +157,20 @@ namespace Spire.Xls
 
         private void OpenXmlMent(string fileName, bool makros)
         {
-            if (makros)
-            {
-                xl.SaveAs(fileName);
-                return;
-            }
             // ClosedXML keeps the stream it last saved to, so it is not disposed here.
             var ms = new MemoryStream();
             xl.SaveAs(ms);
-            File.WriteAllBytes(fileName, ms.ToArray());
+            byte[] tartalom = ms.ToArray();
+            if (makros)
+            {
+                // .xlsm: the same package with the macro-enabled workbook content type
+                var ms2 = new MemoryStream();
+                ms2.Write(tartalom, 0, tartalom.Length);
+                using (var doc = SpreadsheetDocument.Open(ms2, true))
+                    doc.ChangeDocumentType(SpreadsheetDocumentType.MacroEnabledWorkbook);
+                tartalom = ms2.ToArray();
+            }
+            File.WriteAllBytes(fileName, tartalom);
         }
 
         // The active sheet as text, fields as they are shown, separated by the list separator of the current culture.
