@@ -1,6 +1,5 @@
 using Microsoft.Win32;
 using NAVOnLine;
-using Spire.License;
 using System;
 using System.Data;
 using System.Data.Common;

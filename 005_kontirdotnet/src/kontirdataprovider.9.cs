@@ -13,9 +13,6 @@ using CELESPROGLib;
 using FirebirdSql.Data.FirebirdClient;
 using kifejezesLib;
 using kulcs;
-using SecureBlackbox;
-using SecureBlackbox.XML;
-using SecureBlackbox.XMLSecurity;
 using SAXML;
 using static kontirdotnet.commonprogs;
 

@@ -10,7 +10,6 @@ using CompanyInformationservices;
 using dallib;
 using kontir;
 using komponensek;
-using Microsoft.SqlServer.Management.Smo;
 
 using System.Data.Entity;
 using kontirdotnet.ProgressDialog;

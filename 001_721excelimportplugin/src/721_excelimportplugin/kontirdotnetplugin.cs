@@ -11,7 +11,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.IO;
 using System.Text.RegularExpressions;
-using Spire.Xls.Core;
 using kontirdotnet;
 
 namespace kontirdotnetplugin

@@ -28,7 +28,6 @@ using System.Data.SqlTypes;
 using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
-using Xceed.Wpf.Toolkit;
 using static VBAdatStruktura;
 using static kirkozos.Kozos;
 using static PortalAdatszolg.EgyebFuggvenyek;

@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Data.Entity;
 using dotnetcommon;
 using System.ServiceModel;
-using SecureBlackbox;
 using System.Xml.Serialization;
 using uzcounter;
 

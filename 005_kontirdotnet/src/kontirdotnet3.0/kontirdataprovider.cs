@@ -5,7 +5,6 @@ namespace kontirdotnet
     using System;
     using System.Collections;
     using Entity;
-    using Microsoft.SqlServer.Management.Common;
     using System.Data;
     using System.Data.SqlClient;
     using System.Collections.Generic;
@@ -16,7 +15,6 @@ namespace kontirdotnet
     using kontirdotnetlib;
     using System.Data.Entity.Infrastructure;
     using System.Windows.Forms;
-    using Spire.Xls;
 #endregion
 
     public partial class kontirdataprovider

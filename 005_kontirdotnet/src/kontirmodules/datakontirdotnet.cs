@@ -8,10 +8,7 @@ using System.Data.Entity.Core.Objects;
 using FirebirdSql.Data.FirebirdClient;
 using System.Windows;
 using System.Windows.Controls;
-using Microsoft.SqlServer.Management.Smo;
-using Microsoft.SqlServer.Management.Common;
 using System.Runtime.CompilerServices;
-using ExcelSpire = Spire.Xls;
 using System.Collections.ObjectModel;
 using Misc;
 using kozos;
@@ -35,7 +32,6 @@ namespace kontirdotnet
     using pc = prgconfigs;
     using prgconfigs;
     using startup;
-    using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
 
     public partial class kontirdataprovider
     {

@@ -1,5 +1,4 @@
 using shsgen;
-using Spire.Xls.Core.Spreadsheet.HtmlExport;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -1,6 +1,3 @@
-using SecureBlackbox.XMLSign;
-using SecureBlackbox;
-using SecureBlackbox.XMLSecurity;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;
@@ -14,7 +11,6 @@ using System.Data.Entity.Core.Objects;
 using System.Windows;
 using kontirdotnet;
 using lib = Toolset.BasicUtilities;
-using Xceed.Wpf.Toolkit;
 using dotnetcommon.Toolset.DotNet;
 
 namespace kontirdotnet

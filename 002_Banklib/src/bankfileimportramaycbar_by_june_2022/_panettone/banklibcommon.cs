@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows;
-using Xceed.Wpf.Toolkit;
 using kontirdotnet;
 using System.Xml.Serialization;
 using System.Windows.Controls;

@@ -9,7 +9,6 @@ using System.Windows.Input;
 using kontirdotnet.utils;
 using System.IO;
 using Ionic.Zip;
-using Spire.Xls;
 using KifejezesKiertekelo;
 using kontirdotnet.repeatingitems;
 using kontirdotnet.tools;

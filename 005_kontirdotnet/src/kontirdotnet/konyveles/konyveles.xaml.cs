@@ -2,7 +2,6 @@ using kontirDotNet;
 using kontirDotNet.konyveles;
 using kontirDotNet.struktura;
 using kontirdotnet.usercontrols;
-using Spire.Xls;
 using System;
 using System.Collections.Generic;
 using System.Windows;

@@ -1,10 +1,6 @@
 using Kompakt;
 using KifejezesKiertekeloLib;
 using Microsoft.Win32;
-using Microsoft.SqlServer.Management.Common;
-using Microsoft.SqlServer.Management.Smo;
-using Spire.Xls;
-using SecureBlackbox.XMLSecurity;
 using System;
 using System.Data.Entity;
 using System.Linq;

@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using System.Runtime.CompilerServices;
 
 using rkatnyst = nordero_sql.kontir.rkatnyst;
-using Spire.Xls;
 
 namespace kontirdotnet
 {

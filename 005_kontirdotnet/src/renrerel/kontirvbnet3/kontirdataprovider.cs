@@ -28,11 +28,7 @@ using System.IO.Compression;
 using System.Runtime.CompilerServices;
 using System.Security;
 using System.Windows.Documents;
-using AxAcroPDFLib;
-using Spire.Xls;
 using vaadat;
-using  SecureBlackbox;
-using SecureBlackbox.XMLSecurity;
 using static kontirdotnet.fokonyviadatszolg;
 using Encoding = System.Text.Encoding;
 

@@ -1,6 +1,5 @@
 using kontirdotnet.TextBox;
 using NAV.Online.Model;
-using Spire.Xls.Core.Spreadsheet;
 using System;
 using System.Collections.Generic;
 using System.Linq;
