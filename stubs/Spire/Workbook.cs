@@ -57,6 +57,7 @@ namespace Spire.Xls
 
         public NameRangeCollection NameRanges => new NameRangeCollection(this);
 
+        // .csv: comma-separated text; anything else: an Office Open XML workbook.
         public void LoadFromFile(string fileName)
         {
             if (string.Equals(Path.GetExtension(fileName), ".csv", StringComparison.OrdinalIgnoreCase))
