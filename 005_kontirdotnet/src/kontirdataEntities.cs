@@ -9,13 +9,8 @@ namespace kontirdotnet
     /// <summary>
     /// A program által használt adatbázis
     /// </summary>
-    public class kontirdataEntities : DbContext
+    public partial class kontirdataEntities : DbContext
     {
-        protected override void OnModelCreating(DbModelBuilder modelBuilder)
-        {
-            throw new UnintentionalCodeFirstException();
-        }
-
 
         public virtual DbSet<afatip> afatip { get; set; }
         public virtual DbSet<afatipusok> afatipusok { get; set; }

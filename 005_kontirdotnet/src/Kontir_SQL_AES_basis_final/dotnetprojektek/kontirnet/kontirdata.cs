@@ -11,6 +11,11 @@ namespace kontirdotnet
             : base("name=kontirdataEntities")
         {
         }
+
+        public kontirdataEntities(string connectionString)
+            : base(connectionString)
+        {
+        }
     
         protected override void OnModelCreating(DbModelBuilder modelBuilder)
         {

@@ -1,0 +1,15 @@
+namespace kontirdotnet
+{
+    public partial class arfolyam
+    {
+        public int bankid { get; set; }
+        public string devrovnev { get; set; }
+        public System.DateTime devdat { get; set; }
+        public decimal devertv { get; set; }
+        public decimal devertk { get; set; }
+        public decimal deverte { get; set; }
+        public decimal deverteurv { get; set; }
+        public decimal deverteurk { get; set; }
+        public decimal deverteure { get; set; }
+    }
+}

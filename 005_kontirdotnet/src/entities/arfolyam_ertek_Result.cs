@@ -1,0 +1,6 @@
+namespace kontirdotnet
+{
+    public partial class arfolyam_ertek_Result
+    {
+    }
+}

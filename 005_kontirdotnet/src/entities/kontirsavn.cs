@@ -1,0 +1,7 @@
+namespace kontirdotnet
+{
+    public partial class kontirsavn
+    {
+        public int bizonylatid { get; set; }
+    }
+}

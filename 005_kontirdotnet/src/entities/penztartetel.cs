@@ -1,0 +1,7 @@
+namespace kontirdotnet
+{
+    public partial class penztartetel
+    {
+        public int bizonylatid { get; set; }
+    }
+}

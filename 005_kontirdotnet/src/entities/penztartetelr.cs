@@ -1,0 +1,6 @@
+namespace kontirdotnet
+{
+    public partial class penztartetelr
+    {
+    }
+}
