@@ -80,6 +80,7 @@ namespace kontirdotnet
         public virtual DbSet<imkombinacio> imkombinacio { get; set; }
 
         public virtual DbSet<imelemek> imelemek { get; set; }
+        public virtual DbSet<imelemertekek> imelemertekek { get; set; }
 
         public virtual DbSet<kontirsav> kontirsav { get; set; }
 

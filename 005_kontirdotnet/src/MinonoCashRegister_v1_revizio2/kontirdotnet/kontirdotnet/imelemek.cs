@@ -29,5 +29,11 @@ namespace kontirdotnet
 		public DateTime elem_verzio { get; set; }
 
 		public string elem_value { get; set; }
+
+		public string elem_sorazonosito { get; set; }
+
+		public string elem_kiir_nullas2jegy { get; set; }
+
+		public string elem_kiir_senullas2jegy { get; set; }
 	}
 }
