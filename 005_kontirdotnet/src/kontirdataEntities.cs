@@ -9,13 +9,8 @@ namespace kontirdotnet
     /// <summary>
     /// A program által használt adatbázis
     /// </summary>
-    public class kontirdataEntities : DbContext
+    public partial class kontirdataEntities : DbContext
     {
-        protected override void OnModelCreating(DbModelBuilder modelBuilder)
-        {
-            throw new UnintentionalCodeFirstException();
-        }
-
 
         public virtual DbSet<afatip> afatip { get; set; }
         public virtual DbSet<afatipusok> afatipusok { get; set; }
@@ -85,6 +80,7 @@ namespace kontirdotnet
         public virtual DbSet<imkombinacio> imkombinacio { get; set; }
 
         public virtual DbSet<imelemek> imelemek { get; set; }
+        public virtual DbSet<imelemertekek> imelemertekek { get; set; }
 
         public virtual DbSet<kontirsav> kontirsav { get; set; }
 
