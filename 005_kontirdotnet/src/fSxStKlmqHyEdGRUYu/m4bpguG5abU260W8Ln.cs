@@ -1,0 +1,242 @@
+using System.Collections.Generic;
+
+namespace fSxStKlmqHyEdGRUYu
+{
+    /// <summary>
+    /// Az obfuszkátor szövegtáblája: a hívások azonosítója -> a szöveg.
+    /// Ismeretlen azonosító: üres szöveg.
+    /// </summary>
+    public static class m4bpguG5abU260W8Ln
+    {
+        private static readonly Dictionary<int, string> tabla = new Dictionary<int, string>
+        {
+            { 5108, "HUF" },
+            { 6096, " " }, // from use
+            { 6412, ")" }, // from use
+            { 6418, "," }, // from use
+            { 6950, "Text" },
+            { 6962, "ReadOnly" },
+            { 7018, "_" }, // from use
+            { 7024, "{0:0.00}" }, // from use
+            { 7154, "T" },
+            { 7160, "K" },
+            { 7166, "dlg_Ujcim" },
+            { 7368, "E" },
+            { 7732, "egyeb" }, // from use
+            { 9748, "D" }, // from use
+            { 9934, "C" }, // from use
+            { 11436, "F" }, // from use
+            { 11470, "MMdd" },
+            { 11490, "1" },
+            { 11588, ";" }, // from use
+            { 11666, "." }, // from use
+            { 11672, "H" }, // from use
+            { 12464, "\\d{4}\\.\\d{2}\\.\\d{2}" }, // from use
+            { 48244, "datumtol" },
+            { 48264, "datumig" },
+            { 50446, "kt_penz_fkszamok" },
+            { 50636, "kt_bank_fkszamok" },
+            { 50824, "kt_belf_szall_fkszamok" },
+            { 50932, "kt_belf_vevo_fkszamok" },
+            { 51050, "kt_eu_szall_fkszamok" },
+            { 51212, "kt_eu_vevo_fkszamok" },
+            { 51384, "kt_kulf_vevo_fkszamok" },
+            { 51486, "kt_kulf_szall_fkszamok" },
+            { 52688, "{0:### ### ### ##0.##}" },
+            { 52742, "yyyy.MM.dd" }, // from use
+            { 52822, "" }, // from use
+            { 52978, "0" },
+            { 52984, " - " }, // from use
+            { 55124, "EVTOL" }, // from use
+            { 55138, "EVIG" }, // from use
+            { 55168, "EHA" }, // from use
+            { 55178, "A számlaszám nem szöveges" }, // from use
+            { 55232, "A kezdő év nem egész szám!" }, // from use
+            { 55290, "Hibás évtől érték!" }, // from use
+            { 55330, "A kezdő hó nem egész szám!" }, // from use
+            { 55386, "Hibás kezdő hó!" }, // from use
+            { 55424, "A záró év nem egész szám!" }, // from use
+            { 55480, "Hibás évig érték!" }, // from use
+            { 55518, "A záró hó nem egész szám!" }, // from use
+            { 55572, "Hibás záró hó!" }, // from use
+            { 55608, "A paraméter nem szöveg!" }, // from use
+            { 55660, "A gyűjtőkód nem szöveg!" }, // from use
+            { 55716, "Az áfakulcs nem szöveg!" }, // from use
+            { 56148, "x" }, // from use
+            { 56988, "(" }, // from use
+            { 74322, "vastagsag" }, // from use
+            { 74366, "font" }, // from use
+            { 76338, ";Password=" }, // from use
+            { 76638, "Köv" }, // from use
+            { 76648, "Tar" }, // from use
+            { 76658, "f01 like '" }, // from use
+            { 76682, "%' or " }, // from use
+            { 76698, "%'" }, // from use
+            { 76706, "()" }, // from use
+            { 76714, "(1=1)" }, // from use
+            { 76732, " like '" }, // from use
+            { 76750, "<>''" }, // from use
+            { 76762, " not like '" }, // from use
+            { 76788, "%' and " }, // from use
+            { 76806, "s25 like '" }, // from use
+            { 76830, "%' or s27 like '" }, // from use
+            { 76866, "(1 = 1)" }, // from use
+            { 76884, "select * from szamlatukor where idoszak_azonosito = {0} and " }, // from use
+            { 77038, "dev_raszam_" },
+            { 78256, "Lista" }, // from use
+            { 78270, "select * from szamlatukor where idoszak_azonosito = {0} and " }, // from use
+            { 78414, "order by f01" }, // from use
+            { 78442, "penzeszkoz" }, // from use
+            { 96290, "listakod" }, // from use
+            { 96310, "kruserid" }, // from use
+            { 98642, ".pdf" }, // from use
+            { 102896, "{0:0}" }, // from use
+            { 103602, "adoszam" },
+            { 103918, "" }, // from use
+            { 104692, "HUF" },
+            { 104792, "UTF-8" }, // from use
+            { 104828, "1.0" }, // from use
+            { 111454, "partnerid" }, // from use
+            { 120044, "egy" }, // from use
+            { 125398, "User ID=" }, // from use
+            { 125418, ";Database=" }, // from use
+            { 125442, ";DataSource=" }, // from use
+            { 125470, ";Charset=NONE;" }, // from use
+            { 125502, "Kontír átvétel" }, // from use
+            { 125672, "APEH átvétel" }, // from use
+            { 125700, "Importhiba:" }, // from use
+            { 125726, ": " }, // from use
+            { 125728, "\r\n" }, // from use
+            { 125950, "\n" }, // from use
+            { 125956, "color" }, // from use
+            { 128036, "BE" },
+            { 128044, "KE" },
+            { 128052, "KA" },
+            { 130018, "1" }, // from use
+            { 130024, "2" }, // from use
+            { 130030, "3" }, // from use
+            { 134438, "elojel" }, // from use
+            { 134454, "ellsz" }, // from use
+            { 136452, "SELECT:" },
+            { 136478, ":" },
+            { 137526, "osszes" }, // from use
+            { 145736, "fokonyviszamtol" }, // from use
+            { 149472, "Már be lett olvasva!" }, // from use
+            { 149520, " - ismeretlen VTSZ szám: " }, // from use
+            { 149580, " - nincs könyvelési tétel: " }, // from use
+            { 149648, " - nincs ilyen bizonylat: " }, // from use
+            { 149796, "xml-stylesheet" }, // from use
+            { 149828, "type=\"text/xsl\" href=\"vtszkonyveles.xsl\"" }, // from use
+            { 149976, "A fájl nem írható!" }, // from use
+            { 150538, "Eszközök átvétele..." }, // from use
+            { 150582, "" }, // from use
+            { 150720, "Megszakítva!" }, // from use
+            { 150722, "4" }, // from use
+            { 150728, "5" }, // from use
+            { 150740, "0.1" }, // from use
+            { 157642, "/" }, // from use
+            { 162036, "*" }, // from use
+            { 194168, "bszam" }, // from use
+            { 194182, "br" }, // from use
+            { 207306, "idoszakazon" }, // from use
+            { 247788, "." }, // from use
+            { 255606, "tartozas" }, // from use
+            { 255626, "SOFTWARE\\Microsoft\\NET Framework Setup\\NDP\\v4\\Full\\" }, // from use
+            { 256992, "Release" }, // from use
+            { 257010, "4.7.2 or later" }, // from use
+            { 257050, "4.7.1" }, // from use
+            { 257064, "4.7" }, // from use
+            { 257074, "4.6.2" }, // from use
+            { 257088, "4.6.1" }, // from use
+            { 257102, "4.6" }, // from use
+            { 257112, "4.5.2" }, // from use
+            { 257126, "4.5.1" }, // from use
+            { 257140, "4.5" }, // from use
+            { 257150, "penztarban" }, // from use
+            { 257596, "KT_ONLYVALID" },
+            { 257630, "cashis" },
+            { 257646, "navusernev" },
+            { 257670, "navjelszo" },
+            { 257692, "navkulcs" },
+            { 257712, "navcskulcs" },
+            { 257736, "INBOUND" }, // from use
+            { 259792, "huf_penztar" },
+            { 259846, "belf_forint_sz" }, // from use
+            { 261366, "Times New Roman" }, // from use
+            { 261400, "A4" }, // from use
+            { 261408, "A4 Landscape" }, // from use
+            { 261436, "Arial" }, // from use
+            { 261450, "Courier New" }, // from use
+            { 261476, "Tahoma" }, // from use
+            { 261546, "\\report.xml" }, // from use
+            { 261572, "document" }, // from use
+            { 261592, "type" }, // from use
+            { 261604, "pdfprint" }, // from use
+            { 261624, "page" }, // from use
+            { 261636, "pagenumb" }, // from use
+            { 261656, "Print" }, // from use
+            { 261670, ".xml" }, // from use
+            { 261686, ".tmp" }, // from use
+            { 261698, "[Bold]" }, // from use
+            { 261714, "[Italic]" }, // from use
+            { 261734, "[BoldItalic]" }, // from use
+            { 261762, " {1250}" }, // from use
+            { 261780, "default" }, // from use
+            { 261798, " oldal" }, // from use
+            { 261814, "line" }, // from use
+            { 261826, "y" }, // from use
+            { 261832, "w" }, // from use
+            { 261838, "r" }, // from use
+            { 261844, "1.0" }, // from use
+            { 261854, "Adatállomány: " }, // from use
+            { 261892, "Nyomtatás dátuma: " }, // from use
+            { 261938, "Program: " }, // from use
+            { 261960, "Cég:" }, // from use
+            { 261972, "Felhasználó: " }, // from use
+            { 262048, "Szűrési feltételek:" }, // from use
+            { 262092, "Felhasználó:  " }, // from use
+            { 262170, "Dátum: " }, // from use
+            { 262208, "Cég: " }, // from use
+            { 262222, "Folytatás a következő oldalon" }, // from use
+            { 262284, "Lista vége" }, // from use
+            { 262308, "Levél vége" }, // from use
+            { 262332, "Arial" }, // from use
+            { 262346, "Times New Roman" }, // from use
+            { 262380, "Courier New" }, // from use
+            { 262406, "Tahoma" }, // from use
+            { 262422, "/document/page[@pagenumb='" }, // from use
+            { 262478, "']" }, // from use
+            { 262486, "text" }, // from use
+            { 262498, "f" }, // from use
+            { 262504, "h" }, // from use
+            { 262510, "image" }, // from use
+            { 262524, "fejléc kép" }, // from use
+            { 262548, "lábléc kép" }, // from use
+            { 263136, "&amp;" }, // from use
+            { 263150, "&lt;" }, // from use
+            { 263162, "&gt;" }, // from use
+            { 263174, "&#39;" }, // from use
+            { 263188, "&quot;" }, // from use
+            { 263464, "kamatvevo" }, // from use
+            { 273548, ".html" }, // from use
+            { 275490, "{0:0}" }, // from use
+            { 275534, "{0:N0}" },
+            { 298766, "currencyNames" },
+            { 298796, "GetCurrencyUnitsResult" },
+            { 298844, "GetCurrentExchangeRatesResult" },
+            { 298906, "GetDateIntervalResult" },
+            { 298952, "startDate" },
+            { 298974, "endDate" },
+            { 299500, "A cégadatokban nincs érvényes HUF pénztár főkönyvi szám!" }, // from use
+            { 336134, "A számla nem jeleníthető meg!" }, // from use
+            { 336318, "Feldolgozás: {0} / {1}" }, // from use
+            { 338192, " összesen" }, // from use
+        };
+
+        public static string iAGT7PZUW(int id)
+        {
+            string s;
+            return tabla.TryGetValue(id, out s) ? s : string.Empty;
+        }
+    }
+}
