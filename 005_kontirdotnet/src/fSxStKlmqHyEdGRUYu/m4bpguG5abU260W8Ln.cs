@@ -42,6 +42,8 @@ namespace fSxStKlmqHyEdGRUYu
             { 51212, "kt_eu_vevo_fkszamok" },
             { 51384, "kt_kulf_vevo_fkszamok" },
             { 51486, "kt_kulf_szall_fkszamok" },
+            { 52184, "Dátum" }, // from use
+            { 52198, "Bizonylatszám" }, // from use
             { 52688, "{0:### ### ### ##0.##}" },
             { 52742, "yyyy.MM.dd" }, // from use
             { 52822, "" }, // from use
@@ -66,6 +68,7 @@ namespace fSxStKlmqHyEdGRUYu
             { 56988, "(" }, // from use
             { 74322, "vastagsag" }, // from use
             { 74366, "font" }, // from use
+            { 75016, "<params></params>" }, // from use
             { 76338, ";Password=" }, // from use
             { 76638, "Köv" }, // from use
             { 76648, "Tar" }, // from use
@@ -82,7 +85,9 @@ namespace fSxStKlmqHyEdGRUYu
             { 76830, "%' or s27 like '" }, // from use
             { 76866, "(1 = 1)" }, // from use
             { 76884, "select * from szamlatukor where idoszak_azonosito = {0} and " }, // from use
+            { 77028, "---" }, // from use
             { 77038, "dev_raszam_" },
+            { 78236, "Egyenleg" }, // from use
             { 78256, "Lista" }, // from use
             { 78270, "select * from szamlatukor where idoszak_azonosito = {0} and " }, // from use
             { 78414, "order by f01" }, // from use
@@ -121,6 +126,8 @@ namespace fSxStKlmqHyEdGRUYu
             { 136478, ":" },
             { 137526, "osszes" }, // from use
             { 145736, "fokonyviszamtol" }, // from use
+            { 148200, "fordafaszj_kod" },
+            { 148286, "fordafaberj_kod" },
             { 149472, "Már be lett olvasva!" }, // from use
             { 149520, " - ismeretlen VTSZ szám: " }, // from use
             { 149580, " - nincs könyvelési tétel: " }, // from use
@@ -136,12 +143,19 @@ namespace fSxStKlmqHyEdGRUYu
             { 150740, "0.1" }, // from use
             { 157642, "/" }, // from use
             { 162036, "*" }, // from use
+            { 168164, "Főkönyvi szám" }, // from use
+            { 176382, "Dátumig" }, // from use
             { 194168, "bszam" }, // from use
             { 194182, "br" }, // from use
+            { 204622, "Dátumtól" }, // from use
+            { 207226, "Deviza bevétel" }, // from use
+            { 207258, "Kiadás" }, // from use
+            { 207274, "Forint bevétel" }, // from use
             { 207306, "idoszakazon" }, // from use
             { 247788, "." }, // from use
             { 255606, "tartozas" }, // from use
             { 255626, "SOFTWARE\\Microsoft\\NET Framework Setup\\NDP\\v4\\Full\\" }, // from use
+            { 255732, "A program futtatásához .NET Framework 4.6.1 vagy újabb változat szükséges!" }, // from use
             { 256992, "Release" }, // from use
             { 257010, "4.7.2 or later" }, // from use
             { 257050, "4.7.1" }, // from use
@@ -160,6 +174,8 @@ namespace fSxStKlmqHyEdGRUYu
             { 257692, "navkulcs" },
             { 257712, "navcskulcs" },
             { 257736, "INBOUND" }, // from use
+            { 257754, "Folyamat" }, // from use
+            { 257774, "A NAV lekérdezés sikertelen!" }, // from use
             { 259792, "huf_penztar" },
             { 259846, "belf_forint_sz" }, // from use
             { 261366, "Times New Roman" }, // from use
@@ -228,8 +244,28 @@ namespace fSxStKlmqHyEdGRUYu
             { 298952, "startDate" },
             { 298974, "endDate" },
             { 299500, "A cégadatokban nincs érvényes HUF pénztár főkönyvi szám!" }, // from use
+            { 332498, "#,0.00" }, // from use
+            { 332514, "### ### ##0" }, // from use
             { 336134, "A számla nem jeleníthető meg!" }, // from use
             { 336318, "Feldolgozás: {0} / {1}" }, // from use
+            { 336366, "{0}. Cégadatok átvétele..." }, // from use
+            { 336438, "{0}. Felbontás típusok átvétele..." }, // from use
+            { 336514, "{0}. ÁFA típusok átvétele" }, // from use
+            { 336570, "{0}. Partnerek átvétele..." }, // from use
+            { 336634, "{0}. Számlatükör átvétele..." }, // from use
+            { 336706, "{0}. Akk. pénztár/bank átvétele..." }, // from use
+            { 336778, "{0}. Árfolyamok átvétele..." }, // from use
+            { 336844, "{0}. Átvezetések átvétele..." }, // from use
+            { 336912, "{0}. Bankok átvétele..." }, // from use
+            { 336970, "{0}. Bizonylatok átvétele..." }, // from use
+            { 337038, "{0}. Devizatípusok átvétele" }, // from use
+            { 337100, "{0}. Kapcsolatok átvétele..." }, // from use
+            { 337162, "{0}. Késedelmi kamatok átvétele..." }, // from use
+            { 337242, "{0}. Kontírsávok átvétele..." }, // from use
+            { 337306, "{0}. Felbontások átvétele..." }, // from use
+            { 337374, "{0}. Eszközök átvétele..." }, // from use
+            { 337436, "{0}. APEH adatok átvétele..." }, // from use
+            { 337510, "{0}. Időszakok átvétele..." }, // from use
             { 338192, " összesen" }, // from use
         };
 
