@@ -34,6 +34,7 @@ namespace fSxStKlmqHyEdGRUYu
             { 12464, "\\d{4}\\.\\d{2}\\.\\d{2}" }, // from use
             { 48244, "datumtol" },
             { 48264, "datumig" },
+            { 50192, "Összeg" }, // from use
             { 50446, "kt_penz_fkszamok" },
             { 50636, "kt_bank_fkszamok" },
             { 50824, "kt_belf_szall_fkszamok" },
@@ -44,6 +45,7 @@ namespace fSxStKlmqHyEdGRUYu
             { 51486, "kt_kulf_szall_fkszamok" },
             { 52184, "Dátum" }, // from use
             { 52198, "Bizonylatszám" }, // from use
+            { 52228, "Megnevezés" }, // from use
             { 52688, "{0:### ### ### ##0.##}" },
             { 52742, "yyyy.MM.dd" }, // from use
             { 52822, "" }, // from use
@@ -95,6 +97,7 @@ namespace fSxStKlmqHyEdGRUYu
             { 96290, "listakod" }, // from use
             { 96310, "kruserid" }, // from use
             { 98642, ".pdf" }, // from use
+            { 100382, "1" },
             { 102896, "{0:0}" }, // from use
             { 103602, "adoszam" },
             { 103918, "" }, // from use
@@ -117,9 +120,6 @@ namespace fSxStKlmqHyEdGRUYu
             { 128036, "BE" },
             { 128044, "KE" },
             { 128052, "KA" },
-            { 130018, "1" }, // from use
-            { 130024, "2" }, // from use
-            { 130030, "3" }, // from use
             { 134438, "elojel" }, // from use
             { 134454, "ellsz" }, // from use
             { 136452, "SELECT:" },
@@ -138,8 +138,6 @@ namespace fSxStKlmqHyEdGRUYu
             { 150538, "Eszközök átvétele..." }, // from use
             { 150582, "" }, // from use
             { 150720, "Megszakítva!" }, // from use
-            { 150722, "4" }, // from use
-            { 150728, "5" }, // from use
             { 150740, "0.1" }, // from use
             { 157642, "/" }, // from use
             { 162036, "*" }, // from use
@@ -152,6 +150,14 @@ namespace fSxStKlmqHyEdGRUYu
             { 207258, "Kiadás" }, // from use
             { 207274, "Forint bevétel" }, // from use
             { 207306, "idoszakazon" }, // from use
+            { 243408, "Határidő" }, // from use
+            { 243430, "Előírt adó" }, // from use
+            { 243456, "Teljesítés" }, // from use
+            { 243480, "Tip." }, // from use
+            { 243492, "Pénzforg." }, // from use
+            { 243514, "Jel" }, // from use
+            { 243524, "Könyv.dát." }, // from use
+            { 243548, "Könyvelés dátuma" }, // from use
             { 247788, "." }, // from use
             { 255606, "tartozas" }, // from use
             { 255626, "SOFTWARE\\Microsoft\\NET Framework Setup\\NDP\\v4\\Full\\" }, // from use
