@@ -1,4 +1,4 @@
-using kontirdotnet.TextBox;
+using TextBox;
 using System.Windows;
 using System.Windows.Controls;
 

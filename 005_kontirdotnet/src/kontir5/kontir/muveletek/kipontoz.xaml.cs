@@ -1,4 +1,4 @@
-using kontirdotnet.TextBox;
+using TextBox;
 using NAV.Online.Model;
 using Spire.Xls.Core.Spreadsheet;
 using System;

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
-using SzamlaSzamMask = kontirdotnet.TextBox.SzamlaszamTextBox;
+using SzamlaSzamMask = TextBox.SzamlaszamTextBox;
 using System.Windows;
 
 namespace kontirdotnet.listak

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using SzamlaSzamMask = kontirdotnet.TextBox.SzamlaszamTextBox;
+using SzamlaSzamMask = TextBox.SzamlaszamTextBox;
 
 namespace kontirdotnet.listak
 {

@@ -1,0 +1,37 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace kontirdotnet.usercontrols
+{
+    /// <summary>
+    /// Interaction logic for MDatePicker.xaml
+    /// </summary>
+    public partial class MDatePicker : UserControl
+    {
+        public static readonly DependencyProperty ReadOnlyProperty =
+            DependencyProperty.Register("IsReadOnly", typeof(bool), typeof(MDatePicker), new PropertyMetadata(false));
+
+        public MDatePicker()
+        {
+            InitializeComponent();
+        }
+
+        public DateTime? SelectedDate
+        {
+            get { return datum.SelectedDate; }
+            set { datum.SelectedDate = value; }
+        }
+
+        public bool IsReadOnly
+        {
+            get { return (bool)GetValue(ReadOnlyProperty); }
+            set
+            {
+                SetValue(ReadOnlyProperty, value);
+                datum.IsHitTestVisible = !value;
+                datum.Focusable = !value;
+            }
+        }
+    }
+}
