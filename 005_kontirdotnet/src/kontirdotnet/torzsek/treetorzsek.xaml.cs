@@ -1,0 +1,84 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace kontirdotnet.torzsek {
+    public partial class treetorzsek : Window
+    {
+        public string akttreeitem = "T001";
+
+        public treetorzsek() {
+            InitializeComponent();
+        }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            this.Title += " - " + prgvar.Cegnev;
+            foreach (TreeViewItem item in treeView.Items){
+                if (item.Name == akttreeitem)
+                {
+                    item.IsSelected = true;
+                    item.IsExpanded = true;
+                }
+            }
+            treeView.Focus();
+        }
+
+        private void Window_Closed(object sender, EventArgs e)
+        {
+            Application.Current.MainWindow.Focus();
+        }
+
+        private void treeView_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            using (new StackedCursorOverride(Cursors.Wait))
+            {
+                st.Children.Clear();
+                if ((sender as TreeView).SelectedItem == T001)
+                {
+                    partnerek p = new partnerek();
+                    st.Children.Add(p);
+                }
+                if ((sender as TreeView).SelectedItem == T002)
+                {
+                    fokonyvitorzs f = new fokonyvitorzs();
+                    st.Children.Add(f);
+                }
+                if ((sender as TreeView).SelectedItem == T003)
+                {
+                    akk a = new akk();
+                    st.Children.Add(a);
+                }
+                if ((sender as TreeView).SelectedItem == T004)
+                {
+                    atvezeteswind a = new atvezeteswind();
+                    st.Children.Add(a);
+                }
+                if ((sender as TreeView).SelectedItem == T005)
+                {
+                    eszkozwind es = new eszkozwind();
+                    st.Children.Add(es);
+                }
+                if ((sender as TreeView).SelectedItem == T006)
+                {
+                    felbonttipwind f = new felbonttipwind();
+                    st.Children.Add(f);
+                }
+                if ((sender as TreeView).SelectedItem == T007)
+                {
+                    arfolyamok a = new arfolyamok();
+                    st.Children.Add(a);
+                }
+                if ((sender as TreeView).SelectedItem == T008)
+                {
+                    wind_afatipusok a = new wind_afatipusok();
+                    st.Children.Add(a);
+                }
+
+                title.Text = ((sender as TreeView).SelectedItem as TreeViewItem).Header.ToString();
+                if (st.Children.Count > 0) this.Name=st.Children[0].GetType().Name;
+            }
+        }
+    }
+}
