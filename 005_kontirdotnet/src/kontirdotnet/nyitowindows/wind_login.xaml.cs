@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 
-namespace kontirdotnet.alap
+namespace kontirdotnet.nyitowindows
 {
     /// <summary>
     /// Bejelentkezés a megnyitott cég felhasználóival (kruser): sikeres belépésnél
