@@ -411,7 +411,7 @@ namespace kontirdotnet.nyitowindows
 
         private void textBoxkeres_TextChanged(object sender, TextChangedEventArgs e)
         {
-            string keres = (sender as TextBox).Text.ToUpper();
+            string keres = (sender as System.Windows.Controls.TextBox).Text.ToUpper();
             cegadat x = (dataGrid1.ItemsSource as List<cegadat>).Find(delegate (cegadat dsp) { return String.Compare(dsp.Nev.ToUpper(), 0, keres, 0, keres.Length, true) == 0; });
 
             if(x != null)

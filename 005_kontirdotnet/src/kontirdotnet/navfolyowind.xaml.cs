@@ -87,7 +87,7 @@ namespace kontirdotnet
                         fogrid.Children.Add(tb1);
 
 
-                        var tb2 = new TextBox();
+                        var tb2 = new System.Windows.Controls.TextBox();
                         tb2.HorizontalAlignment = System.Windows.HorizontalAlignment.Stretch;
                         tb2.Margin = new Thickness(0, 0, 5, 0);
                         Grid.SetRow(tb2, i);
@@ -97,7 +97,7 @@ namespace kontirdotnet
                         fogrid.Children.Add(tb2);
 
 
-                        var tb3 = new TextBox();
+                        var tb3 = new System.Windows.Controls.TextBox();
                         tb3.HorizontalAlignment = System.Windows.HorizontalAlignment.Stretch;
                         tb3.Margin = new Thickness(0, 0, 5, 0);
                         Grid.SetRow(tb3, i);
@@ -131,7 +131,7 @@ namespace kontirdotnet
                     fogrid.Children.Add(tb11);
 
 
-                    var tb21 = new TextBox();
+                    var tb21 = new System.Windows.Controls.TextBox();
                     tb21.HorizontalAlignment = System.Windows.HorizontalAlignment.Stretch;
                     tb21.Margin = new Thickness(0, 0, 5, 0);
                     Grid.SetRow(tb21, i);
@@ -141,7 +141,7 @@ namespace kontirdotnet
                     fogrid.Children.Add(tb21);
 
 
-                    var tb31 = new TextBox();
+                    var tb31 = new System.Windows.Controls.TextBox();
                     tb31.HorizontalAlignment = System.Windows.HorizontalAlignment.Stretch;
                     tb31.Margin = new Thickness(0, 0, 5, 0);
                     Grid.SetRow(tb31, i);

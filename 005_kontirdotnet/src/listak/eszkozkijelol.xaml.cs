@@ -108,7 +108,7 @@ namespace kontirdotnet.listak
         {
             eszkozdisplay dsp;
             short intOrder = Convert.ToInt16(this.cb_order.SelectedIndex);
-            string keres = (sender as TextBox).Text.ToUpper();
+            string keres = (sender as System.Windows.Controls.TextBox).Text.ToUpper();
             if (intOrder == 0)
             {
                 this.cb_order_SelectionChanged(this.cb_order, null);

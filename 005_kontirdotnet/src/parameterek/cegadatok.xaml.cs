@@ -59,7 +59,7 @@ namespace kontirdotnet.parameterek
             }
 
             IEnumerable<TextBox> textCollection = fogrid.Children.OfType<TextBox>();
-            foreach (TextBox tb in textCollection)
+            foreach (System.Windows.Controls.TextBox tb in textCollection)
             {
                 tb.Text = strproc.FindStringParam(param, tb.Name, string.Empty);
             }
@@ -83,7 +83,7 @@ namespace kontirdotnet.parameterek
             }
 
             IEnumerable<TextBox> textCollection = fogrid.Children.OfType<TextBox>();
-            foreach (TextBox textboxok in textCollection)
+            foreach (System.Windows.Controls.TextBox textboxok in textCollection)
             {
                 strproc.SetStringParam(ref param,textboxok.Name, textboxok.Text);
             }

@@ -268,7 +268,7 @@ namespace kontirdotnet
         private void tb_src_TextChanged(object sender, TextChangedEventArgs e)
         {
             short order = Convert.ToInt16(cb_order.SelectedIndex);
-            string keres = (sender as TextBox).Text.ToUpper();
+            string keres = (sender as System.Windows.Controls.TextBox).Text.ToUpper();
 
             PartnerDisplay  found = null;
             

@@ -131,7 +131,7 @@ namespace kontirdotnet.torzsek
             }
             else
             {
-                string keres = (sender as TextBox).Text.ToUpper();
+                string keres = (sender as System.Windows.Controls.TextBox).Text.ToUpper();
                 atvezetes _ot = (dgItems.ItemsSource as List<atvezetes>).Find(dsp => (string.Compare(dsp.at01.ToUpper(), 0, keres, 0, keres.Length, true) == 0));
                 if (_ot != null)
                 {

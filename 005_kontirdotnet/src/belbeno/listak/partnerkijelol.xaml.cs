@@ -144,7 +144,7 @@ namespace kontirdotnet.listak
         private void tb_src_TextChanged(object sender, TextChangedEventArgs e)
         {
             short order = Convert.ToInt16(cb_order.SelectedIndex);
-            string keres = (sender as TextBox).Text.ToUpper();
+            string keres = (sender as System.Windows.Controls.TextBox).Text.ToUpper();
             PartnerDisplay actrow = null;
 
             if (order == 0)

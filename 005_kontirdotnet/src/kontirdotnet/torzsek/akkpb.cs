@@ -208,7 +208,7 @@ namespace kontirdotnet.torzsek
             }
             else
             {
-                var keres = (sender as TextBox).Text.ToUpper();
+                var keres = (sender as System.Windows.Controls.TextBox).Text.ToUpper();
                 akkpb d = (dgItems.ItemsSource as List<akkpb>).Find(dsp =>
                     String.Compare(dsp.akkpbid.ToUpper(), 0, keres, 0, keres.Length, true) == 0);
                 if (d != null)

@@ -64,7 +64,7 @@ namespace kontirdotnet.muveletek
 
                 if (item.valt_tipus == "C")
                 {
-                    TextBox tb2 = new TextBox();
+                    System.Windows.Controls.TextBox tb2 = new System.Windows.Controls.TextBox();
                     tb2.HorizontalAlignment = HorizontalAlignment.Stretch;
                     Grid.SetRow(tb2, nsor);
                     Grid.SetColumn(tb2, 2);

@@ -42,7 +42,7 @@ namespace kontirdotnet.muveletek
                 fogrid.Children.Add(tx);
                 if (akt.valt_tipus == "konyvieven")
                 {
-                    TextBox te = new TextBox();
+                    System.Windows.Controls.TextBox te = new System.Windows.Controls.TextBox();
                     te.MaxLength = akt.valt_hossz ?? 1;
                     te.HorizontalAlignment = HorizontalAlignment.Left;
                     te.Width = 10 + (akt.valt_hossz ?? 1) * 7;
@@ -61,7 +61,7 @@ namespace kontirdotnet.muveletek
         private void ertekvesz()
         {
             IEnumerable<TextBox> akt = fogrid.Children.OfType<TextBox>();
-            foreach (TextBox te in akt)
+            foreach (System.Windows.Controls.TextBox te in akt)
             {
                 strproc.SetStringParam(ref cegadatok, te.Name, te.Text);
             }

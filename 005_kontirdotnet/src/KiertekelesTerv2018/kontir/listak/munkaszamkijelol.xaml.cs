@@ -102,7 +102,7 @@ namespace kontirdotnet.listak
                 cb_order_SelectionChanged(cb_order, null);
                 return;
             }
-            string keres = (sender as TextBox).Text.ToUpper();
+            string keres = (sender as System.Windows.Controls.TextBox).Text.ToUpper();
 
         
             munkaszamDisplay dsp = (dgItems.ItemsSource as List<munkaszamDisplay>).Find((x) =>

@@ -144,7 +144,7 @@ namespace kontirdotnet
         private void tb_src_TextChanged(object sender, TextChangedEventArgs e)
         {
 
-            String keres = (sender as TextBox).Text.ToUpper();
+            String keres = (sender as System.Windows.Controls.TextBox).Text.ToUpper();
 
             short orderindex = Convert.ToInt16(cb_order.SelectedIndex);
                 PartnerDisplay foundpdsp = null;

@@ -118,7 +118,7 @@ namespace kontirdotnet.torzsek
             }
             else
             {
-                string keres = (sender as TextBox).Text.ToUpper();
+                string keres = (sender as System.Windows.Controls.TextBox).Text.ToUpper();
                 eszkoz temp = (dgItems.ItemsSource as List<eszkoz>).Find(dsp => String.Compare(dsp.eszkkod.ToUpper(), 0, keres, 0, keres.Length, true) == 0);
                 if (temp != null)
                 {

@@ -125,7 +125,7 @@ namespace kontirdotnet.torzsek
 			}
 			else
 			{
-				string keres = (sender as TextBox).Text.ToUpper();
+				string keres = (sender as System.Windows.Controls.TextBox).Text.ToUpper();
 				fokonyvitorzsdisplay curr = (dgItems.ItemsSource as List<fokonyvitorzsdisplay>).Find(dsp => string.Compare(dsp.f01.ToUpper(), 0, keres, 0, keres.Length, true) == 0);
 				if (curr != null)
 				{
