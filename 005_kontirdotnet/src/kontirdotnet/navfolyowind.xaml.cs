@@ -43,7 +43,7 @@ namespace kontirdotnet
                 if(Grid.GetRow(ccc) != 0) fogrid.Children.Remove(ccc);
             }
 
-            var cc1 = fogrid.Children.OfType<TextBox>().ToList();
+            var cc1 = fogrid.Children.OfType<System.Windows.Controls.TextBox>().ToList();
             foreach (var ccc in cc1)
             {
                 fogrid.Children.Remove(ccc);
@@ -291,7 +291,7 @@ namespace kontirdotnet
         {
             var param = dbclient.GetListaParam(this.listakod);
 
-            var cc1 = fogrid.Children.OfType<TextBox>();
+            var cc1 = fogrid.Children.OfType<System.Windows.Controls.TextBox>();
             foreach (var ccc in cc1)
             {
                 strproc.SetStringParam(ref param, ccc.Name, ccc.Text);

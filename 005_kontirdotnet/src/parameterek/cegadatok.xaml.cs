@@ -58,7 +58,7 @@ namespace kontirdotnet.parameterek
                 mdp.datum.Text = datumstr;
             }
 
-            IEnumerable<TextBox> textCollection = fogrid.Children.OfType<TextBox>();
+            IEnumerable<System.Windows.Controls.TextBox> textCollection = fogrid.Children.OfType<System.Windows.Controls.TextBox>();
             foreach (System.Windows.Controls.TextBox tb in textCollection)
             {
                 tb.Text = strproc.FindStringParam(param, tb.Name, string.Empty);
@@ -82,7 +82,7 @@ namespace kontirdotnet.parameterek
                 
             }
 
-            IEnumerable<TextBox> textCollection = fogrid.Children.OfType<TextBox>();
+            IEnumerable<System.Windows.Controls.TextBox> textCollection = fogrid.Children.OfType<System.Windows.Controls.TextBox>();
             foreach (System.Windows.Controls.TextBox textboxok in textCollection)
             {
                 strproc.SetStringParam(ref param,textboxok.Name, textboxok.Text);

@@ -52,7 +52,7 @@ namespace kontirdotnet.parameterek
                cb.SelectedIndex = strproc.FindIntegerParam(param, cb.Name, 0);
             }
 
-            IEnumerable<TextBox> textCollection = fogrid.Children.OfType<TextBox>();
+            IEnumerable<System.Windows.Controls.TextBox> textCollection = fogrid.Children.OfType<System.Windows.Controls.TextBox>();
             foreach (System.Windows.Controls.TextBox tb in textCollection)
             {
                 tb.Text = strproc.FindStringParam(param, tb.Name, string.Empty);
@@ -75,7 +75,7 @@ namespace kontirdotnet.parameterek
                 strproc.SetIntegerParam(ref param,cb.Name, cb.SelectedIndex);
             }
 
-            IEnumerable<TextBox> textCollection = fogrid.Children.OfType<TextBox>();
+            IEnumerable<System.Windows.Controls.TextBox> textCollection = fogrid.Children.OfType<System.Windows.Controls.TextBox>();
             foreach (System.Windows.Controls.TextBox textboxok in textCollection)
             {
                 strproc.SetStringParam(ref param,textboxok.Name, textboxok.Text);

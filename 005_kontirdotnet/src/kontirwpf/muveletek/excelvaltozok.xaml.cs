@@ -98,7 +98,7 @@ namespace kontirdotnet.muveletek
         {
             System.Collections.Generic.Dictionary<string, string> szotar = new System.Collections.Generic.Dictionary<string, string>();
 
-            var txtlist = fogrid.Children.OfType<TextBox>();
+            var txtlist = fogrid.Children.OfType<System.Windows.Controls.TextBox>();
 
             foreach (var item in txtlist)
             {
@@ -204,7 +204,7 @@ namespace kontirdotnet.muveletek
 
         private void btnSearch_Click(object sender, RoutedEventArgs e)
         {
-            var txtlist = fogrid.Children.OfType<TextBox>();
+            var txtlist = fogrid.Children.OfType<System.Windows.Controls.TextBox>();
 
             foreach (var item in txtlist)
             {

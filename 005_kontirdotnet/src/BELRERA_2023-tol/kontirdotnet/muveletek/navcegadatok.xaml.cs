@@ -60,7 +60,7 @@ namespace kontirdotnet.muveletek
         }
         private void ertekvesz()
         {
-            IEnumerable<TextBox> akt = fogrid.Children.OfType<TextBox>();
+            IEnumerable<System.Windows.Controls.TextBox> akt = fogrid.Children.OfType<System.Windows.Controls.TextBox>();
             foreach (System.Windows.Controls.TextBox te in akt)
             {
                 strproc.SetStringParam(ref cegadatok, te.Name, te.Text);
