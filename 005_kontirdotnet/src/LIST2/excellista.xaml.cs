@@ -7,7 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using zalvazo.usercontrols;
+using kontirdotnet.usercontrols;
 
 using Microsoft.Win32;
 
@@ -16,7 +16,7 @@ using TextBox;
 using Cursors = System.Windows.Input.Cursors;
 using MessageBox = System.Windows.MessageBox;
 
-namespace zalvazo.listak
+namespace kontirdotnet.listak
 {
     /// <summary>
     ///     Interaction logic for excellista.xaml
