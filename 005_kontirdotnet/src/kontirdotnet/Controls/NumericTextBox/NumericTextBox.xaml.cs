@@ -7,6 +7,8 @@ using System.Windows.Input;
 
 namespace TextBox
 {
+    public enum NumericType { Double, Int }
+
     /// <summary>
     /// Interaction logic for NumericTextBox.xaml
     /// </summary>
@@ -34,6 +36,8 @@ namespace TextBox
         public static readonly DependencyProperty ReadOnlyProperty =
             DependencyProperty.Register("ReadOnly", typeof(bool), typeof(NumericTextBox)
             , new PropertyMetadata(false));
+
+        public NumericType TheNumericType { get; set; }
 
         public bool IsReadOnly
         {
@@ -187,6 +191,8 @@ namespace TextBox
             if (text == "-") isOK &= _textbox.Text.IndexOf('-') == -1;
             // tizedesvessző nem mehet ha már van
             if (text == kozto) isOK &= _textbox.Text.IndexOf(',') == -1;
+            // egész számnál nincs tizedesvessző
+            if (TheNumericType == NumericType.Int) isOK &= text.IndexOf(kozto[0]) == -1;
 
 
             return isOK;
