@@ -540,7 +540,7 @@ namespace kontirdotnet
                             treeparam windparams = new treeparam();
                             windparams.Owner = this;
                             windparams.Name = "wind_idoszakparams";
-                            windparams.akttreeitem = "idoszak";
+                            windparams.akttreeitem = "T004";
                             windparams.ShowDialog();            
                             kdprov.IdoszakToDrpdown(ref comboBoxidoszak);
                         }
