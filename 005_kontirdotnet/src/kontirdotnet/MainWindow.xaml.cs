@@ -409,7 +409,7 @@ namespace kontirdotnet
                 comboBoxidoszak.ItemsSource = null;
                 kdprov.GetAllIdoszakWidthParams();
                 comboBoxidoszak.ItemsSource = prgvar.idoszakok;
-                comboBoxidoszak.DisplayMemberPath = "tovabbinfo";
+                comboBoxidoszak.DisplayMemberPath = "idoszak_nev";
                 if ((comboBoxidoszak.ItemsSource as List<idoszakwidthparams>).Count > 0)
                 {
                     if (prgvar.Aktidoszak_id == 0)
