@@ -7,7 +7,7 @@ using Microsoft.Win32;
 namespace dotnetcommon
 {
     /// <summary>
-    /// Az elérhető SQL Server példányok nevei (GÉP vagy GÉP\PÉLDÁNY): helyinél a gép regisztrált példányai,
+    /// Az elérhető SQL Server példányok nevei (GÉP vagy GÉP\PÉLDÁNY): helyinél a gép regisztrált példányai (a gépnévvel, ".", "(local)" és "localhost" alakban),
     /// különben a hálózaton hirdetett szerverek. A mentés/visszatöltés (wind_backup) csak ezeken engedélyezett.
     /// </summary>
     public static class AvSQLServers
@@ -21,7 +21,8 @@ namespace dotnetcommon
                 {
                     if (key != null)
                         foreach (string instance in key.GetValueNames())
-                            servers.Add(instance == "MSSQLSERVER" ? Environment.MachineName : Environment.MachineName + @"\" + instance);
+                            foreach (string gep in new[] { Environment.MachineName, ".", "(local)", "localhost" })
+                                servers.Add(instance == "MSSQLSERVER" ? gep : gep + @"\" + instance);
                 }
             }
             else
