@@ -15,7 +15,6 @@ using Spire.License;
 using kontirdotnet;
 using System.Windows.Threading;
 using kontirdotnet.nyitowindows;
-using kontirdotnet.alap;
 
 
 namespace kontirdotnet
@@ -410,7 +409,7 @@ namespace kontirdotnet
                 comboBoxidoszak.ItemsSource = null;
                 kdprov.GetAllIdoszakWidthParams();
                 comboBoxidoszak.ItemsSource = prgvar.idoszakok;
-                comboBoxidoszak.DisplayMemberPath = "tovabbinfo";
+                comboBoxidoszak.DisplayMemberPath = "idoszak_nev";
                 if ((comboBoxidoszak.ItemsSource as List<idoszakwidthparams>).Count > 0)
                 {
                     if (prgvar.Aktidoszak_id == 0)
@@ -541,7 +540,7 @@ namespace kontirdotnet
                             treeparam windparams = new treeparam();
                             windparams.Owner = this;
                             windparams.Name = "wind_idoszakparams";
-                            windparams.akttreeitem = "idoszak";
+                            windparams.akttreeitem = "T004";
                             windparams.ShowDialog();            
                             kdprov.IdoszakToDrpdown(ref comboBoxidoszak);
                         }

@@ -58,8 +58,8 @@ namespace kontirdotnet.parameterek
                 mdp.datum.Text = datumstr;
             }
 
-            IEnumerable<TextBox> textCollection = fogrid.Children.OfType<TextBox>();
-            foreach (TextBox tb in textCollection)
+            IEnumerable<System.Windows.Controls.TextBox> textCollection = fogrid.Children.OfType<System.Windows.Controls.TextBox>();
+            foreach (System.Windows.Controls.TextBox tb in textCollection)
             {
                 tb.Text = strproc.FindStringParam(param, tb.Name, string.Empty);
             }
@@ -82,8 +82,8 @@ namespace kontirdotnet.parameterek
                 
             }
 
-            IEnumerable<TextBox> textCollection = fogrid.Children.OfType<TextBox>();
-            foreach (TextBox textboxok in textCollection)
+            IEnumerable<System.Windows.Controls.TextBox> textCollection = fogrid.Children.OfType<System.Windows.Controls.TextBox>();
+            foreach (System.Windows.Controls.TextBox textboxok in textCollection)
             {
                 strproc.SetStringParam(ref param,textboxok.Name, textboxok.Text);
             }

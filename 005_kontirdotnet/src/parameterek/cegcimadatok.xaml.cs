@@ -52,8 +52,8 @@ namespace kontirdotnet.parameterek
                cb.SelectedIndex = strproc.FindIntegerParam(param, cb.Name, 0);
             }
 
-            IEnumerable<TextBox> textCollection = fogrid.Children.OfType<TextBox>();
-            foreach (TextBox tb in textCollection)
+            IEnumerable<System.Windows.Controls.TextBox> textCollection = fogrid.Children.OfType<System.Windows.Controls.TextBox>();
+            foreach (System.Windows.Controls.TextBox tb in textCollection)
             {
                 tb.Text = strproc.FindStringParam(param, tb.Name, string.Empty);
             }
@@ -75,8 +75,8 @@ namespace kontirdotnet.parameterek
                 strproc.SetIntegerParam(ref param,cb.Name, cb.SelectedIndex);
             }
 
-            IEnumerable<TextBox> textCollection = fogrid.Children.OfType<TextBox>();
-            foreach (TextBox textboxok in textCollection)
+            IEnumerable<System.Windows.Controls.TextBox> textCollection = fogrid.Children.OfType<System.Windows.Controls.TextBox>();
+            foreach (System.Windows.Controls.TextBox textboxok in textCollection)
             {
                 strproc.SetStringParam(ref param,textboxok.Name, textboxok.Text);
             }

@@ -1,4 +1,4 @@
-using kontirdotnet.TextBox;
+using TextBox;
 using NAV.Online.Model;
 using System;
 using System.Collections.Generic;
