@@ -10,7 +10,6 @@ using cbar;
 using kontirdotnet.tools;
 using kontirdotnet;
 using System.Configuration;
-using DamienG.Security.Cryptography;
 namespace kontirdotnet
 {
     public class prgvar

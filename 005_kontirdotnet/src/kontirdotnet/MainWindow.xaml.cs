@@ -15,7 +15,6 @@ using Spire.License;
 using kontirdotnet;
 using System.Windows.Threading;
 using kontirdotnet.nyitowindows;
-using kontirdotnet.alap;
 
 
 namespace kontirdotnet

@@ -1,4 +1,3 @@
-using kontirdotnet.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -8,9 +8,7 @@ using System.Windows.Controls;
 using System.Collections.Generic;
 using System.Linq;
 using TextBox;
-using kontirdotnet.Entitas;
 using kontirdotnet.usercontrols;
-using kontirdotnet.windows;
 using System.Xml.Linq;
 using System.Data.Entity;
 

@@ -1,4 +1,3 @@
-using kontirdotnet.Entities;
 using System;
 using System.Linq;
 using System.Windows;

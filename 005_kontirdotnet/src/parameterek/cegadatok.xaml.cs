@@ -8,7 +8,6 @@ using p = kontirdotnet.global.prgvar;
 using System.Xml.Linq;
 using System.Collections;
 using kontirdotnet.usercontrols;
-using kontirdotnet.vezerles;
 
 namespace kontirdotnet.parameterek
 {

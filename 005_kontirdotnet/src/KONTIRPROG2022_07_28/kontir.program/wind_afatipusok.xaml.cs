@@ -7,8 +7,6 @@ using System.Windows.Threading;
 using System.Windows.Media.Animation;
 using Spire;
 using navonline;
-using kontir.ado.entitiy;
-using kontir.ado;
 
 namespace kontirdotnet
 {

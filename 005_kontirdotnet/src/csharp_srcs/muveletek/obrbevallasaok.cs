@@ -10,10 +10,7 @@ using kontirdotnet.utils;
 using System.IO;
 using Ionic.Zip;
 using Spire.Xls;
-using KifejezesKiertekelo;
-using kontirdotnet.repeatingitems;
 using kontirdotnet.tools;
-using kontirdotnet.adatszolg;
 
 namespace kontirdotnet.muveletek
 {

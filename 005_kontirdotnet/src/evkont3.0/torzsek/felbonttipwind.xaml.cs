@@ -1,5 +1,4 @@
 using kontirdotnet;
-using navlib;
 using System;
 using System.Collections.Generic;
 using System.Linq;

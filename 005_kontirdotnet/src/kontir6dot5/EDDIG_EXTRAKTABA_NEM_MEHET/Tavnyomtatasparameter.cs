@@ -1,4 +1,3 @@
-using kh_tablak;
 
 namespace kontirdotnet
 {

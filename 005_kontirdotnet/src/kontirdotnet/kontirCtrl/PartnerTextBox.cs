@@ -13,7 +13,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Markup;
 using kontirdotnet;
-using dotnetcommon;
 
 namespace TextBox
 {

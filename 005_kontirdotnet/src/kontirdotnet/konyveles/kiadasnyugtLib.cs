@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using kontirdotnet.dataproviders;
-using kontirdotnet.reszletesrest;
 
 namespace kontirdotnet.konyveles
 {

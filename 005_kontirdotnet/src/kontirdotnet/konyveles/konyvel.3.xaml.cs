@@ -5,11 +5,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using KifejezesKiertekeloLib;
-using kontirdotnet.exceptions;
-using kontirdotnet.kifejezesek;
-using kontirdotnet.mb;
 using kontirdotnet.models;
-using kontirlib;
 using TextBox;
 
 namespace kontirdotnet.konyveles

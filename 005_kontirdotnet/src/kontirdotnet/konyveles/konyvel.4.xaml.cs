@@ -1,4 +1,3 @@
-using kontirdotnet.lap;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,7 +7,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using Microsoft.SqlServer.Management.Common;
 using Microsoft.SqlServer.Management.Smo;
-using kontirdotnet.transzfer;
 
 namespace kontirdotnet.konyveles
 

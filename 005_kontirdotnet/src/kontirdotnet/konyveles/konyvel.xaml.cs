@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using kontirdotnet.tools;
-using kontir;
 using TextBox;
 
 namespace kontirdotnet.konyveles

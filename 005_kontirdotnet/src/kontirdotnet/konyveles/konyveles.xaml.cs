@@ -1,6 +1,3 @@
-using kontirDotNet;
-using kontirDotNet.konyveles;
-using kontirDotNet.struktura;
 using kontirdotnet.usercontrols;
 using Spire.Xls;
 using System;

@@ -1,4 +1,3 @@
-using NAV;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using NAV;
 
 namespace kontirdotnet.konyveles
 {

@@ -4,9 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using StringExtension;
-using prghelp;
-using KozosEgyebek;
 
 namespace kontirdotnet.torzsek
 {

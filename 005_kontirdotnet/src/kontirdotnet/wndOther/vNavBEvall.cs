@@ -1,4 +1,3 @@
-using kontirdataDLL;
 using System;
 using System.Windows;
 using System.Windows.Controls;

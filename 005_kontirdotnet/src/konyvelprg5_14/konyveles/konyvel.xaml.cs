@@ -1,4 +1,3 @@
-using Kompakt;
 using KifejezesKiertekeloLib;
 using Microsoft.Win32;
 using Microsoft.SqlServer.Management.Common;

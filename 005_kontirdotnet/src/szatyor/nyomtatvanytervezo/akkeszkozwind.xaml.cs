@@ -1,4 +1,3 @@
-using kontir_win;
 using kontirdotnet.parameterek;
 using kontirdotnet.parameterek.adatszerkezetek;
 using System.Collections.Generic;

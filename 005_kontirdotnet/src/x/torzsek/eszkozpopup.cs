@@ -1,5 +1,3 @@
-using KIFEJEZESKIERTEKELOLib;
-using kontirdotnet.cim;
 using System;
 using System.Collections.Generic;
 using System.Windows;

@@ -1,4 +1,3 @@
-using kontirdotnet.kezkozi;
 using System;
 using System.CodeDom;
 using System.Runtime.CompilerServices;

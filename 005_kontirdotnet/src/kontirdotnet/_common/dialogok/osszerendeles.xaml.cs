@@ -1,4 +1,3 @@
-using kontir;
 using kontirdotnet;
 using kontirdotnet.muveletek;
 using System;

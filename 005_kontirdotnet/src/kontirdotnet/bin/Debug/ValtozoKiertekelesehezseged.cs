@@ -1,5 +1,3 @@
-using EFdatalib;
-using kh_tools;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;

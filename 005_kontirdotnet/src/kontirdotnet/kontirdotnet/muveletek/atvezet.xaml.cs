@@ -4,9 +4,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using kontirdotnet.controls;
-using kontirdotnet.tablakezelo.torzsek;
-using kontirdotnet.ManageControls;
 
 namespace kontirdotnet.muveletek
 {

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Xml.Linq;
 using System.Windows.Markup;
-using kontirdotnet.balance;
 using Microsoft.Win32;
 
 namespace kontirdotnet.torzsek

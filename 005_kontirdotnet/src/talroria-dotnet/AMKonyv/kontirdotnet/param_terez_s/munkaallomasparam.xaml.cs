@@ -1,5 +1,3 @@
-using quadafen;
-using NAVOnline;
 using System;
 using System.Windows;
 using System.Windows.Controls;

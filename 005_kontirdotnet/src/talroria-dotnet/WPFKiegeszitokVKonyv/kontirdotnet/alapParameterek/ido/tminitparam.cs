@@ -1,4 +1,3 @@
-using quadafen;
 using System;
 using System.Collections.Generic;
 using System.IO.Compression;
