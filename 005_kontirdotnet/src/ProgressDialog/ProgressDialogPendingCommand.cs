@@ -1,0 +1,8 @@
+namespace kontirdotnet.ProgressDialog
+{
+    public enum ProgressDialogPendingCommand
+    {
+        None,
+        Cancel
+    }
+}
