@@ -31,8 +31,8 @@ namespace kontirdotnet
         public static string dbformat = "yyyy.MM.dd";
         public static string stringdbformat = "yyyy.MM.dd";
         public static string stringdbformat2t = "yy.MM.dd";
-        public static string numformat = "0.00";
-        public static string numformat4 = "N4";
+        public static string numformat = "{0:0.00}";
+        public static string numformat4 = "{0:N4}";
         public static string numformategesz = "n0";
         public static List<idoszakwidthparams> idoszakok = new List<idoszakwidthparams>();
 
