@@ -10,6 +10,7 @@ using cbar;
 using kontirdotnet.tools;
 using kontirdotnet;
 using System.Configuration;
+using Crc32 = Force.Crc32.Crc32Algorithm;
 namespace kontirdotnet
 {
     public class prgvar

@@ -1,0 +1,9 @@
+using System;
+
+namespace kontirdotnet
+{
+    public class bevallas65A07ertekesites
+    {
+        public string gyk { get; set; }
+    }
+}
