@@ -4,9 +4,8 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 
-using p = kontirdotnet.global.prgvar;
+using p = kontirdotnet.prgvar;
 using System.Windows.Documents;
-using kontirdotnet.global;
 using System.Xml.Linq;
 
 namespace kontirdotnet.parameterek

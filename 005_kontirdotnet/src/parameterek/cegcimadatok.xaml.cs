@@ -2,8 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using kontirdotnet.global;
-using p = kontirdotnet.global.prgvar;
+using p = kontirdotnet.prgvar;
 using System.Xml.Linq;
 using System.Collections;
 

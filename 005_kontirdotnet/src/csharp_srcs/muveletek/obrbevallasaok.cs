@@ -6,7 +6,6 @@ using System.Data;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using kontirdotnet.utils;
 using System.IO;
 using Ionic.Zip;
 using Spire.Xls;

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.IO;
 using Microsoft.Win32;
-using kontirdotnet.utils;
 using kontirdotnet.tools;
 using kontirdotnet;
 

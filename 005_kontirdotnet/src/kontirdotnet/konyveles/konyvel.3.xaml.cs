@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using KifejezesKiertekeloLib;
-using kontirdotnet.models;
 using TextBox;
 
 namespace kontirdotnet.konyveles

@@ -1,5 +1,4 @@
 using kontirdotnet.parameterek;
-using kontirdotnet.parameterek.adatszerkezetek;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;

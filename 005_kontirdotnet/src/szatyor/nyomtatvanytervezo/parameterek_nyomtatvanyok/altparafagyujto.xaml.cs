@@ -1,4 +1,3 @@
-using kontirdotnet.parameterek.adatszerkezetek;
 using System;
 using System.Collections.Generic;
 using System.Linq;

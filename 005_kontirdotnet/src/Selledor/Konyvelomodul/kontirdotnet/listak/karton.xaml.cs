@@ -1,4 +1,3 @@
-using kontirdotnet.listparams;
 using kontirdotnet.usercontrols;
 using System;
 using System.Collections.Generic;
