@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
-using KontirSystem.Classes;
-using KontirSystem.listak;
-using KontirDataProvider;
 namespace kontirdotnet.listak
 {
     public partial class arfolyamnyeresegveszteseglista : UserControl

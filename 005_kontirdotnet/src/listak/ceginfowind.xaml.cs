@@ -1,5 +1,3 @@
-using KontirDataProvider;
-using KontirSystem.Classes;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;

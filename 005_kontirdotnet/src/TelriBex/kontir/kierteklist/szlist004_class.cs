@@ -9,7 +9,7 @@ namespace kontirdotnet
         public string f01 { get; set; }
         public string nev { get; set; }
     }
-    public class felbontasdisplay : KifejezesKiertekelo.felbontas_kont
+    public class felbontasdisplay : felbontas_kont
     {
         public string mname { get; set; }
         public string khname { get; set; }
