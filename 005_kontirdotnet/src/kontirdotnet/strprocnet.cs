@@ -49,6 +49,13 @@ namespace kontirdotnet
         
         public const string T = "\09";
         public const string NSP = "inft:";
+        public const string OSZLOPOSSZEL = "OSZLOPOSSZEL";
+        public const string LISTKERSZALLIT = "LISTKERSZALLIT";
+        public const string ENYNYOSSZEG = "Összeg: ";
+        public const string BRUTTONEMEGYEZIKAZONOSOSSZEG = "A bruttó összeg nem egyezik a bizonylat összegével!";
+        public const string BENTPARTNER = "Partner: ";
+        public const string BIZONYLATSZAMA = "Bizonylat száma: ";
+        public static string NagyNagy(string s) { return HunUpperCase(s); }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static double mker_expround(double y)
         {
