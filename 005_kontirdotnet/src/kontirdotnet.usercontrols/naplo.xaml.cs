@@ -7,7 +7,6 @@ using System.Windows.Input;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Documents;
 using System.Data.SqlClient;
-using Spire.Xls;
 
 namespace kontirdotnet.listak
 {

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using System.Windows.Media.Animation;
-using Spire;
 using navonline;
 
 namespace kontirdotnet

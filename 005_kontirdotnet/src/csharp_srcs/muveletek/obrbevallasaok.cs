@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.IO;
 using Ionic.Zip;
-using Spire.Xls;
 using kontirdotnet.tools;
 
 namespace kontirdotnet.muveletek

@@ -6,7 +6,6 @@ using System.Data.Common;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
-using Xceed.Wpf.Toolkit;
 using kontirdotnet.usercontrols;
 
     public partial class konyvel : Window

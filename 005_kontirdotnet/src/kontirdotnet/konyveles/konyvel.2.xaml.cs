@@ -8,9 +8,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Microsoft.Win32;
 
-using Xceed.Wpf.Toolkit;
-using Xceed.Wpf.Toolkit.PropertyGrid;
-using Xceed.Wpf.Toolkit.PropertyGrid.Editors;
 using System.Windows.Documents;
 using System.Runtime.CompilerServices;
 

@@ -1,5 +1,4 @@
 using kontirdotnet.usercontrols;
-using Spire.Xls;
 using System;
 using System.Collections.Generic;
 using System.Windows;

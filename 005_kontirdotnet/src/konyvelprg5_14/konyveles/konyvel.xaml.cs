@@ -1,9 +1,5 @@
 using KifejezesKiertekeloLib;
 using Microsoft.Win32;
-using Microsoft.SqlServer.Management.Common;
-using Microsoft.SqlServer.Management.Smo;
-using Spire.Xls;
-using SecureBlackbox.XMLSecurity;
 using System;
 using System.Data.Entity;
 using System.Linq;

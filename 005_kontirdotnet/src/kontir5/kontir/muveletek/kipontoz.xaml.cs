@@ -1,5 +1,4 @@
 using kontirdotnet.TextBox;
-using Spire.Xls.Core.Spreadsheet;
 using System;
 using System.Collections.Generic;
 using System.Linq;
