@@ -35,6 +35,7 @@ namespace kontirdotnet
         public static string numformat = "{0:0.00}";
         public static string numformat4 = "{0:N4}";
         public static string numformategesz = "n0";
+        public static string dateformat = "yyyy.MM.dd";
         public static string datumformat = "yyyy.MM.dd";
         public static string Osdevizanem = "HUF";
         public static string szakadat = ",";
