@@ -714,7 +714,7 @@ namespace kontirdotnet {
       PDF.AddLinkToWeb(balm + bal,la,aa,PDF.GetWrappedTextHeight(aa,urltext) + 1,urltext,0);
     }
 
-    public void Vonalrajzol(double bal,double width) {
+    public void Vonalrajzol(double bal = 0,double width = 100) {
       Color szin = new Color();
       double r,g,b;
       double la = Pos;

@@ -259,7 +259,7 @@ namespace kontirdotnet
             var adat = oSheet.Range[row, col];
             adat.Formula = "=SUM(" + from + ":" + to + ")";
         }
-        public void Write(bool Clearkell)
+        public void Write(bool Clearkell = true)
         {
             if (csv)
             {

@@ -27,7 +27,7 @@ namespace kontirdotnet
     {
         static public string[] honapok={"","január","február","március","április","május","június","július","augusztus","szeptember","október","november","december"};
         [MethodImpl(MethodImplOptions.NoInlining)]
-        static public string KonyvtipToString(Int16 konyvtip)
+        static public string KonyvtipToString(int konyvtip)
         {
             switch (konyvtip)
             {
@@ -174,7 +174,7 @@ namespace kontirdotnet
         /// <param name="mirevagykivancsi">tranzakcio tipus</param>
         /// <returns>benne van szamok kozott vagy sem bool</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool Penztarvagybank_e(string fszam,string mirevagykivancsi,int iid=0,string hol="")
+        public static bool Penztarvagybank_e(string fszam,string mirevagykivancsi = "penzeszkoz",int iid=0,string hol="")
         {
             if (String.IsNullOrWhiteSpace(fszam)) return false;
             if (iid == 0)
