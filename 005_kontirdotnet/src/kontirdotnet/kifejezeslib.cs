@@ -84,18 +84,18 @@ namespace kontirdotnet
             get
             {
                 Ertek sz;
-                if ((sz = m_ZarojelezettErtekek.GetErtek(0).Erteke).ErtekTipus != ErtekTipus.szoveg) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55178));
+                if ((sz = m_ZarojelezettErtekek.GetErtek(0).Erteke).ErtekTipus != EErtekTipus.SzovegErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55178));
                 Ertek szt;
-                if ((szt = m_ZarojelezettErtekek.GetErtek(1).Erteke).ErtekTipus != ErtekTipus.egesz) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55232));
+                if ((szt = m_ZarojelezettErtekek.GetErtek(1).Erteke).ErtekTipus != EErtekTipus.EgeszErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55232));
                 if (szt.EgeszErtek < 2000 || szt.EgeszErtek > 2040) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55290));
                 Ertek honnan;
-                if ((honnan = m_ZarojelezettErtekek.GetErtek(2).Erteke).ErtekTipus != ErtekTipus.egesz) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55330));
+                if ((honnan = m_ZarojelezettErtekek.GetErtek(2).Erteke).ErtekTipus != EErtekTipus.EgeszErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55330));
                 if (honnan.EgeszErtek < 0 || honnan.EgeszErtek > 13) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55386));
                 Ertek eddig;
-                if ((eddig = m_ZarojelezettErtekek.GetErtek(3).Erteke).ErtekTipus != ErtekTipus.egesz) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55424));
+                if ((eddig = m_ZarojelezettErtekek.GetErtek(3).Erteke).ErtekTipus != EErtekTipus.EgeszErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55424));
                 if (eddig.EgeszErtek < 2000 || eddig.EgeszErtek > 2040) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55480));
                 Ertek meddig;
-                if ((meddig = m_ZarojelezettErtekek.GetErtek(4).Erteke).ErtekTipus != ErtekTipus.egesz) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55518));
+                if ((meddig = m_ZarojelezettErtekek.GetErtek(4).Erteke).ErtekTipus != EErtekTipus.EgeszErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55518));
                 if (meddig.EgeszErtek < 0 || meddig.EgeszErtek > 13) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55572));
                 KontirSumFunctioImp ksfi;
                 ksfi = new KontirSumFunctioImp();
@@ -151,27 +151,27 @@ namespace kontirdotnet
                 {
                     Token ferT = m_ZarojelezettErtekek.GetErtek(p);
                     Ertek fer = ferT.Erteke;
-                    if (p < 2 && fer.ErtekTipus != ErtekTipus.szoveg) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55608));
-                    if (p == 0) if ((parameter0 = m_ZarojelezettErtekek.GetErtek(p).Erteke).ErtekTipus != ErtekTipus.szoveg) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55660));
-                    if (p == 1) if ((parameter1 = m_ZarojelezettErtekek.GetErtek(p).Erteke).ErtekTipus != ErtekTipus.szoveg) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55716));
+                    if (p < 2 && fer.ErtekTipus != EErtekTipus.SzovegErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55608));
+                    if (p == 0) if ((parameter0 = m_ZarojelezettErtekek.GetErtek(p).Erteke).ErtekTipus != EErtekTipus.SzovegErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55660));
+                    if (p == 1) if ((parameter1 = m_ZarojelezettErtekek.GetErtek(p).Erteke).ErtekTipus != EErtekTipus.SzovegErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55716));
                     if (p == 2)
                     {
-                        if ((parameter2 = m_ZarojelezettErtekek.GetErtek(2).Erteke).ErtekTipus != ErtekTipus.egesz) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55232));
+                        if ((parameter2 = m_ZarojelezettErtekek.GetErtek(2).Erteke).ErtekTipus != EErtekTipus.EgeszErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55232));
                         if (parameter2.EgeszErtek < 2000 || parameter2.EgeszErtek > 2020) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55290));
                     }
                     if (p == 3)
                     {
-                        if ((parameter3 = m_ZarojelezettErtekek.GetErtek(3).Erteke).ErtekTipus != ErtekTipus.egesz) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55330));
+                        if ((parameter3 = m_ZarojelezettErtekek.GetErtek(3).Erteke).ErtekTipus != EErtekTipus.EgeszErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55330));
                         if (parameter3.EgeszErtek < 0 || parameter3.EgeszErtek > 13) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55386));
                     }
                     if (p == 4)
                     {
-                        if ((parameter4 = m_ZarojelezettErtekek.GetErtek(4).Erteke).ErtekTipus != ErtekTipus.egesz) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55424));
+                        if ((parameter4 = m_ZarojelezettErtekek.GetErtek(4).Erteke).ErtekTipus != EErtekTipus.EgeszErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55424));
                         if (parameter4.EgeszErtek < 2000 || parameter4.EgeszErtek > 2020) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55480));
                     }
                     if (p == 5)
                     {
-                        if ((parameter5 = m_ZarojelezettErtekek.GetErtek(5).Erteke).ErtekTipus != ErtekTipus.egesz) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55518));
+                        if ((parameter5 = m_ZarojelezettErtekek.GetErtek(5).Erteke).ErtekTipus != EErtekTipus.EgeszErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55518));
                         if (parameter5.EgeszErtek < 0 || parameter5.EgeszErtek > 13) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55572));
                     }
                 }
@@ -211,27 +211,27 @@ namespace kontirdotnet
                 {
                     Token ferT = m_ZarojelezettErtekek.GetErtek(p);
                     Ertek fer = ferT.Erteke;
-                    if (p < 2 && fer.ErtekTipus != ErtekTipus.szoveg) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55608));
-                    if (p == 0) if ((parameter0 = m_ZarojelezettErtekek.GetErtek(p).Erteke).ErtekTipus != ErtekTipus.szoveg) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55660));
-                    if (p == 1) if ((parameter1 = m_ZarojelezettErtekek.GetErtek(p).Erteke).ErtekTipus != ErtekTipus.szoveg) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55716));
+                    if (p < 2 && fer.ErtekTipus != EErtekTipus.SzovegErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55608));
+                    if (p == 0) if ((parameter0 = m_ZarojelezettErtekek.GetErtek(p).Erteke).ErtekTipus != EErtekTipus.SzovegErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55660));
+                    if (p == 1) if ((parameter1 = m_ZarojelezettErtekek.GetErtek(p).Erteke).ErtekTipus != EErtekTipus.SzovegErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55716));
                     if (p == 2)
                     {
-                        if ((parameter2 = m_ZarojelezettErtekek.GetErtek(2).Erteke).ErtekTipus != ErtekTipus.egesz) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55232));
+                        if ((parameter2 = m_ZarojelezettErtekek.GetErtek(2).Erteke).ErtekTipus != EErtekTipus.EgeszErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55232));
                         if (parameter2.EgeszErtek < 2000 || parameter2.EgeszErtek > 2020) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55290));
                     }
                     if (p == 3)
                     {
-                        if ((parameter3 = m_ZarojelezettErtekek.GetErtek(3).Erteke).ErtekTipus != ErtekTipus.egesz) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55330));
+                        if ((parameter3 = m_ZarojelezettErtekek.GetErtek(3).Erteke).ErtekTipus != EErtekTipus.EgeszErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55330));
                         if (parameter3.EgeszErtek < 0 || parameter3.EgeszErtek > 13) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55386));
                     }
                     if (p == 4)
                     {
-                        if ((parameter4 = m_ZarojelezettErtekek.GetErtek(4).Erteke).ErtekTipus != ErtekTipus.egesz) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55424));
+                        if ((parameter4 = m_ZarojelezettErtekek.GetErtek(4).Erteke).ErtekTipus != EErtekTipus.EgeszErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55424));
                         if (parameter4.EgeszErtek < 2000 || parameter4.EgeszErtek > 2020) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55480));
                     }
                     if (p == 5)
                     {
-                        if ((parameter5 = m_ZarojelezettErtekek.GetErtek(5).Erteke).ErtekTipus != ErtekTipus.egesz) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55518));
+                        if ((parameter5 = m_ZarojelezettErtekek.GetErtek(5).Erteke).ErtekTipus != EErtekTipus.EgeszErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55518));
                         if (parameter5.EgeszErtek < 0 || parameter5.EgeszErtek > 13) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55572));
                     }
                 }
@@ -271,27 +271,27 @@ namespace kontirdotnet
                 {
                     Token ferT = m_ZarojelezettErtekek.GetErtek(p);
                     Ertek fer = ferT.Erteke;
-                    if (p < 2 && fer.ErtekTipus != ErtekTipus.szoveg) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55608));
-                    if (p == 0) if ((parameter0 = m_ZarojelezettErtekek.GetErtek(p).Erteke).ErtekTipus != ErtekTipus.szoveg) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55660));
-                    if (p == 1) if ((parameter1 = m_ZarojelezettErtekek.GetErtek(p).Erteke).ErtekTipus != ErtekTipus.szoveg) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55716));
+                    if (p < 2 && fer.ErtekTipus != EErtekTipus.SzovegErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55608));
+                    if (p == 0) if ((parameter0 = m_ZarojelezettErtekek.GetErtek(p).Erteke).ErtekTipus != EErtekTipus.SzovegErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55660));
+                    if (p == 1) if ((parameter1 = m_ZarojelezettErtekek.GetErtek(p).Erteke).ErtekTipus != EErtekTipus.SzovegErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55716));
                     if (p == 2)
                     {
-                        if ((parameter2 = m_ZarojelezettErtekek.GetErtek(2).Erteke).ErtekTipus != ErtekTipus.egesz) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55232));
+                        if ((parameter2 = m_ZarojelezettErtekek.GetErtek(2).Erteke).ErtekTipus != EErtekTipus.EgeszErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55232));
                         if (parameter2.EgeszErtek < 2000 || parameter2.EgeszErtek > 2020) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55290));
                     }
                     if (p == 3)
                     {
-                        if ((parameter3 = m_ZarojelezettErtekek.GetErtek(3).Erteke).ErtekTipus != ErtekTipus.egesz) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55330));
+                        if ((parameter3 = m_ZarojelezettErtekek.GetErtek(3).Erteke).ErtekTipus != EErtekTipus.EgeszErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55330));
                         if (parameter3.EgeszErtek < 0 || parameter3.EgeszErtek > 13) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55386));
                     }
                     if (p == 4)
                     {
-                        if ((parameter4 = m_ZarojelezettErtekek.GetErtek(4).Erteke).ErtekTipus != ErtekTipus.egesz) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55424));
+                        if ((parameter4 = m_ZarojelezettErtekek.GetErtek(4).Erteke).ErtekTipus != EErtekTipus.EgeszErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55424));
                         if (parameter4.EgeszErtek < 2000 || parameter4.EgeszErtek > 2020) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55480));
                     }
                     if (p == 5)
                     {
-                        if ((parameter5 = m_ZarojelezettErtekek.GetErtek(5).Erteke).ErtekTipus != ErtekTipus.egesz) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55518));
+                        if ((parameter5 = m_ZarojelezettErtekek.GetErtek(5).Erteke).ErtekTipus != EErtekTipus.EgeszErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55518));
                         if (parameter5.EgeszErtek < 0 || parameter5.EgeszErtek > 13) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55572));
                     }
                 }
