@@ -9,12 +9,7 @@ using System.ComponentModel;
 using System.Collections.ObjectModel;
 using kontirdotnet;
 using kontirdotnet.ProgressDialog;
-using CELESPROGLib;
 using FirebirdSql.Data.FirebirdClient;
-using kifejezesLib;
-using kulcs;
-using SAXML;
-using static kontirdotnet.commonprogs;
 
 namespace kontirdotnet
 {

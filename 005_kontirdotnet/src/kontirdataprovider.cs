@@ -7,13 +7,9 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using CompanyInformationservices;
-using dallib;
-using kontir;
-using komponensek;
 
 using System.Data.Entity;
 using kontirdotnet.ProgressDialog;
-using devdb;
 using Point = System.Windows.Point;
 using KifejezesKiertekeloLib;
 

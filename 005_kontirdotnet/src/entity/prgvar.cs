@@ -10,7 +10,7 @@ using cbar;
 using kontirdotnet.tools;
 using kontirdotnet;
 using System.Configuration;
-using DamienG.Security.Cryptography;
+using Crc32 = Force.Crc32.Crc32Algorithm;
 namespace kontirdotnet
 {
     public class prgvar
@@ -32,9 +32,13 @@ namespace kontirdotnet
         public static string dbformat = "yyyy.MM.dd";
         public static string stringdbformat = "yyyy.MM.dd";
         public static string stringdbformat2t = "yy.MM.dd";
-        public static string numformat = "0.00";
-        public static string numformat4 = "N4";
+        public static string numformat = "{0:0.00}";
+        public static string numformat4 = "{0:N4}";
         public static string numformategesz = "n0";
+        public static string dateformat = "yyyy.MM.dd";
+        public static string datumformat = "yyyy.MM.dd";
+        public static string Osdevizanem = "HUF";
+        public static string szakadat = ",";
         public static List<idoszakwidthparams> idoszakok = new List<idoszakwidthparams>();
 
         private static kruser aktuseradat = new kruser();

@@ -14,7 +14,6 @@ using System.ServiceModel.Configuration;
 using kontirdotnet.ProgressDialog;
 using KifejezesKiertekeloLib;
 using System.Collections.ObjectModel;
-using kontirdotnetrwappdb;
 
 namespace kontirdotnet
 {

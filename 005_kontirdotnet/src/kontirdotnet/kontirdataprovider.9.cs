@@ -6,10 +6,8 @@ using System.Data.OleDb;
 using System.Data;
 using System.Windows.Controls;
 using System.Data.Entity;
-using dotnetcommon;
 using System.ServiceModel;
 using System.Xml.Serialization;
-using uzcounter;
 
 namespace kontirdotnet
 {

@@ -8,9 +8,7 @@ using System.Windows.Controls;
 using System.Collections.Generic;
 using System.Linq;
 using TextBox;
-using kontirdotnet.Entitas;
 using kontirdotnet.usercontrols;
-using kontirdotnet.windows;
 using System.Xml.Linq;
 using System.Data.Entity;
 
@@ -29,7 +27,7 @@ namespace kontirdotnet
     {
         static public string[] honapok={"","január","február","március","április","május","június","július","augusztus","szeptember","október","november","december"};
         [MethodImpl(MethodImplOptions.NoInlining)]
-        static public string KonyvtipToString(Int16 konyvtip)
+        static public string KonyvtipToString(int konyvtip)
         {
             switch (konyvtip)
             {
@@ -51,6 +49,13 @@ namespace kontirdotnet
         
         public const string T = "\09";
         public const string NSP = "inft:";
+        public const string OSZLOPOSSZEL = "OSZLOPOSSZEL";
+        public const string LISTKERSZALLIT = "LISTKERSZALLIT";
+        public const string ENYNYOSSZEG = "Összeg: ";
+        public const string BRUTTONEMEGYEZIKAZONOSOSSZEG = "A bruttó összeg nem egyezik a bizonylat összegével!";
+        public const string BENTPARTNER = "Partner: ";
+        public const string BIZONYLATSZAMA = "Bizonylat száma: ";
+        public static string NagyNagy(string s) { return HunUpperCase(s); }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static double mker_expround(double y)
         {
@@ -169,7 +174,7 @@ namespace kontirdotnet
         /// <param name="mirevagykivancsi">tranzakcio tipus</param>
         /// <returns>benne van szamok kozott vagy sem bool</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool Penztarvagybank_e(string fszam,string mirevagykivancsi,int iid=0,string hol="")
+        public static bool Penztarvagybank_e(string fszam,string mirevagykivancsi = "penzeszkoz",int iid=0,string hol="")
         {
             if (String.IsNullOrWhiteSpace(fszam)) return false;
             if (iid == 0)

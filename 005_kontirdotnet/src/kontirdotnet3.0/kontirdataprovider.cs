@@ -4,15 +4,12 @@ namespace kontirdotnet
 
     using System;
     using System.Collections;
-    using Entity;
     using System.Data;
     using System.Data.SqlClient;
     using System.Collections.Generic;
     using System.Linq;
     using System.Runtime.CompilerServices;
     using System.ServiceModel;
-    using kontirnavlib;
-    using kontirdotnetlib;
     using System.Data.Entity.Infrastructure;
     using System.Windows.Forms;
 #endregion

@@ -1,4 +1,3 @@
-using shsgen;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -10,8 +10,6 @@ using System.Windows.Forms;
 using System.Data.Entity.Core.Objects;
 using System.Windows;
 using kontirdotnet;
-using lib = Toolset.BasicUtilities;
-using dotnetcommon.Toolset.DotNet;
 
 namespace kontirdotnet
 {

@@ -6,8 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using System.Windows.Media.Animation;
 using navonline;
-using kontir.ado.entitiy;
-using kontir.ado;
 
 namespace kontirdotnet
 {

@@ -1,5 +1,3 @@
-using kontirdotnet.license;
-using SWDataExchangeLib.UtilityClasses;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;

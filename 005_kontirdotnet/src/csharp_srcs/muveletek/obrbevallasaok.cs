@@ -6,13 +6,9 @@ using System.Data;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using kontirdotnet.utils;
 using System.IO;
 using Ionic.Zip;
-using KifejezesKiertekelo;
-using kontirdotnet.repeatingitems;
 using kontirdotnet.tools;
-using kontirdotnet.adatszolg;
 
 namespace kontirdotnet.muveletek
 {

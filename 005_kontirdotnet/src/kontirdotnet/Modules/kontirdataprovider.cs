@@ -1,6 +1,4 @@
 using kontirdotnet.CompanyInformationServiceReference;
-using kontirdotnet.NAV_XSDS.NAV_Online_Invoice;
-using NAV_XSDS.NAV_Online_Invoice;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,7 +10,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Data.SqlClient;
 using System.Windows.Forms;
-using kontirdotnet.Modules;
 using System.Windows.Markup;
 using System.Runtime.CompilerServices;
 

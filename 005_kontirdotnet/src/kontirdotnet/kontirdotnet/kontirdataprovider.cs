@@ -15,7 +15,6 @@ using Microsoft.Win32;
 using System.Data.SqlTypes;
 using System.Runtime.ExceptionServices;
 using KifejezesKiertekeloLib;
-using kontirdotnet.Code.Dbview;
 using System.Runtime.CompilerServices;
 
 using static kontirdotnet.strproc;

@@ -1,4 +1,3 @@
-using kontirdotnet.lap;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using kontirdotnet.transzfer;
 
 namespace kontirdotnet.konyveles
 

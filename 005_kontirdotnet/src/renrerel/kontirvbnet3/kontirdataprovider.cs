@@ -11,7 +11,6 @@ using kontirdotnet.ProgressDialog;
 
 using Ionic.Zip;
 
-using VszamlaMobileConsAppV3;
 
 
 using System.Data.SqlClient;
@@ -28,8 +27,6 @@ using System.IO.Compression;
 using System.Runtime.CompilerServices;
 using System.Security;
 using System.Windows.Documents;
-using vaadat;
-using static kontirdotnet.fokonyviadatszolg;
 using Encoding = System.Text.Encoding;
 
 

@@ -1,6 +1,4 @@
-using kontir_win;
 using kontirdotnet.parameterek;
-using kontirdotnet.parameterek.adatszerkezetek;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,11 +1,4 @@
-using Econt;
 using KifejezesKiertekeloLib;
-using kontir.Models.kontirdata;
-using kontir.Models.torzsdata;
-using kontirdotnet.funcHelper;
-using kontirdotnet.kontorlap;
-using kontirdotnet.models;
-using kontirdotnet.models.egyeb;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;

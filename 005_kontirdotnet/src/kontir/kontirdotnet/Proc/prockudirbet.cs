@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows.Controls;
 using Ionic.Zip;
 using Microsoft.Win32;
-using kontirdotnet.ProgressDialog.Examples;
 using kontirdotnet.ProgressDialog;
 
 

@@ -1,5 +1,3 @@
-using TextBox;
-using NAV.Online.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Forms;
-using kontirdotnet.kontowindow;
 
 
 namespace kontirdotnet
