@@ -3,9 +3,8 @@ using System.Linq;
 
 namespace kontirdotnet
 {
-    public class kontirdataprovider
+    public partial class kontirdataprovider
     {
-        public kontirdataEntities wkdc;
         public List<fokonyvitorzsertek> GettAllFokonyvitorzsertekHavibontasban(kontirdataEntities wkdcx, int iid) 
 		{ 
 			kontirdataEntities kdc = (wkdcx is null) ? wkdc : wkdcx; 

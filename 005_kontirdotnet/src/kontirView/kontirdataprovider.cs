@@ -20,7 +20,7 @@ using System.Windows.Media.Media3D;
 
 namespace kontirdotnet
 {
-    public class kontirdataprovider
+    public partial class kontirdataprovider
     {
 
         // *****************************************************************************

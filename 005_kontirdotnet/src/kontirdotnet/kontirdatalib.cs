@@ -31,11 +31,9 @@ using System.Data.Entity.SqlServer;
 
 namespace kontirdotnet
 {
-    public class kontirdataprovider
+    public partial class kontirdataprovider
     {
 
-        public kontirdataEntities wkdc;
-        public string ConnString;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool fafaadatokUjModi(kontirdataEntities _wkdc, fafatetelekdisplay adat, short newormodi, bool tools)

@@ -39,8 +39,6 @@ namespace kontirdotnet
 
     public partial class kontirdataprovider
     {
-        public string ConnString;
-        public short fiokkod;
 
         // függvények kezdője ***********************************************************************
 

@@ -7,9 +7,8 @@ using System.Runtime.CompilerServices;
 
 namespace kontirdotnet
 {
-	public class kontirdataprovider
+	public partial class kontirdataprovider
 	{
-		public kontirdataEntities wkdc;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public List<fokonyvitorzsertek> GettAllFokonyvitorzsertek(kontirdataEntities wkdcx, Listaparams par)

@@ -5,7 +5,7 @@ using FirebirdSql.Data.FirebirdClient;
 
 namespace kontirdotnet
 {
-    public class kontirdataprovider
+    public partial class kontirdataprovider
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
     public void Partnerimport(kontirdataEntities _wkdc, FbConnection fbkontir)

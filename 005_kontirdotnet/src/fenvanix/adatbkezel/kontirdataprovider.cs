@@ -13,11 +13,9 @@ using CompanyInformationservices;
 
 namespace kontirdotnet
 {
-    public class kontirdataprovider 
+    public partial class kontirdataprovider 
     {
 
-        public kontirdataEntities wkdc;
-        public string ConnString;
 
 
         public PartnerModiAdat GetPartnerModiAdat(int pid)

@@ -5,7 +5,7 @@ using FirebirdSql.Data.FirebirdClient;
 
 namespace kontirdotnet
 {
-    public class kontirdataprovider
+    public partial class kontirdataprovider
     {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string Munkaszamlista1SqlFrom(Listaparams par)

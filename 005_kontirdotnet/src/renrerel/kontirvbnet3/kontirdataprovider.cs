@@ -42,7 +42,6 @@ namespace kontirdotnet
     public partial class kontirdataprovider
     {
 
-        public String ConnString;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public List<fokonyvitorzsertek> Reszletesfokonyvikivonathozlista(Listaparams par)

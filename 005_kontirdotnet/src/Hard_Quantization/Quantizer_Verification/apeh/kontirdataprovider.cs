@@ -16,10 +16,8 @@ using Ionic.Zip;
 
 namespace kontirdotnet
 {
-    public class kontirdataprovider
+    public partial class kontirdataprovider
     {
-        public kontirdataEntities wkdc;
-        public string ConnString;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Apeh_aelmindtorol(kontirdataEntities _wkdc, string nyomtip_azon)
