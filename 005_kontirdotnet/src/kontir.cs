@@ -1,5 +1,4 @@
 using Microsoft.Win32;
-using NAVOnLine;
 using Spire.License;
 using System;
 using System.Data;

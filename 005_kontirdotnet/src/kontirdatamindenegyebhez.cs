@@ -7,10 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
-using dbtabla;
-using nbevallib;
-using dosszeintezo;
-using mindenegyeb;
 
 namespace kontirdotnet
 {

@@ -9,15 +9,10 @@ using System.ComponentModel;
 using System.Collections.ObjectModel;
 using kontirdotnet;
 using kontirdotnet.ProgressDialog;
-using CELESPROGLib;
 using FirebirdSql.Data.FirebirdClient;
-using kifejezesLib;
-using kulcs;
 using SecureBlackbox;
 using SecureBlackbox.XML;
 using SecureBlackbox.XMLSecurity;
-using SAXML;
-using static kontirdotnet.commonprogs;
 
 namespace kontirdotnet
 {

@@ -7,14 +7,10 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using CompanyInformationservices;
-using dallib;
-using kontir;
-using komponensek;
 using Microsoft.SqlServer.Management.Smo;
 
 using System.Data.Entity;
 using kontirdotnet.ProgressDialog;
-using devdb;
 using Point = System.Windows.Point;
 using KifejezesKiertekeloLib;
 

@@ -1,4 +1,3 @@
-using kontirdotnet.Tulajdonosok.Kenyszerkiegyenlo;
 using KifejezesKiertekeloLib;
 using System;
 using System.Collections.Generic;

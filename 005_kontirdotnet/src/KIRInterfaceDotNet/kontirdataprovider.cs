@@ -1,23 +1,6 @@
-using AucsFirmLibrary;
 using CompanyInformationservices;
 using FirebirdSql.Data.FirebirdClient;
-using ionline.Localizations.Reports;
-using Renretec;
-using Renretec.TPDFReport;
-using kirkozos;
-using KontirDotNet;
-using kontirhtmldnet;
-using KRServicereferences;
-using kulcsbontas;
-using KulcsBontasLib;
-using nav_online;
 using KifejezesKiertekeloLib;
-using KontirRovidLib;
-using kontirwcf;
-using LibFunctions;
-using MADSupport;
-using MADSupport2;
-using ManageOfflineAdatszolg;
 using navonline;
 using System;
 using System.Collections.ObjectModel;
@@ -29,12 +12,6 @@ using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
 using Xceed.Wpf.Toolkit;
-using static VBAdatStruktura;
-using static kirkozos.Kozos;
-using static PortalAdatszolg.EgyebFuggvenyek;
-using wmd = kontirotpdotnet.Module1;
-using WDCBaseDLL;
-using ionline.Licenc;
 
 namespace kontirdotnet
 {

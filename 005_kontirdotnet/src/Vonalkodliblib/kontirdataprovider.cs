@@ -4,8 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Data.Entity;
 using System.Runtime.CompilerServices;
-using Kodtar;
-using WF;
 using System.Windows.Controls;
 
 namespace kontirdotnet

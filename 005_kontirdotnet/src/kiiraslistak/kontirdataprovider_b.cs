@@ -18,7 +18,6 @@ using Spire.Xls.Core;
 using kontirdotnet.ProgressDialog;
 using KifejezesKiertekeloLib;
 using System.Collections.ObjectModel;
-using kontirdotnetrwappdb;
 
 namespace kontirdotnet
 {

@@ -3,11 +3,7 @@ using System.Linq;
 using System.Runtime;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using KonyvDLLcs;
-using AppKello;
-using AppKello.Libek;
 using System.Data.Common;
-using CTImenu;
 
 namespace kontirdotnet
 {

@@ -1,4 +1,3 @@
-using kontirdotnet.data;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -16,7 +16,6 @@ using System.Data.Entity;
 using System.Runtime.CompilerServices;
 
 using System.Xml;
-using Deviza;
 
 namespace kontirdotnet
 {

@@ -12,21 +12,15 @@ using Xceed.Wpf.Toolkit;
 using System.Runtime.CompilerServices;
 using System.Data;
 using System.Data.SqlTypes;
-using Excel_Generic;
 using System.Xml.Linq;
 using System.Security.Cryptography.X509Certificates;
-using CIS;
 using FirebirdSql.Data.FirebirdClient;
 using System.Windows.Forms;
 using SecureBlackbox;
-using navoldal;
-using navszamla;
 using System.Data.Entity.Validation;
-using bank;
 using System.Data.Entity.Infrastructure;
 using System.Data.Entity.Core.Objects;
 using Spire.Xls;
-using ExcelInterfaceBase;
 using System.Data.Entity.SqlServer;
 
 namespace kontirdotnet

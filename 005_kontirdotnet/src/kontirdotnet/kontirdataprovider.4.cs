@@ -6,7 +6,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Data.Sql;
 using System.Data.Entity;
-using KifejezesKiertekelo;
 using FirebirdSql.Data.FirebirdClient;
 
 namespace kontirdotnet

@@ -6,11 +6,9 @@ using System.Data.OleDb;
 using System.Data;
 using System.Windows.Controls;
 using System.Data.Entity;
-using dotnetcommon;
 using System.ServiceModel;
 using SecureBlackbox;
 using System.Xml.Serialization;
-using uzcounter;
 
 namespace kontirdotnet
 {

@@ -4,7 +4,6 @@ namespace kontirdotnet
 
     using System;
     using System.Collections;
-    using Entity;
     using Microsoft.SqlServer.Management.Common;
     using System.Data;
     using System.Data.SqlClient;
@@ -12,8 +11,6 @@ namespace kontirdotnet
     using System.Linq;
     using System.Runtime.CompilerServices;
     using System.ServiceModel;
-    using kontirnavlib;
-    using kontirdotnetlib;
     using System.Data.Entity.Infrastructure;
     using System.Windows.Forms;
     using Spire.Xls;

@@ -13,28 +13,17 @@ using Microsoft.SqlServer.Management.Common;
 using System.Runtime.CompilerServices;
 using ExcelSpire = Spire.Xls;
 using System.Collections.ObjectModel;
-using Misc;
 using kozos;
-using exdll;
-using Nav1.Wcf.Service;
 
 namespace kontirdotnet
 {
-    using pup = KIFPcDataProvider;
     using DM = System.Windows.DependencyObject;
-    using KDA = KIFIdentityClassLibrary.kifidentityclass;
-    using prgvar = IdentityClassLibrary.prgvar;
     using rekord = System.Object;
     using adatlista = System.Collections.ObjectModel.ObservableCollection<kozos.ListaElem>;
     using leker = System.Collections.Generic.List<System.Collections.Hashtable>;
     using ok = kozos.ItmX;
-    using IdentityClassLibrary;
     using kozos;
     using kszk = System.Collections.Generic.KeyValuePair<string, string>;
-    using morzsa = KellEllenDataProvider.DocSor;
-    using pc = prgconfigs;
-    using prgconfigs;
-    using startup;
     using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
 
     public partial class kontirdataprovider

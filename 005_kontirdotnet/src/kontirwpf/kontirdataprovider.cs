@@ -1,5 +1,4 @@
 using cbar;
-using dotnetcommon;
 using kontirdotnet.ProgressDialog;
 using System;
 using System.Collections.Generic;

@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
-using nav.online;
 using System.ServiceModel;
 using CompanyInformationservices;
-using kontir.online;
 using System.Windows.Threading;
 using System.Windows;
 

@@ -1,4 +1,3 @@
-using shsgen;
 using Spire.Xls.Core.Spreadsheet.HtmlExport;
 using System;
 using System.Collections.Generic;

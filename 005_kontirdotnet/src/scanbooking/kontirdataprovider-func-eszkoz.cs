@@ -1,5 +1,4 @@
 using navonline;
-using strproc = dotnetcommon.classes.strproc;
 using SqlDataReader = System.Data.SqlClient.SqlDataReader;
 using SqlConnection = System.Data.SqlClient.SqlConnection;
 using SqlCommand = System.Data.SqlClient.SqlCommand;

@@ -13,9 +13,7 @@ using System.Windows.Forms;
 using System.Data.Entity.Core.Objects;
 using System.Windows;
 using kontirdotnet;
-using lib = Toolset.BasicUtilities;
 using Xceed.Wpf.Toolkit;
-using dotnetcommon.Toolset.DotNet;
 
 namespace kontirdotnet
 {

@@ -8,7 +8,6 @@ using System.Data;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using navonline.Csv;
-using kontirdotnet.Spire_adatok;
 
 namespace kontirdotnet
 {

@@ -1,6 +1,4 @@
-using kontirdotnet.license;
 using Spire.Xls;
-using SWDataExchangeLib.UtilityClasses;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;

@@ -10,30 +10,18 @@ using System.Collections.ObjectModel;
 using Xceed.Wpf.Toolkit;
 using System.Runtime.ExceptionServices;
 using Microsoft.Win32;
-using adatlista;
 using System.Security.Cryptography;
 using System.Windows.Controls;
 using System.Security;
 using Spire.Xls;
 using System.Drawing.Imaging;
-using jsnsav.ReceiptService;
 using System.Net.NetworkInformation;
 using System.ServiceModel;
 using System.Security.Cryptography.X509Certificates;
 using System.Xml.Serialization;
 using System.ServiceModel.Security;
 using System.Security.Authentication;
-using wfsoap;
-using OpusVerzio;
-using ParamsCommon;
-using ProgressDialogNS;
 using WPF = System.Windows.Controls;
-using LibraryBase;
-using kontiranyagok;
-using kontiraktiveszt;
-using jsnsav;
-using kontiradatok;
-using bank;
 
 
 namespace kontirdotnet

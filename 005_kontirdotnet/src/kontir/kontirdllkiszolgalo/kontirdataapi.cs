@@ -12,7 +12,6 @@ using System.Xml.XPath;
 using System.Xml.Serialization;
 using System.Globalization;
 using System.Collections.ObjectModel;
-using System.ServiceModel.Web;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography;
 using Microsoft.Win32;
@@ -28,7 +27,6 @@ using FirebirdSql.Data;
 using Ionic.Zip;
 using System.Collections;
 using System.Web;
-using WpfApplication1;
 using System.Data.Entity.Infrastructure ;
     
 namespace kontirdotnet

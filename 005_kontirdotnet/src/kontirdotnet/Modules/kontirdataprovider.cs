@@ -1,6 +1,4 @@
 using kontirdotnet.CompanyInformationServiceReference;
-using kontirdotnet.NAV_XSDS.NAV_Online_Invoice;
-using NAV_XSDS.NAV_Online_Invoice;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,7 +18,6 @@ using Xceed.Wpf.Toolkit;
 using SecureBlackbox.HTTPSClient.WebSocket;
 using SecureBlackbox.WebSocket;
 using Xceed.Wpf.Toolkit.PropertyGrid;
-using kontirdotnet.Modules;
 using System.Windows.Markup;
 using System.Runtime.CompilerServices;
 

@@ -4,16 +4,9 @@ using System.Data;
 using System.Data.Entity;
 using System.Linq;
 using System.Windows;
-using static kontirdotnet.FirebirdConnector;
 using System.Data.OleDb;
 using System.Linq.Expressions;
-using static kontirdotnet.DialogHelper;
 using System.IO;
-using static kontirdotnet.VpirTools;
-using kontirdotnet.adatszoveg;
-using kontirdotnet.nav;
-using kontirdotnet.logging;
-using static kontirdotnet.interfaces.IMyBenchmark;
 using static System.Text.Encoding;
 
 namespace kontirdotnet

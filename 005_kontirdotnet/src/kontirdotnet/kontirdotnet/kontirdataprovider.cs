@@ -17,7 +17,6 @@ using Microsoft.SqlServer.Management.Smo;
 using Xceed.Wpf.Toolkit;
 using System.Runtime.ExceptionServices;
 using KifejezesKiertekeloLib;
-using kontirdotnet.Code.Dbview;
 using System.Runtime.CompilerServices;
 
 using static kontirdotnet.strproc;

@@ -3,13 +3,9 @@ using kif = KifejezesKiertekeloLib;
 using System.Data.SqlClient;
 using System.Data.Entity;
 using System.Linq;
-using nordero_sql.kontir.Class;
-using nordero_sql.kontir;
-using nordero_sql;
 using System.Windows.Forms;
 using System.Runtime.CompilerServices;
 
-using rkatnyst = nordero_sql.kontir.rkatnyst;
 using Spire.Xls;
 
 namespace kontirdotnet

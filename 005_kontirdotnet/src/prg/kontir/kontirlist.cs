@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Data.Entity;
 using System.Windows;
-using navOnline_kehaPublic;
 
 namespace kontirdotnet
 {

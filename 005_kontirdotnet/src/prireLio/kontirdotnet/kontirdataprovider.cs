@@ -9,14 +9,10 @@ using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Documents;
 using navonline;
-using navOnLineSchema;
-using NAVCommunication;
 using System.Xml;
-using WinFormsNAV;
 using System.ServiceModel;
 using System.Net.Security;
 using System.Windows.Interop;
-using APIModul;
 
 namespace kontirdotnet
 {

@@ -11,7 +11,6 @@ using kontirdotnet.ProgressDialog;
 
 using Ionic.Zip;
 
-using VszamlaMobileConsAppV3;
 
 
 using System.Data.SqlClient;
@@ -30,10 +29,8 @@ using System.Security;
 using System.Windows.Documents;
 using AxAcroPDFLib;
 using Spire.Xls;
-using vaadat;
 using  SecureBlackbox;
 using SecureBlackbox.XMLSecurity;
-using static kontirdotnet.fokonyviadatszolg;
 using Encoding = System.Text.Encoding;
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Data.SqlClient;
-using kontir;
 using System.Runtime.CompilerServices;
 
 namespace kontirdotnet

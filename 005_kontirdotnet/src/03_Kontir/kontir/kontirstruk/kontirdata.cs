@@ -4,10 +4,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Security.AccessControl;
 using System.Runtime.CompilerServices;
-using kontirgen;
 using FirebirdSql.Data.FirebirdClient;
-using bizonylatlanc;
-using ExcelOut;
 
 namespace kontirdotnet
 {

@@ -9,9 +9,7 @@ using System.Data.Entity;
 using kontirdotnet;
 using System.Data.Entity.Validation;
 using System.Runtime.CompilerServices;
-using kontirtelepites;
 using KifejezesKiertekeloLib;
-using static navlib.Semmiegyeb;
 
 namespace kontirdotnet
 {

@@ -1,9 +1,4 @@
-using Econt;
 using KifejezesKiertekeloLib;
-using kontir.Models.kontirdata;
-using kontir.Models.torzsdata;
-using kontirdotnet.funcHelper;
-using kontirdotnet.kontorlap;
 using kontirdotnet.models;
 using kontirdotnet.models.egyeb;
 using System;

@@ -7,7 +7,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
-using kenyorzink;
 using kontirdotnet.ProgressDialog;
 
 namespace kontirdotnet

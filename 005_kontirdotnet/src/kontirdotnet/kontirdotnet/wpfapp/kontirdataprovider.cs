@@ -1,10 +1,6 @@
 namespace kontirdotnet
 {
-    using KifejezesKiertekeloNS;
     using kontirdotnet.ProgressDialog;
-    using kontirlib;
-    using kontroll;
-    using nav2xmllib.nav2xmllibns;
     using Ionic.Zip;
     using System;
     using System.Collections;

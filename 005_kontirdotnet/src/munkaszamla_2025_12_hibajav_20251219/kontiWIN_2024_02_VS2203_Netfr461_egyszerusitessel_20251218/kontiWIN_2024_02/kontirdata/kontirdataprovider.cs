@@ -10,7 +10,6 @@ using System.Data.Common;
 using System.Data.SqlClient;
 using kontirdotnet.ProgressDialog;
 using System.Data.Entity;
-using static kontirdotnet.kerque;
 
 namespace kontirdotnet
 {

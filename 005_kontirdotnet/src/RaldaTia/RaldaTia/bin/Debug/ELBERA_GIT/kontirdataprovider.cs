@@ -8,7 +8,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Forms;
-using kontirdotnet.kontowindow;
 
 
 namespace kontirdotnet
