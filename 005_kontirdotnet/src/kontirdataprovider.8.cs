@@ -13,12 +13,26 @@ using System.Windows.Controls;
 using System.Data.OleDb;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
+using EgyLib = kontirdotnet;
 using static CompanyInformationservices.prgvar;
 
     public partial class kontirdataprovider
     {
         private sealed partial class EredmenyListazas
         {
+            public ObservableCollection<fokonyvitorzsertek> observable;
+            public Listaparams par;
+            public string szosz;
+            public TPDFReport PDFReport;
+            public fokonyvitorzsertek szamlakszerint;
+            public fokonyvitorzsertek egynegy;
+            public fokonyvitorzsertek otkilenc;
+            public fokonyvitorzsertek ossz;
+            public List<fokonyvitorzsertek> hosorok;
+            public csvcreate csv;
+            public bool b1;
+            public int jx;
+            public bool bbreak;
             internal void backgroundworker_eredmenySaveListazas(BackgroundWorker bw, DoWorkEventArgs we)
             {
                 int a = 0;

@@ -12,6 +12,15 @@ namespace kontirdotnet
     {
         private sealed partial class uk
         {
+            public Listaparams par;
+            public bool bbreak;
+            public kontirdataEntities _wkdc;
+            public TPDFReport PDFReport;
+            public bool b1;
+            public System.Collections.ObjectModel.ObservableCollection<eszkoznylap> observable;
+            public int jx;
+            public string sql2;
+            public string sql3;
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal void czf(BackgroundWorker bw, DoWorkEventArgs we)
             {

@@ -230,6 +230,142 @@ namespace kontirdotnet
       }
     }
 
+    private Listaparams par;
+    private bool bbreak;
+    private kontirdataEntities _wkdc;
+    private TPDFReport PDFReport;
+    private csvcreate csv;
+    private bool b1;
+    private int jx;
+    private ObservableCollection<Folyoszamlalistaclass> observable;
+    private string dsql;
+    private FolyoEgyenlegDevnemenkentLista partszerint;
+    private FolyoEgyenlegDevnemenkentLista mindossz;
+
+    // a Folyoszamlalista háttérmunkája: partnerenként a tételek (dsql), összesítők devizanemenként
+    private void Folyoszamlalistafeldolgozas(BackgroundWorker bw, DoWorkEventArgs e)
+    {
+      int rekord = 0;
+      int jj = 0;
+      bool bpart = true;
+      foreach (Folyoszamlalistaclass item in observable)
+      {
+        if (par.output == 0 && par.sorrend < 2 && jj != item.partnerid)
+        {
+          if (!bpart)
+          {
+            PDFReport.Vonalrajzol(0, 100);
+            for (int x = 0; x < PDFReport.r[2].oszlopokszama; x++) PDFReport.r[2].adat[x] = string.Empty;
+            PDFReport.r[2].fontstyle = 2;
+            foreach (FolyoEgyenlegDevnemenkent sor in partszerint.lista)
+            {
+              PDFReport.r[2].adat[par.devizamegjelenjen ? 9 : 10] = sor.devrovnev;
+              PDFReport.r[2].adat[8] = string.Format(prgvar.numformat, sor.sumeloir);
+              PDFReport.r[2].adat[12] = string.Format(prgvar.numformat, sor.sumkiegy);
+              PDFReport.r[2].adat[14] = string.Format(prgvar.numformat, sor.sumegyenleg);
+              PDFReport.TablazatSorRajzol(2, false);
+            }
+            PDFReport.r[2].fontstyle = 0;
+            PDFReport.Soremeles(2);
+            PDFReport.Vonalrajzol(0, 100);
+            partszerint.Init();
+          }
+          PDFReport.r[1].adat[0] = item.nev;
+          PDFReport.r[1].adat[1] = item.adoszam;
+          PDFReport.r[1].adat[2] = item.euadoszam;
+          PDFReport.r[1].adat[3] = item.cim;
+          PDFReport.r[1].adat[4] = item.bankszam;
+          PDFReport.TablazatSorRajzol(1, false);
+          PDFReport.Vonalrajzol(0, 100);
+          jj = item.partnerid;
+          bpart = false;
+        }
+
+        List<Folyoszamlalistadetailclass> adatlista = _wkdc.Database.SqlQuery<Folyoszamlalistadetailclass>(dsql,
+                                                              new SqlParameter("@dev", item.dev ?? string.Empty),
+                                                              new SqlParameter("@partnerid", item.partnerid),
+                                                              new SqlParameter("@szlevkod", item.s40 ?? string.Empty),
+                                                              new SqlParameter("@datumtol", par.datumtol),
+                                                              new SqlParameter("@datumig", par.datumig)).ToList();
+        decimal sumosszesen = 0;
+        foreach (Folyoszamlalistadetailclass x1 in adatlista)
+        {
+          decimal ertek = (((par.devvevoszallitoe == 1) ? x1.s60 : x1.devertek) * x1.elojel) ?? 0;
+          string akcod = (par.devvevoszallitoe == 1) ? prgvar.EUR : x1.devrovnev;
+          sumosszesen += ertek;
+          if (x1.fajta == 1)
+          {
+            partszerint.Add(akcod, ertek, 0);
+            mindossz.Add(akcod, ertek, 0);
+          }
+          if (x1.fajta == 2)
+          {
+            partszerint.Add(akcod, 0, -ertek);
+            mindossz.Add(akcod, 0, -ertek);
+          }
+          if (par.output == 0)
+          {
+            for (int x = 0; x < PDFReport.r[2].oszlopokszama; x++) PDFReport.r[2].adat[x] = string.Empty;
+            if (x1 == adatlista.First())
+            {
+              PDFReport.r[2].adat[0] = x1.s40;
+              PDFReport.r[2].adat[1] = x1.devrovnev;
+              PDFReport.r[2].adat[2] = x1.sorszam;
+              PDFReport.r[2].adat[3] = x1.bizonylat_egyedi_azonosito;
+            }
+            PDFReport.r[2].adat[4] = (par.sorrend < 2) ? x1.s45 : item.nev;
+            if (x1.fajta == 1)
+            {
+              PDFReport.r[2].adat[5] = Convert.ToDateTime(x1.s05).ToShortDateString();
+              PDFReport.r[2].adat[6] = Convert.ToDateTime(x1.s85).ToShortDateString();
+              if (!par.osszevonas) PDFReport.r[2].adat[7] = string.Format(prgvar.numformat, x1.s55);
+              PDFReport.r[2].adat[8] = string.Format(prgvar.numformat, ertek);
+              if (par.devizamegjelenjen) PDFReport.r[2].adat[9] = string.Format(prgvar.numformat, x1.devertek * x1.elojel) + x1.devrovnev;
+            }
+            if (x1.fajta == 2)
+            {
+              PDFReport.r[2].adat[10] = Convert.ToDateTime(x1.s05).ToShortDateString();
+              PDFReport.r[2].adat[11] = x1.konyvtip == 1 ? "E" : (x1.konyvtip == 2) ? "K" : string.Empty;
+              PDFReport.r[2].adat[12] = string.Format(prgvar.numformat, -ertek);
+              if (par.devizamegjelenjen) PDFReport.r[2].adat[13] = string.Format(prgvar.numformat, x1.devertek) + x1.devrovnev;
+            }
+            if (x1 == adatlista.Last()) PDFReport.r[2].adat[14] = string.Format(prgvar.numformat, sumosszesen);
+            PDFReport.TablazatSorRajzol(2, b1);
+            b1 = false;
+          }
+          if (par.output == 1)
+          {
+            short i = 1;
+            csv.Cellamodi(i++, x1.s40, csvCellState.texString);
+            csv.Cellamodi(i++, x1.devrovnev, csvCellState.texString);
+            if (par.sorszamis) csv.Cellamodi(i++, x1.sorszam, csvCellState.texString);
+            if (par.bizkodis) csv.Cellamodi(i++, x1.bizonylat_egyedi_azonosito, csvCellState.texString);
+            csv.Cellamodi(i++, item.nev, csvCellState.texString);
+            csv.Cellamodi(i++, x1.s45, csvCellState.texString);
+            csv.Cellamodi(i++, x1.fajta == 1 ? Convert.ToDateTime(x1.s05).ToShortDateString() : string.Empty, csvCellState.texString);
+            csv.Cellamodi(i++, x1.fajta == 1 ? Convert.ToDateTime(x1.s85).ToShortDateString() : string.Empty, csvCellState.texString);
+            if (par.osszevonas) csv.Cellamodi(i++, x1.fajta == 1 ? string.Format(prgvar.numformat, x1.s55) : string.Empty, csvCellState.texString);
+            csv.Cellamodi(i++, x1.fajta == 1 ? string.Format(prgvar.numformat, ertek) : string.Empty, csvCellState.texString);
+            if (par.devizamegjelenjen)
+            {
+              csv.Cellamodi(i++, x1.fajta == 1 ? string.Format(prgvar.numformat, x1.devertek * x1.elojel) : string.Empty, csvCellState.texString);
+              csv.Cellamodi(i++, x1.devrovnev, csvCellState.texString);
+            }
+            csv.Cellamodi(i++, x1.fajta == 2 ? Convert.ToDateTime(x1.s05).ToShortDateString() : string.Empty, csvCellState.texString);
+            csv.Cellamodi(i++, x1.fajta == 2 ? string.Format(prgvar.numformat, -ertek) : string.Empty, csvCellState.texString);
+            csv.Cellamodi(i++, x1 == adatlista.Last() ? string.Format(prgvar.numformat, sumosszesen) : string.Empty, csvCellState.texString);
+            csv.Write(true);
+          }
+        }
+        rekord++;
+        if (ProgressDialog.ProgressDialog.ReportWithCancellationCheck(bw, e, Convert.ToInt32(100 * rekord / jx), "{0}/{1} rekord feldolgozva", rekord, jx))
+        {
+          bbreak = true;
+          break;
+        }
+      }
+    }
+
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public List<munkaszamDisplay> GetAllFelbonttipmindkijeloleshez(int listakod, short Tipus)
     {

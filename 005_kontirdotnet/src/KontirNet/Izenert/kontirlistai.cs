@@ -13,6 +13,10 @@ namespace kontirdotnet
 {
     public partial class kontirdataprovider
     {
+        private sealed class ui
+        {
+            public int listakod;
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool eszkozKijeloltSave(List<eszkozdisplay> adatok, int listakod)
         {

@@ -19,6 +19,20 @@ namespace kontirdotnet
     {
         private sealed partial class tb
         {
+            public ObservableCollection<kontirsavdisplay> observable;
+            public Listaparams par;
+            public string vizsgalt;
+            public int szamlallo;
+            public kontirdataprovider cye;
+            public TPDFReport PDFReport;
+            public decimal reszosszeg;
+            public decimal vegosszeg;
+            public bool b1;
+            public bool b2;
+            public bool bbreak;
+            public csvcreate csv;
+            public int jx;
+            public kontirdataEntities _wkdc;
             internal void NaplolistaKeszites(BackgroundWorker bw, DoWorkEventArgs we)
             {
                 int a = 0;
@@ -175,6 +189,11 @@ namespace kontirdotnet
             }
         }
 
+        private sealed class bs<T1, T2, T3, T4, T5>
+        {
+            public T1 partnerid;
+        }
+
         private sealed class te
         {
             public bs<int, string, string, string, string> item;
@@ -202,6 +221,13 @@ namespace kontirdotnet
             {
                 return c.afatipid == aktsor.afatipid && c.afagyujt == aktsor.afagyujt;
             }
+        }
+
+        private sealed class fb
+        {
+            public static readonly fb bza = new fb();
+            internal object coh(afaanalclass z) { return z.afatipid; }
+            internal afaanalclass coi(IGrouping<object, afaanalclass> g) { return g.First(); }
         }
 
         private sealed class tg

@@ -20,6 +20,17 @@ namespace kontirdotnet
     {
         private sealed partial class us
         {
+            public kontirdataprovider.ur czm;
+            public string listaparam;
+            public string s0;
+            public string tobbiadonem;
+            public kontirdataEntities _wkdc;
+            public Listaparams par;
+            public TPDFReport PDFReport;
+            public csvcreate csv;
+            public bool b1;
+            public bool bbreak;
+            public int jx;
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             internal void czn(BackgroundWorker bw, DoWorkEventArgs we)
             {
@@ -230,6 +241,12 @@ namespace kontirdotnet
             }
         }
 
+        private sealed class ur
+        {
+            public fszlaKivonatV0_16 fk;
+            public kontirdataprovider czl;
+        }
+
         private sealed class ut
         {
             public int kulcs;
@@ -345,6 +362,10 @@ namespace kontirdotnet
             public vc()
             {
             }
+        }
+
+        private sealed class cp<T1, T2>
+        {
         }
 
         private sealed partial class vd

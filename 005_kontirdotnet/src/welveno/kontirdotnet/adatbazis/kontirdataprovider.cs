@@ -15,6 +15,11 @@ namespace kontirdotnet
     {
         private sealed partial class kk
         {
+            public kontirdataprovider.kj csi;
+            public FbConnection fbkontir;
+            public int jx;
+            public bool progressenbelulihiba;
+            public string errr;
             internal void csj(BackgroundWorker bw)
             {
                 try
@@ -99,6 +104,12 @@ namespace kontirdotnet
                     errr = ex.Message + Environment.NewLine + ex.InnerException;
                 }
             }
+        }
+
+        private sealed class kj
+        {
+            public kontirdataprovider csh;
+            public kontirdataEntities _wkdc;
         }
 
         private sealed class kl
