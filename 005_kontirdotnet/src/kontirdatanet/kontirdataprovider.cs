@@ -86,7 +86,7 @@ namespace kontirdotnet
         }
 
 
-        public List<kategoria> KategoriakRead(int owner)
+        public List<kategoria> KategoriakRead(int owner = 0)
         {
             var kategoriak = (from kat in wkdc.kategoria 
                               where kat.kategoria_szulo == owner

@@ -56,5 +56,30 @@ namespace kontirdotnet
                 return false;
             }
         }
+        // van-e már összerendelés a partner megadott számlájához (s35)
+        public bool OsszerendelesVan(kapcsf adat)
+        {
+            using (var ctx = new kontirdataEntities(prgvar.EFConnectionString))
+            {
+                return ctx.kapcsf.Any(x => x.partnerid == adat.partnerid && x.s35 == adat.s35);
+            }
+        }
+
+        public bool OsszerendelesDel(kapcsf adat)
+        {
+            try
+            {
+                using (var ctx = new kontirdataEntities(prgvar.EFConnectionString))
+                {
+                    ctx.kapcsf.RemoveRange(ctx.kapcsf.Where(x => x.partnerid == adat.partnerid && x.s35 == adat.s35 && x.s35_1 == adat.s35_1));
+                    ctx.SaveChanges();
+                    return true;
+                }
+            }
+            catch
+            {
+                return false;
+            }
+        }
     }
 }

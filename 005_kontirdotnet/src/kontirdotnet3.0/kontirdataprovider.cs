@@ -23,7 +23,7 @@ namespace kontirdotnet
         /// Partnerek betöltése kontírozáshoz 
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public List<PartnerDisplay> GetAllPartnerDisplayKontirozashoz(short szur, short ord, int pcsid, List<PartnerDisplay> res = null)
+        public List<PartnerDisplay> GetAllPartnerDisplayKontirozashoz(short szur = 1, short ord = 0, int pcsid = 0, List<PartnerDisplay> res = null)
         {
             var entity = new kontirdataEntities(ConnString);
             IEnumerable<partner> partnerek;

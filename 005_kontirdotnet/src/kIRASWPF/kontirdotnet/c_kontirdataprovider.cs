@@ -28,6 +28,39 @@ namespace kontirdotnet
 {
     public partial class kontirdataprovider
     {
+        private sealed class uo
+        {
+            public TPDFReport PDFReport;
+            public bool b1;
+            public bool bbreak;
+            public int jx;
+            public ObservableCollection<eszkozleltar> observable;
+            public eszkozleltar sumi;
+            // az eselejtlista háttérmunkája: eszközönként egy sor, összesítés a sumi-ba
+            internal void czi(System.ComponentModel.BackgroundWorker bw, System.ComponentModel.DoWorkEventArgs we)
+            {
+                int a = 0;
+                foreach (eszkozleltar c in observable)
+                {
+                    PDFReport.r[1].adat[0] = c.eszkfoksz;
+                    PDFReport.r[1].adat[1] = c.eszkkod;
+                    PDFReport.r[1].adat[2] = c.eszknev;
+                    PDFReport.r[1].adat[3] = string.Format(prgvar.numformat, c.brutto);
+                    PDFReport.r[1].adat[4] = string.Format(prgvar.numformat, c.brutto - c.elszecs);
+                    PDFReport.r[1].adat[5] = c.eszkecskezd.ToShortDateString();
+                    PDFReport.TablazatSorRajzol(1, b1);
+                    b1 = false;
+                    sumi.brutto = sumi.brutto + c.brutto;
+                    sumi.elszecs = sumi.elszecs + c.elszecs;
+                    a++;
+                    if (kontirdotnet.ProgressDialog.ProgressDialog.ReportWithCancellationCheck(bw, we, Convert.ToInt32(100 * a / jx), "{0}/{1}", new object[] { a, jx }))
+                    {
+                        bbreak = true;
+                        break;
+                    }
+                }
+            }
+        }
 
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string EszkozselejtListasqlosszeallit(Listaparams par)
@@ -324,7 +357,7 @@ namespace kontirdotnet
         }
 
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public int FileDownLoadService(short tipus,int ev,ref string tpath,DateTime? d2)
+        public int FileDownLoadService(short tipus,int ev,ref string tpath,DateTime? d2 = null)
         {
 
             try

@@ -565,5 +565,22 @@ namespace kontirdotnet
                 return GetAllfafareszletezo(kontext, kulcs, archiv);
             }
         }
+
+        // a kontírsor (kulcs) FAFA tételei: archiv (a tools mód) a végleges fafaadatok, különben a rögzítés alatti fafaadatokr
+        public List<fafatetelekdisplay> GetAllfafareszletezo(kontirdataEntities kontext, int kulcs, bool archiv)
+        {
+            var tetelek = archiv
+                ? kontext.fafaadatok.Where(x => x.kulcs == kulcs).Select(x => new { x.fafaadatokid, x.kulcs, x.vtsz, x.mennyiseg, x.osszeg }).ToList()
+                : kontext.fafaadatokr.Where(x => x.kulcs == kulcs).Select(x => new { x.fafaadatokid, x.kulcs, x.vtsz, x.mennyiseg, x.osszeg }).ToList();
+            return tetelek.Select(x => new fafatetelekdisplay
+            {
+                fafaadatokid = x.fafaadatokid,
+                kulcs = x.kulcs,
+                vtsz = x.vtsz,
+                mennyiseg = x.mennyiseg,
+                osszeg = x.osszeg,
+                vtsznev = kontext.fafavamtarifa.Where(v => v.vtsz == x.vtsz).Select(v => v.cikknev).FirstOrDefault()
+            }).ToList();
+        }
     }
 }

@@ -1,0 +1,392 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace kontirdotnet
+{
+    // A kontirdataprovider tagjai, amelyeket a darabok és az ablakok hívnak, de egyik darab sem tartalmazott.
+    public partial class kontirdataprovider
+    {
+        // KatMuv művelet kódjai (0 új, 1 módosítás, 2 törlés)
+        public static class UjModiDel
+        {
+            public const short Uj = 0;
+            public const short Modi = 1;
+            public const short Del = 2;
+        }
+
+        // kontirsav vagy kontirsavr sor -> kontirsavdisplay (a közös mezők név szerint)
+        private static kontirsavdisplay Kontirsav2display(object k, string pnev, short srsz)
+        {
+            kontirsavdisplay d = new kontirsavdisplay();
+            foreach (var p in typeof(kontirsav).GetProperties())
+            {
+                var f = k.GetType().GetProperty(p.Name);
+                if (f != null && p.CanWrite) p.SetValue(d, f.GetValue(k));
+            }
+            d.pnev = pnev;
+            d.srsz = srsz;
+            d.netto = d.devrovnev == "FT" || string.IsNullOrEmpty(d.devrovnev) ? d.s65 ?? 0 : d.devnetto ?? 0;
+            d.brutto = d.devrovnev == "FT" || string.IsNullOrEmpty(d.devrovnev) ? d.s60 ?? 0 : d.devertek ?? 0;
+            return d;
+        }
+
+        private List<kontirsavdisplay> Kontirsavdisplaylista(kontirdataEntities _wkdc, IEnumerable<object> sorok, bool fvankell, bool tools)
+        {
+            List<kontirsavdisplay> lista = new List<kontirsavdisplay>();
+            short srsz = 1;
+            foreach (object k in sorok)
+            {
+                int? pid = (int?)k.GetType().GetProperty("partnerid").GetValue(k);
+                partner p = pid == null ? null : _wkdc.partner.FirstOrDefault(x => x.partnerid == pid);
+                kontirsavdisplay d = Kontirsav2display(k, p == null ? string.Empty : string.Concat(p.nev1, " ", p.nev2).Trim(), srsz++);
+                if (p != null) d.euadoszam = p.euadoszam;
+                if (fvankell)
+                {
+                    d.fc = tools ? _wkdc.felbontas_kont.Count(x => x.kulcs == d.kulcs) : _wkdc.felbontasr.Count(x => x.kulcstype == 0 && x.kulcs == d.kulcs);
+                    d.fvan = d.fc > 0 ? "*" : string.Empty;
+                }
+                lista.Add(d);
+            }
+            return lista;
+        }
+
+        // a rögzítés alatti (kontirsavr) sorai egy bizonylatnak a könyvben (konyvtip, fiók, pénztár/bank főkönyvi szám, időszak)
+        public List<kontirsavdisplay> GetAllKontirsavrbizonylathoz(int bizonylatid, short konyvtip, short fiok, string fsz, int iid, bool fvankell)
+        {
+            using (kontirdataEntities _wkdc = new kontirdataEntities(ConnString))
+            {
+                var sorok = _wkdc.kontirsavr.Where(x => x.bizonylatid == bizonylatid && x.konyvtip == konyvtip && x.fiokkod == fiok && x.idoszak_azonosito == iid
+                    && (string.IsNullOrEmpty(fsz) || x.s25 == fsz || x.s27 == fsz)).OrderBy(x => x.kulcs).ToList();
+                return Kontirsavdisplaylista(_wkdc, sorok, fvankell, false);
+            }
+        }
+
+        // ugyanez a végleges (kontirsav) sorokra, a tools módhoz
+        public List<kontirsavdisplay> GetAllKontirsavbizonylathoz(int bizonylatid, short konyvtip, short fiok, string fsz, int iid)
+        {
+            using (kontirdataEntities _wkdc = new kontirdataEntities(ConnString))
+            {
+                var sorok = _wkdc.kontirsav.Where(x => x.bizonylatid == bizonylatid && x.konyvtip == konyvtip && x.fiokkod == fiok && x.idoszak_azonosito == iid
+                    && (string.IsNullOrEmpty(fsz) || x.s25 == fsz || x.s27 == fsz)).OrderBy(x => x.kulcs).ToList();
+                return Kontirsavdisplaylista(_wkdc, sorok, true, true);
+            }
+        }
+
+        // a könyv összes rögzítés alatti sora
+        public List<kontirsavdisplay> GetAllKontirsavr(short konyvtip, short fiok, string fsz, int iid, bool fvankell)
+        {
+            using (kontirdataEntities _wkdc = new kontirdataEntities(ConnString))
+            {
+                var sorok = _wkdc.kontirsavr.Where(x => x.konyvtip == konyvtip && x.fiokkod == fiok && x.idoszak_azonosito == iid
+                    && (string.IsNullOrEmpty(fsz) || x.s25 == fsz || x.s27 == fsz)).OrderBy(x => x.bizonylatid).ThenBy(x => x.kulcs).ToList();
+                return Kontirsavdisplaylista(_wkdc, sorok, fvankell, false);
+            }
+        }
+
+        private List<bizonylatdisplay> Bizonylatdisplaylista(kontirdataEntities _wkdc, List<int> bizonylatidk)
+        {
+            List<bizonylatdisplay> lista = new List<bizonylatdisplay>();
+            foreach (bizonylat b in _wkdc.bizonylat.Where(x => bizonylatidk.Contains(x.bizonylatid)).OrderBy(x => x.bizonylat_datuma).ThenBy(x => x.bizonylatid).ToList())
+            {
+                bizonylatdisplay d = new bizonylatdisplay();
+                foreach (var p in typeof(bizonylat).GetProperties())
+                    if (p.CanWrite) p.SetValue(d, p.GetValue(b));
+                partner pa = b.partnerid == null ? null : _wkdc.partner.FirstOrDefault(x => x.partnerid == b.partnerid);
+                d.pnev = pa == null ? string.Empty : string.Concat(pa.nev1, " ", pa.nev2).Trim();
+                d.netto = (b.devrovnev == "FT" || string.IsNullOrEmpty(b.devrovnev) ? b.bizonylat_netto : b.deviza_netto) ?? 0;
+                d.brutto = (b.devrovnev == "FT" || string.IsNullOrEmpty(b.devrovnev) ? b.bizonylat_brutto : b.deviza_brutto) ?? 0;
+                lista.Add(d);
+            }
+            return lista;
+        }
+
+        // a könyv rögzítés alatti bizonylatai
+        public List<bizonylatdisplay> GetAllBizonylatRogziteshez(short konyvtip, short fiok, string fsz, int iid)
+        {
+            using (kontirdataEntities _wkdc = new kontirdataEntities(ConnString))
+            {
+                List<int> idk = _wkdc.kontirsavr.Where(x => x.konyvtip == konyvtip && x.fiokkod == fiok && x.idoszak_azonosito == iid
+                    && (string.IsNullOrEmpty(fsz) || x.s25 == fsz || x.s27 == fsz)).Select(x => x.bizonylatid).Distinct().ToList();
+                return Bizonylatdisplaylista(_wkdc, idk);
+            }
+        }
+
+        // a könyv végleges bizonylatai (tools mód)
+        public List<bizonylatdisplay> GetAllBizonylatToolshoz(short konyvtip, short fiok, string fsz, int iid)
+        {
+            using (kontirdataEntities _wkdc = new kontirdataEntities(ConnString))
+            {
+                List<int> idk = _wkdc.kontirsav.Where(x => x.konyvtip == konyvtip && x.fiokkod == fiok && x.idoszak_azonosito == iid
+                    && (string.IsNullOrEmpty(fsz) || x.s25 == fsz || x.s27 == fsz)).Select(x => x.bizonylatid).Distinct().ToList();
+                return Bizonylatdisplaylista(_wkdc, idk);
+            }
+        }
+
+        // egy kontírsor felbontásai: tools a végleges felbontas_kont, különben a rögzítés alatti felbontasr (kulcstype szerint)
+        public List<felbontasdisplay> GetAllFelbontas(int kulcs, bool tools, int kulcstype)
+        {
+            using (kontirdataEntities _wkdc = new kontirdataEntities(ConnString))
+            {
+                return GetAllFelbontas(_wkdc, kulcs, tools, kulcstype);
+            }
+        }
+
+        public List<felbontasdisplay> GetAllFelbontas(kontirdataEntities _wkdc, int kulcs, bool tools, int kulcstype)
+        {
+            var sorok = tools
+                ? _wkdc.felbontas_kont.Where(x => x.kulcs == kulcs).Select(x => new { x.f_id, x.kulcs, x.kh_kod, x.kv_kod, x.m01, x.f_szazalek, x.f_ertek, x.f_ertekvaluta }).ToList()
+                : _wkdc.felbontasr.Where(x => x.kulcs == kulcs && x.kulcstype == kulcstype).Select(x => new { x.f_id, x.kulcs, x.kh_kod, x.kv_kod, x.m01, x.f_szazalek, x.f_ertek, x.f_ertekvaluta }).ToList();
+            List<felbontasdisplay> lista = new List<felbontasdisplay>();
+            foreach (var s in sorok.OrderBy(x => x.f_id))
+            {
+                felbonttipkhp m = _wkdc.felbonttipkhp.FirstOrDefault(x => x.fbonttip == 0 && x.felbonttipid == s.m01);
+                felbonttipkhp kh = _wkdc.felbonttipkhp.FirstOrDefault(x => x.fbonttip == 1 && x.felbonttipid == s.kh_kod);
+                felbonttipkhp kv = _wkdc.felbonttipkhp.FirstOrDefault(x => x.fbonttip == 2 && x.felbonttipid == s.kv_kod);
+                lista.Add(new felbontasdisplay
+                {
+                    f_id = s.f_id,
+                    kulcs = s.kulcs,
+                    kh_kod = s.kh_kod,
+                    kv_kod = s.kv_kod,
+                    m01 = s.m01,
+                    f_szazalek = s.f_szazalek,
+                    f_ertek = s.f_ertek,
+                    f_ertekvaluta = s.f_ertekvaluta,
+                    mname = m?.fbontnev,
+                    mleiras = m?.fbontleiras,
+                    khname = kh?.fbontnev,
+                    khleiras = kh?.fbontleiras,
+                    kvname = kv?.fbontnev,
+                    kvleiras = kv?.fbontleiras,
+                    brutto = Convert.ToDouble(s.f_ertek ?? s.f_ertekvaluta ?? 0)
+                });
+            }
+            return lista;
+        }
+
+        // felbontássor új (0), módosítás (1), törlés (2); tools a végleges felbontas_kont, különben felbontasr
+        public bool felbontasUjModi(kontirdataEntities _wkdc, felbontasdisplay adat, short newormodi, bool tools, int kulcstype)
+        {
+            kontirdataEntities _wkdc2 = _wkdc ?? new kontirdataEntities(ConnString);
+            try
+            {
+                if (tools)
+                {
+                    felbontas_kont f = newormodi == 0 ? new felbontas_kont() : _wkdc2.felbontas_kont.FirstOrDefault(x => x.f_id == adat.f_id);
+                    if (f == null) return false;
+                    if (newormodi == 2) _wkdc2.felbontas_kont.Remove(f);
+                    else
+                    {
+                        f.kulcs = adat.kulcs; f.kh_kod = adat.kh_kod; f.kv_kod = adat.kv_kod; f.m01 = adat.m01;
+                        f.f_szazalek = adat.f_szazalek; f.f_ertek = adat.f_ertek; f.f_ertekvaluta = adat.f_ertekvaluta; f.bizonylatid = adat.bizonylatid;
+                        if (newormodi == 0) _wkdc2.felbontas_kont.Add(f);
+                    }
+                    _wkdc2.SaveChanges();
+                    if (newormodi == 0) adat.f_id = f.f_id;
+                }
+                else
+                {
+                    felbontasr f = newormodi == 0 ? new felbontasr() : _wkdc2.felbontasr.FirstOrDefault(x => x.f_id == adat.f_id);
+                    if (f == null) return false;
+                    if (newormodi == 2) _wkdc2.felbontasr.Remove(f);
+                    else
+                    {
+                        f.kulcs = adat.kulcs; f.kh_kod = adat.kh_kod; f.kv_kod = adat.kv_kod; f.m01 = adat.m01;
+                        f.f_szazalek = adat.f_szazalek; f.f_ertek = adat.f_ertek; f.f_ertekvaluta = adat.f_ertekvaluta; f.kulcstype = kulcstype;
+                        if (newormodi == 0) _wkdc2.felbontasr.Add(f);
+                    }
+                    _wkdc2.SaveChanges();
+                    if (newormodi == 0) adat.f_id = f.f_id;
+                }
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+            finally
+            {
+                if (_wkdc == null) _wkdc2.Dispose();
+            }
+        }
+
+        // egy kontírsor eddig felbontott összege: tip 0 munkaszám (m01), 1 kísérő (kh_kod), 2 közvetített (kv_kod); az f_id sor kivételével
+        public double EddigFelbontott(kontirdataEntities _wkdc, int kulcs, short tip, int f_id, string devrovnev, bool tools, int kulcstype = 0)
+        {
+            bool ft = devrovnev == "FT" || string.IsNullOrEmpty(devrovnev);
+            decimal ossz = GetAllFelbontas(_wkdc ?? new kontirdataEntities(ConnString), kulcs, tools, kulcstype)
+                .Where(x => x.f_id != f_id && (tip == 0 ? (x.m01 ?? 0) != 0 : tip == 1 ? (x.kh_kod ?? 0) != 0 : (x.kv_kod ?? 0) != 0))
+                .Sum(x => (ft ? x.f_ertek : x.f_ertekvaluta) ?? 0);
+            return Convert.ToDouble(ossz);
+        }
+
+        // egy végleges kontírsor törlése a felbontásaival és FA tételeivel együtt
+        public void EgykontirsavTorol(kontirdataEntities _wkdc, int kulcs)
+        {
+            KontirsavTorolFelbontas(_wkdc, kulcs);
+            _wkdc.fafaadatok.RemoveRange(_wkdc.fafaadatok.Where(x => x.kulcs == kulcs));
+            _wkdc.kontirsav.RemoveRange(_wkdc.kontirsav.Where(x => x.kulcs == kulcs));
+        }
+
+        // rögzítés alatti sor törlése: datfor 0 a sor (és a rá hivatkozó sorok), különben a bizonylat összes sora a könyvben, majd a bizonylat, ha már semmi sem hivatkozik rá
+        public bool KontirsavrTorol(kontirsavdisplay kadat, short datfor, ref string err)
+        {
+            kontirdataEntities _wkdc = new kontirdataEntities(ConnString);
+            System.Data.Entity.DbContextTransaction transaction = null;
+            try
+            {
+                _wkdc.Database.Connection.Open();
+                transaction = _wkdc.Database.BeginTransaction();
+                List<int> kulcsok = datfor == 0
+                    ? new List<int> { kadat.kulcs }
+                    : _wkdc.kontirsavr.Where(x => x.bizonylatid == kadat.bizonylatid && x.konyvtip == kadat.konyvtip && x.fiokkod == kadat.fiokkod).Select(x => x.kulcs).ToList();
+                foreach (int kulcs in kulcsok)
+                {
+                    KontirsavrTorolHivatkozott(_wkdc, kulcs);
+                    KontirsavrTorolHivatkozo(_wkdc, kulcs);
+                }
+                _wkdc.SaveChanges();
+                if (datfor != 0 && !_wkdc.kontirsavr.Any(x => x.bizonylatid == kadat.bizonylatid) && !_wkdc.kontirsav.Any(x => x.bizonylatid == kadat.bizonylatid))
+                    Bizonylattorol(_wkdc, kadat.bizonylatid);
+                _wkdc.SaveChanges();
+                transaction.Commit();
+                return true;
+            }
+            catch (Exception ex)
+            {
+                if (transaction != null) transaction.Rollback();
+                err = ex.Message;
+                return false;
+            }
+            finally
+            {
+                _wkdc.Dispose();
+            }
+        }
+
+        // egy bizonylat (év, bizonylattípus, szám) dokumentumai; partnerid != 0 esetén csak a partneréi
+        public List<dokdisplayseged> GetDokumentumok(short ev, int biztipid, int bszam, int partnerid)
+        {
+            using (kontirdataEntities _wkdc = new kontirdataEntities(ConnString))
+            {
+                var q = from d in _wkdc.dokumentumok
+                        join dk in _wkdc.dockat on d.dokid equals dk.dokid into dks
+                        from dk in dks.DefaultIfEmpty()
+                        join k in _wkdc.kategoria on dk.kategoriaid equals k.kategoriaid into ks
+                        from k in ks.DefaultIfEmpty()
+                        where d.ev == ev && d.biztipid == biztipid && d.bszam == bszam && (partnerid == 0 || d.partnerid == partnerid)
+                        orderby d.doknev
+                        select new { d, kategoriaid = (int?)dk.kategoriaid, k.kategorianev, kategoria_szulo = (int?)k.kategoria_szulo };
+                List<dokdisplayseged> lista = new List<dokdisplayseged>();
+                foreach (var i in q.ToList())
+                {
+                    lista.Add(new dokdisplayseged
+                    {
+                        dokid = i.d.dokid,
+                        ev = i.d.ev ?? 0,
+                        biztipid = i.d.biztipid ?? 0,
+                        bszam = i.d.bszam ?? 0,
+                        partnerid = i.d.partnerid,
+                        doknev = i.d.doknev,
+                        dokmegjegyzes = i.d.dokmegjegyzes,
+                        dokguid = i.d.dokguid ?? Guid.Empty,
+                        kategoriaid = i.kategoriaid ?? 0,
+                        kategoriaid_old = i.kategoriaid ?? 0,
+                        kategorianev = i.kategorianev,
+                        kategoria_szulo = i.kategoria_szulo ?? 0
+                    });
+                }
+                return lista;
+            }
+        }
+
+        private void GetTreeAdatDokumentumokKategoriaban(dokTreeAdat adat, bool csakpartnernelkul)
+        {
+            var query = from d in wkdc.dokumentumok
+                        from dk in wkdc.dockat
+                        where d.dokid == dk.dokid && dk.kategoriaid == adat.id && (d.ev == null || d.ev == 0)
+                              && (!csakpartnernelkul || d.partnerid == 0)
+                        orderby d.doknev
+                        select new { d.dokid, d.dokguid, d.doknev, d.partnerid };
+            if (adat.Children == null) adat.Children = new List<dokTreeAdat>();
+            foreach (var item in query)
+            {
+                dokTreeAdat entry = new dokTreeAdat();
+                entry.foid = adat.foid;
+                entry.id = adat.id;
+                entry.partnerid = item.partnerid;
+                entry.dokguid = item.dokguid ?? Guid.Empty;
+                entry.dokid = item.dokid;
+                entry.Name = item.doknev;
+                string ext = Directory.GetFiles(prgvar.DokDirCeg, entry.dokguid.ToString() + ".*").Select(x => Path.GetExtension(x).ToLower()).LastOrDefault() ?? string.Empty;
+                entry.imgsource = GetMainIcon(100, ext);
+                entry.tipus = rendszer.Dokumentum;
+                adat.Children.Add(entry);
+            }
+        }
+
+        // a kategória évhez (bizonylathoz) nem kötött dokumentumai
+        public void GetTreeAdatDokumentumokCsakalkategoria(dokTreeAdat adat)
+        {
+            GetTreeAdatDokumentumokKategoriaban(adat, false);
+        }
+
+        // ugyanez, partnerhez sem kötve
+        public void GetTreeAdatDokumentumokCsakalkategoriaNoPartner(dokTreeAdat adat)
+        {
+            GetTreeAdatDokumentumokKategoriaban(adat, true);
+        }
+
+        // a kategóriában dokumentummal bíró partnerek, alattuk a dokumentumaik
+        public void GetTreeAdatPartner(dokTreeAdat adat)
+        {
+            var query = (from d in wkdc.dokumentumok
+                         from dk in wkdc.dockat
+                         from p in wkdc.partner
+                         where d.dokid == dk.dokid && dk.kategoriaid == adat.id && d.partnerid != 0 && p.partnerid == d.partnerid
+                         select new { p.partnerid, p.nev1, p.nev2 }).Distinct().OrderBy(x => x.nev1).ToList();
+            if (adat.Children == null) adat.Children = new List<dokTreeAdat>();
+            foreach (var item in query)
+            {
+                dokTreeAdat entry = new dokTreeAdat();
+                entry.foid = adat.foid;
+                entry.id = adat.id;
+                entry.partnerid = item.partnerid;
+                entry.Name = string.Concat(item.nev1, " ", item.nev2).Trim();
+                entry.imgsource = GetMainIcon(5);
+                entry.tipus = rendszer.Partner;
+                entry.Children = new List<dokTreeAdat>();
+                foreach (var d in wkdc.dokumentumok.Where(x => x.partnerid == item.partnerid && wkdc.dockat.Any(k => k.dokid == x.dokid && k.kategoriaid == adat.id)).OrderBy(x => x.doknev))
+                {
+                    Guid g = d.dokguid ?? Guid.Empty;
+                    string ext = Directory.GetFiles(prgvar.DokDirCeg, g.ToString() + ".*").Select(x => Path.GetExtension(x).ToLower()).LastOrDefault() ?? string.Empty;
+                    entry.Children.Add(new dokTreeAdat { foid = adat.foid, id = adat.id, partnerid = item.partnerid, dokid = d.dokid, dokguid = g, Name = d.doknev, imgsource = GetMainIcon(100, ext), tipus = rendszer.Dokumentum });
+                }
+                adat.Children.Add(entry);
+            }
+        }
+
+        // a partner telephelyei, külső azonosítói, csoportjai (b = tagja-e) és levelezési címe
+        public PartnerEgyebDisplay GetAllPartnerEgyebDisplay(int partnerid)
+        {
+            using (kontirdataEntities _wkdc = new kontirdataEntities(ConnString))
+            {
+                PartnerEgyebDisplay adat = new PartnerEgyebDisplay();
+                adat.t = _wkdc.telephely.Where(x => x.partnerid == partnerid).ToList();
+                adat.pk = _wkdc.partnerkulsoid.Where(x => x.partnerid == partnerid).ToList();
+                adat.levcim = _wkdc.pkontakt.FirstOrDefault(x => x.partnerid == partnerid);
+                var tagsag = _wkdc.pcsop.Where(x => x.partnerid == partnerid).ToList();
+                adat.pcs = _wkdc.pcsoptip.OrderBy(x => x.pcsnev).ToList().Select(x => new PartnerCsoportDisplay
+                {
+                    pcstipid = x.pcstipid,
+                    pcsnev = x.pcsnev,
+                    b = tagsag.Any(c => c.pcstipid == x.pcstipid) ? 1 : 0,
+                    prim = tagsag.Where(c => c.pcstipid == x.pcstipid).Select(c => (int)c.prim).FirstOrDefault()
+                }).ToList();
+                return adat;
+            }
+        }
+    }
+}
