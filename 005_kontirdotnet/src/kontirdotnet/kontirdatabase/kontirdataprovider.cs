@@ -189,10 +189,6 @@ namespace kontirdotnet
             }
         }
 
-        private sealed class bs<T1, T2, T3, T4, T5>
-        {
-            public T1 partnerid;
-        }
 
         private sealed class te
         {

@@ -364,9 +364,6 @@ namespace kontirdotnet
             }
         }
 
-        private sealed class cp<T1, T2>
-        {
-        }
 
         private sealed partial class vd
         {

@@ -1,6 +1,4 @@
 using KifejezesKiertekeloLib;
-using kontirdotnet.models;
-using kontirdotnet.models.egyeb;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;

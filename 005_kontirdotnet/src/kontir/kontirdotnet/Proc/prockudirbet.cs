@@ -10,7 +10,6 @@ using Ionic.Zip;
 using Microsoft.Win32;
 using Xceed.Wpf.Toolkit;
 using AxAcroPDFLib;
-using kontirdotnet.ProgressDialog.Examples;
 using kontirdotnet.ProgressDialog;
 
 
