@@ -1,5 +1,4 @@
 using Microsoft.Win32;
-using Spire.License;
 using System;
 using System.Data;
 using System.Data.Common;

@@ -10,17 +10,11 @@ using System.Windows.Controls;
 using System.Linq;
 using System.Runtime.CompilerServices;
 
-using Microsoft.SqlServer.Management.Smo;
-using Microsoft.SqlServer.Management.Common;
-using Microsoft.SqlServer.Management.Smo.Agent;
 
 using cbar;
 
 using CompanyInformationservices;
 using Ionic.Zip;
-using navJSON = navonline.JSON;
-using SecureBlackbox;
-using SecureBlackbox.XMLSecurity;
 
 namespace kontirdotnet
 {

@@ -10,9 +10,6 @@ using System.Collections.ObjectModel;
 using kontirdotnet;
 using kontirdotnet.ProgressDialog;
 using FirebirdSql.Data.FirebirdClient;
-using SecureBlackbox;
-using SecureBlackbox.XML;
-using SecureBlackbox.XMLSecurity;
 
 namespace kontirdotnet
 {

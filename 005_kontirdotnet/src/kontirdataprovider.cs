@@ -7,7 +7,6 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using CompanyInformationservices;
-using Microsoft.SqlServer.Management.Smo;
 
 using System.Data.Entity;
 using kontirdotnet.ProgressDialog;

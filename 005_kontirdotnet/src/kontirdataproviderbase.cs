@@ -7,7 +7,6 @@ using System.Security.Policy;
 using System.Windows.Controls;
 using Ionic.Zip;
 using cbar;
-using Spire.Xls;
 using CompanyInformationservices;
 using System.Runtime.CompilerServices;
 using Application = System.Windows.Application;

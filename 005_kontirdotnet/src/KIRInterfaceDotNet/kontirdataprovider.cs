@@ -11,7 +11,6 @@ using System.Data.SqlTypes;
 using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
-using Xceed.Wpf.Toolkit;
 
 namespace kontirdotnet
 {

@@ -10,7 +10,6 @@ using System.Windows;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 using System.Data.Entity.Infrastructure;
-using SecureBlackbox.XMLSecurity;
 
 namespace kontirdotnet
 {

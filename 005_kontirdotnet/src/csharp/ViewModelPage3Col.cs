@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SecureBlackbox;
 using System.Collections.Concurrent;
 
 namespace kontirdotnet

@@ -1,5 +1,4 @@
 using KifejezesKiertekeloLib;
-using Spire.Xls;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.CompilerServices;
 using FirebirdSql.Data.FirebirdClient;
 using System.Data.SqlClient;
-using Spire.Xls;
 using System.Windows;
 namespace kontirdotnet
 {

@@ -11,7 +11,6 @@ using System.Runtime.Serialization.Json;
 using kontirdotnet.MNBServiceReference;
 using System.ServiceModel;
 using Spire.Xls;
-using Spire.Xls.Core;
 using System.Data.Entity;
 using System.Runtime.CompilerServices;
 

@@ -8,7 +8,6 @@ using System.Xml;
 using System.ServiceModel.Configuration;
 using System.ServiceModel.Security;
 using System.Windows.Controls;
-using Xceed.Wpf.Toolkit;
 using System.Runtime.CompilerServices;
 using System.Data;
 using System.Data.SqlTypes;
@@ -16,11 +15,9 @@ using System.Xml.Linq;
 using System.Security.Cryptography.X509Certificates;
 using FirebirdSql.Data.FirebirdClient;
 using System.Windows.Forms;
-using SecureBlackbox;
 using System.Data.Entity.Validation;
 using System.Data.Entity.Infrastructure;
 using System.Data.Entity.Core.Objects;
-using Spire.Xls;
 using System.Data.Entity.SqlServer;
 
 namespace kontirdotnet

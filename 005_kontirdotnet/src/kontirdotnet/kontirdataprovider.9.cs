@@ -7,7 +7,6 @@ using System.Data;
 using System.Windows.Controls;
 using System.Data.Entity;
 using System.ServiceModel;
-using SecureBlackbox;
 using System.Xml.Serialization;
 
 namespace kontirdotnet

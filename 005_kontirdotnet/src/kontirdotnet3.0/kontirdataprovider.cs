@@ -4,7 +4,6 @@ namespace kontirdotnet
 
     using System;
     using System.Collections;
-    using Microsoft.SqlServer.Management.Common;
     using System.Data;
     using System.Data.SqlClient;
     using System.Collections.Generic;
@@ -13,7 +12,6 @@ namespace kontirdotnet
     using System.ServiceModel;
     using System.Data.Entity.Infrastructure;
     using System.Windows.Forms;
-    using Spire.Xls;
 #endregion
 
     public partial class kontirdataprovider

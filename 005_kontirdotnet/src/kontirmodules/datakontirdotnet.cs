@@ -8,10 +8,7 @@ using System.Data.Entity.Core.Objects;
 using FirebirdSql.Data.FirebirdClient;
 using System.Windows;
 using System.Windows.Controls;
-using Microsoft.SqlServer.Management.Smo;
-using Microsoft.SqlServer.Management.Common;
 using System.Runtime.CompilerServices;
-using ExcelSpire = Spire.Xls;
 using System.Collections.ObjectModel;
 using kozos;
 
@@ -24,7 +21,6 @@ namespace kontirdotnet
     using ok = kozos.ItmX;
     using kozos;
     using kszk = System.Collections.Generic.KeyValuePair<string, string>;
-    using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
 
     public partial class kontirdataprovider
     {

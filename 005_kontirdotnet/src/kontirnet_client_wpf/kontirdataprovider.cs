@@ -9,7 +9,6 @@ using Ionic.Zip;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using FirebirdSql.Data.FirebirdClient;
-using Spire.Xls;
 using MessageBox = System.Windows.Forms.MessageBox;
 
 namespace kontirdotnet

@@ -1,4 +1,3 @@
-using Spire.Xls.Core.Spreadsheet.HtmlExport;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -1,4 +1,3 @@
-using AxAcroPDFLib;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -1,6 +1,3 @@
-using SecureBlackbox.XMLSign;
-using SecureBlackbox;
-using SecureBlackbox.XMLSecurity;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;
@@ -13,7 +10,6 @@ using System.Windows.Forms;
 using System.Data.Entity.Core.Objects;
 using System.Windows;
 using kontirdotnet;
-using Xceed.Wpf.Toolkit;
 
 namespace kontirdotnet
 {

@@ -7,7 +7,6 @@ using kontirdotnet.ProgressDialog;
 using System.Data;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using navonline.Csv;
 
 namespace kontirdotnet
 {

@@ -21,8 +21,6 @@ namespace kontirdotnet
     using System.Security.Cryptography;
     using System.Security;
     using System.Security.Cryptography.X509Certificates;
-    using Microsoft.SqlServer.Management.Smo;
-    using Microsoft.SqlServer.Management.Common;
     using System.Data.SqlClient;
     using System.Xml.Schema;
     using System.Xml.Serialization;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Microsoft.SqlServer.Management.Smo;
 using System.Linq;
 using System.Windows;
 using System.Data.SqlClient;
@@ -8,7 +7,6 @@ using Microsoft.Win32;
 using System.Windows.Controls;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using Xceed.Wpf.Toolkit;
 using Ionic.Zip;
 using System.Windows.Forms;
 using System.Data.Entity;

@@ -13,8 +13,6 @@ using System.Windows;
 using System.Windows.Markup;
 using Microsoft.Win32;
 using System.Data.SqlTypes;
-using Microsoft.SqlServer.Management.Smo;
-using Xceed.Wpf.Toolkit;
 using System.Runtime.ExceptionServices;
 using KifejezesKiertekeloLib;
 using System.Runtime.CompilerServices;

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Runtime.CompilerServices;
 
-using Spire.Xls;
 
 namespace kontirdotnet
 {

@@ -27,10 +27,6 @@ using System.IO.Compression;
 using System.Runtime.CompilerServices;
 using System.Security;
 using System.Windows.Documents;
-using AxAcroPDFLib;
-using Spire.Xls;
-using  SecureBlackbox;
-using SecureBlackbox.XMLSecurity;
 using Encoding = System.Text.Encoding;
 
 

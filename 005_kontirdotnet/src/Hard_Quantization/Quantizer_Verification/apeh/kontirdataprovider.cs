@@ -10,7 +10,6 @@ using System.Xml.Serialization;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
-using Spire.License;
 using Ionic.Zlib;
 using Ionic.Zip;
 

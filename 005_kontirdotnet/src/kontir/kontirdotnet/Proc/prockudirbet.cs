@@ -8,8 +8,6 @@ using System.Threading;
 using System.Windows.Controls;
 using Ionic.Zip;
 using Microsoft.Win32;
-using Xceed.Wpf.Toolkit;
-using AxAcroPDFLib;
 using kontirdotnet.ProgressDialog;
 
 
