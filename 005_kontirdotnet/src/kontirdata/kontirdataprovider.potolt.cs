@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 
 namespace kontirdotnet
 {
@@ -387,6 +388,49 @@ namespace kontirdotnet
                 }).ToList();
                 return adat;
             }
+        }
+        // a szövegtábla, ahogy a Betoltom (XML bizonylatbetöltés) hívja
+        private static string KIFEJEZ(int id)
+        {
+            return fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(id);
+        }
+
+        // az elem adott nevű gyermekének szövege; null, ha nincs ilyen vagy üres
+        private static string IsNullElement(XElement e, string nev)
+        {
+            XElement x = e.Element(nev);
+            return x == null || string.IsNullOrWhiteSpace(x.Value) ? null : x.Value.Trim();
+        }
+
+        // tizedesvesszős (vagy pontos) szám az XML-ből; null marad null
+        private static decimal? XmlToDecimalHu(string s)
+        {
+            if (string.IsNullOrWhiteSpace(s)) return null;
+            return decimal.Parse(s.Replace(" ", string.Empty).Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        // a partner elem (partner mezőnevű gyermekekkel) a cél partnerbe; a meglévő partnert adószám, ennek híján név szerint keresi, különben felveszi
+        private void Element2partneradat(kontirdataEntities _wkdc, XElement pa, partner cel)
+        {
+            cel.nev1 = IsNullElement(pa, "nev1") ?? string.Empty;
+            cel.nev2 = IsNullElement(pa, "nev2");
+            cel.orszag = IsNullElement(pa, "orszag");
+            cel.irsz = IsNullElement(pa, "irsz");
+            cel.telepules = IsNullElement(pa, "telepules");
+            cel.utca = IsNullElement(pa, "utca");
+            cel.adoszam = IsNullElement(pa, "adoszam");
+            cel.euadoszam = IsNullElement(pa, "euadoszam");
+            cel.bankszam = IsNullElement(pa, "bankszam");
+            partner van = !string.IsNullOrEmpty(cel.adoszam)
+                ? _wkdc.partner.FirstOrDefault(x => x.adoszam == cel.adoszam)
+                : _wkdc.partner.FirstOrDefault(x => x.nev1 == cel.nev1 && x.nev2 == cel.nev2);
+            if (van != null)
+            {
+                cel.partnerid = van.partnerid;
+                return;
+            }
+            _wkdc.partner.Add(cel);
+            _wkdc.SaveChanges();
         }
     }
 }

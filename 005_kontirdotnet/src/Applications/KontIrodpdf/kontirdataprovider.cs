@@ -13,6 +13,7 @@ namespace kontirdotnet
     // </summary>
     public partial class kontirdataprovider
     {
+        private int idx;
         /// <summary>
         /// CSV fejléc készítése
         /// </summary>

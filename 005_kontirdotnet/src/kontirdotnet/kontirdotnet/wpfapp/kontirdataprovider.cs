@@ -92,14 +92,14 @@ namespace kontirdotnet
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool arfolyamnyeresegveszteseglista(ref Listaparams parx)
         {
-            ArfolyamListaKornyezet kornyezet = new ArfolyamListaKornyezet();
+            ArfolyamKornyezet kornyezet = new ArfolyamKornyezet();
             kornyezet.provider = this;
             kornyezet._wkdc = new kontirdataEntities(this.ConnString);
             DbContextTransaction transaction = null;
             kornyezet.nincshiba = true;
             try
             {
-                ArfolyamListaAllapot allapot = new ArfolyamListaAllapot();
+                ArfolyamOsszesites allapot = new ArfolyamOsszesites();
                 allapot.kornyezet = kornyezet;
                 allapot.kornyezet._wkdc.Database.Connection.Open();
                 transaction = allapot.kornyezet._wkdc.Database.BeginTransaction();
@@ -220,7 +220,7 @@ namespace kontirdotnet
                 allapot.observable = new ObservableCollection<arfifej>(enumerable);
                 allapot.jx = allapot.observable.Count<arfifej>();
                 allapot.ksum = decimal.Zero;
-                ProgressDialogResult result = ProgressDialog.ProgressDialog.Execute(System.Windows.Application.Current.MainWindow, m4bpguG5abU260W8Ln.iAGT7PZUW(0x131b0), new Action<BackgroundWorker, DoWorkEventArgs>(allapot.Feldolgoz), new ProgressDialogSettings(true, true, false));
+                ProgressDialogResult result = ProgressDialog.ProgressDialog.Execute(System.Windows.Application.Current.MainWindow, m4bpguG5abU260W8Ln.iAGT7PZUW(0x131b0), new Action<BackgroundWorker, DoWorkEventArgs>(allapot.backgroundworker_arfolyamosszesito), new ProgressDialogSettings(true, true, false));
                 if (allapot.par.output == 0)
                 {
                     allapot.PDFReport.Vonalrajzol(0.0, 100.0);
