@@ -280,7 +280,8 @@ namespace kontirdotnet
 
                     if (dadat.kategoriaid_old != dadat.kategoriaid)
                     {
-                        var crz2 = _wkdc.dockat.Where(s => s.dokid == dokid && s.kategoriaid == dadat.kategoriaid_old);
+                        int kategoriaid_old = dadat.kategoriaid_old;
+                        var crz2 = _wkdc.dockat.Where(s => s.dokid == dokid && s.kategoriaid == kategoriaid_old);
                         foreach (var i2 in crz2)
                             _wkdc.dockat.Remove(i2);
                         dadat.dokid = dadat.dokid;

@@ -12,6 +12,12 @@ namespace kontirdotnet
 {
     public partial class kontirdataprovider
     {
+        private sealed class ki
+        {
+            public string kh_kod;
+            public string kv_kod;
+            public string m01;
+        }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void afatipimport(kontirdataEntities _wkdc, FbConnection fbkontir)
         {

@@ -13,6 +13,25 @@ namespace kontirdotnet
 {
 	public partial class kontirdataprovider
 	{
+		private sealed class qt
+		{
+			public kontirdataprovider cty;
+			public Listaparams par;
+			public bool bbreak;
+			public kontirdataEntities _wkdc;
+			public TPDFReport PDFReport;
+			public csvcreate csv;
+			public bool b2;
+			public bool elso;
+			public int jx;
+			public ObservableCollection<fokonyvitorzsdisplay> observable;
+			// a Kartonlista háttérmunkája: főkönyvi számonként a karton (a kontirdataprovider.Kartonlista munkája)
+			internal void cuf(BackgroundWorker bw, DoWorkEventArgs we)
+			{
+				cty.Kartonlista(Application.Current.MainWindow, bw, we, par, observable, _wkdc, PDFReport, csv);
+				bbreak = we.Cancel;
+			}
+		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool Kartonlista(ref Listaparams parx)
 		{
