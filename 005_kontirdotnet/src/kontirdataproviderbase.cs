@@ -215,15 +215,15 @@ namespace kontirdotnet
                            }
 
                            vizsgalt = rw.s35;
-                           reszosszeg = rw.s17;
+                           reszosszeg = rw.s60.GetValueOrDefault();
 
 
                        }
                        else
                        {
-                           reszosszeg += rw.s17;
+                           reszosszeg += rw.s60.GetValueOrDefault();
                        }
-                       vegosszeg += rw.s17;
+                       vegosszeg += rw.s60.GetValueOrDefault();
 
                        if (par.output == 0)
                            naplolistasorkiir(ref PDFReport, rw, par, ref b1, szamlallo);

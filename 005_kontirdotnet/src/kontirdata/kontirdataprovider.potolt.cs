@@ -432,5 +432,43 @@ namespace kontirdotnet
             _wkdc.partner.Add(cel);
             _wkdc.SaveChanges();
         }
+        // a naplolista egy sora a PDF-be (az r[1] fejléc oszlopai: dok.szám, bizonylat dátuma, teljesítés dátuma, főkönyv, bizonylat kód, szöveg, deviza, összeg)
+        private void naplolistasorkiir(ref TPDFReport PDFReport, kontirsavdisplay rw, Listaparams par, ref bool b1, int szamlallo)
+        {
+            PDFReport.r[1].adat[0] = par.sorszamis ? rw.sorszam : szamlallo.ToString();
+            PDFReport.r[1].adat[1] = rw.s05.HasValue ? rw.s05.Value.ToShortDateString() : string.Empty;
+            PDFReport.r[1].adat[2] = rw.afadat.HasValue ? rw.afadat.Value.ToShortDateString() : string.Empty;
+            PDFReport.r[1].adat[3] = string.IsNullOrEmpty(rw.s27) ? rw.s25 : rw.s25 + " / " + rw.s27;
+            PDFReport.r[1].adat[4] = par.bizkodis && !string.IsNullOrEmpty(rw.s40) ? rw.s35 + "/" + rw.s40 : rw.s35;
+            PDFReport.r[1].adat[5] = rw.s45;
+            PDFReport.r[1].adat[6] = rw.devrovnev;
+            PDFReport.r[1].adat[7] = string.Format(prgvar.numformat, rw.s60);
+            PDFReport.TablazatSorRajzol(1, b1);
+            b1 = false;
+        }
+
+        // a naplolista egy sora a CSV-be, a fejléc sorrendjében
+        private void naplolistacsvirsir(csvcreate csv, kontirsavdisplay rw, Listaparams par, int szamlallo)
+        {
+            short j = 1;
+            csv.Cellamodi(j++, rw.bizonylatid.ToString(), csvCellState.texString);
+            csv.Cellamodi(j++, rw.kulcs.ToString(), csvCellState.texString);
+            csv.Cellamodi(j++, szamlallo.ToString(), csvCellState.texString);
+            if (par.sorszamis) csv.Cellamodi(j++, rw.sorszam, csvCellState.texString);
+            if (par.bizkodis) csv.Cellamodi(j++, rw.s40, csvCellState.texString);
+            csv.Cellamodi(j++, rw.s05);
+            csv.Cellamodi(j++, rw.afadat);
+            csv.Cellamodi(j++, rw.s25, csvCellState.texString);
+            csv.Cellamodi(j++, rw.devrovnev, csvCellState.texString);
+            csv.Cellamodi(j++, rw.s20, csvCellState.texString);
+            csv.Cellamodi(j++, rw.fdat);
+            csv.Cellamodi(j++, rw.s27, csvCellState.texString);
+            csv.Cellamodi(j++, rw.s35, csvCellState.texString);
+            csv.Cellamodi(j++, rw.s45, csvCellState.texString);
+            csv.Cellamodi(j++, rw.s60);
+            csv.Cellamodi(j++, rw.s85);
+            csv.Cellamodi(j++, rw.s90, csvCellState.texString);
+            csv.Write(true);
+        }
     }
 }
