@@ -35,7 +35,7 @@ namespace kontirdotnet
                 Listaparams par = parx;
                 bool b = false;
                 bool ib = true;
-                kontirdotnet.kontirdataprovider.kontirdataEntities Entities = new kontirdotnet.kontirdataprovider.kontirdataEntities(ConnString);
+                kontirdotnet.kontirdataEntities Entities = new kontirdotnet.kontirdataEntities(ConnString);
                 var userv = Convert.ToInt32(prgvar.Aktuseradat.kruserid);
                 string idoszpar = GetIdoszakParam((int)par.idoszak_azonosito);
                 TPDFReport PDFReport = new TPDFReport(strproc.PdfDllPath(), false);

@@ -15,7 +15,6 @@ namespace kontirdotnet
     using System.Security.Cryptography;
     using System.Windows;
     using System.Collections.ObjectModel;
-    using strproc = strproc.strproc;
     using fSxStKlmqHyEdGRUYu;
 
     public partial class kontirdataprovider
