@@ -470,5 +470,74 @@ namespace kontirdotnet
             csv.Cellamodi(j++, rw.s90, csvCellState.texString);
             csv.Write(true);
         }
+        // a Betoltom új partnerei: az adószám szerint és a hasonló nevű meglévő partnerek a hasonlo listába (mint a nn.cst munka); van-e új partner
+        private bool UjpartnerokkeresAdoszammal(kontirdataEntities _wkdc, List<xmlpartnerek> ujpartnerek, System.ComponentModel.BackgroundWorker bw)
+        {
+            bool vanujpartner = false;
+            List<partner> pcst = _wkdc.partner.ToList();
+            int a = 0;
+            foreach (xmlpartnerek partdata in ujpartnerek)
+            {
+                if (bw.CancellationPending) break;
+                if (partdata.partnerid == 0)
+                {
+                    vanujpartner = true;
+                    foreach (partner x in PartnerekKeresAdoszam(_wkdc, partdata.adoszam))
+                    {
+                        x.csjelzoindok = "Adoszám";
+                        partdata.hasonlo.Add(x);
+                    }
+                    foreach (partner x in PartnerekKeresHasonlo(_wkdc, partdata, pcst))
+                        partdata.hasonlo.Add(x);
+                }
+                a++;
+                bw.ReportProgress(100 * a / ujpartnerek.Count);
+            }
+            return vanujpartner;
+        }
+
+        // egy új partner felvétele az XML adataiból (mint a nn.csu munka); az új partnerid az up-ba kerül
+        private int UjPartnerLetrehozas(kontirdataEntities _wkdc, xmlpartnerek up, List<partner> pcst)
+        {
+            PartnerModiAdat pa = new PartnerModiAdat();
+            pa.p = new partner();
+            pa.p.adoszam = string.IsNullOrWhiteSpace(up.adoszam) ? null : up.adoszam;
+            pa.p.ajto = string.IsNullOrWhiteSpace(up.ajto) ? null : up.ajto;
+            pa.p.bankszam = string.IsNullOrWhiteSpace(up.bankszam) ? null : up.bankszam;
+            pa.p.email = string.IsNullOrWhiteSpace(up.email) ? null : up.email;
+            pa.p.emelet = string.IsNullOrWhiteSpace(up.emelet) ? null : up.emelet;
+            pa.p.epulet = string.IsNullOrWhiteSpace(up.epulet) ? null : up.epulet;
+            pa.p.euadoszam = string.IsNullOrWhiteSpace(up.euadoszam) ? null : up.euadoszam;
+            pa.p.fax = string.IsNullOrWhiteSpace(up.fax) ? null : up.fax;
+            pa.p.hazszam = string.IsNullOrWhiteSpace(up.hazszam) ? null : up.hazszam;
+            pa.p.idegenid = string.IsNullOrWhiteSpace(up.idegenid) ? null : up.idegenid;
+            pa.p.irsz = string.IsNullOrWhiteSpace(up.irsz) ? null : up.irsz;
+            pa.p.kozterjell = string.IsNullOrWhiteSpace(up.kozterjell) ? null : up.kozterjell;
+            pa.p.kruserid = prgvar.Aktuseradat.kruserid;
+            pa.p.lepcsohaz = string.IsNullOrWhiteSpace(up.lepcsohaz) ? null : up.lepcsohaz;
+            pa.p.megjegyzes = string.IsNullOrWhiteSpace(up.megjegyzes) ? null : up.megjegyzes;
+            pa.p.nev1 = up.nev1;
+            pa.p.nev2 = string.IsNullOrWhiteSpace(up.nev2) ? null : up.nev2;
+            pa.p.orszag = string.IsNullOrWhiteSpace(up.orszag) ? null : up.orszag;
+            pa.p.telefon = string.IsNullOrWhiteSpace(up.telefon) ? null : up.telefon;
+            pa.p.telepules = string.IsNullOrWhiteSpace(up.telepules) ? null : up.telepules;
+            pa.p.ugyintezo = string.IsNullOrWhiteSpace(up.ugyintezo) ? null : up.ugyintezo;
+            pa.p.utca = up.utca;
+            pa.p.pidregi = 0;
+            pa.p.engtermek = 1;
+            pa.p.engforg = 1;
+            pa.p.engpartcsoport = 1;
+            pa.p.megjelenik = 1;
+            pa.p.fizmodtip = 0;
+            pa.p.csodjelzo = 0;
+            pa.p.artipid = 0;
+            pa.p.atutalasnap = 0;
+            pa.p.hasznalt = 0;
+            pa.p.engi = 0;
+            pa.p.modidate = DateTime.Now;
+            int ujpartnerid = PartnerMuv(_wkdc, pa, 0);
+            if (ujpartnerid > 0) up.partnerid = ujpartnerid;
+            return ujpartnerid;
+        }
     }
 }
