@@ -539,5 +539,132 @@ namespace kontirdotnet
             if (ujpartnerid > 0) up.partnerid = ujpartnerid;
             return ujpartnerid;
         }
+        // a NavonlineDigest egy lekért oldala: a kivonat minden számlája az EgyNavInvFeldolgoz-on át, megszakíthatóan
+        private void DigestFeldolgozas(System.ComponentModel.BackgroundWorker bw, System.ComponentModel.DoWorkEventArgs we, kontirdataEntities ent, navonline.onlineinvoice on, ref bool bbreak, string param, bool cashis, int jx, ref string errx, bool csakervenyes)
+        {
+            int a = 0;
+            foreach (var d in on.digest.invoiceDigestResult.invoiceDigest)
+            {
+                string err = string.Empty;
+                if (!EgyNavInvFeldolgoz(ent, on, d.invoiceNumber, d.supplierTaxNumber, d.transactionId, param, ref err, cashis, csakervenyes))
+                    errx += d.invoiceNumber + ": " + err + Environment.NewLine;
+                a++;
+                if (kontirdotnet.ProgressDialog.ProgressDialog.ReportWithCancellationCheck(bw, we, jx == 0 ? 100 : Convert.ToInt32(100 * a / jx), "{0}/{1}", a, jx))
+                {
+                    bbreak = true;
+                    break;
+                }
+            }
+        }
+
+        // a további oldalak ugyanígy
+        private void DigestOldalFeldolgozas(System.ComponentModel.BackgroundWorker bw, System.ComponentModel.DoWorkEventArgs we, kontirdataEntities ent, navonline.onlineinvoice on, ref bool bbreak, string param, bool cashis, int jx, ref string errx, bool csakervenyes)
+        {
+            if (!bbreak) DigestFeldolgozas(bw, we, ent, on, ref bbreak, param, cashis, jx, ref errx, csakervenyes);
+        }
+        // két összetartozó vegyes sor (pl. EU-s beszerzés fordított áfája) egy tranzakcióban a rögzítés alatti kontírsávba; a kulcsok visszakerülnek
+        public bool VegyesketsortKontirsavba(kontirsavdisplay k1, kontirsavdisplay k2, ref string hiba)
+        {
+            using (kontirdataEntities _wkdc = new kontirdataEntities(ConnString))
+            {
+                System.Data.Entity.DbContextTransaction transaction = null;
+                try
+                {
+                    _wkdc.Database.Connection.Open();
+                    transaction = _wkdc.Database.BeginTransaction();
+                    if (KontirsavrUjmodi(_wkdc, k1, 0) && KontirsavrUjmodi(_wkdc, k2, 0))
+                    {
+                        transaction.Commit();
+                        return true;
+                    }
+                    transaction.Rollback();
+                    hiba = "A kontírsorok mentése nem sikerült.";
+                    return false;
+                }
+                catch (Exception ex)
+                {
+                    if (transaction != null) transaction.Rollback();
+                    hiba = ex.Message;
+                    return false;
+                }
+            }
+        }
+
+        // a könyv (konyvtip, fiók, pénztár/bank főkönyvi szám, időszak) rögzítés alatti sorainak végleges mentése:
+        // kontirsavr -> kontirsav (vegleges = 1), a felbontasr -> felbontas_kont és a fafaadatokr -> fafaadatok az új kulcsokkal, a hivatkozások (sorazonosito) átírva
+        public bool veglegesitfiok(short konyvtip, short fiok, string fsz, ref string err, int iid)
+        {
+            using (kontirdataEntities _wkdc = new kontirdataEntities(ConnString))
+            {
+                System.Data.Entity.DbContextTransaction transaction = null;
+                try
+                {
+                    _wkdc.Database.Connection.Open();
+                    transaction = _wkdc.Database.BeginTransaction();
+                    List<kontirsavr> sorok = _wkdc.kontirsavr.Where(x => x.konyvtip == konyvtip && x.fiokkod == fiok && x.idoszak_azonosito == iid
+                        && (string.IsNullOrEmpty(fsz) || x.s25 == fsz || x.s27 == fsz)).OrderBy(x => x.kulcs).ToList();
+                    Dictionary<int, kontirsav> ujak = new Dictionary<int, kontirsav>();
+                    foreach (kontirsavr r in sorok)
+                    {
+                        kontirsav k = new kontirsav();
+                        foreach (var p in typeof(kontirsav).GetProperties())
+                        {
+                            var f = typeof(kontirsavr).GetProperty(p.Name);
+                            if (f != null && p.CanWrite && p.Name != "kulcs") p.SetValue(k, f.GetValue(r));
+                        }
+                        k.vegleges = 1;
+                        _wkdc.kontirsav.Add(k);
+                        ujak.Add(r.kulcs, k);
+                    }
+                    _wkdc.SaveChanges();
+                    foreach (kontirsavr r in sorok)
+                    {
+                        kontirsav k = ujak[r.kulcs];
+                        if (k.sorazonosito.HasValue && ujak.ContainsKey(k.sorazonosito.Value)) k.sorazonosito = ujak[k.sorazonosito.Value].kulcs;
+                        foreach (felbontasr f in _wkdc.felbontasr.Where(x => x.kulcstype == 0 && x.kulcs == r.kulcs).ToList())
+                        {
+                            _wkdc.felbontas_kont.Add(new felbontas_kont { kulcs = k.kulcs, kh_kod = f.kh_kod, kv_kod = f.kv_kod, m01 = f.m01, f_szazalek = f.f_szazalek, f_ertek = f.f_ertek, f_ertekvaluta = f.f_ertekvaluta, bizonylatid = k.bizonylatid });
+                        }
+                        foreach (fafaadatokr f in _wkdc.fafaadatokr.Where(x => x.kulcs == r.kulcs).ToList())
+                        {
+                            _wkdc.fafaadatok.Add(new fafaadatok { kulcs = k.kulcs, vtsz = f.vtsz, mennyiseg = f.mennyiseg, osszeg = f.osszeg });
+                        }
+                        KontirsavrTorolFAtetelek(_wkdc, r.kulcs);
+                        KontirsavrTorolFelbontas(_wkdc, r.kulcs);
+                        KontirsavrTorolVamhatarozat(_wkdc, r.kulcs);
+                        _wkdc.kontirsavr.Remove(r);
+                    }
+                    _wkdc.SaveChanges();
+                    transaction.Commit();
+                    return true;
+                }
+                catch (Exception ex)
+                {
+                    if (transaction != null) transaction.Rollback();
+                    err = ex.Message;
+                    return false;
+                }
+            }
+        }
+
+        // a valutavisszavételre váró tételek: a visszavételi partner főkönyvi számán (fsz) álló devizás sorok, amelyekre még nem hivatkozik visszavétel
+        public List<ValutaVisszavetelDisplay> GetAllVisszaveendo(string fsz, string penztar)
+        {
+            using (kontirdataEntities _wkdc = new kontirdataEntities(ConnString))
+            {
+                var sorok = (from k in _wkdc.kontirsav
+                             where (k.s25 == fsz || k.s27 == fsz) && (k.s25 == penztar || k.s27 == penztar) && k.devrovnev != "FT" && k.devrovnev != "HUF"
+                                   && !_wkdc.kontirsav.Any(v => v.sorazonosito == k.kulcs) && !_wkdc.kontirsavr.Any(v => v.sorazonosito == k.kulcs)
+                             join p in _wkdc.partner on k.partnerid equals p.partnerid into ps
+                             from p in ps.DefaultIfEmpty()
+                             orderby k.s05
+                             select new { k.kulcs, k.s05, k.s25, k.partnerid, p.nev1, p.nev2, k.devertek, k.devrovnev }).ToList();
+                List<ValutaVisszavetelDisplay> lista = new List<ValutaVisszavetelDisplay>();
+                short srsz = 1;
+                foreach (var s in sorok)
+                    lista.Add(new ValutaVisszavetelDisplay { kulcs = s.kulcs, s05 = s.s05 ?? DateTime.MinValue, s25 = s.s25, partnerid = s.partnerid ?? 0, nev = string.Concat(s.nev1, " ", s.nev2).Trim(), devertek = s.devertek ?? 0, devrovnev = s.devrovnev, srsz = srsz++ });
+                return lista;
+            }
+        }
     }
 }
