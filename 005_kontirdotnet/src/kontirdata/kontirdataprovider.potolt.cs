@@ -17,6 +17,16 @@ namespace kontirdotnet
             public const short Del = 2;
         }
 
+        // a dokumentumfa (dokTreeAdat.tipus) csomópontjainak fajtái
+        public static class rendszer
+        {
+            public const int Csoport = 0;
+            public const int Kategoria = 1;
+            public const int Ev = 2;
+            public const int Dokumentum = 3;
+            public const int Partner = 4;
+        }
+
         // kontirsav vagy kontirsavr sor -> kontirsavdisplay (a közös mezők név szerint)
         private static kontirsavdisplay Kontirsav2display(object k, string pnev, short srsz)
         {
@@ -660,9 +670,8 @@ namespace kontirdotnet
                              orderby k.s05
                              select new { k.kulcs, k.s05, k.s25, k.partnerid, p.nev1, p.nev2, k.devertek, k.devrovnev }).ToList();
                 List<ValutaVisszavetelDisplay> lista = new List<ValutaVisszavetelDisplay>();
-                short srsz = 1;
                 foreach (var s in sorok)
-                    lista.Add(new ValutaVisszavetelDisplay { kulcs = s.kulcs, s05 = s.s05 ?? DateTime.MinValue, s25 = s.s25, partnerid = s.partnerid ?? 0, nev = string.Concat(s.nev1, " ", s.nev2).Trim(), devertek = s.devertek ?? 0, devrovnev = s.devrovnev, srsz = srsz++ });
+                    lista.Add(new ValutaVisszavetelDisplay { kulcs = s.kulcs, s05 = s.s05 ?? DateTime.MinValue, s25 = s.s25, partnerid = s.partnerid ?? 0, nev = string.Concat(s.nev1, " ", s.nev2).Trim(), devertek = s.devertek ?? 0, devrovnev = s.devrovnev });
                 return lista;
             }
         }

@@ -291,7 +291,7 @@ namespace kontirdotnet
         foreach (Folyoszamlalistadetailclass x1 in adatlista)
         {
           decimal ertek = (((par.devvevoszallitoe == 1) ? x1.s60 : x1.devertek) * x1.elojel) ?? 0;
-          string akcod = (par.devvevoszallitoe == 1) ? prgvar.EUR : x1.devrovnev;
+          string akcod = (par.devvevoszallitoe == 1) ? "FT" : x1.devrovnev;
           sumosszesen += ertek;
           if (x1.fajta == 1)
           {
