@@ -40,7 +40,7 @@ namespace kontirdotnet
                     oret += Convert.ToDouble(dev ? v.devertek : v.s60);
                 }
             }
-            return mker(oret, 2);
+            return strproc.mker(oret, 2);
         }
 
         public void Bizonylattorol(kontirdataEntities _wkdc, int bizonylatid)
@@ -93,7 +93,7 @@ namespace kontirdotnet
                           select x;
                 foreach (var vb in vil)
                 {
-                    if (Eleme_e(Convert.ToInt32(vb.programkod), new int[] { 501, 502, 503, 504, 600, 601, 602, 603, 604, 605, 606, 607, 608, 609, 610, 700 }))
+                    if (strproc.Eleme_e(Convert.ToInt32(vb.programkod), new int[] { 501, 502, 503, 504, 600, 601, 602, 603, 604, 605, 606, 607, 608, 609, 610, 700 }))
                         i++;
                 }
                 var vir = from x in _wkdc.kontirsavr
@@ -101,7 +101,7 @@ namespace kontirdotnet
                           select x;
                 foreach (var vb in vir)
                 {
-                    if (Eleme_e(Convert.ToInt32(vb.programkod), new int[] { 501, 502, 503, 504, 600, 601, 602, 603, 604, 605, 606, 607, 608, 609, 610, 700 }))
+                    if (strproc.Eleme_e(Convert.ToInt32(vb.programkod), new int[] { 501, 502, 503, 504, 600, 601, 602, 603, 604, 605, 606, 607, 608, 609, 610, 700 }))
                         i++;
                 }
                 if (i != 0)
@@ -113,8 +113,8 @@ namespace kontirdotnet
                 foreach (var j in vil)
                 {
                     string devkod = string.Empty;
-                    if (Penztarvagybank_e(j.s25, "#ALLCA#", j.idoszak_azonosito, "")) devkod = j.s25;
-                    if (Penztarvagybank_e(j.s27, "#ALLCA#", j.idoszak_azonosito, "")) devkod = j.s27;
+                    if (strproc.Penztarvagybank_e(j.s25, "#ALLCA#", j.idoszak_azonosito, "")) devkod = j.s25;
+                    if (strproc.Penztarvagybank_e(j.s27, "#ALLCA#", j.idoszak_azonosito, "")) devkod = j.s27;
                     if (!String.IsNullOrEmpty(devkod))
                     {
                         DateTime? dd = ForintositasMaxDatuma(_wkdc, devkod, j.idoszak_azonosito);
