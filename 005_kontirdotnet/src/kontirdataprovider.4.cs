@@ -13,7 +13,6 @@ using System.Runtime.CompilerServices;
 
 using cbar;
 
-using CompanyInformationservices;
 using Ionic.Zip;
 
 namespace kontirdotnet

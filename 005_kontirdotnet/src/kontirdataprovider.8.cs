@@ -14,7 +14,6 @@ using System.Data.OleDb;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
 using EgyLib = kontirdotnet;
-using static CompanyInformationservices.prgvar;
 
     public partial class kontirdataprovider
     {

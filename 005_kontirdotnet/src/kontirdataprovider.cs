@@ -6,7 +6,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
-using CompanyInformationservices;
 
 using System.Data.Entity;
 using kontirdotnet.ProgressDialog;

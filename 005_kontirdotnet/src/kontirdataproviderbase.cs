@@ -7,7 +7,6 @@ using System.Security.Policy;
 using System.Windows.Controls;
 using Ionic.Zip;
 using cbar;
-using CompanyInformationservices;
 using System.Runtime.CompilerServices;
 using Application = System.Windows.Application;
 using FocusManager = System.Windows.Input.FocusManager;

@@ -1,4 +1,3 @@
-using CompanyInformationservices;
 using FirebirdSql.Data.FirebirdClient;
 using KifejezesKiertekeloLib;
 using navonline;

@@ -13,7 +13,6 @@ using System.Linq.Expressions;
 using System.Windows;
 using System.Runtime.Remoting;
 using navonline;
-using CompanyInformationservices;
 using System.ServiceModel;
 using System.Data.Entity;
 using System.Diagnostics.Tracing;

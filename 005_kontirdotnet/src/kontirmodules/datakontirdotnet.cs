@@ -10,16 +10,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Runtime.CompilerServices;
 using System.Collections.ObjectModel;
-using kozos;
 
 namespace kontirdotnet
 {
     using DM = System.Windows.DependencyObject;
     using rekord = System.Object;
-    using adatlista = System.Collections.ObjectModel.ObservableCollection<kozos.ListaElem>;
     using leker = System.Collections.Generic.List<System.Collections.Hashtable>;
-    using ok = kozos.ItmX;
-    using kozos;
     using kszk = System.Collections.Generic.KeyValuePair<string, string>;
 
     public partial class kontirdataprovider

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.ServiceModel;
-using CompanyInformationservices;
 using System.Windows.Threading;
 using System.Windows;
 

@@ -9,7 +9,6 @@ using System.Data.Entity;
 using System.Data.Entity.Core.Objects;
 using FirebirdSql.Data.FirebirdClient;
 using System.Data;
-using CompanyInformationservices;
 
 namespace kontirdotnet
 {

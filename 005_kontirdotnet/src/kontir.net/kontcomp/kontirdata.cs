@@ -18,7 +18,6 @@ using kontirdotnet;
 using System.Windows.Controls;
 using System.Security.Principal;
 using System.ServiceModel.Security;
-using CompanyInformationservices;
 using System.Windows.Media.TextFormatting;
 using System.Windows.Threading;
 using System.Windows.Controls.Primitives;

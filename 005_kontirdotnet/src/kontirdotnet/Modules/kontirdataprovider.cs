@@ -1,4 +1,3 @@
-using kontirdotnet.CompanyInformationServiceReference;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -16,7 +16,6 @@ using System.Net.Mail;
 using System.Runtime.CompilerServices;
 using System.Web;
 using Newtonsoft.Json;
-using CompanyInformationservices.kiirs;
 
 namespace kontirdotnet
 {

@@ -10,7 +10,6 @@ using System.Data.Entity.Core;
 using System.Data.Entity;
 using System.ServiceModel;
 using System.ServiceModel.Dispatcher;
-using CompanyInformationservices;
 using System.Net.NetworkInformation;
 
 namespace kontirdotnet

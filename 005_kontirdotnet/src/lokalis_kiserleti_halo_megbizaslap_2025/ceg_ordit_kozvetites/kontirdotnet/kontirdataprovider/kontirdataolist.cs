@@ -9,7 +9,6 @@ using System.Data.Entity;
 
 using navonline;
 using cbar;
-using CompanyInformationservices;
 
 
 
