@@ -15,6 +15,8 @@ namespace kontirdotnet
 
     public partial class kontirdataprovider
     {
+        private ProgressDialogPendingCommand cmd;
+        private bool cancelflag;
         public void krcegimport(kontirdataEntities _wkdc, FbConnection fbkontir)
         {
             _wkdc.Database.ExecuteSqlCommand(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(0x1e558), new object[0]);
