@@ -13,7 +13,6 @@ using System.Linq.Expressions;
 using System.Windows;
 using System.Runtime.Remoting;
 using navonline;
-using CompanyInformationservices;
 using System.ServiceModel;
 using System.Data.Entity;
 using System.Diagnostics.Tracing;
@@ -35,7 +34,7 @@ namespace kontirdotnet
                 Listaparams par = parx;
                 bool b = false;
                 bool ib = true;
-                kontirdotnet.kontirdataprovider.kontirdataEntities Entities = new kontirdotnet.kontirdataprovider.kontirdataEntities(ConnString);
+                kontirdotnet.kontirdataEntities Entities = new kontirdotnet.kontirdataEntities(ConnString);
                 var userv = Convert.ToInt32(prgvar.Aktuseradat.kruserid);
                 string idoszpar = GetIdoszakParam((int)par.idoszak_azonosito);
                 TPDFReport PDFReport = new TPDFReport(strproc.PdfDllPath(), false);

@@ -9,15 +9,12 @@ using System.Data.Entity;
 using System.Data.Entity.Core.Objects;
 using FirebirdSql.Data.FirebirdClient;
 using System.Data;
-using CompanyInformationservices;
 
 namespace kontirdotnet
 {
-    public class kontirdataprovider 
+    public partial class kontirdataprovider 
     {
 
-        public kontirdataEntities wkdc;
-        public string ConnString;
 
 
         public PartnerModiAdat GetPartnerModiAdat(int pid)

@@ -17,6 +17,20 @@ namespace kontirdotnet
     {
         private sealed partial class tb
         {
+            public ObservableCollection<kontirsavdisplay> observable;
+            public Listaparams par;
+            public string vizsgalt;
+            public int szamlallo;
+            public kontirdataprovider cye;
+            public TPDFReport PDFReport;
+            public decimal reszosszeg;
+            public decimal vegosszeg;
+            public bool b1;
+            public bool b2;
+            public bool bbreak;
+            public csvcreate csv;
+            public int jx;
+            public kontirdataEntities _wkdc;
             internal void NaplolistaKeszites(BackgroundWorker bw, DoWorkEventArgs we)
             {
                 int a = 0;
@@ -173,6 +187,7 @@ namespace kontirdotnet
             }
         }
 
+
         private sealed class te
         {
             public bs<int, string, string, string, string> item;
@@ -200,6 +215,13 @@ namespace kontirdotnet
             {
                 return c.afatipid == aktsor.afatipid && c.afagyujt == aktsor.afagyujt;
             }
+        }
+
+        private sealed class fb
+        {
+            public static readonly fb bza = new fb();
+            internal object coh(afaanalclass z) { return z.afatipid; }
+            internal afaanalclass coi(IGrouping<object, afaanalclass> g) { return g.First(); }
         }
 
         private sealed class tg
