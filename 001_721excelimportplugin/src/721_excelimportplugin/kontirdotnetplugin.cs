@@ -239,7 +239,7 @@ namespace kontirdotnetplugin
                                 {
                                     kerek += adat.s60.GetValueOrDefault() - kontol;
                                     adat.s60 = kontol;
-                                    adat.idoszak_azonosito = Aktidoszak_id;
+                                    adat.idoszak_azonosito = (short)Aktidoszak_id;
                                     adat.konyvtip =  2;
                                     adat.kruserid = prgvar.Aktuseradat.kruserid;
                                     adat.fiokkod = (short)(cbfiok.SelectedIndex + 1);

@@ -320,6 +320,7 @@ namespace kontirdotnetplugin
                             selstr += "and		p.partnerid=k.partnerid and	year(k.s05)=year(@date) and month(k.s05)=month(@date) and day(k.s05)=day(@date)" + System.Environment.NewLine;
                             selstr += "and		(k.s25='60682910-2' or k.s27='60682910-2')" + System.Environment.NewLine;
                             List<kontirsav> pl = contextfolyo.Database.SqlQuery<kontirsav>(selstr,
+                                            new SqlParameter("@ertek", sav.s60),
                                             new SqlParameter("@date", d0),
                                             new SqlParameter("@bank", s60)).ToList<kontirsav>();
                             if (pl.Count > 0)
