@@ -12,8 +12,6 @@ namespace banklib
     public partial class banklibcommon
     {
 
-        public String ConnString;
-        public kivonatdisplay kivonat;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool cam2todb(kontirdataprovider dbclient)

@@ -1,5 +1,3 @@
-using _standard;
-using cbar;
 using filesha;
 using kontirdotnet;
 using navxmlimport;
@@ -123,46 +121,46 @@ namespace banklib
                 string[] vmix = rekord[1].Split(',');
                 cam.BkToCstmrStmt.GrpHdr.MsgRcpt.Nm = string.Empty;
                 cam.BkToCstmrStmt.GrpHdr.CreDtTm = dMax;              //üzenet keletkezése
-                List<Camt052_001_07.AccountStatement2> camacct = new List<Camt052_001_07.AccountStatement2>();
-                Camt052_001_07.AccountStatement2 acc = new Camt052_001_07.AccountStatement2();
+                List<AccountStatement2> camacct = new List<AccountStatement2>();
+                AccountStatement2 acc = new AccountStatement2();
                 acc.Id = dMin.ToString("yyyMMdd") + chc(3384) + dMax.ToString("yyyMMdd");
                 acc.LglSeqNb = chc(3376);
                 acc.CreDtTm = dMax;
-                acc.FrToDt = new Camt052_001_07.DateTimePeriodDetails();
+                acc.FrToDt = new DateTimePeriodDetails();
                 acc.FrToDt.FrDtTm = Convert.ToDateTime(dMin).ToString();
                 acc.FrToDt.ToDtTm = dMax;
 
-                acc.Acct = new Camt052_001_07.CashAccount20();
-                acc.Acct.Id = new Camt052_001_07.AccountIdentification4Choice();
+                acc.Acct = new CashAccount20();
+                acc.Acct.Id = new AccountIdentification4Choice();
                 acc.Acct.Id.Item = chc(3432) + vmix[3];
                 acc.Acct.Ccy = vmix[3];
                                                      //input:CashBalance3[] BAL
-                List<Camt052_001_07.CashBalance3> Bal1 = new List<Camt052_001_07.CashBalance3>();
+                List<CashBalance3> Bal1 = new List<CashBalance3>();
 
-                Camt052_001_07.CashBalance3 BAL = new Camt052_001_07.CashBalance3();
-                BAL.Tp = new Camt052_001_07.BalanceType12();
-                BAL.Tp.CdOrPrtry = new Camt052_001_07.BalanceType5Choice();
-                BAL.Tp.CdOrPrtry.Item = Camt052_001_07.BalanceType12Code.XPCD;
-                BAL.Tp.CdOrPrtry.Item = Camt052_001_07.BalanceType12Code.OPBD;
-                BAL.Amt = new Camt052_001_07.ActiveOrHistoricCurrencyAndAmount();
+                CashBalance3 BAL = new CashBalance3();
+                BAL.Tp = new BalanceType12();
+                BAL.Tp.CdOrPrtry = new BalanceType5Choice();
+                BAL.Tp.CdOrPrtry.Item = BalanceType12Code.XPCD;
+                BAL.Tp.CdOrPrtry.Item = BalanceType12Code.OPBD;
+                BAL.Amt = new ActiveOrHistoricCurrencyAndAmount();
                 BAL.Amt.Ccy = vmix[3];
                 BAL.Amt.Value = Decimal.Zero; //kezdő egyenleg
-                BAL.Dt = new Camt052_001_07.DateAndDateTimeChoice();
+                BAL.Dt = new DateAndDateTimeChoice();
                 BAL.Dt.Item = dMin;    //az analitikák időtartamának egyik határa
-                BAL.CdtDbtInd = Camt052_001_07.CreditDebitCode.CRDT;
+                BAL.CdtDbtInd = CreditDebitCode.CRDT;
                 Bal1.Add(BAL);
 
-                Camt052_001_07.CashBalance3 BAL2 = new Camt052_001_07.CashBalance3();
-                BAL2.Tp = new Camt052_001_07.BalanceType12();
-                BAL2.Tp.CdOrPrtry = new Camt052_001_07.BalanceType5Choice();
-                BAL2.Tp.CdOrPrtry.Item = Camt052_001_07.BalanceType12Code.XPCD;
-                BAL2.Tp.CdOrPrtry.Item = Camt052_001_07.BalanceType12Code.CLBD;
-                BAL2.Amt = new Camt052_001_07.ActiveOrHistoricCurrencyAndAmount();
+                CashBalance3 BAL2 = new CashBalance3();
+                BAL2.Tp = new BalanceType12();
+                BAL2.Tp.CdOrPrtry = new BalanceType5Choice();
+                BAL2.Tp.CdOrPrtry.Item = BalanceType12Code.XPCD;
+                BAL2.Tp.CdOrPrtry.Item = BalanceType12Code.CLBD;
+                BAL2.Amt = new ActiveOrHistoricCurrencyAndAmount();
                 BAL2.Amt.Ccy = vmix[3];
                 BAL2.Amt.Value = Decimal.Zero; //zárő egyenleg
-                BAL2.Dt = new Camt052_001_07.DateAndDateTimeChoice();
+                BAL2.Dt = new DateAndDateTimeChoice();
                 BAL2.Dt.Item = dMax;   //az analitikák időtartamának másik határa
-                BAL2.CdtDbtInd = Camt052_001_07.CreditDebitCode.CRDT;
+                BAL2.CdtDbtInd = CreditDebitCode.CRDT;
                 Bal1.Add(BAL2);
 
                 acc.Bal = Bal1.ToArray();
@@ -182,13 +180,13 @@ namespace banklib
                     i = jj;
                 }
 
-                acc.TxsSummry = new Camt052_001_07.TotalTransactions2();
-                acc.TxsSummry.TtlCdtNtries = new Camt052_001_07.NumberAndSumOfTransactions1();
+                acc.TxsSummry = new TotalTransactions2();
+                acc.TxsSummry.TtlCdtNtries = new NumberAndSumOfTransactions1();
                 acc.TxsSummry.TtlCdtNtries.Sum = Math.Abs(Ntat);
-                acc.TxsSummry.TtlDbtNtries = new Camt052_001_07.NumberAndSumOfTransactions1();
+                acc.TxsSummry.TtlDbtNtries = new NumberAndSumOfTransactions1();
                 acc.TxsSummry.TtlDbtNtries.Sum = Math.Abs(Ntaj);
 
-                List<Camt052_001_07.ReportEntry2> repEntryArray = new List<Camt052_001_07.ReportEntry2>();
+                List<ReportEntry2> repEntryArray = new List<ReportEntry2>();
                 int counter = 1;
                 for (int jj = szum - 1; jj > 0; jj--)
                 {
@@ -199,7 +197,7 @@ namespace banklib
 
 
 
-                    Camt052_001_07.ReportEntry2 item = new Camt052_001_07.ReportEntry2();
+                    ReportEntry2 item = new ReportEntry2();
                     item.NtryRef = counter.ToString().strzero(7);
                     counter++;
 
@@ -207,41 +205,41 @@ namespace banklib
                     string cdtrnev = !string.IsNullOrWhiteSpace(vmi[11]) ? vmi[11].SafeSubstring(0, 500).Replace((char)34, ' ').TrimStart().TrimEnd().Replace(chc(3), chc(7)).Replace(chc(4), chc(8)) : vmi[11];
                     string cdtrszla = !string.IsNullOrWhiteSpace(vmi[12]) ? vmi[12].SafeSubstring(0, 500).Replace((char)34, ' ').TrimStart().TrimEnd().Replace(chc(3), chc(7)).Replace(chc(4), chc(8)) : vmi[12];
 
-                    item.Amt = new Camt052_001_07.ActiveOrHistoricCurrencyAndAmount();
+                    item.Amt = new ActiveOrHistoricCurrencyAndAmount();
                     item.Amt.Value = Math.Abs(Convert.ToDecimal(amount, CultureInfo.InvariantCulture));
                     item.Amt.Ccy = vmi[3];
-                    item.CdtDbtInd = (amount < 0) ? Camt052_001_07.CreditDebitCode.DBIT : Camt052_001_07.CreditDebitCode.CRDT; ;
-                    item.Sts = Camt052_001_07.EntryStatus2Code.BOOK;
-                    item.BookgDt = new Camt052_001_07.DateAndDateTimeChoice();
+                    item.CdtDbtInd = (amount < 0) ? CreditDebitCode.DBIT : CreditDebitCode.CRDT; ;
+                    item.Sts = EntryStatus2Code.BOOK;
+                    item.BookgDt = new DateAndDateTimeChoice();
                     string k = vmi[1];
                     item.BookgDt.Item = DateTime.ParseExact(k, ("yyyy.MM.dd"), hu);
-                    item.ValDt = new Camt052_001_07.DateAndDateTimeChoice();
+                    item.ValDt = new DateAndDateTimeChoice();
                     item.ValDt.Item = item.BookgDt.Item;     //értékóra
-                    item.BkTxCd = new Camt052_001_07.BankTransactionCodeStructure4();
-                    item.BkTxCd.Domn = new Camt052_001_07.BankTransactionCodeStructure5();
-                    item.BkTxCd.Domn.Fmly = new Camt052_001_07.BankTransactionCodeStructure6();
+                    item.BkTxCd = new BankTransactionCodeStructure4();
+                    item.BkTxCd.Domn = new BankTransactionCodeStructure5();
+                    item.BkTxCd.Domn.Fmly = new BankTransactionCodeStructure6();
                     item.BkTxCd.Domn.Cd = chc(3350);
                     item.BkTxCd.Domn.Fmly.Cd = chc(3384) + vmi[3];
                     item.BkTxCd.Domn.Fmly.SubFmlyCd = "";
-                    item.BkTxCd.Prtry = new Camt052_001_07.ProprietaryBankTransactionCodeStructure1();
+                    item.BkTxCd.Prtry = new ProprietaryBankTransactionCodeStructure1();
 
-                    List<Camt052_001_07.EntryDetails1> details = new List<Camt052_001_07.EntryDetails1>();
-                    Camt052_001_07.EntryDetails1 item1 = new Camt052_001_07.EntryDetails1();
-                    item1.TxDtls = new Camt052_001_07.EntryTransaction2[1];
-                    item1.TxDtls[0] = new Camt052_001_07.EntryTransaction2();
+                    List<EntryDetails1> details = new List<EntryDetails1>();
+                    EntryDetails1 item1 = new EntryDetails1();
+                    item1.TxDtls = new EntryTransaction2[1];
+                    item1.TxDtls[0] = new EntryTransaction2();
 
-                    item1.TxDtls[0].RltdPties = new Camt052_001_07.TransactionParty2();
-                    item1.TxDtls[0].RltdPties.Dbtr = new Camt052_001_07.PartyIdentification32();
+                    item1.TxDtls[0].RltdPties = new TransactionParty2();
+                    item1.TxDtls[0].RltdPties.Dbtr = new PartyIdentification32();
                     item1.TxDtls[0].RltdPties.Dbtr.Nm = (dbtrnev.Length > 0 && amount >= 0) ? dbtrnev : string.Empty;
-                    item1.TxDtls[0].RltdPties.DbtrAcct = new Camt052_001_07.CashAccount16();
-                    item1.TxDtls[0].RltdPties.DbtrAcct.Id = new Camt052_001_07.AccountIdentification4Choice();
+                    item1.TxDtls[0].RltdPties.DbtrAcct = new CashAccount16();
+                    item1.TxDtls[0].RltdPties.DbtrAcct.Id = new AccountIdentification4Choice();
                     item1.TxDtls[0].RltdPties.DbtrAcct.Id.Item = (dbtrnev.Length > 0 && amount >= 0) ? dbtrnev.SafeSubstring(0, 40) : string.Empty;
-                    item1.TxDtls[0].RltdPties.Cdtr = new Camt052_001_07.PartyIdentification32();
+                    item1.TxDtls[0].RltdPties.Cdtr = new PartyIdentification32();
                     item1.TxDtls[0].RltdPties.Cdtr.Nm = (amount < 0 && cdtrnev.Length > 0 && cdtrszla.Length > 0) ? cdtrnev : string.Empty;
-                    item1.TxDtls[0].RltdPties.CdtrAcct = new Camt052_001_07.CashAccount16();
-                    item1.TxDtls[0].RltdPties.CdtrAcct.Id = new Camt052_001_07.AccountIdentification4Choice();
+                    item1.TxDtls[0].RltdPties.CdtrAcct = new CashAccount16();
+                    item1.TxDtls[0].RltdPties.CdtrAcct.Id = new AccountIdentification4Choice();
                     item1.TxDtls[0].RltdPties.CdtrAcct.Id.Item = (cdtrszla.Length > 0 && amount < 0) ? cdtrszla : string.Empty;
-                    item1.TxDtls[0].RmtInf = new Camt052_001_07.RemittanceInformation5();
+                    item1.TxDtls[0].RmtInf = new RemittanceInformation5();
                     item1.TxDtls[0].RmtInf.Ustrd = new string[1];
                     item1.TxDtls[0].RmtInf.Ustrd[0] = !string.IsNullOrWhiteSpace(vmi[5]) ? vmi[5].SafeSubstring(0, 500).Replace((char)34, ' ').TrimStart().TrimEnd().Replace(chc(3), chc(7)).Replace(chc(4), chc(8)) : vmi[5];
                     item1.TxDtls[0].AddtlTxInf = !string.IsNullOrWhiteSpace(vmi[4]) ? vmi[4].SafeSubstring(0, 500).Replace((char)34, ' ').TrimStart().TrimEnd().Replace(chc(3), chc(7)).Replace(chc(4), chc(8)) : vmi[4];
@@ -299,17 +297,17 @@ namespace banklib
 
                 cam.BkToCstmrStmt.GrpHdr.MsgRcpt.Nm = c.ReadCell(chc(3344));
                 cam.BkToCstmrStmt.GrpHdr.CreDtTm = dMax;              //üzenet keletkezése
-                List<Camt052_001_07.AccountStatement2> camacct = new List<Camt052_001_07.AccountStatement2>();
-                Camt052_001_07.AccountStatement2 acc = new Camt052_001_07.AccountStatement2();
+                List<AccountStatement2> camacct = new List<AccountStatement2>();
+                AccountStatement2 acc = new AccountStatement2();
                 acc.Id = dMin.ToString("yyyMMdd") + chc(1384) + dMax.ToString("yyyMMdd");
                 acc.LglSeqNb = chc(3376);
                 acc.CreDtTm = dMax;
-                acc.FrToDt = new Camt052_001_07.DateTimePeriodDetails();
+                acc.FrToDt = new DateTimePeriodDetails();
                 acc.FrToDt.FrDtTm = Convert.ToDateTime(dMin).ToString();
                 acc.FrToDt.ToDtTm = dMax;
 
-                acc.Acct = new Camt052_001_07.CashAccount20();
-                acc.Acct.Id = new Camt052_001_07.AccountIdentification4Choice();
+                acc.Acct = new CashAccount20();
+                acc.Acct.Id = new AccountIdentification4Choice();
                 acc.Acct.Id.Item = c.ReadCell(chc(3408));
 
                 string[] kaz = c.ReadCell(chc(3408)).Split(new string[] { chc(1312) }, StringSplitOptions.RemoveEmptyEntries);
@@ -318,32 +316,32 @@ namespace banklib
                 else
                     acc.Acct.Ccy = chc(3112);
                 //input:CashBalance3[] BAL
-                List<Camt052_001_07.CashBalance3> Bal1 = new List<Camt052_001_07.CashBalance3>();
+                List<CashBalance3> Bal1 = new List<CashBalance3>();
 
-                Camt052_001_07.CashBalance3 BAL = new Camt052_001_07.CashBalance3();
-                BAL.Tp = new Camt052_001_07.BalanceType12();
-                BAL.Tp.CdOrPrtry = new Camt052_001_07.BalanceType5Choice();
-                BAL.Tp.CdOrPrtry.Item = Camt052_001_07.BalanceType12Code.XPCD;
-                BAL.Tp.CdOrPrtry.Item = Camt052_001_07.BalanceType12Code.OPBD;
-                BAL.Amt = new Camt052_001_07.ActiveOrHistoricCurrencyAndAmount();
+                CashBalance3 BAL = new CashBalance3();
+                BAL.Tp = new BalanceType12();
+                BAL.Tp.CdOrPrtry = new BalanceType5Choice();
+                BAL.Tp.CdOrPrtry.Item = BalanceType12Code.XPCD;
+                BAL.Tp.CdOrPrtry.Item = BalanceType12Code.OPBD;
+                BAL.Amt = new ActiveOrHistoricCurrencyAndAmount();
                 BAL.Amt.Ccy = acc.Acct.Ccy;
                 BAL.Amt.Value = Decimal.Zero; //kezdő egyenleg
-                BAL.Dt = new Camt052_001_07.DateAndDateTimeChoice();
+                BAL.Dt = new DateAndDateTimeChoice();
                 BAL.Dt.Item = dMin;    //az analitikák időtartamának egyik határa
-                BAL.CdtDbtInd = Camt052_001_07.CreditDebitCode.CRDT;
+                BAL.CdtDbtInd = CreditDebitCode.CRDT;
                 Bal1.Add(BAL);
 
-                Camt052_001_07.CashBalance3 BAL2 = new Camt052_001_07.CashBalance3();
-                BAL2.Tp = new Camt052_001_07.BalanceType12();
-                BAL2.Tp.CdOrPrtry = new Camt052_001_07.BalanceType5Choice();
-                BAL2.Tp.CdOrPrtry.Item = Camt052_001_07.BalanceType12Code.XPCD;
-                BAL2.Tp.CdOrPrtry.Item = Camt052_001_07.BalanceType12Code.CLBD;
-                BAL2.Amt = new Camt052_001_07.ActiveOrHistoricCurrencyAndAmount();
+                CashBalance3 BAL2 = new CashBalance3();
+                BAL2.Tp = new BalanceType12();
+                BAL2.Tp.CdOrPrtry = new BalanceType5Choice();
+                BAL2.Tp.CdOrPrtry.Item = BalanceType12Code.XPCD;
+                BAL2.Tp.CdOrPrtry.Item = BalanceType12Code.CLBD;
+                BAL2.Amt = new ActiveOrHistoricCurrencyAndAmount();
                 BAL2.Amt.Ccy = acc.Acct.Ccy;
                 BAL2.Amt.Value = Decimal.Zero; //zárő egyenleg
-                BAL2.Dt = new Camt052_001_07.DateAndDateTimeChoice();
+                BAL2.Dt = new DateAndDateTimeChoice();
                 BAL2.Dt.Item = dMax;   //az analitikák időtartamának másik határa
-                BAL2.CdtDbtInd = Camt052_001_07.CreditDebitCode.CRDT;
+                BAL2.CdtDbtInd = CreditDebitCode.CRDT;
                 Bal1.Add(BAL2);
 
                 acc.Bal = Bal1.ToArray();
@@ -362,13 +360,13 @@ namespace banklib
                     i = jj;
                 }
 
-                acc.TxsSummry = new Camt052_001_07.TotalTransactions2();
-                acc.TxsSummry.TtlCdtNtries = new Camt052_001_07.NumberAndSumOfTransactions1();
+                acc.TxsSummry = new TotalTransactions2();
+                acc.TxsSummry.TtlCdtNtries = new NumberAndSumOfTransactions1();
                 acc.TxsSummry.TtlCdtNtries.Sum = Math.Abs(Ntat);
-                acc.TxsSummry.TtlDbtNtries = new Camt052_001_07.NumberAndSumOfTransactions1();
+                acc.TxsSummry.TtlDbtNtries = new NumberAndSumOfTransactions1();
                 acc.TxsSummry.TtlDbtNtries.Sum = Math.Abs(Ntaj);
 
-                List<Camt052_001_07.ReportEntry2> repEntryArray = new List<Camt052_001_07.ReportEntry2>();
+                List<ReportEntry2> repEntryArray = new List<ReportEntry2>();
                 int counter = 1;
                 for (int jj = 10; jj <= c.maxsor; jj++)
                 {
@@ -376,49 +374,49 @@ namespace banklib
                     sx = sx.Replace(',', '.').AllTrim();
                     decimal amount = decimal.Parse(sx, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture);
 
-                    Camt052_001_07.ReportEntry2 item = new Camt052_001_07.ReportEntry2();
+                    ReportEntry2 item = new ReportEntry2();
                     item.NtryRef = counter.ToString().strzero(7);
                     counter++;
 
                     navxmlimport.cibfsag ci = new navxmlimport.cibfsag(c.ReadCell(jj, 2));
 
-                    item.Amt = new Camt052_001_07.ActiveOrHistoricCurrencyAndAmount();
+                    item.Amt = new ActiveOrHistoricCurrencyAndAmount();
                     item.Amt.Value = Math.Abs(Convert.ToDecimal(amount, CultureInfo.InvariantCulture));
                     item.Amt.Ccy = acc.Acct.Ccy;
-                    item.CdtDbtInd = (Convert.ToDecimal(amount, CultureInfo.InvariantCulture) < 0) ? Camt052_001_07.CreditDebitCode.DBIT : Camt052_001_07.CreditDebitCode.CRDT; ;
+                    item.CdtDbtInd = (Convert.ToDecimal(amount, CultureInfo.InvariantCulture) < 0) ? CreditDebitCode.DBIT : CreditDebitCode.CRDT; ;
 
-                    item.Sts = Camt052_001_07.EntryStatus2Code.BOOK;
-                    item.BookgDt = new Camt052_001_07.DateAndDateTimeChoice();
+                    item.Sts = EntryStatus2Code.BOOK;
+                    item.BookgDt = new DateAndDateTimeChoice();
                     item.BookgDt.Item = Convert.ToDateTime(c.ReadCell(chc(3512) + jj.ToString()));
-                    item.ValDt = new Camt052_001_07.DateAndDateTimeChoice();
+                    item.ValDt = new DateAndDateTimeChoice();
                     item.ValDt.Item = item.BookgDt.Item;     //értékóra
-                    item.BkTxCd = new Camt052_001_07.BankTransactionCodeStructure4();
-                    item.BkTxCd.Domn = new Camt052_001_07.BankTransactionCodeStructure5();
-                    item.BkTxCd.Domn.Fmly = new Camt052_001_07.BankTransactionCodeStructure6();
+                    item.BkTxCd = new BankTransactionCodeStructure4();
+                    item.BkTxCd.Domn = new BankTransactionCodeStructure5();
+                    item.BkTxCd.Domn.Fmly = new BankTransactionCodeStructure6();
                     item.BkTxCd.Domn.Cd = chc(3812);
                     item.BkTxCd.Domn.Fmly.Cd = chc(3824);
                     item.BkTxCd.Domn.Fmly.SubFmlyCd = chc(3832);
-                    item.BkTxCd.Prtry = new Camt052_001_07.ProprietaryBankTransactionCodeStructure1();
+                    item.BkTxCd.Prtry = new ProprietaryBankTransactionCodeStructure1();
 
-                    List<Camt052_001_07.EntryDetails1> details = new List<Camt052_001_07.EntryDetails1>();
-                    Camt052_001_07.EntryDetails1 item1 = new Camt052_001_07.EntryDetails1();
-                    item1.TxDtls = new Camt052_001_07.EntryTransaction2[1];
-                    item1.TxDtls[0] = new Camt052_001_07.EntryTransaction2();
+                    List<EntryDetails1> details = new List<EntryDetails1>();
+                    EntryDetails1 item1 = new EntryDetails1();
+                    item1.TxDtls = new EntryTransaction2[1];
+                    item1.TxDtls[0] = new EntryTransaction2();
 
-                    item1.TxDtls[0].RltdPties = new Camt052_001_07.TransactionParty2();
-                    item1.TxDtls[0].RltdPties.Dbtr = new Camt052_001_07.PartyIdentification32();
+                    item1.TxDtls[0].RltdPties = new TransactionParty2();
+                    item1.TxDtls[0].RltdPties.Dbtr = new PartyIdentification32();
                     item1.TxDtls[0].RltdPties.Dbtr.Nm = (amount > 0) ? ci.partnernev ?? string.Empty : string.Empty;
-                    item1.TxDtls[0].RltdPties.DbtrAcct = new Camt052_001_07.CashAccount16();
-                    item1.TxDtls[0].RltdPties.DbtrAcct.Id = new Camt052_001_07.AccountIdentification4Choice();
+                    item1.TxDtls[0].RltdPties.DbtrAcct = new CashAccount16();
+                    item1.TxDtls[0].RltdPties.DbtrAcct.Id = new AccountIdentification4Choice();
                     item1.TxDtls[0].RltdPties.DbtrAcct.Id.Item = (amount > 0) ? ci.bankszam ?? string.Empty : string.Empty;
 
-                    item1.TxDtls[0].RltdPties.Cdtr = new Camt052_001_07.PartyIdentification32();
+                    item1.TxDtls[0].RltdPties.Cdtr = new PartyIdentification32();
                     item1.TxDtls[0].RltdPties.Cdtr.Nm = (amount < 0) ? ci.partnernev ?? string.Empty : string.Empty;
-                    item1.TxDtls[0].RltdPties.CdtrAcct = new Camt052_001_07.CashAccount16();
-                    item1.TxDtls[0].RltdPties.CdtrAcct.Id = new Camt052_001_07.AccountIdentification4Choice();
+                    item1.TxDtls[0].RltdPties.CdtrAcct = new CashAccount16();
+                    item1.TxDtls[0].RltdPties.CdtrAcct.Id = new AccountIdentification4Choice();
                     item1.TxDtls[0].RltdPties.CdtrAcct.Id.Item = (amount < 0) ? ci.bankszam ?? string.Empty : string.Empty;
 
-                    item1.TxDtls[0].RmtInf = new Camt052_001_07.RemittanceInformation5();
+                    item1.TxDtls[0].RmtInf = new RemittanceInformation5();
                     item1.TxDtls[0].RmtInf.Ustrd = new string[1];
                     item1.TxDtls[0].RmtInf.Ustrd[0] = ci.kozlemeny;
                     item1.TxDtls[0].AddtlTxInf = ci.megjegyzes;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using cbar;
 using kontirdotnet;
 using System.Windows;
 using System.Windows.Controls;

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
-using cbar;
-using Ionic.Zip;
 using kontirdotnet;
 using Microsoft.Win32;
 

@@ -7,7 +7,7 @@ using kontirdotnet;
 
 namespace banklib
 {
-    public class banklibcommon
+    public partial class banklibcommon
     {
         public Document cam;
         public String ConnString;

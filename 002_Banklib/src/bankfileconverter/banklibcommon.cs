@@ -1,5 +1,4 @@
 using banklib;
-using cbar;
 using camt_base_input_02;
 using kontirdotnet;
 using System;

@@ -1,4 +1,3 @@
-using Ionic.Zip;
 using kontirdotnet;
 using System;
 using System.Collections.Generic;

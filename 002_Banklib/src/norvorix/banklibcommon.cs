@@ -2,7 +2,6 @@ using kontirdotnet;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Forms;
 
 
 namespace banklib

@@ -6,10 +6,9 @@ using System.IO.Packaging;
 using System.Xml.Serialization;
 using System.Globalization;
 using System.Runtime.CompilerServices;
-using KonTirApi;
 using kontirdotnet;
 using filesha;
-using StringProtection;
+using Str = fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln;
 
 namespace banklib
 {
@@ -22,34 +21,34 @@ namespace banklib
             try
             {
                 string msgid = filesha.filesha.GetHashSha256(filename);
-                csvcreate csr = new csvcreate(filename, ProtectedStrings.Get(11588), false);
+                csvcreate csr = new csvcreate(filename, Str.iAGT7PZUW(11588), false);
                 this.Camnew();
                 this.cam.BkToCstmrStmt.GrpHdr.MsgId = msgid;
-                CultureInfo hu = new CultureInfo(ProtectedStrings.Get(11720));
+                CultureInfo hu = new CultureInfo(Str.iAGT7PZUW(11720));
                 DateTime mindate = DateTime.MaxValue;
                 DateTime maxdate = DateTime.MinValue;
                 for (i = 2; i <= csr.maxsor; i++)
                 {
-                    string ddat = csr.ReadCell(ProtectedStrings.Get(11512) + i.ToString());
-                    DateTime dat = DateTime.ParseExact(ddat, ProtectedStrings.Get(12224), hu);
+                    string ddat = csr.ReadCell(Str.iAGT7PZUW(11512) + i.ToString());
+                    DateTime dat = DateTime.ParseExact(ddat, Str.iAGT7PZUW(12224), hu);
                     if (dat > maxdate) maxdate = dat;
                     if (dat < mindate) mindate = dat;
                 }
                 DateTime hodate = DateTime.MinValue;
-                this.cam.BkToCstmrStmt.GrpHdr.MsgRcpt.Nm = csr.ReadCell(ProtectedStrings.Get(11496));
+                this.cam.BkToCstmrStmt.GrpHdr.MsgRcpt.Nm = csr.ReadCell(Str.iAGT7PZUW(11496));
                 this.cam.BkToCstmrStmt.GrpHdr.CreDtTm = maxdate;
                 List<AccountStatement2> hostlsu = new List<AccountStatement2>();
                 AccountStatement2 hostl = new AccountStatement2();
-                hostl.Id = maxdate.ToString(ProtectedStrings.Get(11470)); ;
-                hostl.LglSeqNb = ProtectedStrings.Get(11490);
+                hostl.Id = maxdate.ToString(Str.iAGT7PZUW(11470)); ;
+                hostl.LglSeqNb = Str.iAGT7PZUW(11490);
                 hostl.CreDtTm = maxdate;
                 hostl.FrToDt = new DateTimePeriodDetails();
                 hostl.FrToDt.FrDtTm = Convert.ToDateTime(maxdate).ToString();
                 hostl.FrToDt.ToDtTm = maxdate;
                 hostl.Acct = new CashAccount20();
                 hostl.Acct.Id = new AccountIdentification4Choice();
-                hostl.Acct.Id.Item = ProtectedStrings.Get(13298);
-                hostl.Acct.Ccy = csr.ReadCell(ProtectedStrings.Get(13348));
+                hostl.Acct.Id.Item = Str.iAGT7PZUW(13298);
+                hostl.Acct.Ccy = csr.ReadCell(Str.iAGT7PZUW(13348));
                 hostl.CreDtTm = maxdate;
                 hostl.FrToDt = new DateTimePeriodDetails();
                 hostl.FrToDt.FrDtTm = Convert.ToDateTime(mindate).ToString();
@@ -61,7 +60,7 @@ namespace banklib
                 pro1.Tp.CdOrPrtry.Item = BalanceType12Code.XPCD;
                 pro1.Tp.CdOrPrtry.Item = BalanceType12Code.OPBD;
                 pro1.Amt = new ActiveOrHistoricCurrencyAndAmount();
-                pro1.Amt.Ccy = csr.ReadCell(ProtectedStrings.Get(13348));
+                pro1.Amt.Ccy = csr.ReadCell(Str.iAGT7PZUW(13348));
                 pro1.Amt.Value = (decimal)0;
                 pro1.Dt = new DateAndDateTimeChoice();
                 pro1.Dt.Item = mindate;
@@ -73,7 +72,7 @@ namespace banklib
                 pro2.Tp.CdOrPrtry.Item = BalanceType12Code.XPCD;
                 pro2.Tp.CdOrPrtry.Item = BalanceType12Code.CLBD;
                 pro2.Amt = new ActiveOrHistoricCurrencyAndAmount();
-                pro2.Amt.Ccy = csr.ReadCell(ProtectedStrings.Get(13348));
+                pro2.Amt.Ccy = csr.ReadCell(Str.iAGT7PZUW(13348));
                 pro2.Amt.Value = (decimal)0;
                 pro2.Dt = new DateAndDateTimeChoice();
                 pro2.Dt.Item = maxdate;
@@ -84,7 +83,7 @@ namespace banklib
                 decimal debitsum = 0;
                 for (i = 2; i <= csr.maxsor; i++)
                 {
-                    string ddat = csr.ReadCell(ProtectedStrings.Get(13280) + i.ToString());
+                    string ddat = csr.ReadCell(Str.iAGT7PZUW(13280) + i.ToString());
                     ddat = ddat.Replace(',', '.').AllTrim();
                     decimal dat = decimal.Parse(ddat, NumberStyles.Float, CultureInfo.InvariantCulture);
                     if (dat > 0)
@@ -104,16 +103,16 @@ namespace banklib
                     string hiv = csr.ReadCell(i, 1);
                     if (!String.IsNullOrWhiteSpace(hiv))
                     {
-                        string ddat = csr.ReadCell(ProtectedStrings.Get(13280) + i.ToString());
+                        string ddat = csr.ReadCell(Str.iAGT7PZUW(13280) + i.ToString());
                         ddat = ddat.Replace(',', '.').AllTrim();
                         decimal dat = decimal.Parse(ddat, NumberStyles.Float, CultureInfo.InvariantCulture);
                         ReportEntry2 ntry = new ReportEntry2();
                         ntry.NtryRef = (ntryref++).ToString().strzero(7);
-                        string isq = csr.ReadCell(ProtectedStrings.Get(11512) + i.ToString());
-                        hodate = DateTime.ParseExact(isq, ProtectedStrings.Get(12224), hu);
+                        string isq = csr.ReadCell(Str.iAGT7PZUW(11512) + i.ToString());
+                        hodate = DateTime.ParseExact(isq, Str.iAGT7PZUW(12224), hu);
                         ntry.Amt = new ActiveOrHistoricCurrencyAndAmount();
                         ntry.Amt.Value = Math.Abs(Convert.ToDecimal(dat, CultureInfo.InvariantCulture));
-                        ntry.Amt.Ccy = csr.ReadCell(ProtectedStrings.Get(13348));
+                        ntry.Amt.Ccy = csr.ReadCell(Str.iAGT7PZUW(13348));
                         ntry.CdtDbtInd = dat < 0 ? CreditDebitCode.DBIT : CreditDebitCode.CRDT;
                         ntry.Sts = EntryStatus2Code.BOOK;
                         ntry.BookgDt = new DateAndDateTimeChoice();
@@ -123,9 +122,9 @@ namespace banklib
                         ntry.BkTxCd = new BankTransactionCodeStructure4();
                         ntry.BkTxCd.Domn = new BankTransactionCodeStructure5();
                         ntry.BkTxCd.Domn.Fmly = new BankTransactionCodeStructure6();
-                        ntry.BkTxCd.Domn.Cd = ProtectedStrings.Get(13356);
-                        ntry.BkTxCd.Domn.Fmly.Cd = ProtectedStrings.Get(13370);
-                        ntry.BkTxCd.Domn.Fmly.SubFmlyCd = ProtectedStrings.Get(13378);
+                        ntry.BkTxCd.Domn.Cd = Str.iAGT7PZUW(13356);
+                        ntry.BkTxCd.Domn.Fmly.Cd = Str.iAGT7PZUW(13370);
+                        ntry.BkTxCd.Domn.Fmly.SubFmlyCd = Str.iAGT7PZUW(13378);
                         ntry.BkTxCd.Prtry = new ProprietaryBankTransactionCodeStructure1();
 
                         List<EntryDetails1> ndetails = new List<EntryDetails1>();
@@ -139,7 +138,7 @@ namespace banklib
                         ndetail.TxDtls[0].RltdPties.Cdtr.Nm = string.Empty;
                         ndetail.TxDtls[0].RmtInf = new RemittanceInformation5();
                         ndetail.TxDtls[0].RmtInf.Ustrd = new string[1];
-                        ndetail.TxDtls[0].RmtInf.Ustrd[0] = csr.ReadCell(ProtectedStrings.Get(11526) + i.ToString());
+                        ndetail.TxDtls[0].RmtInf.Ustrd[0] = csr.ReadCell(Str.iAGT7PZUW(11526) + i.ToString());
                         ndetails.Add(ndetail);
                         ntry.NtryDtls = ndetails.ToArray();
                         tetelek.Add(ntry);
@@ -170,27 +169,27 @@ namespace banklib
                 DateTime maxdate = DateTime.MinValue;
                 for (i = 9; i <= csr.maxsor - 1; i++)
                 {
-                    string ddat = csr.ReadCell(ProtectedStrings.Get(11512) + i.ToString());
+                    string ddat = csr.ReadCell(Str.iAGT7PZUW(11512) + i.ToString());
                     DateTime dat = DateTime.Parse(ddat);
                     if (dat > maxdate) maxdate = dat;
                     if (dat < mindate) mindate = dat;
                 }
                 DateTime hodate = DateTime.MinValue;
-                this.cam.BkToCstmrStmt.GrpHdr.MsgRcpt.Nm = csr.ReadCell(ProtectedStrings.Get(13386));
+                this.cam.BkToCstmrStmt.GrpHdr.MsgRcpt.Nm = csr.ReadCell(Str.iAGT7PZUW(13386));
                 this.cam.BkToCstmrStmt.GrpHdr.CreDtTm = maxdate;
                 List<AccountStatement2> hostlsu = new List<AccountStatement2>();
                 AccountStatement2 hostl = new AccountStatement2();
-                hostl.Id = maxdate.ToString(ProtectedStrings.Get(11470)); ;
-                hostl.LglSeqNb = ProtectedStrings.Get(11490);
+                hostl.Id = maxdate.ToString(Str.iAGT7PZUW(11470)); ;
+                hostl.LglSeqNb = Str.iAGT7PZUW(11490);
                 hostl.CreDtTm = maxdate;
                 hostl.FrToDt = new DateTimePeriodDetails();
                 hostl.FrToDt.FrDtTm = Convert.ToDateTime(maxdate).ToString();
                 hostl.FrToDt.ToDtTm = maxdate;
-                string acct = csr.ReadCell(ProtectedStrings.Get(13394));
+                string acct = csr.ReadCell(Str.iAGT7PZUW(13394));
                 acct = acct.Substring(acct.Length - 3);
                 hostl.Acct = new CashAccount20();
                 hostl.Acct.Id = new AccountIdentification4Choice();
-                hostl.Acct.Id.Item = csr.ReadCell(ProtectedStrings.Get(13402)).Replace(ProtectedStrings.Get(13410), "").Replace(ProtectedStrings.Get(13446), "") + acct;
+                hostl.Acct.Id.Item = csr.ReadCell(Str.iAGT7PZUW(13402)).Replace(Str.iAGT7PZUW(13410), "").Replace(Str.iAGT7PZUW(13446), "") + acct;
                 hostl.Acct.Ccy = acct;
                 hostl.CreDtTm = maxdate;
                 hostl.FrToDt = new DateTimePeriodDetails();
@@ -226,8 +225,8 @@ namespace banklib
                 decimal debitsum = 0;
                 for (i = 9; i <= csr.maxsor - 1; i++)
                 {
-                    string ddat = csr.ReadCell(ProtectedStrings.Get(11436) + i.ToString());
-                    ddat = ddat.Replace(',', '.').Replace(ProtectedStrings.Get(3312), "").AllTrim();
+                    string ddat = csr.ReadCell(Str.iAGT7PZUW(11436) + i.ToString());
+                    ddat = ddat.Replace(',', '.').Replace(Str.iAGT7PZUW(3312), "").AllTrim();
                     decimal dat = decimal.Parse(ddat, NumberStyles.Float, CultureInfo.InvariantCulture);
                     if (dat > 0)
                         creditsum += dat;
@@ -246,12 +245,12 @@ namespace banklib
                     string hiv = csr.ReadCell(i, 1);
                     if (!String.IsNullOrWhiteSpace(hiv))
                     {
-                        string ddat = csr.ReadCell(ProtectedStrings.Get(11436) + i.ToString());
-                        ddat = ddat.Replace(',', '.').Replace(ProtectedStrings.Get(3312), "").AllTrim();
+                        string ddat = csr.ReadCell(Str.iAGT7PZUW(11436) + i.ToString());
+                        ddat = ddat.Replace(',', '.').Replace(Str.iAGT7PZUW(3312), "").AllTrim();
                         decimal dat = decimal.Parse(ddat, NumberStyles.Float, CultureInfo.InvariantCulture);
                         ReportEntry2 ntry = new ReportEntry2();
                         ntry.NtryRef = (ntryref++).ToString().strzero(7);
-                        string isq = csr.ReadCell(ProtectedStrings.Get(11512) + i.ToString());
+                        string isq = csr.ReadCell(Str.iAGT7PZUW(11512) + i.ToString());
                         hodate = Convert.ToDateTime(isq);
                         ntry.Amt = new ActiveOrHistoricCurrencyAndAmount();
                         ntry.Amt.Value = Math.Abs(Convert.ToDecimal(dat, CultureInfo.InvariantCulture));
@@ -265,12 +264,12 @@ namespace banklib
                         ntry.BkTxCd = new BankTransactionCodeStructure4();
                         ntry.BkTxCd.Domn = new BankTransactionCodeStructure5();
                         ntry.BkTxCd.Domn.Fmly = new BankTransactionCodeStructure6();
-                        ntry.BkTxCd.Domn.Cd = ProtectedStrings.Get(13484);
-                        ntry.BkTxCd.Domn.Fmly.Cd = ProtectedStrings.Get(13494);
+                        ntry.BkTxCd.Domn.Cd = Str.iAGT7PZUW(13484);
+                        ntry.BkTxCd.Domn.Fmly.Cd = Str.iAGT7PZUW(13494);
                         ntry.BkTxCd.Domn.Fmly.SubFmlyCd = "";
                         ntry.BkTxCd.Prtry = new ProprietaryBankTransactionCodeStructure1();
 
-                        StringReader sereader = new StringReader(csr.ReadCell(ProtectedStrings.Get(9748) + i.ToString()));
+                        StringReader sereader = new StringReader(csr.ReadCell(Str.iAGT7PZUW(9748) + i.ToString()));
                         string tmp = sereader.ReadLine() ?? string.Empty;
                         List<EntryDetails1> ndetails = new List<EntryDetails1>();
                         EntryDetails1 ndetail = new EntryDetails1();
@@ -281,7 +280,7 @@ namespace banklib
                         ndetail.TxDtls[0].RltdPties.Dbtr.Nm = dat > 0 ? tmp.SafeSubstring(0, 40) : string.Empty;
                         ndetail.TxDtls[0].RltdPties.DbtrAcct = new CashAccount16();
                         ndetail.TxDtls[0].RltdPties.DbtrAcct.Id = new AccountIdentification4Choice();
-                        string tmp2 = csr.ReadCell(ProtectedStrings.Get(11660) + i.ToString()) ?? string.Empty;
+                        string tmp2 = csr.ReadCell(Str.iAGT7PZUW(11660) + i.ToString()) ?? string.Empty;
                         ndetail.TxDtls[0].RltdPties.DbtrAcct.Id.Item = dat > 0 ? tmp2.SafeSubstring(0, 40) ?? string.Empty : string.Empty;
                         ndetail.TxDtls[0].RltdPties.Cdtr = new PartyIdentification32();
                         ndetail.TxDtls[0].RltdPties.Cdtr.Nm = dat < 0 ? tmp.SafeSubstring(0, 40) : string.Empty;
@@ -290,8 +289,8 @@ namespace banklib
                         ndetail.TxDtls[0].RltdPties.CdtrAcct.Id.Item = dat < 0 ? tmp2.SafeSubstring(0, 40) ?? string.Empty : string.Empty;
                         ndetail.TxDtls[0].RmtInf = new RemittanceInformation5();
                         ndetail.TxDtls[0].RmtInf.Ustrd = new string[1];
-                        ndetail.TxDtls[0].RmtInf.Ustrd[0] = ProtectedStrings.Get(13504) + csr.ReadCell(ProtectedStrings.Get(9934) + i.ToString());
-                        ndetail.TxDtls[0].AddtlTxInf = csr.ReadCell(ProtectedStrings.Get(11448) + i.ToString());
+                        ndetail.TxDtls[0].RmtInf.Ustrd[0] = Str.iAGT7PZUW(13504) + csr.ReadCell(Str.iAGT7PZUW(9934) + i.ToString());
+                        ndetail.TxDtls[0].AddtlTxInf = csr.ReadCell(Str.iAGT7PZUW(11448) + i.ToString());
                         ndetails.Add(ndetail);
                         ntry.NtryDtls = ndetails.ToArray();
                         tetelek.Add(ntry);
@@ -331,7 +330,7 @@ namespace banklib
                         fej.kivbizszam = accstmt.Id;
                         object accttst = accstmt.Acct.Id.Item;
                         Type t1 = accttst.GetType();
-                        if (t1.Name == ProtectedStrings.Get(13550))
+                        if (t1.Name == Str.iAGT7PZUW(13550))
                         {
                             fej.bankszam = (accttst as GenericAccountIdentification1).Id;
                         }
@@ -340,7 +339,7 @@ namespace banklib
                         }
                         foreach (CashBalance3 bal in accstmt.Bal)
                         {
-                            if (bal.Tp.CdOrPrtry.Item.GetType().Name == ProtectedStrings.Get(13612))
+                            if (bal.Tp.CdOrPrtry.Item.GetType().Name == Str.iAGT7PZUW(13612))
                             {
                                 BalanceType12Code code = (BalanceType12Code)bal.Tp.CdOrPrtry.Item;
                                 switch (code)
@@ -381,7 +380,7 @@ namespace banklib
                                 if (entrdt.TxDtls[0].RltdPties != null)
                                 {
                                     object ellenaccttst = out1 == CreditDebitCode.DBIT ? (entrdt.TxDtls[0].RltdPties.CdtrAcct != null ? entrdt.TxDtls[0].RltdPties.CdtrAcct.Id.Item : string.Empty) : (entrdt.TxDtls[0].RltdPties.DbtrAcct != null ? entrdt.TxDtls[0].RltdPties.DbtrAcct.Id.Item : string.Empty);
-                                    if (ellenaccttst.GetType().Name == ProtectedStrings.Get(13550))
+                                    if (ellenaccttst.GetType().Name == Str.iAGT7PZUW(13550))
                                     {
                                         telj.ellenszamla = (ellenaccttst as GenericAccountIdentification1).Id;
                                     }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows;
-using Xceed.Wpf.Toolkit;
 using kontirdotnet;
 using System.Xml.Serialization;
 using System.Windows.Controls;
@@ -12,14 +11,11 @@ using System.CodeDom;
 using System.Runtime.CompilerServices;
 using System.Globalization;
 using System.Xml.Schema;
-using Ionic.Zip;
-using WinForms = System.Windows.Forms;
 
 namespace banklib
 {
     public partial class banklibcommon{
 
-        public Document cam;
 
         /// <summary>
         /// Конвертер из CSV в CAMT.053 # CIBX # Автогенерация содержимого файла

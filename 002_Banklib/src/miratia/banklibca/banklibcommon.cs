@@ -1,8 +1,6 @@
 using kontirdotnet;
 using kontirdotnetplugin;
-using kontirdotnetplugin.mt940.Cibf.sag;
 using navxmlimport;
-using releasecache;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -6,10 +6,9 @@ using kontirdotnet;
 
 namespace banklib
 {
-    public class banklibcommon
+    public partial class banklibcommon
     {
 
-        public string ConnString;
 
 
 

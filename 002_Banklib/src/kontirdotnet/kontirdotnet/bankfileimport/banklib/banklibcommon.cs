@@ -4,7 +4,6 @@ using Microsoft.Win32;
 using kontirdotnet;
 using System.Data.SqlClient;
 using System.Data.Entity.Validation;
-using Xceed.Wpf.Toolkit;
 
 namespace banklib
 {
