@@ -150,7 +150,7 @@ namespace banklib
                         im.CdtDbtInd = (lll < 0) ? CreditDebitCode.DBIT : CreditDebitCode.CRDT;
                         im.Sts = EntryStatus2Code.BOOK;
                         im.BookgDt = new DateAndDateTimeChoice();
-                        im.BookgDt.Item = emagdatum;
+                        im.BookgDt.Item = emagdatum.Value;
                         im.ValDt = new DateAndDateTimeChoice();
                         im.ValDt.Item = im.BookgDt.Item;
                         im.BkTxCd = new BankTransactionCodeStructure4();
@@ -339,7 +339,7 @@ namespace banklib
                         im.CdtDbtInd = (lll < 0) ? CreditDebitCode.DBIT : CreditDebitCode.CRDT;
                         im.Sts = EntryStatus2Code.BOOK;
                         im.BookgDt = new DateAndDateTimeChoice();
-                        im.BookgDt.Item = emagdatum;
+                        im.BookgDt.Item = emagdatum.Value;
                         im.ValDt = new DateAndDateTimeChoice();
                         im.ValDt.Item = im.BookgDt.Item;
                         im.BkTxCd = new BankTransactionCodeStructure4();

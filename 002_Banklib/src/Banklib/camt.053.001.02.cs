@@ -42,7 +42,6 @@ namespace banklib
 	public class AccountStatement2
 	{
 		public string Id;
-		[XmlElement(DataType = "integer")]
 		public string LglSeqNb;
 		public DateTime CreDtTm;
 		public DateTimePeriodDetails FrToDt;

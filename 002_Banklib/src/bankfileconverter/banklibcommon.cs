@@ -1,5 +1,5 @@
 using banklib;
-using camt_base_input_02;
+using bankfileconverter;
 using kontirdotnet;
 using System;
 using System.Collections.Generic;

@@ -41,10 +41,10 @@ namespace kontirdotnetplugin.mt940.Cibkiv
                         switch (cmd)
                         {
                             case "25": //Account Identification
-                                id = content;
+                                authorisation = content;
                                 break;
                             case "28": //Statement Number/Seq. No
-                                authorisation = content;
+                                messageIndexTotal = content;
                                 break;
                             case "15": //Pagination Instructions
                                 messageIndexTotal = content;

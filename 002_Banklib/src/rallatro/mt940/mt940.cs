@@ -39,9 +39,10 @@ namespace kontirdotnetplugin.mt940.MKB
                     zart = false;
                 }
 
-                if (line == ":62F:") // lista vége
+                if (line.StartsWith(":62F:")) // lista vége
                 {
                     this.stmts.Add(kivonat);
+                    if (elem != null) kivonat.ls.Add(elem);
                     elem = null;
                     mtag = false;
                     zart = false;

@@ -1,0 +1,117 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Xml.Serialization;
+using banklib;
+using Xunit;
+
+namespace kontirdotnet.Tests
+{
+    public class BanklibConverterTests : IDisposable
+    {
+        readonly string mappa = Path.Combine(Path.GetTempPath(), "banklibcamt_" + Guid.NewGuid().ToString("N"));
+
+        public BanklibConverterTests() { Directory.CreateDirectory(mappa); }
+        public void Dispose() { Directory.Delete(mappa, true); }
+
+        string Fajl(string nev, params string[] sorok)
+        {
+            string f = Path.Combine(mappa, nev);
+            File.WriteAllLines(f, sorok, Encoding.ASCII);
+            return f;
+        }
+
+        // a konverter camt-ját fájlba írja, és DeSerialise-zal visszaolvassa (a DeSerialise nyitva hagyja a fájlt: mindig új név)
+        AccountStatement2 Visszaolvas(banklibcommon c)
+        {
+            string f = Path.Combine(mappa, Guid.NewGuid().ToString("N") + ".xml");
+            using (var w = File.Create(f)) new XmlSerializer(typeof(Document)).Serialize(w, c.cam);
+            var b = new banklibcommon();
+            Assert.True(b.DeSerialise(f));
+            Assert.Contains("urn:iso:std:iso:20022:tech:xsd:camt.053.001.02", File.ReadAllText(f));
+            return b.cam.BkToCstmrStmt.Stmt.Single();
+        }
+
+        static void Egyenleg(AccountStatement2 s, string szamla, string dnem, decimal nyito, DateTime nyitodat, decimal zaro, DateTime zarodat, decimal jovairas, decimal terheles)
+        {
+            Assert.Equal(szamla, s.Acct.Id.Item);
+            Assert.Equal(dnem, s.Acct.Ccy);
+            var ny = s.Bal.Single(b => (BalanceType12Code)b.Tp.CdOrPrtry.Item == BalanceType12Code.OPBD);
+            var z = s.Bal.Single(b => (BalanceType12Code)b.Tp.CdOrPrtry.Item == BalanceType12Code.CLBD);
+            Assert.Equal(new object[] { nyito, nyitodat, zaro, zarodat, jovairas, terheles },
+                new object[] { ny.Amt.Value, ny.Dt.Item, z.Amt.Value, z.Dt.Item, s.TxsSummry.TtlCdtNtries.Sum, s.TxsSummry.TtlDbtNtries.Sum });
+        }
+
+        static void Tetel(ReportEntry2 n, decimal osszeg, CreditDebitCode cd, DateTime datum, string partner, string szamla, string kozlemeny)
+        {
+            var t = n.NtryDtls[0].TxDtls[0];
+            bool jov = cd == CreditDebitCode.CRDT;
+            Assert.Equal(new object[] { osszeg, cd, datum, datum, partner, szamla, kozlemeny },
+                new object[] { n.Amt.Value, n.CdtDbtInd, n.BookgDt.Item, n.ValDt.Item,
+                    jov ? t.RltdPties.Dbtr.Nm : t.RltdPties.Cdtr.Nm, jov ? t.RltdPties.DbtrAcct.Id.Item : t.RltdPties.CdtrAcct.Id.Item, t.RmtInf.Ustrd[0] });
+        }
+
+        [Fact]
+        public void MT940_kivonatok_camt_ba()
+        {
+            var c = new banklibcommon();
+            Assert.True(c.statocamsber(Fajl("sber.txt",
+                ":20:S1", ":25:40702810000000012345", ":28C:7/1", ":60F:C240101RUB1000,00",
+                ":61:C/A/B/240105/500,00", ":NS::32:ACME OOO", ":NS::38:40702810999", ":NS::21:szamla 12",
+                ":61:D/A/B/240106/200,50", ":NS::32:BETA OOO", ":NS::38:40702810888", ":NS::21:jutalek",
+                ":62F:C240131RUB1299,50")));
+            var s = Visszaolvas(c);
+            // a Sberbank-kivonat a záró dátumot írja a nyitó egyenleghez, a nyitót a záróhoz
+            Egyenleg(s, "40702810000000012345", "RUB", 1000m, new DateTime(2024, 1, 31), 1299.5m, new DateTime(2024, 1, 1), 500m, 200.5m);
+            Tetel(s.Ntry[0], 500m, CreditDebitCode.CRDT, new DateTime(2024, 1, 5), "ACME OOO", "40702810999", "szamla 12");
+            Tetel(s.Ntry[1], 200.5m, CreditDebitCode.DBIT, new DateTime(2024, 1, 6), "BETA OOO", "40702810888", "jutalek");
+            Assert.Equal("0000002", s.Ntry[1].NtryRef);
+
+            c = new banklibcommon();
+            Assert.True(c.statocamcibkiv(Fajl("cib.sta",
+                ":20:CIB", ":25:10700024-12345678-51100005", ":28C:3/1", ":60F:D240101HUF1000,00",
+                ":61:2401050105D500,00NTRFNONREF", ":86:ATUTALAS/BAHU12/BB34/BXACME /BYKFT/CNSZLA-12",
+                ":61:240106C200,50NTRF", ":86:DIJ/BA11773016/BXBETA BT/CNdij",
+                ":62F:D240131HUF1299,50")));
+            s = Visszaolvas(c);
+            Assert.Equal("3/1", s.Id);
+            Egyenleg(s, "10700024-12345678-51100005", "HUF", 1000m, new DateTime(2024, 1, 31), 1299.5m, new DateTime(2024, 1, 1), 500m, 200.5m);
+            Tetel(s.Ntry[0], 500m, CreditDebitCode.CRDT, new DateTime(2024, 1, 5), "ACME KFT", "HU1234", "SZLA-12");
+            Tetel(s.Ntry[1], 200.5m, CreditDebitCode.DBIT, new DateTime(2024, 1, 6), "BETA BT", "11773016", "dij");
+
+            c = new banklibcommon();
+            Assert.True(c.statocammkb(Fajl("mkb.sta",
+                ":20:OPERATIVE", ":GMC01:10300002-10111111-49020011 HU", ":28C:00005", ":60F:C240101HUF1000.00",
+                ":61:2401050105CK500.00NTRF", "11773016-11111111\\ACME KFT", ":86:Atutalas", "SZLA-12",
+                ":61:2401060106DK200.50NTRF", "11600006-22222222\\BETA BT", ":86:Kartyadij", "DIJ",
+                ":62F:C240131HUF1299.50"), 0));
+            s = Visszaolvas(c);
+            Assert.Equal("00005", s.Id);
+            Egyenleg(s, "10300002-10111111-49020011", "HUF", 1000m, new DateTime(2024, 1, 1), 1299.5m, new DateTime(2024, 1, 31), 500m, 200.5m);
+            Tetel(s.Ntry[0], 500m, CreditDebitCode.CRDT, new DateTime(2024, 1, 5), "ACME KFT", "11773016-11111111", "SZLA-12\\");
+            Tetel(s.Ntry[1], 200.5m, CreditDebitCode.DBIT, new DateTime(2024, 1, 6), "BETA BT", "11600006-22222222", "DIJ\\");
+
+            // hibás összeg: a konverter saját catch-ága false-szal tér vissza; nem camt fájlt a DeSerialise nem olvas be
+            Assert.False(new banklibcommon().statocamsber(Fajl("rossz.txt", ":60F:C240101RUB1000,00", ":61:C/A/B/240105/otszaz")));
+            Assert.False(new banklibcommon().DeSerialise(Fajl("nemcamt.xml", "<Document><x/></Document>")));
+        }
+
+        [Fact]
+        public void Citi_csv_camt_ba()
+        {
+            var c = new banklibcommon();
+            Assert.True(c.citistatocam(Fajl("citi.csv",
+                "STA1,40817810000001234567,ACME OOO,01-02-2024,K-77,1000,x,RUB",
+                "STA2,a,elso jovairas,c,0001,4070281099,x,500,x,x,x,x,x,05-01-2024,STA0,fizetes ,\"szla, 12\",,,x,x,x,x,PARTNER OOO",
+                "STA2,a,dij,c,0002,4070281088,x,200,x,x,x,x,x,06-01-2024,STA1,jutalek,,,,x,x,x,x,BANK OOO",
+                "STA3,x,1300,x,x,x,200,500")));
+            var s = Visszaolvas(c);
+            Assert.Equal("K-77", s.Id);
+            Egyenleg(s, "40817810000001234567", "RUB", 1000m, new DateTime(2024, 1, 5), 1300m, new DateTime(2024, 1, 6), 500m, 200m);
+            Tetel(s.Ntry[0], 500m, CreditDebitCode.CRDT, new DateTime(2024, 1, 5), "PARTNER OOO", "40702810990001", "fizetesszla, 12");
+            Tetel(s.Ntry[1], 200m, CreditDebitCode.DBIT, new DateTime(2024, 1, 6), "BANK OOO", "40702810880002", "jutalek");
+            Assert.Equal("elso jovairas", s.Ntry[0].NtryDtls[0].TxDtls[0].AddtlTxInf);
+        }
+    }
+}
