@@ -1,4 +1,5 @@
 namespace bankfileimport.navo {
+using szamlatipusok;
 
 [System.Xml.Serialization.XmlType(Namespace="http://schemas.nav.gov.hu/2013/szamla")]
 [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.33440")]
