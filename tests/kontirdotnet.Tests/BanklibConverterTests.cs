@@ -113,5 +113,38 @@ namespace kontirdotnet.Tests
             Tetel(s.Ntry[1], 200m, CreditDebitCode.DBIT, new DateTime(2024, 1, 6), "BANK OOO", "40702810880002", "jutalek");
             Assert.Equal("elso jovairas", s.Ntry[0].NtryDtls[0].TxDtls[0].AddtlTxInf);
         }
+
+        [Fact]
+        public void Bank_camt053_beolvasas()
+        {
+            string xml = @"<?xml version=""1.0"" encoding=""UTF-8""?>
+<Document xmlns=""urn:iso:std:iso:20022:tech:xsd:camt.053.001.02""><BkToCstmrStmt>
+<GrpHdr><MsgId>MSG-1</MsgId><CreDtTm>2024-02-01T08:00:00</CreDtTm></GrpHdr>
+<Stmt><Id>STM-1</Id><ElctrncSeqNb>1</ElctrncSeqNb><CreDtTm>2024-02-01T08:00:00</CreDtTm>
+<FrToDt><FrDtTm>2024-01-01T00:00:00</FrDtTm><ToDtTm>2024-01-31T23:59:59</ToDtTm></FrToDt>
+<Acct><Id><Othr><Id>11773016-11111111</Id></Othr></Id><Ccy>HUF</Ccy><Ownr><Nm>ACME KFT</Nm></Ownr></Acct>
+<Bal><Tp><CdOrPrtry><Cd>OPBD</Cd></CdOrPrtry></Tp><Amt Ccy=""HUF"">1000.00</Amt><CdtDbtInd>CRDT</CdtDbtInd><Dt><Dt>2024-01-01</Dt></Dt></Bal>
+<Bal><Tp><CdOrPrtry><Cd>CLBD</Cd></CdOrPrtry></Tp><Amt Ccy=""HUF"">1299.50</Amt><CdtDbtInd>CRDT</CdtDbtInd><Dt><DtTm>2024-01-31T23:59:59</DtTm></Dt></Bal>
+<TxsSummry><TtlNtries><NbOfNtries>2</NbOfNtries></TtlNtries><TtlCdtNtries><NbOfNtries>1</NbOfNtries><Sum>500.00</Sum></TtlCdtNtries><TtlDbtNtries><NbOfNtries>1</NbOfNtries><Sum>200.50</Sum></TtlDbtNtries></TxsSummry>
+<Ntry><NtryRef>1</NtryRef><Amt Ccy=""HUF"">500.00</Amt><CdtDbtInd>CRDT</CdtDbtInd><Sts>BOOK</Sts><BookgDt><Dt>2024-01-05</Dt></BookgDt><ValDt><Dt>2024-01-05</Dt></ValDt><AcctSvcrRef>X1</AcctSvcrRef>
+<BkTxCd><Domn><Cd>PMNT</Cd><Fmly><Cd>RCDT</Cd><SubFmlyCd>DMCT</SubFmlyCd></Fmly></Domn></BkTxCd>
+<NtryDtls><TxDtls><Refs><EndToEndId>E2E</EndToEndId></Refs><RltdPties><Dbtr><Nm>BETA BT</Nm></Dbtr><DbtrAcct><Id><IBAN>HU42117730161111101800000000</IBAN></Id></DbtrAcct></RltdPties><RmtInf><Ustrd>SZLA-12</Ustrd></RmtInf></TxDtls></NtryDtls></Ntry>
+<Ntry><NtryRef>2</NtryRef><Amt Ccy=""HUF"">200.50</Amt><CdtDbtInd>DBIT</CdtDbtInd><Sts>BOOK</Sts><BookgDt><Dt>2024-01-06</Dt></BookgDt><ValDt><Dt>2024-01-07</Dt></ValDt>
+<BkTxCd><Prtry><Cd>DIJ</Cd></Prtry></BkTxCd>
+<NtryDtls><TxDtls><RltdPties><Cdtr><Nm>GAMMA ZRT</Nm></Cdtr><CdtrAcct><Id><Othr><Id>10700024-22222222</Id></Othr></Id></CdtrAcct></RltdPties><RmtInf><Ustrd>dij</Ustrd></RmtInf><AddtlTxInf>szamlavezetes</AddtlTxInf></TxDtls></NtryDtls></Ntry>
+</Stmt></BkToCstmrStmt></Document>";
+            var b = new banklibcommon();
+            Assert.True(b.DeSerialiseString(xml));
+            var s = b.cam.BkToCstmrStmt.Stmt.Single();
+            Assert.Equal(new object[] { "MSG-1", "STM-1", "11773016-11111111", "HUF", new DateTime(2024, 1, 31, 23, 59, 59) },
+                new object[] { b.cam.BkToCstmrStmt.GrpHdr.MsgId, s.Id, ((GenericAccountIdentification1)s.Acct.Id.Item).Id, s.Acct.Ccy, s.FrToDt.ToDtTm });
+            Assert.Equal(new object[] { BalanceType12Code.OPBD, 1000m, new DateTime(2024, 1, 1), BalanceType12Code.CLBD, 1299.5m, new DateTime(2024, 1, 31, 23, 59, 59), 500m, 200.5m },
+                new object[] { s.Bal[0].Tp.CdOrPrtry.Item, s.Bal[0].Amt.Value, s.Bal[0].Dt.Item, s.Bal[1].Tp.CdOrPrtry.Item, s.Bal[1].Amt.Value, s.Bal[1].Dt.Item, s.TxsSummry.TtlCdtNtries.Sum, s.TxsSummry.TtlDbtNtries.Sum });
+            Tetel(s.Ntry[0], 500m, CreditDebitCode.CRDT, new DateTime(2024, 1, 5), "BETA BT", "HU42117730161111101800000000", "SZLA-12");
+            var t = s.Ntry[1].NtryDtls[0].TxDtls[0];
+            Assert.Equal(new object[] { 200.5m, CreditDebitCode.DBIT, new DateTime(2024, 1, 7), "DIJ", "GAMMA ZRT", "10700024-22222222", "szamlavezetes" },
+                new object[] { s.Ntry[1].Amt.Value, s.Ntry[1].CdtDbtInd, s.Ntry[1].ValDt.Item, s.Ntry[1].BkTxCd.Prtry.Cd, t.RltdPties.Cdtr.Nm, ((GenericAccountIdentification1)t.RltdPties.CdtrAcct.Id.Item).Id, t.AddtlTxInf });
+            Assert.False(b.DeSerialiseString("<Document xmlns=\"urn:iso:std:iso:20022:tech:xsd:camt.053.001.02\"><BkToCstmrStmt>"));
+        }
     }
 }
