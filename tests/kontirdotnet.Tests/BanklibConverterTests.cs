@@ -144,6 +144,17 @@ namespace kontirdotnet.Tests
             var t = s.Ntry[1].NtryDtls[0].TxDtls[0];
             Assert.Equal(new object[] { 200.5m, CreditDebitCode.DBIT, new DateTime(2024, 1, 7), "DIJ", "GAMMA ZRT", "10700024-22222222", "szamlavezetes" },
                 new object[] { s.Ntry[1].Amt.Value, s.Ntry[1].CdtDbtInd, s.Ntry[1].ValDt.Item, s.Ntry[1].BkTxCd.Prtry.Cd, t.RltdPties.Cdtr.Nm, ((GenericAccountIdentification1)t.RltdPties.CdtrAcct.Id.Item).Id, t.AddtlTxInf });
+            // a kivonat a beolvasott camt-ból: fej és tételek, ahogy a lap könyvelésre kínálja
+            Assert.True(b.cam2kivonat(7));
+            var fej = b.kivonat.kivonatfej.Single();
+            Assert.Equal(new object[] { "MSG-1", 7, "STM-1", "11773016-11111111", 1000m, 1299.5m, 500m, 200.5m, "HUF", new DateTime(2024, 1, 31) },
+                new object[] { b.kivonat.msgid, b.kivonat.kruserid, fej.kivbizszam, fej.bankszam, fej.nyito, fej.zaro, fej.jovairas, fej.terheles, fej.dnem, fej.kivdatum });
+            var k1 = fej.tetelek[0];
+            var k2 = fej.tetelek[1];
+            Assert.Equal(new object[] { "000001", new DateTime(2024, 1, 5), "PMNTRCDTDMCT", "HU42117730161111101800000000", "BETA BT", "SZLA-12", 500m, (short)1 },
+                new object[] { k1.sorszam, k1.erteknap, k1.banktrankod, k1.ellenszamla, k1.pnev, k1.kozlemeny, k1.ertek, k1.creditdebit });
+            Assert.Equal(new object[] { "000002", new DateTime(2024, 1, 7), "DIJ", "szamlavezetes", "10700024-22222222", "GAMMA ZRT", "dij", 200.5m, (short)0 },
+                new object[] { k2.sorszam, k2.erteknap, k2.banktrankod, k2.bankmegj, k2.ellenszamla, k2.pnev, k2.kozlemeny, k2.ertek, k2.creditdebit });
             Assert.False(b.DeSerialiseString("<Document xmlns=\"urn:iso:std:iso:20022:tech:xsd:camt.053.001.02\"><BkToCstmrStmt>"));
         }
     }
