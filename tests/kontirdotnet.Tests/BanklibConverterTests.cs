@@ -155,6 +155,10 @@ namespace kontirdotnet.Tests
                 new object[] { k1.sorszam, k1.erteknap, k1.banktrankod, k1.ellenszamla, k1.pnev, k1.kozlemeny, k1.ertek, k1.creditdebit });
             Assert.Equal(new object[] { "000002", new DateTime(2024, 1, 7), "DIJ", "szamlavezetes", "10700024-22222222", "GAMMA ZRT", "dij", 200.5m, (short)0 },
                 new object[] { k2.sorszam, k2.erteknap, k2.banktrankod, k2.bankmegj, k2.ellenszamla, k2.pnev, k2.kozlemeny, k2.ertek, k2.creditdebit });
+            // OTP: a számla devizanem nélkül jön, az egyenlegek devizaneme pótolja
+            s.Acct.Ccy = null;
+            b.OtpDeviza();
+            Assert.Equal("HUF", s.Acct.Ccy);
             Assert.False(b.DeSerialiseString("<Document xmlns=\"urn:iso:std:iso:20022:tech:xsd:camt.053.001.02\"><BkToCstmrStmt>"));
         }
     }
