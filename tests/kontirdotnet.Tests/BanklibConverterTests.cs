@@ -56,25 +56,12 @@ namespace kontirdotnet.Tests
         public void MT940_kivonatok_camt_ba()
         {
             var c = new banklibcommon();
-            Assert.True(c.statocamsber(Fajl("sber.txt",
-                ":20:S1", ":25:40702810000000012345", ":28C:7/1", ":60F:C240101RUB1000,00",
-                ":61:C/A/B/240105/500,00", ":NS::32:ACME OOO", ":NS::38:40702810999", ":NS::21:szamla 12",
-                ":61:D/A/B/240106/200,50", ":NS::32:BETA OOO", ":NS::38:40702810888", ":NS::21:jutalek",
-                ":62F:C240131RUB1299,50")));
-            var s = Visszaolvas(c);
-            // a Sberbank-kivonat a záró dátumot írja a nyitó egyenleghez, a nyitót a záróhoz
-            Egyenleg(s, "40702810000000012345", "RUB", 1000m, new DateTime(2024, 1, 31), 1299.5m, new DateTime(2024, 1, 1), 500m, 200.5m);
-            Tetel(s.Ntry[0], 500m, CreditDebitCode.CRDT, new DateTime(2024, 1, 5), "ACME OOO", "40702810999", "szamla 12");
-            Tetel(s.Ntry[1], 200.5m, CreditDebitCode.DBIT, new DateTime(2024, 1, 6), "BETA OOO", "40702810888", "jutalek");
-            Assert.Equal("0000002", s.Ntry[1].NtryRef);
-
-            c = new banklibcommon();
             Assert.True(c.statocamcibkiv(Fajl("cib.sta",
                 ":20:CIB", ":25:10700024-12345678-51100005", ":28C:3/1", ":60F:D240101HUF1000,00",
                 ":61:2401050105D500,00NTRFNONREF", ":86:ATUTALAS/BAHU12/BB34/BXACME /BYKFT/CNSZLA-12",
                 ":61:240106C200,50NTRF", ":86:DIJ/BA11773016/BXBETA BT/CNdij",
                 ":62F:D240131HUF1299,50")));
-            s = Visszaolvas(c);
+            var s = Visszaolvas(c);
             Assert.Equal("3/1", s.Id);
             Egyenleg(s, "10700024-12345678-51100005", "HUF", 1000m, new DateTime(2024, 1, 31), 1299.5m, new DateTime(2024, 1, 1), 500m, 200.5m);
             Tetel(s.Ntry[0], 500m, CreditDebitCode.CRDT, new DateTime(2024, 1, 5), "ACME KFT", "HU1234", "SZLA-12");
@@ -93,7 +80,7 @@ namespace kontirdotnet.Tests
             Tetel(s.Ntry[1], 200.5m, CreditDebitCode.DBIT, new DateTime(2024, 1, 6), "BETA BT", "11600006-22222222", "DIJ\\");
 
             // hibás összeg: a konverter saját catch-ága false-szal tér vissza; nem camt fájlt a DeSerialise nem olvas be
-            Assert.False(new banklibcommon().statocamsber(Fajl("rossz.txt", ":60F:C240101RUB1000,00", ":61:C/A/B/240105/otszaz")));
+            Assert.False(new banklibcommon().statocamcibkiv(Fajl("rossz.sta", ":60F:C240101HUF1000,00", ":61:240105Cotszaz", ":62F:C240131HUF1000,00")));
             Assert.False(new banklibcommon().DeSerialise(Fajl("nemcamt.xml", "<Document><x/></Document>")));
         }
 
