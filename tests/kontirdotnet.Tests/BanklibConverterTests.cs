@@ -102,6 +102,24 @@ namespace kontirdotnet.Tests
         }
 
         [Fact]
+        public void Wise_csv_camt_ba()
+        {
+            var c = new banklibcommon();
+            Assert.True(c.wisetocam(Fajl("wise.csv",
+                "ID,Date,Amount,Currency,Description,Reference,a,b,c,d,Payer Name,Payee Name,Payee Account",
+                "W1,2024.01.05,500.00,EUR,Befizetes,SZLA-12,x,x,x,x,ACME Ltd,,",
+                "W2,2024.01.06,-200.50,EUR,Kifizetes,\"dij, januar\",x,x,x,x,,BETA GmbH,DE89370400440532013000")));
+            var s = Visszaolvas(c);
+            Assert.Equal("EUR", s.Acct.Ccy);
+            Assert.Equal(new object[] { 0m, new DateTime(2024, 1, 5), 0m, new DateTime(2024, 1, 6), 500m, 200.5m },
+                new object[] { s.Bal[0].Amt.Value, s.Bal[0].Dt.Item, s.Bal[1].Amt.Value, s.Bal[1].Dt.Item, s.TxsSummry.TtlCdtNtries.Sum, s.TxsSummry.TtlDbtNtries.Sum });
+            // a tételek fordított sorrendben; az idézőjeles mező vesszője megmarad
+            Tetel(s.Ntry[0], 200.5m, CreditDebitCode.DBIT, new DateTime(2024, 1, 6), "BETA GmbH", "DE89370400440532013000", "dij, januar");
+            Tetel(s.Ntry[1], 500m, CreditDebitCode.CRDT, new DateTime(2024, 1, 5), "ACME Ltd", "ACME Ltd", "SZLA-12");
+            Assert.Equal("Kifizetes", s.Ntry[0].NtryDtls[0].TxDtls[0].AddtlTxInf);
+        }
+
+        [Fact]
         public void Bank_camt053_beolvasas()
         {
             string xml = @"<?xml version=""1.0"" encoding=""UTF-8""?>
