@@ -1,6 +1,5 @@
 using banklib;
-using cbar;
-using camt_base_input_02;
+using bankfileconverter;
 using kontirdotnet;
 using System;
 using System.Collections.Generic;
