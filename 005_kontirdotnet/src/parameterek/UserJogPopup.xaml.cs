@@ -13,7 +13,7 @@ namespace kontirdotnet.parameterek
 {
     public partial class UserJogPopup : Window
     {
-        public List<entities.UserJog> luj;
+        public List<UserJog> luj;
         private String error;
 
         public string Devnev = string.Empty;
@@ -64,7 +64,7 @@ namespace kontirdotnet.parameterek
         private void DatePicker_SelectedDateChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
             Int32 jogkod = Convert.ToInt32((sender as System.Windows.Controls.DatePicker).Tag);
-            foreach (entities.UserJog w in this.luj)
+            foreach (UserJog w in this.luj)
             {
                 if (w.jogkod == jogkod)
                     w.ervkezd = Convert.ToDateTime((sender as System.Windows.Controls.DatePicker).SelectedDate);
@@ -75,7 +75,7 @@ namespace kontirdotnet.parameterek
         private void DatePicker_SelectedDateChanged_1(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
             Int32 jogkod = Convert.ToInt32((sender as System.Windows.Controls.DatePicker).Tag);
-            foreach (entities.UserJog w in this.luj)
+            foreach (UserJog w in this.luj)
             {
                 if (w.jogkod == jogkod)
                     w.ervveg= Convert.ToDateTime((sender as System.Windows.Controls.DatePicker).SelectedDate);
@@ -90,7 +90,7 @@ namespace kontirdotnet.parameterek
         private void CheckBox_Click(object sender, RoutedEventArgs e)
         {
             Int32 jogkod = Convert.ToInt32((sender as System.Windows.Controls.CheckBox).Tag);
-            foreach (entities.UserJog w in this.luj)
+            foreach (UserJog w in this.luj)
             {
                 if (w.jogkod == jogkod)
                     w.van = Convert.ToBoolean((sender as System.Windows.Controls.CheckBox).IsChecked);
