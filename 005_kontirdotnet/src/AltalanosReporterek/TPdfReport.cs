@@ -5,7 +5,7 @@ using System.Xml;
 using System.Drawing;
 
 namespace kontirdotnet {
-  public class TPDFReport {
+  public partial class TPDFReport {
     public double sz;
     public string felsokep;
     public string alsokep;

@@ -13,7 +13,7 @@ using System.Configuration;
 using Crc32 = Force.Crc32.Crc32Algorithm;
 namespace kontirdotnet
 {
-    public class prgvar
+    public partial class prgvar
     {
         public static int SqlServerVersion = 0;
         public static string[] REGKOD = new string[] { "REGKOD_PLACEHOLDER_1", "REGKOD_PLACEHOLDER_2" };

@@ -9,7 +9,7 @@ using System.Text;
 namespace kontirdotnet
 {
 
-    public class csvcreate
+    public partial class csvcreate
     {
         public List<celldata> data;
         private int maxcell = 50;

@@ -23,7 +23,7 @@ using System.Windows.Media;
 
 namespace kontirdotnet
 {
-    public class strproc
+    public partial class strproc
     {
         static public string[] honapok={"","január","február","március","április","május","június","július","augusztus","szeptember","október","november","december"};
         [MethodImpl(MethodImplOptions.NoInlining)]

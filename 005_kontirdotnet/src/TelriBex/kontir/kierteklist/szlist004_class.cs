@@ -26,7 +26,7 @@ namespace kontirdotnet
         public string nev { get; set; }
         public int konyvtip { get; set; }
     }
-    public class Listaparams
+    public partial class Listaparams
     {
         public bool kivpartner;
         public int pcsopid;
