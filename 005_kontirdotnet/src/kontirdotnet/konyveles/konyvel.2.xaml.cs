@@ -351,7 +351,7 @@ namespace kontirdotnet.konyveles
         }
 
         [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
-        private bool VevoOrSzallito(string s25, string s27)
+        private bool VevoOrSzallito(string s25, string s27 = "")
         {
             bool rslt = false;
             rslt |= !String.IsNullOrEmpty(s25) && strproc.Vevovagyszallito_e(s25, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(137526), iid, "");
@@ -360,7 +360,7 @@ namespace kontirdotnet.konyveles
             return rslt;
         }
         [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
-        private bool KulfoldiVevoOrSzallito(string s25, string s27)
+        private bool KulfoldiVevoOrSzallito(string s25, string s27 = "")
         {
             bool rslt = false;
             rslt |= !String.IsNullOrEmpty(s25) && strproc.Vevovagyszallito_e(s25, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(263464), iid, "");

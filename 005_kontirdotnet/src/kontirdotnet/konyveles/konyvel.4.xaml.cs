@@ -294,7 +294,7 @@ namespace kontirdotnet.konyveles
 			{
 				var x = (cbpenztarak.ItemsSource as List<szamlatukor>).Find(delegate (szamlatukor sz)
 				{
-					return sz.foszamlaszam_fszk == akt.MEZO25;
+					return sz.f01 == akt.s25;
 				});
 				if (x != null) cbpenztarak.SelectedItem = x;
 			}
@@ -302,7 +302,7 @@ namespace kontirdotnet.konyveles
 			{
 				var x = (cbbankok.ItemsSource as List<szamlatukor>).Find(delegate (szamlatukor sz)
 				{
-					return sz.foszamlaszam_fszk == akt.MEZO27;
+					return sz.f01 == akt.s27;
 				});
 				if (x != null) cbbankok.SelectedItem = x;
 			}
@@ -314,7 +314,7 @@ namespace kontirdotnet.konyveles
 			aktkulcs = akt.kulcs;
 			var x2 = (dgItemsbiz.ItemsSource as List<bizonylatdisplay>).Find(delegate (bizonylatdisplay sz)
 			{
-				return sz.KULCS == akt.kulcs;
+				return sz.bizonylatid == akt.bizonylatid;
 			});
 			if (x2 != null)
 			{
@@ -326,7 +326,7 @@ namespace kontirdotnet.konyveles
 				aktkulcs = akt.kulcs;
 				var x3 = (dgItemssave.ItemsSource as List<kontirsavdisplay>).Find(delegate (kontirsavdisplay sz)
 				{
-					return sz.KULCSCS == akt.kulcscs;
+					return sz.kulcs == akt.kulcs;
 				});
 				if (x3 != null)
 				{

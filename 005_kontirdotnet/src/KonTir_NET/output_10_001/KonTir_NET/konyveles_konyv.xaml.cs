@@ -35,7 +35,7 @@ namespace kontirdotnet.konyveles
 			{
 				this.Title = "Könyvelés tömeges bizonylatra : " + prgvar.Cegnev;
 				this.comboBoxidoszak.ItemsSource = prgvar.idoszakok;
-				this.comboBoxidoszak.DisplayMemberPath = "idoszaknev";
+				this.comboBoxidoszak.DisplayMemberPath = "idoszak_nev";
 				if ((this.comboBoxidoszak.ItemsSource as List<idoszakwidthparams>).Count > 0)
 				{
 					if (prgvar.Aktidoszak_id == 0)
@@ -44,7 +44,7 @@ namespace kontirdotnet.konyveles
 					}
 					else
 					{
-						idoszakwidthparams hp = prgvar.idoszakok.Find((idoszakwidthparams x) => x.id == prgvar.Aktidoszak_id);
+						idoszakwidthparams hp = prgvar.idoszakok.Find((idoszakwidthparams x) => x.idoszak_azonosito == prgvar.Aktidoszak_id);
 						if (hp != null)
 						{
 							this.comboBoxidoszak.SelectedItem = hp;
