@@ -476,7 +476,7 @@ namespace kontirdotnet
             if (string.IsNullOrEmpty(DokDir))
             {
                 DokDir = AbsPath()+@"DOK/";
-                DokDir = tools.strproc.Teljesutvonal(DokDir);
+                DokDir = strproc.Teljesutvonal(DokDir);
                 if (!Directory.Exists(DokDir)) Directory.CreateDirectory(DokDir);
                 munk_par.Munkaallomas_ParamModi("DOKDIR", DokDir);
             }

@@ -97,6 +97,11 @@ namespace fSxStKlmqHyEdGRUYu
             { 96290, "listakod" }, // from use
             { 96310, "kruserid" }, // from use
             { 98642, ".pdf" }, // from use
+            { 99028, "Pénztár" }, // from use
+            { 99046, "Bank" }, // from use
+            { 99058, "Vevő" }, // from use
+            { 99070, "Szállító" }, // from use
+            { 99090, "Vegyes" }, // from use
             { 100382, "1" },
             { 102896, "{0:0}" }, // from use
             { 103602, "adoszam" },
@@ -134,6 +139,7 @@ namespace fSxStKlmqHyEdGRUYu
             { 149648, " - nincs ilyen bizonylat: " }, // from use
             { 149796, "xml-stylesheet" }, // from use
             { 149828, "type=\"text/xsl\" href=\"vtszkonyveles.xsl\"" }, // from use
+            { 149832, "Eszköz" }, // from use
             { 149976, "A fájl nem írható!" }, // from use
             { 150538, "Eszközök átvétele..." }, // from use
             { 150582, "" }, // from use
@@ -150,6 +156,7 @@ namespace fSxStKlmqHyEdGRUYu
             { 207258, "Kiadás" }, // from use
             { 207274, "Forint bevétel" }, // from use
             { 207306, "idoszakazon" }, // from use
+            { 208008, "Nyitó" }, // from use
             { 243408, "Határidő" }, // from use
             { 243430, "Előírt adó" }, // from use
             { 243456, "Teljesítés" }, // from use
@@ -240,6 +247,8 @@ namespace fSxStKlmqHyEdGRUYu
             { 263174, "&#39;" }, // from use
             { 263188, "&quot;" }, // from use
             { 263464, "kamatvevo" }, // from use
+            { 264156, "Záró" }, // from use
+            { 270150, "Kompenzálás" }, // from use
             { 273548, ".html" }, // from use
             { 275490, "{0:0}" }, // from use
             { 275534, "{0:N0}" },

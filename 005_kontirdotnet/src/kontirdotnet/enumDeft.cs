@@ -7,7 +7,15 @@ namespace kontirdotnet
         texFloat = 2,
         texString = 3,
         texBoolean = 4,
-        texDateTime = 5
+        texDateTime = 5,
+        texInt = texInteger,
+        texDecimal = texFloat,
+        number = texFloat,
+        numString = texFloat,
+        numberString = texFloat,
+        dateString = texDateTime,
+        datumString = texDateTime,
+        logicalvalue = texBoolean
     }
 
     public enum kontirstate

@@ -213,55 +213,55 @@ namespace kontirdotnet
             {
                 ischeck = true,
                 konyvtip = 1,
-                nev = Tools.getSzotarSzoveg(99028)
+                nev = fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(99028)
             });
             this.konyvelesinaplochecks.Add(new konyvelesinaplocheck
             {
                 ischeck = true,
                 konyvtip = 2,
-                nev = Tools.getSzotarSzoveg(99046)
+                nev = fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(99046)
             });
             this.konyvelesinaplochecks.Add(new konyvelesinaplocheck
             {
                 ischeck = true,
                 konyvtip = 3,
-                nev = Tools.getSzotarSzoveg(99058)
+                nev = fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(99058)
             });
             this.konyvelesinaplochecks.Add(new konyvelesinaplocheck
             {
                 ischeck = true,
                 konyvtip = 4,
-                nev = Tools.getSzotarSzoveg(99070)
+                nev = fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(99070)
             });
             this.konyvelesinaplochecks.Add(new konyvelesinaplocheck
             {
                 ischeck = true,
                 konyvtip = 5,
-                nev = Tools.getSzotarSzoveg(99090)
+                nev = fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(99090)
             });
             this.konyvelesinaplochecks.Add(new konyvelesinaplocheck
             {
                 ischeck = true,
                 konyvtip = 6,
-                nev = Tools.getSzotarSzoveg(149832)
+                nev = fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(149832)
             });
             this.konyvelesinaplochecks.Add(new konyvelesinaplocheck
             {
                 ischeck = true,
                 konyvtip = 7,
-                nev = Tools.getSzotarSzoveg(270150)
+                nev = fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(270150)
             });
             this.konyvelesinaplochecks.Add(new konyvelesinaplocheck
             {
                 ischeck = true,
                 konyvtip = 8,
-                nev = Tools.getSzotarSzoveg(208008)
+                nev = fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(208008)
             });
             this.konyvelesinaplochecks.Add(new konyvelesinaplocheck
             {
                 ischeck = true,
                 konyvtip = 9,
-                nev = Tools.getSzotarSzoveg(264156)
+                nev = fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(264156)
             });
         }
     }
