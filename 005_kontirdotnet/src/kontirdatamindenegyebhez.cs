@@ -40,7 +40,7 @@ namespace kontirdotnet
                     }
                 }
                int idoszak_id = kadat.idoszak_azonosito == 0 ? prgvar.Aktidoszak_id : kadat.idoszak_azonosito;
-               idoszakwidthparams aktid = prgvar.idoszakok.Find(i => (i.azon == idoszak_id));
+               idoszakwidthparams aktid = prgvar.idoszakok.Find(i => (i.idoszak_azonosito == idoszak_id));
 
                if (kadat.konyvtip != 7)
                 {

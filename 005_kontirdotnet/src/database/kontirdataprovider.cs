@@ -20,7 +20,7 @@ namespace kontirdotnet
             {
                 int iid = kadat.idoszak_azonosito;
                 if (iid == 0) iid = prgvar.Aktidoszak_id;
-                var iret = prgvar.idoszakok.Find(x => x.id == iid);
+                var iret = prgvar.idoszakok.Find(x => x.idoszak_azonosito == iid);
                 bool ki = strproc.FindBooleanParam(iret.hpparam, "KZFEL_K", false);
                 bool kh = strproc.FindBooleanParam(iret.hpparam, "KZFEL_KH", false);
                 bool ksz = strproc.FindBooleanParam(iret.hpparam, "KZFEL_SZ", false);

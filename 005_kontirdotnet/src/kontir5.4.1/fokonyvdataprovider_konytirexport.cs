@@ -86,7 +86,7 @@ public partial class kontirdataprovider
                                      select e).ToList();
                 imkombinacio kombi =
                     (from kk in _wkdc.imkombinacio where kk.kombinaciokod == nyomtnev select kk).FirstOrDefault();
-                var idoszak = GetIdoszak(datumtol);
+                var idoszak = GetIdoszak(datumtol).idoszak_azonosito;
 
                 var q2 = (from b in _wkdc.imbevallas
                           from i in _wkdc.imkepletek

@@ -84,7 +84,7 @@ namespace kontirdotnet
                 for (int i = 0; i < item.Length; i++)
                 {
                     debug = item.Substring(0, i+1).ToLower();
-                    var tmp = vseged.apeh_apv_ossz.Where(x => x.valt_azon.Trim().ToLower() == item.Substring(0, i + 1).ToLower().Trim());
+                    var tmp = vseged.apeh_apv_ossz.Where(x => x.valt_nev.Trim().ToLower() == item.Substring(0, i + 1).ToLower().Trim());
                     if (tmp.Count() > 0)
                     {
                         rkif = item.Substring(i + 1);
@@ -112,7 +112,7 @@ namespace kontirdotnet
         public string Valtertek(kontirdataEntities _wkdc, string valt, ValtozoKiertekelesehezseged vseged)
         {
             var retvalue = string.Empty;
-            var qry = vseged.apeh_apv_ossz.Where(x => x.valt_azon.ToLower() == valt);
+            var qry = vseged.apeh_apv_ossz.Where(x => x.valt_nev.ToLower() == valt);
 
             foreach (var item in qry)
             {

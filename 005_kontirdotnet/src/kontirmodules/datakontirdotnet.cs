@@ -70,7 +70,7 @@ namespace kontirdotnet
                         if (lsav.s25 == nyadat.zmsz)
                         {
                             szamla = lsav.s27;
-                            helyettesitofokonyviszam cs = hfszamok.FirstOrDefault(c => c.jelenlegi == szamla);
+                            helyettesitofokonyviszam cs = hfszamok.FirstOrDefault(c => c.eredeti == szamla);
                             if (cs != null) szamla = cs.uj;
                             if (!FokonyviszamExistesnemosszesito(_wkdc, iadat.idoszak_azonosito, szamla))
                             {
@@ -84,7 +84,7 @@ namespace kontirdotnet
                         if (lsav.s27 == nyadat.zmsz)
                         {
                             szamla = lsav.s25;
-                            helyettesitofokonyviszam cs = hfszamok.FirstOrDefault(c => c.jelenlegi == szamla);
+                            helyettesitofokonyviszam cs = hfszamok.FirstOrDefault(c => c.eredeti == szamla);
                             if (cs != null) szamla = cs.uj;
                             if (!FokonyviszamExistesnemosszesito(_wkdc, iadat.idoszak_azonosito, szamla))
                             {

@@ -388,7 +388,7 @@ namespace kontirdotnet
 
                 foreach (var del in qry)
                 {
-                    beadando.hasznalt = del.hasznalt??false;
+                    beadando.hasznalt = del.hasznalt??0;
                     beadando.hpparam = del.hpparam;
                     beadando.idoszak_azonosito = del.idoszak_azonosito;
                     beadando.idoszak_kezdete = del.idoszak_kezdete ?? DateTime.Today;

@@ -163,7 +163,7 @@ namespace kontirdotnet
 
                     var beallitasok = from nm in allElements.Elements("NyomtatvanySzerkezetDoc") where nm.Attribute("csoport").Value == "idoszakok" select nm;
 
-                    var feldolgozhatobeallitasok = from nm in prgvar.idoszakok where nm.bvnapjabol == _bevev select nm;
+                    var feldolgozhatobeallitasok = from nm in prgvar.idoszakok where nm.idoszak_kezdete.Year == _bevev select nm;
 
 
                     if (beallitasok != null && feldolgozhatobeallitasok != null)
@@ -193,7 +193,7 @@ namespace kontirdotnet
 
                                 if (SaveParam(wkdc, (int)o.idoszak_azonosito, HPPARAM)==true)
                                 {
-                                    var obj = prgvar.idoszakok.Find(x => x.id == o.id);
+                                    var obj = prgvar.idoszakok.Find(x => x.idoszak_azonosito == o.idoszak_azonosito);
                                     obj.hpparam=HPPARAM;
                                 }
                                 

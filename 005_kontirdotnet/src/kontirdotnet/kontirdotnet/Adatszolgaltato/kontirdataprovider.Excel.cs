@@ -25,7 +25,7 @@ namespace kontirdotnet
             try
             {
                 kontirdataEntities _wkdc = new kontirdataEntities(ConnString);
-                int idoszak = GetIdoszak(par.datumtol);
+                int idoszak = GetIdoszak(par.datumtol).idoszak_azonosito;
                 bool bt = true;
                 bool bb = false;
 
