@@ -19,7 +19,7 @@ sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW
                         (78270);
 idoszakwidthparams idoszak =
 prgvar.idoszakok.Find(
-p => p.id == iid);
+p => p.idoszak_azonosito == iid);
 string fokszamok = penztar ? strproc.FindStringParam(
                        idoszak.hpparam,
                        fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(

@@ -18,7 +18,7 @@ namespace kontirdotnet {
 			try {
 				string s;
 				s = meddig.ToString(ResourceStrings.Get(75610));
-				var hw = (from a in prgvar.idoszakok where a.id == iid select a).FirstOrDefault();
+				var hw = (from a in prgvar.idoszakok where a.idoszak_azonosito == iid select a).FirstOrDefault();
 				var ids = hw.hpparam;
 				string lszamla = strproc.FindStringParam(ids, ResourceStrings.Get(50932), "") + ResourceStrings.Get(6418) + strproc.FindStringParam(ids, ResourceStrings.Get(51212), "") + ResourceStrings.Get(6418) + strproc.FindStringParam(ids, ResourceStrings.Get(51384), "");
 				string jszamla = strproc.FindStringParam(ids, ResourceStrings.Get(50824), "") + ResourceStrings.Get(6418) + strproc.FindStringParam(ids, ResourceStrings.Get(51050), "") + ResourceStrings.Get(6418) + strproc.FindStringParam(ids, ResourceStrings.Get(51486), "");
