@@ -50,7 +50,7 @@ namespace kontirdotnet
 
                 if (newormodi == 2)
                 {
-                    var retortekk = new System.Data.Entity.Core.Objects.ObjectParameter("RETORTEK", 0);
+                    var retortekk = new System.Data.Entity.Core.Objects.ObjectParameter("sikeres", 0);
                     retortekk.Value = 0; var retvalue = wkdc.pcsoptip_torol(adat.pcstipid, retortekk);
                     retortek = Convert.ToInt16(retortekk.Value);
                 }

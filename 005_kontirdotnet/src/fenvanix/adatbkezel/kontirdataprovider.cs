@@ -427,7 +427,7 @@ namespace kontirdotnet
 
                 if (newormodi == 2)
                 {
-                    ObjectParameter hiba = new ObjectParameter("hibasz", 0);
+                    ObjectParameter hiba = new ObjectParameter("sikeres", 0);
                     hiba.Value = 0;
                     wkdc.partner_torol(adat.p.partnerid, hiba);
                     hibaki = Convert.ToInt16(hiba.Value);
@@ -456,7 +456,7 @@ namespace kontirdotnet
         public bool PartnerCsoportModi(int pid, int pcsid, short prim,short add)
         {
             short hibasz = 0;
-            ObjectParameter hiba = new ObjectParameter("hibasz", hibasz);
+            ObjectParameter hiba = new ObjectParameter("sikeres", hibasz);
             wkdc.pcsop_tool(pid, pcsid, prim, add, hiba);
                 return Convert.ToInt16(hiba.Value) == 1;
         }

@@ -93,7 +93,7 @@ namespace kontirdotnet
 
 				if ( newormodi == 2 )  //delete
 				{
-					var wretval_param0 = new ObjectParameter("wretval", typeof(short));
+					var wretval_param0 = new ObjectParameter("sikeres", typeof(short));
 
 
 					wkdc.usergroup_torol( adat.krusergroupid, wretval_param0 );
@@ -407,7 +407,7 @@ namespace kontirdotnet
 		{
 
 			short wretval = 0;
-			var wretval_param0 = new ObjectParameter("wretval", typeof(short));
+			var wretval_param0 = new ObjectParameter("sikeres", typeof(short));
 
 
 			wkdc.passwordmodi( uid, passwold,  IsNull(passwnew), wretval_param0 );
