@@ -871,6 +871,14 @@ CREATE TABLE dbo.kontirsavr (
     CONSTRAINT PK_kontirsavr PRIMARY KEY (kulcs)
 );
 GO
+IF OBJECT_ID(N'dbo.bankpartner', N'U') IS NULL
+CREATE TABLE dbo.bankpartner (
+    bankpartnerid int IDENTITY(1, 1) NOT NULL,
+    bankszam nvarchar(max) NULL,
+    partnerid int NULL,
+    CONSTRAINT PK_bankpartner PRIMARY KEY (bankpartnerid)
+);
+GO
 IF OBJECT_ID(N'dbo.kivonat', N'U') IS NULL
 CREATE TABLE dbo.kivonat (
     kivonatid int IDENTITY(1, 1) NOT NULL,
@@ -899,6 +907,25 @@ CREATE TABLE dbo.kivonatfej (
     CONSTRAINT PK_kivonatfej PRIMARY KEY (kivonatfejid)
 );
 GO
+IF OBJECT_ID(N'dbo.kivonattetelkontiroz', N'U') IS NULL
+CREATE TABLE dbo.kivonattetelkontiroz (
+    kivonattetelkontirozid int IDENTITY(1, 1) NOT NULL,
+    kivonattetelid int NOT NULL,
+    s20 nvarchar(max) NULL,
+    s25 nvarchar(max) NULL,
+    s30 nvarchar(max) NULL,
+    s40 nvarchar(max) NULL,
+    s45 nvarchar(max) NULL,
+    s50 nvarchar(max) NULL,
+    s60 decimal(19, 6) NULL,
+    partnerid int NULL,
+    devertek decimal(19, 6) NULL,
+    arfolyam decimal(19, 6) NULL,
+    kereszt decimal(19, 6) NULL,
+    devizanem nvarchar(max) NULL,
+    CONSTRAINT PK_kivonattetelkontiroz PRIMARY KEY (kivonattetelkontirozid)
+);
+GO
 IF OBJECT_ID(N'dbo.fixbankszamla', N'U') IS NULL
 CREATE TABLE dbo.fixbankszamla (
     bankallandoid int IDENTITY(1, 1) NOT NULL,
@@ -908,6 +935,19 @@ CREATE TABLE dbo.fixbankszamla (
     megjegyzes nvarchar(max) NULL,
     megnevezes nvarchar(max) NULL,
     CONSTRAINT PK_fixbankszamla PRIMARY KEY (bankallandoid)
+);
+GO
+IF OBJECT_ID(N'dbo.banktranmegj', N'U') IS NULL
+CREATE TABLE dbo.banktranmegj (
+    bankmegjid int IDENTITY(1, 1) NOT NULL,
+    displaynev nvarchar(max) NULL,
+    banktrankod nvarchar(max) NULL,
+    bankmegj nvarchar(max) NULL,
+    bankkozlemeny nvarchar(max) NULL,
+    ellenszamla nvarchar(max) NULL,
+    megjegyzes nvarchar(max) NULL,
+    megnevezes nvarchar(max) NULL,
+    CONSTRAINT PK_banktranmegj PRIMARY KEY (bankmegjid)
 );
 GO
 IF OBJECT_ID(N'dbo.bizonylat_egyeb', N'U') IS NULL
@@ -986,6 +1026,17 @@ CREATE TABLE dbo.kivonattetel (
     statusz smallint NULL,
     tipus smallint NULL,
     CONSTRAINT PK_kivonattetel PRIMARY KEY (kivonattetelid)
+);
+GO
+IF OBJECT_ID(N'dbo.webhivatkozas', N'U') IS NULL
+CREATE TABLE dbo.webhivatkozas (
+    hivid int IDENTITY(1, 1) NOT NULL,
+    beolvasva datetime2(7) NULL,
+    bszam nvarchar(max) NULL,
+    hiv1 nvarchar(max) NULL,
+    hiv2 nvarchar(max) NULL,
+    ertek decimal(19, 6) NULL,
+    CONSTRAINT PK_webhivatkozas PRIMARY KEY (hivid)
 );
 GO
 
