@@ -159,15 +159,15 @@ namespace kontirdotnet.parameterek
             wnd.tb_nev.Text = modidoszak.idoszak_nev;
             wnd.Datumtol.datum.DisplayDate = Convert.ToDateTime(modidoszak.idoszak_kezdete);
             wnd.Datumtol.SelectedDate = Convert.ToDateTime(modidoszak.idoszak_kezdete);
-            wnd.Datumtol.datum.Text = Convert.ToDateTime(modidoszak.idoszak_kezdete).ToString(lib_skalak.prgvar.dateformat);
+            wnd.Datumtol.datum.Text = Convert.ToDateTime(modidoszak.idoszak_kezdete).ToString(prgvar.dateformat);
             wnd.txtTitle.Text = "idoszak_modosit";
             if (modidoszak.idoszak_vege == null)
             {
-                wnd.Datumig.datum.Text = (modidoszak.idoszak_vege == null ? "" : Convert.ToDateTime(modidoszak.idoszak_vege).ToString(lib_skalak.prgvar.dateformat));
+                wnd.Datumig.datum.Text = (modidoszak.idoszak_vege == null ? "" : Convert.ToDateTime(modidoszak.idoszak_vege).ToString(prgvar.dateformat));
             }
             else
             {
-                wnd.Datumig.datum.Text = (modidoszak.idoszak_vege == null ? "" : Convert.ToDateTime(modidoszak.idoszak_vege).ToString(lib_skalak.prgvar.dateformat));
+                wnd.Datumig.datum.Text = (modidoszak.idoszak_vege == null ? "" : Convert.ToDateTime(modidoszak.idoszak_vege).ToString(prgvar.dateformat));
                 wnd.Datumig.datum.DisplayDate = Convert.ToDateTime(modidoszak.idoszak_vege);
                 wnd.Datumig.SelectedDate = Convert.ToDateTime(modidoszak.idoszak_vege);
             }

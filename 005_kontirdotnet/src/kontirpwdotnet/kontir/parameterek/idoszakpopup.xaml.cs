@@ -56,10 +56,10 @@ namespace kontirdotnet.parameterek
                 var vgdt = new DateTime(kszdt.Year + 1, 1, 1).AddDays(-1);
                 Datumtol.datum.SelectedDate = kszdt;
                 Datumtol.SelectedDate = kszdt;
-                Datumtol.datum.Text = kszdt.ToString(lib_skalak.prgvar.dateformat);
+                Datumtol.datum.Text = kszdt.ToString(prgvar.dateformat);
                 Datumig.datum.DisplayDate = vgdt;
                 Datumig.SelectedDate = vgdt;
-                Datumig.datum.Text = vgdt.ToString(lib_skalak.prgvar.dateformat);
+                Datumig.datum.Text = vgdt.ToString(prgvar.dateformat);
                 Datumtol.IsEnabled = elsoidoszak;
 
                 tb_nev.Text = kszdt.Year.ToString();

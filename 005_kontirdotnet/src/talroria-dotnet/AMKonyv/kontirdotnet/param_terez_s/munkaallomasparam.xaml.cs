@@ -103,14 +103,14 @@ namespace kontirdotnet
         {
             tools.xml_parameterek xmlp = new tools.xml_parameterek();
             System.Collections.Hashtable Parameterek = new System.Collections.Hashtable();
-            Parameterek.Add("Cc", ((SolidColorBrush)Cc.Fill).Color.ToString());
-            Parameterek.Add("Fcc", ((SolidColorBrush)Fc.Fill).Color.ToString());
-            Parameterek.Add("OrigPdfDir", textBoxBizdir.Text);
-            Parameterek.Add("PdfDir", textBoxdir.Text);
-            Parameterek.Add("ExcelDir", textBoxexceldir.Text);
-            Parameterek.Add("DokDir", textBoxdokdir.Text);
+            Parameterek.Add("CC", ((SolidColorBrush)Cc.Fill).Color.ToString());
+            Parameterek.Add("FCC", ((SolidColorBrush)Fc.Fill).Color.ToString());
+            Parameterek.Add("DEFPDFDIR", textBoxBizdir.Text);
+            Parameterek.Add("DEFPDFLISTDIR", textBoxdir.Text);
+            Parameterek.Add("DEFEXLDIR", textBoxexceldir.Text);
+            Parameterek.Add("DOKDIR", textBoxdokdir.Text);
             if (!string.IsNullOrWhiteSpace(textBoxdokdirabs.Text)) textBoxdokdirabs.Text = textBoxdokdirabs.Text.TrimEnd('\\') + "\\";
-            if (prgvar.Cegnyitasbolcegadat != null) Parameterek.Add("Cegegyedibizdir" + prgvar.Cegnyitasbolcegadat.Id.ToString(), textBoxdokdirabs.Text);
+            if (prgvar.Cegnyitasbolcegadat != null) Parameterek.Add("DOKTAR_DIR_" + prgvar.Cegnyitasbolcegadat.Id.ToString(), textBoxdokdirabs.Text);
             Parameterek.Add("kulsopdfwiev", kulsopdfwiev.IsChecked.ToString());
             bool paraOk = xmlp.Munkaallomas_ParamModi(Parameterek);
             if (paraOk)
