@@ -200,7 +200,7 @@ namespace kontirdotnet.parameterek
             UserJogPopup popup = sender as UserJogPopup;
             kruser kruser = new kruser() ;
             kruser.kruserid = (this.dgItems.SelectedItem as kruser).kruserid;
-            dbclient_JogokWriteCompleted(dbclient.JogokWrite(popup.luj, kruser.kruserid));
+            dbclient_JogokWriteCompleted(!dbclient.JogokWrite(popup.luj, kruser.kruserid));
 
             return true;
         }
@@ -348,7 +348,7 @@ namespace kontirdotnet.parameterek
             UsergroupJogPopup popup = sender as UsergroupJogPopup;
             krusergroup kt = new krusergroup();
             kt.krusergroupid = (this.dgGroupItems.SelectedItem as krusergroup).krusergroupid;
-            dbclient_GroupJogokWriteCompleted(dbclient.GroupJogokWrite(popup.luj, kt.krusergroupid)); 
+            dbclient_GroupJogokWriteCompleted(!dbclient.GroupJogokWrite(popup.luj, kt.krusergroupid)); 
             return true;
         }
 
