@@ -10,7 +10,7 @@ namespace kontirdotnet
         }
     }
 
-    internal static class StringResources
+    internal static partial class StringResources
     {
         internal static class Table
         {
