@@ -119,23 +119,4 @@ namespace kontirdotnet.listak
         }
 
     }
-    public class FelszolitoTetelSeged
-    {
-        public int partnerid { get; set; }
-        public string nev { get; set; }
-        public string devrovnev { get; set; }
-        public decimal? osszeg { get; set; }
-        public int fejszulId { get; set; }
-        public string fejszulszam { get; set; }
-        public DateTime? fejszul_bizonylatdatum { get; set; }
-        public DateTime? fejszul_esedekesseg { get; set; }
-        public decimal? tetelnettoosszeg { get; set; }
-        public decimal? tetelphetjaosszeg { get; set; }
-        public decimal? tetelearfolyam { get; set; }
-        public int tetelid { get; set; }
-        public string meno { get; set; }
-
-        public string valuta { get; set; }
-        public decimal? teteldevadosszeg { get; set; }
-    }
 }

@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using System.Windows;
+
+namespace kontirdotnet.listak
+{
+    /// <summary>
+    /// A listák üzenetei
+    /// </summary>
+    public static class mm
+    {
+        public static string msgKellkezdetdatum = "Kérem adjon meg egy kezdő dátumot!";
+        public static string msgKellvegedatum = "Kérem adjon meg egy vége dátumot!";
+        public static string msgNemltezoidoszak = "A kiválasztott dátum nincs a nyilvántartási időszakban!";
+        public static string msgKellbankszamla = "Kérem válasszon bankszámlát!";
+        public static string msgNemszamoltlista = "A lista nem készült el!";
+    }
+
+    /// <summary>
+    /// A vevő főkönyvi számok paraméterneve (egyenlegkozlo: szamlaszamf1..3)
+    /// </summary>
+    public static class h
+    {
+        public const string oe16a8e156e9780df4f24e8be11e9b9b7 = "szamlaszamf1";
+        public const string o980395885b1be53fe311f2d183d1130d0 = "szamlaszamf2";
+        public const string ob63e59b9f6b5e2386577d6c9aadec1764 = "szamlaszamf3";
+    }
+
+    /// <summary>
+    /// A tranzakciós lapok (karton, folyoszamlalista) üzenetei
+    /// </summary>
+    public static class Tranzakciok
+    {
+        public static readonly Szoveg formLang = new Szoveg();
+
+        public class Szoveg
+        {
+            readonly Dictionary<string, string> szovegek = new Dictionary<string, string>
+            {
+                { "msg3", "kezdő dátumot" },
+                { "msg4", "Kérem adjon meg egy {0}!" },
+                { "msg6", "A kezdő dátum nincs a nyilvántartási időszakban!" },
+                { "msg10", "A vége dátum nincs a nyilvántartási időszakban!" },
+                { "msg11", "vége dátumot" }
+            };
+
+            public string GetString(string nev)
+            {
+                return szovegek[nev];
+            }
+        }
+    }
+
+    public static class Kiterjesztesek
+    {
+        // a folyoszamlalista paraméternevei (egyenlegkozlo: szamlaszamf1..3 a vevők, szamlaszamk1..3 a szállítók főkönyvi számai)
+        static readonly Dictionary<string, string> parnevek = new Dictionary<string, string>
+        {
+            { "0212070a-43b8-4f05-a065-0fc9b70b286c", "szamlaszamf1" },
+            { "a211f476-0f08-46c7-b7cb-7e198ecfb7dd", "szamlaszamf2" },
+            { "52159bb5-6fcc-418c-8201-f7e961accd1b", "szamlaszamf3" },
+            { "846aeef7-208e-43fa-a313-595d4cb468c8", "szamlaszamk1" },
+            { "5f90f550-1a94-463f-bd8f-908e2f0da320", "szamlaszamk2" },
+            { "60a44196-6bad-439d-b227-5c47ac8ec90c", "szamlaszamk3" }
+        };
+
+        public static string FindStringParam(this string hpparam, string nev)
+        {
+            return strproc.FindStringParam(hpparam, parnevek[nev], "");
+        }
+
+        public static Visibility BooleanToVisibility(this bool value)
+        {
+            return prgvar.BooleanToVisibility(value);
+        }
+    }
+}
