@@ -9,6 +9,8 @@ namespace kontirdotnet
         public static string MIF00200_khkell = "kt_khkell";
         public static string MIF00200_kvkell = "kt_kvkell";
         public static string MIF00200_irselnln = "kt_alapra";
+        // a listák CSV fejlécében a lista készítője
+        public static string Lpu { get { return Aktuseradat == null ? string.Empty : Aktuseradat.krusernev; } }
         public static Dictionary<int, string> paramnevek = new Dictionary<int, string>
         {
             { 80, MIF00200_kvkell },

@@ -480,7 +480,6 @@ namespace kontirdotnet
                         sossz.lejart360 = sossz.lejart360 + item.lejart360;
                         sossz.lejartreg = sossz.lejartreg + item.lejartreg;
                         sossz.nemlejart = sossz.nemlejart + item.nondum;
-                        sossz.osszesen = sossz.osszesen + item.osszesen;
                         if (par.output == 0)
                         {
                             PDFReport.r[1].fontstyle = 0;

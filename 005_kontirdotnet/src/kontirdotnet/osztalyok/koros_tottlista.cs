@@ -20,7 +20,13 @@ namespace kontirdotnet
         public decimal? lejart360 { get; set; }
 
         public decimal? lejartreg { get; set; }
-        public decimal osszesen { get { return nemlejart.GetValueOrDefault() + lejart180.GetValueOrDefault() + lejart30.GetValueOrDefault() +  lejart360.GetValueOrDefault() + lejart60.GetValueOrDefault() + lejart90.GetValueOrDefault() + lejartreg.GetValueOrDefault(); } }
+        public decimal? lejart { get; set; }
+        public decimal? nondum { get; set; }
+        public int? sorszam { get; set; }
+        public string partnerkod { get; set; }
+        public string adoszama { get; set; }
+        public string partnerpenznem { get; set; }
+        public decimal osszesen { get { return nondum.GetValueOrDefault() + nemlejart.GetValueOrDefault() + lejart180.GetValueOrDefault() + lejart30.GetValueOrDefault() +  lejart360.GetValueOrDefault() + lejart60.GetValueOrDefault() + lejart90.GetValueOrDefault() + lejartreg.GetValueOrDefault(); } }
         public DateTime? eskelt { get; set; }
     }
 }

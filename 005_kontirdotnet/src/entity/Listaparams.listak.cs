@@ -1,0 +1,12 @@
+using System;
+
+namespace kontirdotnet
+{
+    public partial class Listaparams
+    {
+        // a korosított lista fejléce (mikor, idsav) és a százalékos folyamatjelzés
+        public DateTime mikor;
+        public string idsav;
+        public bool lista100sz;
+    }
+}
