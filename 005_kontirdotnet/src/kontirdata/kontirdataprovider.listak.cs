@@ -12,17 +12,6 @@ namespace kontirdotnet
         public int row { get; set; }
     }
 
-    /// <summary>
-    /// A szövegtábla (fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW) Tools.getSzotarSzoveg alakban hívva (szlist004_class: a naplók nevei)
-    /// </summary>
-    internal static class Tools
-    {
-        internal static string getSzotarSzoveg(int id)
-        {
-            return fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(id);
-        }
-    }
-
     public partial class kontirdataprovider
     {
         /// <summary>
