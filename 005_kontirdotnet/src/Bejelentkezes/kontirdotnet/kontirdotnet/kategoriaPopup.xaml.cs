@@ -1,34 +1,35 @@
+using System;
 using System.Windows;
-
 namespace kontirdotnet
 {
-    /// <summary>
-    /// Dokumentum fő- és alkategória nevének bekérése (dokpopup: új, módosítás)
-    /// </summary>
+    // dokumentum (fő- és al)kategória nevének felvitele, módosítása a dokpopup ablakból
     public partial class kategoriaPopup : Window
     {
         public kategoriaPopup()
         {
-            InitializeComponent();
-            Loaded += (s, e) => tb_nev.Focus();
+            this.InitializeComponent();
+            this.Loaded += new RoutedEventHandler(OnLoaded);
+        }
+
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            tb_nev.Focus();
         }
 
         private void btOk_Click(object sender, RoutedEventArgs e)
         {
-            if (sender == btOk)
+            if (tb_nev.Text.Trim() == String.Empty)
             {
-                if (string.IsNullOrWhiteSpace(tb_nev.Text))
-                {
-                    MessageBox.Show("A név nem lehet üres!");
-                    return;
-                }
-                tb_nev.Text = tb_nev.Text.Trim();
-                DialogResult = true;
+                MessageBox.Show(this, "Nem adtál meg kategória nevet!", "Probléma", MessageBoxButton.OK, MessageBoxImage.Error);
+                tb_nev.Focus();
+                return;
             }
-            else
-            {
-                DialogResult = false;
-            }
+            this.DialogResult = true;
+        }
+
+        private void btCancel_Click(object sender, RoutedEventArgs e)
+        {
+            this.DialogResult = false;
         }
     }
 }
