@@ -84,22 +84,22 @@ namespace kontirdotnet.konyveles
         private bool asc = true;
 
         string[] strkonyvtip = {
-                "få™šŸ¹僷ä®ã–ê¨íª¯", 
-                "eå‡šŸ¹儷䮻㞅" , 
-                "få·šŸ¹儷䮻㔞" , 
-                "få®šŸ­å…耵ã§æí«¨" , 
-                "få³šŸ­å…耵㍦æí–‚" , 
-                "få›šŸ­å…耵ã–æí€»" , 
-                "få‰šŸ¬åˆè„žæ²“í" 
+                "Pénztár ({0})", 
+                "Bank ({0})" , 
+                "Vevő ({0})" , 
+                "Szállító ({0})" , 
+                "Vegyes ({0})" , 
+                "Eszköz ({0})" , 
+                "Nyitó ({0})" 
         };
 
         string[] strfioktip = {
-                "få§šŸ¹å‡䨾ä·æ½êª" , 
-                "få›šŸ¹æ€çê³è©æ¹™ã" , 
-                "få‹šŸ¹户ç¦è–æ½é¬" , 
-                "få§šŸ¹佷夦Ÿç²è²æ¼‘ê" , 
-                "få©šŸ¹å±¯æªçæè©æ½–" , 
-                "få©šŸ¹輯ç«çê«æ¹Ÿã" 
+                "1. fiók ({0})" , 
+                "2. fiók ({0})" , 
+                "3. fiók ({0})" , 
+                "Vegyes ({0})" , 
+                "5. fiók ({0})" , 
+                "Távrögzítés ({0})" 
         };
         
         public bool Devpenztar_e
