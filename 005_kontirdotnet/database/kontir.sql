@@ -57,7 +57,7 @@ CREATE TABLE dbo.akkpb (
 GO
 IF OBJECT_ID(N'dbo.apeh_ael', N'U') IS NULL
 CREATE TABLE dbo.apeh_ael (
-    azon int NOT NULL,
+    azon int IDENTITY(1, 1) NOT NULL,
     megnevezes nvarchar(max) NULL,
     gyujtokodok nvarchar(max) NULL,
     ertekesit smallint NULL,
@@ -362,7 +362,7 @@ CREATE TABLE dbo.hppenztar (
 GO
 IF OBJECT_ID(N'dbo.idoszak', N'U') IS NULL
 CREATE TABLE dbo.idoszak (
-    idoszak_azonosito smallint NOT NULL,
+    idoszak_azonosito smallint IDENTITY(1, 1) NOT NULL,
     idoszak_nev nvarchar(max) NULL,
     idoszak_kezdete datetime2(7) NULL,
     idoszak_vege datetime2(7) NULL,
