@@ -1,6 +1,7 @@
 -- DotNet Kontir: the database of one company (SQL Server 2012 or later).
 -- Creating a company (nyitowindowscegyinyit: Cegdatabasenew) creates the empty database and runs this script in it;
--- Cegdatabaseupdate runs it again on an existing company database, so every statement leaves what already exists alone.
+-- Cegdatabaseupdate runs it again on an existing company database: a table that exists stays as it is, the functions and
+-- procedures are made anew, the first user is added only to a database without users.
 -- The build writes it beside the program as Accessdbs/kontir.xls, in the form strproc.File2Base64String(path, true) reads
 -- (base64 of the UTF-16LE text); the script is split into batches at the GO lines.
 -- The tables are the entity sets of the EF model kontirdataEntities (kontirdata.ssdl beside this file), column by column;
@@ -56,7 +57,7 @@ CREATE TABLE dbo.akkpb (
 GO
 IF OBJECT_ID(N'dbo.apeh_ael', N'U') IS NULL
 CREATE TABLE dbo.apeh_ael (
-    azon int NOT NULL,
+    azon int IDENTITY(1, 1) NOT NULL,
     megnevezes nvarchar(max) NULL,
     gyujtokodok nvarchar(max) NULL,
     ertekesit smallint NULL,
@@ -361,7 +362,7 @@ CREATE TABLE dbo.hppenztar (
 GO
 IF OBJECT_ID(N'dbo.idoszak', N'U') IS NULL
 CREATE TABLE dbo.idoszak (
-    idoszak_azonosito smallint NOT NULL,
+    idoszak_azonosito smallint IDENTITY(1, 1) NOT NULL,
     idoszak_nev nvarchar(max) NULL,
     idoszak_kezdete datetime2(7) NULL,
     idoszak_vege datetime2(7) NULL,
