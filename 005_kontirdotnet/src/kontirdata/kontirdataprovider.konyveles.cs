@@ -15,14 +15,9 @@ namespace kontirdotnet
         /// </summary>
         public bool Atvezetes(DateTime datum, short iid, short fiok, ref string err, bizonylat uresbiz)
         {
-            bool success = true;
-            kontirdataEntities ctx = new kontirdataEntities(this.ConnString);
-            System.Data.Entity.DbContextTransaction tran = null;
-            try
+            string hiba = null;
+            bool success = Tranzakcioban(ctx =>
             {
-                ctx.Database.Connection.Open();
-                tran = ctx.Database.BeginTransaction();
-
                 var sorok = new List<kontirsav>();
                 foreach (atvezetes at in ctx.atvezetes.Where(a => a.idoszak_azonosito == iid).ToList())
                 {
@@ -52,8 +47,7 @@ namespace kontirdotnet
                 }
                 if (sorok.Count == 0)
                 {
-                    err = "Nincs átvezetendő egyenleg " + datum.ToString("yyyy.MM.dd") + "-ig.";
-                    tran.Rollback();
+                    hiba = "Nincs átvezetendő egyenleg " + datum.ToString("yyyy.MM.dd") + "-ig.";
                     return false;
                 }
 
@@ -62,34 +56,16 @@ namespace kontirdotnet
                 uresbiz.teljesites_datuma = datum;
                 uresbiz.devrovnev = "HUF";
                 uresbiz.bizonylat_brutto = sorok.Sum(s => s.s60);
-                success &= BizonylatUjModi(ctx, uresbiz, 0);
+                bool ok = BizonylatUjModi(ctx, uresbiz, 0);
                 foreach (kontirsav k in sorok)
                 {
                     k.bizonylatid = uresbiz.bizonylatid;
                     k.sorszam = uresbiz.sorszam;
-                    success &= KontirsavrUjmodi(ctx, k, 0);
+                    ok &= KontirsavrUjmodi(ctx, k, 0);
                 }
-
-                if (success)
-                {
-                    ctx.SaveChanges();
-                    tran.Commit();
-                }
-                else
-                {
-                    tran.Rollback();
-                }
-            }
-            catch (Exception e)
-            {
-                if (tran != null) tran.Rollback();
-                err = e.Message + (e.InnerException != null ? "\r\n" + e.InnerException.Message : null);
-                success = false;
-            }
-            finally
-            {
-                if (ctx.Database.Connection.State == System.Data.ConnectionState.Open) ctx.Database.Connection.Close();
-            }
+                return ok;
+            }, ref hiba);
+            if (hiba != null) err = hiba;
             return success;
         }
 
@@ -112,19 +88,13 @@ namespace kontirdotnet
         /// </summary>
         public bool ValutaVisszavetelBetolt(DateTime datum, short iid, short fiok, ref string err, bizonylat uresbiz, int kulcs)
         {
-            bool success = true;
-            kontirdataEntities ctx = new kontirdataEntities(this.ConnString);
-            System.Data.Entity.DbContextTransaction tran = null;
-            try
+            string hiba = null;
+            bool success = Tranzakcioban(ctx =>
             {
-                ctx.Database.Connection.Open();
-                tran = ctx.Database.BeginTransaction();
-
                 kontirsav eredeti = ctx.kontirsav.FirstOrDefault(k => k.kulcs == kulcs);
                 if (eredeti == null)
                 {
-                    err = "A visszaveendő sor nem található!";
-                    tran.Rollback();
+                    hiba = "A visszaveendő sor nem található!";
                     return false;
                 }
 
@@ -135,7 +105,7 @@ namespace kontirdotnet
                 uresbiz.devrovnev = eredeti.devrovnev;
                 uresbiz.deviza_brutto = eredeti.devertek;
                 uresbiz.bizonylat_brutto = eredeti.s60;
-                success &= BizonylatUjModi(ctx, uresbiz, 0);
+                bool ok = BizonylatUjModi(ctx, uresbiz, 0);
 
                 var k1 = new kontirsav
                 {
@@ -166,8 +136,26 @@ namespace kontirdotnet
                     bizonylatid = uresbiz.bizonylatid,
                     sorszam = uresbiz.sorszam,
                 };
-                success &= KontirsavrUjmodi(ctx, k1, 0);
+                return ok & KontirsavrUjmodi(ctx, k1, 0);
+            }, ref hiba);
+            if (hiba != null) err = hiba;
+            return success;
+        }
 
+        /// <summary>
+        /// Egy rögzítés egy tranzakcióban: a munka igaz eredményére mentés és véglegesítés, különben visszagörgetés;
+        /// kivételnél a hiba szövege a hibába kerül
+        /// </summary>
+        private bool Tranzakcioban(Func<kontirdataEntities, bool> munka, ref string hiba)
+        {
+            bool success;
+            kontirdataEntities ctx = new kontirdataEntities(this.ConnString);
+            System.Data.Entity.DbContextTransaction tran = null;
+            try
+            {
+                ctx.Database.Connection.Open();
+                tran = ctx.Database.BeginTransaction();
+                success = munka(ctx);
                 if (success)
                 {
                     ctx.SaveChanges();
@@ -181,7 +169,7 @@ namespace kontirdotnet
             catch (Exception e)
             {
                 if (tran != null) tran.Rollback();
-                err = e.Message + (e.InnerException != null ? "\r\n" + e.InnerException.Message : null);
+                hiba = e.Message + (e.InnerException != null ? "\r\n" + e.InnerException.Message : null);
                 success = false;
             }
             finally
