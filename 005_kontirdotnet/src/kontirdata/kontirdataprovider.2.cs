@@ -146,46 +146,22 @@ namespace kontirdotnet
         }
         public void PBEgyenlegszamol(PBEgyenleg egyi, int iid, string fsz)
         {
-            var sql = string.Empty;
-            var kiizlet = strproc.Penztarvagybank_e(fsz) ? "k.elszkiizl" : "k.ffkiizl";
-            sql += $" SELECT SUM(CASE WHEN ({kiizlet}='T') AND (k.fiokkod = {{0}}) THEN k.devertek ELSE k.devnetto end) AS T, " +
-                $"SUM(CASE WHEN ({kiizlet}='K') AND (k.fiokkod={{0}}) THEN k.devertek ELSE k.devnetto end) AS K";
-            sql += " FROM kontir k LEFT JOIN kontirsav ks ON k.kontirsavid=ks.kontirsavid ";
-            sql += " WHERE (k.fiokkod={0})";
-            sql += " AND k.idoszak_azonosito=" + iid.ToString();
-            var query = wkdc.Database.SqlQuery<PBEgyenleg>(sql, fsz);
-            foreach (var item in query)
-            {
-                egyi.T = item.T;
-                egyi.K = item.K;
-            }
+            // a pénztár, bank főkönyvi számla véglegesített sorai: T befizetés, jóváírás, K kifizetés, terhelés (s20); devizás számlán a devizaérték
+            bool huf = egyi.Dev == "HUF";
+            var sorok = wkdc.kontirsav.Where(k => k.idoszak_azonosito == iid && (k.s25 == fsz || k.s27 == fsz))
+                .Select(k => new { k.s20, ertek = huf ? (decimal?)k.s60 : (decimal?)k.devertek }).ToList();
+            egyi.T = sorok.Where(k => k.s20 == "T").Sum(k => k.ertek ?? 0);
+            egyi.K = sorok.Where(k => k.s20 == "K").Sum(k => k.ertek ?? 0);
         }
         public void PBEgyenlegszamol_rogzitobol(PBEgyenleg egyi, int iid, string fsz)
         {
-            var sql = string.Empty;
-            var kiizlet = strproc.Penztarvagybank_e(fsz) ? "k.elszkiizl" : "k.ffkiizl";
-            sql = " SELECT SUM(k.devertek) AS toss";
-            sql += " FROM rogzkontir k LEFT JOIN kontirsav ks on k.kontirsavid=ks.kontirsavid ";
-            sql += " WHERE (k.fiokkod= {0})";
-            sql += $" AND ({kiizlet}='T') AND (k.letez=1) ";
-            sql += " AND (k.kruserid=" + prgvar.Aktuseradat.kruserid.ToString();
-            sql += ")" + " AND (k.idoszak_azonosito=" + iid.ToString() + ")";
-            var query = wkdc.Database.SqlQuery<decimal>(sql, fsz);
-            foreach (var item in query)
-            {
-                egyi.T += item;
-            }
-            sql = " SELECT SUM(k.devertek) AS toss";
-            sql += " FROM rogzkontir k LEFT JOIN kontirsav ks on k.kontirsavid=ks.kontirsavid ";
-            sql += " WHERE (k.fiokkod= {0})";
-            sql += $" AND ({kiizlet}='K') AND (k.letez=1)";
-            sql += " AND (k.kruserid=" + prgvar.Aktuseradat.kruserid.ToString();
-            sql += ")" + " AND (k.idoszak_azonosito=" + iid.ToString() + ")";
-            var query2 = wkdc.Database.SqlQuery<decimal>(sql, fsz);
-            foreach (var item in query2)
-            {
-                egyi.K += item;
-            }
+            // hozzá a felhasználó rögzítés alatti (kontirsavr) sorai
+            bool huf = egyi.Dev == "HUF";
+            int user = prgvar.Aktuseradat.kruserid;
+            var sorok = wkdc.kontirsavr.Where(k => k.idoszak_azonosito == iid && k.kruserid == user && (k.s25 == fsz || k.s27 == fsz))
+                .Select(k => new { k.s20, ertek = huf ? (decimal?)k.s60 : (decimal?)k.devertek }).ToList();
+            egyi.T += sorok.Where(k => k.s20 == "T").Sum(k => k.ertek ?? 0);
+            egyi.K += sorok.Where(k => k.s20 == "K").Sum(k => k.ertek ?? 0);
         }
     }
 }
