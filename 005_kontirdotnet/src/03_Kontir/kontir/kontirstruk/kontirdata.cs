@@ -128,7 +128,7 @@ namespace kontirdotnet
                     err = err + "Teljesítési dátum vagy esedékesség kelte nincs kitöltve!" + Environment.NewLine;
                 }
 
-                if (badat.devrovnev != "")
+                if (!string.IsNullOrEmpty(badat.devrovnev) && badat.devrovnev != "HUF")
                 {
                     devizatip devizatip = new devizatip();
                     if (!EgyDevizaadatkiolvas(ctx, badat.devrovnev, ref devizatip) || String.IsNullOrEmpty(devizatip.devrovnev))
