@@ -63,7 +63,7 @@ namespace kontirdotnet.Tests
         [Fact]
         public void Listak_a_parameterlap_kulcsait_olvassak()
         {
-            string hp = string.Empty;
+            string hp = "<parameterek/>";
             strproc.SetBooleanParam(ref hp, "kt_mkell", true);
             strproc.SetBooleanParam(ref hp, "kt_khkell", false);
             strproc.SetBooleanParam(ref hp, "kt_kvkell", true);
