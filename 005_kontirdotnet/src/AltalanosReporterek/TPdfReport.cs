@@ -544,7 +544,7 @@ namespace kontirdotnet {
       }
     }
 
-    public void TablazatSorRajzol(int ts,bool f) { // f 'Fejlec'
+    public void TablazatSorRajzol(int ts,bool f = false) { // f 'Fejlec'
       TPdfRowDef Se;
       int i;
       string @as;
@@ -1124,7 +1124,7 @@ namespace kontirdotnet {
       }
     }
 
-    public void Soremeles(double mm) {
+    public void Soremeles(double mm = 0) {
       double @as;
       if(mm <= 0) @as = 1.5;
       else @as = mm;

@@ -50,6 +50,7 @@ namespace kontirdotnet {
         public int[] cfejfontsstyle;
         public String PRGNEV;
         public String PRGVER;
+        public int maxsordb = int.MaxValue; // sorok száma egy oldalon legfeljebb; amíg a lista nem állítja, nincs korlát
         public TPdfRowDef()
         {
             sz = new double[20];
