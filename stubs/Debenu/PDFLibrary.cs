@@ -4,8 +4,9 @@
 // of the page, y grows upwards. DrawText places the baseline at y; wrapped text, HTML text and images hang below their top y.
 // Text alignment 0 left, 1 centre, 2 right. Text size is in points. Colours are 0..1.
 // Plainest equivalents, stated: HTML text knows only <b>/<strong>, <i>/<em>, <br> and <p> (other tags are dropped, entities decoded);
-// SetTextSpacing is kept but not drawn (PDFsharp draws no character spacing); SetTransparency gives the text and line colours alpha;
+// SetTextSpacing does nothing (PDFsharp draws no character spacing); SetTransparency gives the text and line colours alpha;
 // the charset suffix of a font name ("{1250}") is ignored, text is written as Unicode; fonts are always embedded (PDFsharp subsets them).
+// Fonts by TrueType name: Windows fonts under Windows, elsewhere fontconfig's best match (fc-match).
 // UnlockKey accepts no key (answers 0); TPDFReport does not look at its answer.
 using System;
 using System.Collections.Generic;
@@ -30,7 +31,7 @@ namespace DebenuPDFLibraryDLL1014 {
     readonly Dictionary<int, XImage> images = new Dictionary<int, XImage>();
     readonly Dictionary<int, int> htmlFonts = new Dictionary<int, int>(); // stílus (0 normál, 1 dőlt, 2 félkövér, 3 mindkettő) -> font ID
     int nextId = 1, docId, fontId, imageId, align, alpha = 255;
-    double egyseg = 1, textSize = 12, lineWidth = 1, textSpacing;
+    double egyseg = 1, textSize = 12, lineWidth = 1;
     XColor textColor = XColors.Black, lineColor = XColors.Black;
     XGraphics gfx;
     PdfPage gfxPage;
@@ -238,7 +239,7 @@ namespace DebenuPDFLibraryDLL1014 {
     public int SetHTMLBoldItalicFont(string fontSet, int fontID) { htmlFonts[3] = fontID; return 1; }
 
     public int SetTextSize(double size) { textSize = size; return 1; }
-    public int SetTextSpacing(double spacing) { textSpacing = spacing; return 1; }
+    public int SetTextSpacing(double spacing) { return 1; }
     public int SetTextColor(double red, double green, double blue) { textColor = Szin(red, green, blue); return 1; }
     public int SetTextAlign(int textAlign) { align = textAlign; return 1; }
     // 0 = opaque .. 100 = invisible
