@@ -64,7 +64,7 @@ namespace kontirdotnet
 
             // itt lehet átírni a partnercsoport szöveget Vendég <> Szállító hogy zavartalanul tovább kelljen használni a partner csoport tábláját
             cb_csop.ItemsSource = ((IEnumerable<pcsoptip>)(padat.cs));
-            cb_csop.DisplayMemberPath = "pcsoptip1";
+            cb_csop.DisplayMemberPath = "pcsnev";
             cb_csop.SelectedIndex = 0;
 
             if (partnerid == 0)

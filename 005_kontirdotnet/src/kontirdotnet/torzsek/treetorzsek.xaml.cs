@@ -60,9 +60,11 @@ namespace kontirdotnet.torzsek {
                     eszkozwind es = new eszkozwind();
                     st.Children.Add(es);
                 }
-                if ((sender as TreeView).SelectedItem == T006)
+                if ((sender as TreeView).SelectedItem == T006 || (sender as TreeView).SelectedItem == T009 || (sender as TreeView).SelectedItem == T010)
                 {
+                    // felbonttipkhp.fbonttip: 0 munkaszám, 1 költséghely, 2 költségviselő
                     felbonttipwind f = new felbonttipwind();
+                    f.Tipus = (short)((sender as TreeView).SelectedItem == T009 ? 1 : (sender as TreeView).SelectedItem == T010 ? 2 : 0);
                     st.Children.Add(f);
                 }
                 if ((sender as TreeView).SelectedItem == T007)
