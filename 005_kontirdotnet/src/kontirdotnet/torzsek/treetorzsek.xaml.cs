@@ -45,9 +45,11 @@ namespace kontirdotnet.torzsek {
                     fokonyvitorzs f = new fokonyvitorzs();
                     st.Children.Add(f);
                 }
-                if ((sender as TreeView).SelectedItem == T003)
+                if ((sender as TreeView).SelectedItem == T003 || T003.Items.Contains((sender as TreeView).SelectedItem))
                 {
+                    // akkpb.tipus: 0 pénztár, 1 bank, 2 vevő, 3 szállító, 4 vegyes, 5 eszköz
                     akk a = new akk();
+                    a.Tipus = (short)Math.Max(0, T003.Items.IndexOf((sender as TreeView).SelectedItem));
                     st.Children.Add(a);
                 }
                 if ((sender as TreeView).SelectedItem == T004)
