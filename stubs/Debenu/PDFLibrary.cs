@@ -1,5 +1,5 @@
 // Stand-in for the commercial Debenu Quick PDF Library 10.14 (DebenuPDFLibraryDLL1014.PDFLibrary), which is not served.
-// Only the members TPDFReport (005_kontirdotnet/src/AltalanosReporterek/TPdfReport.cs) calls; the work is handed on to PDFsharp 6.2.4.
+// Only the members TPDFReport (005_kontirdotnet/src/AltalanosReporterek/TPdfReport.cs) and egyenlegkozlo's merge call; the work is handed on to PDFsharp 6.2.4.
 // Coordinates as the Debenu API gives them: measurement units 0 = points, 1 = millimetres, 2 = inches; origin at the bottom left
 // of the page, y grows upwards. DrawText places the baseline at y; wrapped text, HTML text and images hang below their top y.
 // Text alignment 0 left, 1 centre, 2 right. Text size is in points. Colours are 0..1.
@@ -73,6 +73,30 @@ namespace DebenuPDFLibraryDLL1014 {
       if(documentID != docId) Release();
       docId = documentID;
       return 1;
+    }
+    // File lists for merging (egyenlegkozlo merges the per-partner PDFs): a named list of files, merged page by page.
+    readonly Dictionary<string, List<string>> fileLists = new Dictionary<string, List<string>>();
+    public int AddToFileList(string listName, string fileName) {
+      if(!fileLists.TryGetValue(listName, out var l)) fileLists[listName] = l = new List<string>();
+      l.Add(fileName);
+      return l.Count;
+    }
+    public int ClearFileList(string listName) {
+      fileLists.Remove(listName);
+      return 1;
+    }
+    public int MergeFileListFast(string listName, string outputFileName) {
+      if(!fileLists.TryGetValue(listName, out var l) || l.Count == 0) return 0;
+      try {
+        using(var cel = new PdfDocument()) {
+          foreach(var f in l)
+            using(var forras = PdfReader.Open(f, PdfDocumentOpenMode.Import))
+              foreach(var oldal in forras.Pages) cel.AddPage(oldal);
+          cel.Save(outputFileName);
+        }
+        return 1;
+      }
+      catch(Exception) { return 0; }
     }
     public int LoadFromFile(string fileName, string password) {
       try {
