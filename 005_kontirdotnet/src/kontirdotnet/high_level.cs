@@ -7,7 +7,7 @@ using System.Windows.Controls;
 
 namespace kontirdotnet
 {
-	public class errorPopup : Window, System.Windows.Markup.IComponentConnector
+	public partial class errorPopup : Window, System.Windows.Markup.IComponentConnector
 	{
 		public errorPopup(string _error, string _title)
 		{
@@ -29,57 +29,7 @@ namespace kontirdotnet
 			base.DialogResult = new bool?(false);
 		}
 
-		[DebuggerNonUserCode]
-		[GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-		public void InitializeComponent()
-		{
-			if (this._contentLoaded)
-			{
-				return;
-			}
-			this._contentLoaded = true;
-			Application.LoadComponent(this, new Uri("Valaszokkezeleseszamlahoz/errorPopup.xaml", UriKind.Relative));
-		}
-
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		[DebuggerNonUserCode]
-		[GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-		void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target)
-		{
-			switch (connectionId)
-			{
-			case 1:
-				this.LayoutRoot = (Grid)target;
-				return;
-			case 2:
-				this.txtTitle = (TextBlock)target;
-				return;
-			case 3:
-				this.MasodikGrid = (Grid)target;
-				return;
-			case 4:
-				this.err = (System.Windows.Controls.TextBox)target;
-				return;
-			case 5:
-				this.btCancel = (Button)target;
-				this.btCancel.Click += this.btOk_Click;
-				return;
-			}
-			this._contentLoaded = true;
-		}
-
 		private string error;
 
-		internal Grid LayoutRoot;
-
-		internal TextBlock txtTitle;
-
-		internal Grid MasodikGrid;
-
-		internal System.Windows.Controls.TextBox err;
-
-		internal Button btCancel;
-
-		private bool _contentLoaded;
 	}
 }

@@ -8,7 +8,7 @@ using kontirdotnet.usercontrols;
 
 namespace kontirdotnet
 {
-	public class ujosszerendeles65m : Window, System.Windows.Markup.IComponentConnector
+	public partial class ujosszerendeles65m : Window, System.Windows.Markup.IComponentConnector
 	{
 		public ujosszerendeles65m()
 		{
@@ -71,75 +71,6 @@ namespace kontirdotnet
 			MessageBox.Show("Nem sikerült a rekord mentése");
 		}
 
-		[DebuggerNonUserCode]
-		[GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-		public void InitializeComponent()
-		{
-			if (this._contentLoaded)
-			{
-				return;
-			}
-			this._contentLoaded = true;
-			Application.LoadComponent(this, new Uri("ossrendeles65/ujosszerendeles65m.xaml", UriKind.Relative));
-		}
-
-		[DebuggerNonUserCode]
-		[GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-		internal Delegate _CreateDelegate(Type delegateType, string handler)
-		{
-			return Delegate.CreateDelegate(delegateType, this, handler);
-		}
-
-		[DebuggerNonUserCode]
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		[GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-		void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target)
-		{
-			switch (connectionId)
-			{
-			case 1:
-				this.LayoutRoot = (Grid)target;
-				return;
-			case 2:
-				this.txtTitle = (TextBlock)target;
-				return;
-			case 3:
-				this.MasodikGrid = (Grid)target;
-				return;
-			case 4:
-				this.bszTitle = (TextBlock)target;
-				return;
-			case 5:
-				this.s35_1 = (TextBox.HivTextBox)target;
-				return;
-			case 6:
-				this.combosorfajta = (System.Windows.Controls.ComboBox)target;
-				return;
-			case 7:
-				this.alap = (TextBox.NumericTextBox)target;
-				return;
-			case 8:
-				this.afa = (TextBox.NumericTextBox)target;
-				return;
-			case 9:
-				this.eteljesites_datuma = (MDatePicker)target;
-				return;
-			case 10:
-				this.btOkd = (Button)target;
-				this.btOkd.Click += this.btOkd_Click;
-				return;
-			case 11:
-				this.btOk = (Button)target;
-				this.btOk.Click += this.btOk_Click;
-				return;
-			case 12:
-				this.btCancel = (Button)target;
-				this.btCancel.Click += this.btOk_Click;
-				return;
-			}
-			this._contentLoaded = true;
-		}
-
 		private kontirdataprovider dbclient;
 
 		public int partnerid;
@@ -148,30 +79,5 @@ namespace kontirdotnet
 
 		public string bsz;
 
-		internal Grid LayoutRoot;
-
-		internal TextBlock txtTitle;
-
-		internal Grid MasodikGrid;
-
-		internal TextBlock bszTitle;
-
-		internal TextBox.HivTextBox s35_1;
-
-		internal System.Windows.Controls.ComboBox combosorfajta;
-
-		internal TextBox.NumericTextBox alap;
-
-		internal TextBox.NumericTextBox afa;
-
-		internal MDatePicker eteljesites_datuma;
-
-		internal Button btOkd;
-
-		internal Button btOk;
-
-		internal Button btCancel;
-
-		private bool _contentLoaded;
 	}
 }

@@ -75,7 +75,7 @@ namespace kontirdotnet.muveletek
                 }
                 else
                 {
-                    if (MessageBox.Show("A folyamat nem visszafordítható!\nBiztos, hogy folytatja?", prgvar.msgcaption, MessageBoxButton.OKCancel) == MessageBoxResult.OK)
+                    if (MessageBox.Show("A folyamat nem visszafordítható!\nBiztos, hogy folytatja?", prgvar.programnev, MessageBoxButton.OKCancel) == MessageBoxResult.OK)
                     {
                         Mouse.OverrideCursor = Cursors.Wait;
                         idoszakwidthparams item = comboBoxidoszak.SelectedItem as idoszakwidthparams;

@@ -294,7 +294,7 @@ namespace kontirdotnet
             
             if (kapcsolodo == null)    return;
 
-            if (MessageBox.Show("Valóban törli a kapcsolatot?", prgvar.kernev, MessageBoxButton.OKCancel) == MessageBoxResult.OK)
+            if (MessageBox.Show("Valóban törli a kapcsolatot?", prgvar.programnev, MessageBoxButton.OKCancel) == MessageBoxResult.OK)
             {
                 bool result = false;
                 using (new StackedCursorOverride(Cursors.Wait))

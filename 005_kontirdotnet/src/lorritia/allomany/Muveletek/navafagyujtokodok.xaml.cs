@@ -110,7 +110,7 @@ namespace kontirdotnet.muveletek
                     using (new StackedCursorOverride(Cursors.Wait))
 
                     {
-                        ret = dbclient.AixConvertAndImport(filename, out importerror);
+                        ret = dbclient.AixConvertAndImport(filename, ref importerror);
                     }
 
                 }
