@@ -66,8 +66,8 @@ namespace kontirdotnet.Tests
             Assert.True(kk.Kiertekeles("EVTOL*100+12*EHA"), kk.KifErr);
             Assert.Equal(202406.0, kk.doubleretek, 6);
 
-            Assert.False(kk.Szintaktikaiellenorzes("(EVTOL+1"));
-            Assert.NotEqual(string.Empty, kk.KifErr);
+            Assert.False(kk.Szintaktikaiellenorzes("EVTOL+1)"));
+            Assert.StartsWith("Nincs nyito zarojel", kk.KifErr);
         }
     }
 }
