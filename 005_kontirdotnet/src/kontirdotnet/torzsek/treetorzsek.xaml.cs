@@ -45,9 +45,11 @@ namespace kontirdotnet.torzsek {
                     fokonyvitorzs f = new fokonyvitorzs();
                     st.Children.Add(f);
                 }
-                if ((sender as TreeView).SelectedItem == T003)
+                if ((sender as TreeView).SelectedItem == T003 || T003.Items.Contains((sender as TreeView).SelectedItem))
                 {
+                    // akkpb.tipus: 0 pénztár, 1 bank, 2 vevő, 3 szállító, 4 vegyes, 5 eszköz
                     akk a = new akk();
+                    a.Tipus = (short)Math.Max(0, T003.Items.IndexOf((sender as TreeView).SelectedItem));
                     st.Children.Add(a);
                 }
                 if ((sender as TreeView).SelectedItem == T004)
@@ -60,9 +62,11 @@ namespace kontirdotnet.torzsek {
                     eszkozwind es = new eszkozwind();
                     st.Children.Add(es);
                 }
-                if ((sender as TreeView).SelectedItem == T006)
+                if ((sender as TreeView).SelectedItem == T006 || (sender as TreeView).SelectedItem == T009 || (sender as TreeView).SelectedItem == T010)
                 {
+                    // felbonttipkhp.fbonttip: 0 munkaszám, 1 költséghely, 2 költségviselő
                     felbonttipwind f = new felbonttipwind();
+                    f.Tipus = (short)((sender as TreeView).SelectedItem == T009 ? 1 : (sender as TreeView).SelectedItem == T010 ? 2 : 0);
                     st.Children.Add(f);
                 }
                 if ((sender as TreeView).SelectedItem == T007)
