@@ -262,9 +262,9 @@ namespace kontirdotnet
                     PDFReport.r[2].fejlecadat[1] = mi.UppercaseFirst();
                     List<int> dist = null;
                     List<munkaszamlistaclass> alsorok = null;
-                    if (mi == MN) dist = (from idx1 in sorok select idx1.konyvelesnaploid).Distinct().ToList();
-                    if (mi == HN) dist = (from idx1 in sorok select idx1.kotelezettsegid).Distinct().ToList();
-                    if (mi == VN) dist = (from idx1 in sorok select idx1.vevoszamlaid).Distinct().ToList();
+                    if (mi == MN) dist = (from idx1 in sorok select idx1.m01).Distinct().ToList();
+                    if (mi == HN) dist = (from idx1 in sorok select idx1.kh_kod).Distinct().ToList();
+                    if (mi == VN) dist = (from idx1 in sorok select idx1.kv_kod).Distinct().ToList();
                     if (dist != null)
                     {
                         ProgressDialogResult result = ProgressDialog.ProgressDialog.Execute(System.Windows.Application.Current.MainWindow, "Adatok betöltése...",
@@ -289,9 +289,9 @@ namespace kontirdotnet
 
                                     int id = item.id;
                                     int wralvw = item._jx;
-                                    if (mi == MN) alsorok = osorok.Where(os => os.konyvelesnaploid == wralvw).ToList();
-                                    if (mi == HN) alsorok = osorok.Where(os => os.kotelezettsegid == wralvw).ToList();
-                                    if (mi == VN) alsorok = osorok.Where(os => os.vevoszamlaid == wralvw).ToList();
+                                    if (mi == MN) alsorok = osorok.Where(os => os.m01 == wralvw).ToList();
+                                    if (mi == HN) alsorok = osorok.Where(os => os.kh_kod == wralvw).ToList();
+                                    if (mi == VN) alsorok = osorok.Where(os => os.kv_kod == wralvw).ToList();
                                     CsvReszletes2AlszintKarton(_wkdc, csv, par, alsorok, ref sumt, ref sumk, 1);
                                 }
                             }, new ProgressDialogSettings(true, true, false));

@@ -4,6 +4,11 @@ using System.Linq;
 
 namespace kontirdotnet
 {
+    // az akkpb-sorok feldolgozásának hibalistája (kontirdataprovider.cs, crt): a sorai csak a lista típusát adják
+    public class kkhiba
+    {
+    }
+
     // A kontirdataprovider tagjai, amelyeket a darabok hívnak, de egyik darab sem tartalmazott (második kör).
     public partial class kontirdataprovider
     {

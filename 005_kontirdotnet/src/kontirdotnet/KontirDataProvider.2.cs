@@ -226,7 +226,7 @@ namespace kontirdotnet
             doc.XmlResolver = null;
             doc.Load(filename);
             string OriginalXML = doc.InnerXml;
-            OriginalXML = OriginalXML.LowerCaseTags();
+            OriginalXML = strproc.LowerCaseTags(OriginalXML);
             OriginalXML = OriginalXML.Replace("</adat>", "</list>");
             OriginalXML = OriginalXML.Replace(@" encoding=""ISO-8859-2""", @" encoding=""UTF-8""");
             OriginalXML = OriginalXML.Replace(@" xmlns=""http://schemas.nav.gov.hu/OSA/1.0/api""", "");

@@ -24,16 +24,16 @@ namespace kontirdotnet
             List<int> items = null;
             List<munkaszamlistaclass> almi = null;
             PR.r[r].fejlecadat[1] = StringExtensions.UppercaseFirst(mi);
-            if (mi == MN) items = sorok.Select(a => a.mazonosito).Distinct().ToList();
-            if (mi == HN) items = sorok.Select(a => a.khazonosito).Distinct().ToList();
-            if (mi == VN) items = sorok.Select(a => a.kvazonosito).Distinct().ToList();
+            if (mi == MN) items = sorok.Select(a => a.m01).Distinct().ToList();
+            if (mi == HN) items = sorok.Select(a => a.kh_kod).Distinct().ToList();
+            if (mi == VN) items = sorok.Select(a => a.kv_kod).Distinct().ToList();
             if (items != null)
             {
                 foreach (var item in items)
                 {
-                    if (mi == MN) almi = sorok.Where(a => a.mazonosito == item).ToList();
-                    if (mi == HN) almi = sorok.Where(a => a.khazonosito == item).ToList();
-                    if (mi == VN) almi = sorok.Where(a => a.kvazonosito == item).ToList();
+                    if (mi == MN) almi = sorok.Where(a => a.m01 == item).ToList();
+                    if (mi == HN) almi = sorok.Where(a => a.kh_kod == item).ToList();
+                    if (mi == VN) almi = sorok.Where(a => a.kv_kod == item).ToList();
                     decimal t = 0;
                     decimal k = 0;
                     var nev = string.Empty;
@@ -83,17 +83,17 @@ namespace kontirdotnet
             List<int> items = null;
             List<munkaszamlistaclass> alalmi = null;
             PR.r[r].fejlecadat[1] = StringExtensions.UppercaseFirst(mi);
-            PR.r[r].fejlecadat[2] = prgvar.Gs(52228);
-            if (mi == MN) items = sorok.Select(a => a.mazonosito).Distinct().ToList();
-            if (mi == HN) items = sorok.Select(a => a.khazonosito).Distinct().ToList();
-            if (mi == VN) items = sorok.Select(a => a.kvazonosito).Distinct().ToList();
+            PR.r[r].fejlecadat[2] = fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(52228);
+            if (mi == MN) items = sorok.Select(a => a.m01).Distinct().ToList();
+            if (mi == HN) items = sorok.Select(a => a.kh_kod).Distinct().ToList();
+            if (mi == VN) items = sorok.Select(a => a.kv_kod).Distinct().ToList();
             if (items != null)
             {
                 foreach (var item in items)
                 {
-                    if (mi == MN) alalmi = sorok.Where(a => a.mazonosito == item).ToList();
-                    if (mi == HN) alalmi = sorok.Where(a => a.khazonosito == item).ToList();
-                    if (mi == VN) alalmi = sorok.Where(a => a.kvazonosito == item).ToList();
+                    if (mi == MN) alalmi = sorok.Where(a => a.m01 == item).ToList();
+                    if (mi == HN) alalmi = sorok.Where(a => a.kh_kod == item).ToList();
+                    if (mi == VN) alalmi = sorok.Where(a => a.kv_kod == item).ToList();
                     decimal t = 0;
                     decimal k = 0;
                     var nev = string.Empty;
@@ -142,17 +142,17 @@ namespace kontirdotnet
             List<int> items = null;
             List<munkaszamlistaclass> alalalmi = null;
             PR.r[r].fejlecadat[1] = StringExtensions.UppercaseFirst(mi);
-            PR.r[r].fejlecadat[2] = prgvar.Gs(52228);
-            if (mi == MN) items = sorok.Select(a => a.mazonosito).Distinct().ToList();
-            if (mi == HN) items = sorok.Select(a => a.khazonosito).Distinct().ToList();
-            if (mi == VN) items = sorok.Select(a => a.kvazonosito).Distinct().ToList();
+            PR.r[r].fejlecadat[2] = fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(52228);
+            if (mi == MN) items = sorok.Select(a => a.m01).Distinct().ToList();
+            if (mi == HN) items = sorok.Select(a => a.kh_kod).Distinct().ToList();
+            if (mi == VN) items = sorok.Select(a => a.kv_kod).Distinct().ToList();
             if (items != null)
             {
                 foreach (var item in items)
                 {
-                    if (mi == MN) alalalmi = sorok.Where(a => a.mazonosito == item).ToList();
-                    if (mi == HN) alalalmi = sorok.Where(a => a.khazonosito == item).ToList();
-                    if (mi == VN) alalalmi = sorok.Where(a => a.kvazonosito == item).ToList();
+                    if (mi == MN) alalalmi = sorok.Where(a => a.m01 == item).ToList();
+                    if (mi == HN) alalalmi = sorok.Where(a => a.kh_kod == item).ToList();
+                    if (mi == VN) alalalmi = sorok.Where(a => a.kv_kod == item).ToList();
                     decimal t = 0;
                     decimal k = 0;
                     var nev = string.Empty;
@@ -199,13 +199,13 @@ namespace kontirdotnet
             for (var j = 2; j < 5; j++)
             {
                 PR.r[j].fontsize = 8;
-                PR.r[j].fejfontstyle = FontStyles.Normal;
+                PR.r[j].fejfontstyle = (int)System.Drawing.FontStyle.Regular;
                 PR.r[j].oszlopokszama = 7;
                 PR.r[j].balmargo = 0;
                 PR.r[j].tablaszelesseg = 100;
                 PR.r[j].fejlecadat[0] = string.Empty;
                 PR.r[j].fejlecadat[1] = string.Empty;
-                PR.r[j].fejlecadat[2] = prgvar.Gs(52228);
+                PR.r[j].fejlecadat[2] = fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(52228);
                 PR.r[j].szelesseg[0] = 5;
                 PR.r[j].szelesseg[1] = 10;
                 PR.r[j].szelesseg[2] = 25;
@@ -249,16 +249,16 @@ namespace kontirdotnet
             List<int> items = null;
             List<munkaszamlistaclass> alalalmi = null;
             CsvReszletesFejlec(csv, oszie, StringExtensions.UppercaseFirst(mi));
-            if (mi == MN) items = sorok.Select(a => a.mazonosito).Distinct().ToList();
-            if (mi == HN) items = sorok.Select(a => a.khazonosito).Distinct().ToList();
-            if (mi == VN) items = sorok.Select(a => a.kvazonosito).Distinct().ToList();
+            if (mi == MN) items = sorok.Select(a => a.m01).Distinct().ToList();
+            if (mi == HN) items = sorok.Select(a => a.kh_kod).Distinct().ToList();
+            if (mi == VN) items = sorok.Select(a => a.kv_kod).Distinct().ToList();
             if (items != null)
             {
                 foreach (var item in items)
                 {
-                    if (mi == MN) alalalmi = sorok.Where(a => a.mazonosito == item).ToList();
-                    if (mi == HN) alalalmi = sorok.Where(a => a.khazonosito == item).ToList();
-                    if (mi == VN) alalalmi = sorok.Where(a => a.kvazonosito == item).ToList();
+                    if (mi == MN) alalalmi = sorok.Where(a => a.m01 == item).ToList();
+                    if (mi == HN) alalalmi = sorok.Where(a => a.kh_kod == item).ToList();
+                    if (mi == VN) alalalmi = sorok.Where(a => a.kv_kod == item).ToList();
                     decimal t = 0;
                     decimal k = 0;
                     var nev = string.Empty;
@@ -302,16 +302,16 @@ namespace kontirdotnet
             List<int> items = null;
             List<munkaszamlistaclass> alalmi = null;
             CsvReszletesFejlec(csv,oszie,StringExtensions.UppercaseFirst(mi));
-            if (mi == MN) items = sorok.Select(a => a.mazonosito).Distinct().ToList();
-            if (mi == HN) items = sorok.Select(a => a.khazonosito).Distinct().ToList();
-            if (mi == VN) items = sorok.Select(a => a.kvazonosito).Distinct().ToList();
+            if (mi == MN) items = sorok.Select(a => a.m01).Distinct().ToList();
+            if (mi == HN) items = sorok.Select(a => a.kh_kod).Distinct().ToList();
+            if (mi == VN) items = sorok.Select(a => a.kv_kod).Distinct().ToList();
             if (items != null)
             {
                 foreach (var item in items)
                 {
-                    if (mi == MN) alalmi = sorok.Where(a => a.mazonosito == item).ToList();
-                    if (mi == HN) alalmi = sorok.Where(a => a.khazonosito == item).ToList();
-                    if (mi == VN) alalmi = sorok.Where(a => a.kvazonosito == item).ToList();
+                    if (mi == MN) alalmi = sorok.Where(a => a.m01 == item).ToList();
+                    if (mi == HN) alalmi = sorok.Where(a => a.kh_kod == item).ToList();
+                    if (mi == VN) alalmi = sorok.Where(a => a.kv_kod == item).ToList();
                     decimal t = 0;
                     decimal k = 0;
                     var nev = string.Empty;
@@ -355,16 +355,16 @@ namespace kontirdotnet
             List<int> items = null;
             List<munkaszamlistaclass> alalmi = null;
             CsvReszletesFejlec(csv,oszie,StringExtensions.UppercaseFirst(mi));
-            if (mi == MN) items = sorok.Select(a => a.mazonosito).Distinct().ToList();
-            if (mi == HN) items = sorok.Select(a => a.khazonosito).Distinct().ToList();
-            if (mi == VN) items = sorok.Select(a => a.kvazonosito).Distinct().ToList();
+            if (mi == MN) items = sorok.Select(a => a.m01).Distinct().ToList();
+            if (mi == HN) items = sorok.Select(a => a.kh_kod).Distinct().ToList();
+            if (mi == VN) items = sorok.Select(a => a.kv_kod).Distinct().ToList();
             if (items != null)
             {
                 foreach (var item in items)
                 {
-                    if (mi == MN) alalmi = sorok.Where(a => a.mazonosito == item).ToList();
-                    if (mi == HN) alalmi = sorok.Where(a => a.khazonosito == item).ToList();
-                    if (mi == VN) alalmi = sorok.Where(a => a.kvazonosito == item).ToList();
+                    if (mi == MN) alalmi = sorok.Where(a => a.m01 == item).ToList();
+                    if (mi == HN) alalmi = sorok.Where(a => a.kh_kod == item).ToList();
+                    if (mi == VN) alalmi = sorok.Where(a => a.kv_kod == item).ToList();
                     decimal t = 0;
                     decimal k = 0;
                     var nev = string.Empty;

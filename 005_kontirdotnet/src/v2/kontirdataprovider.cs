@@ -51,7 +51,7 @@ namespace kontirdotnet
 			param = padat.param;
 			if (string.IsNullOrEmpty(param)) param = "<NAV_EInvoice_Info/>";
 
-			XmlDocument x = param.StrToXmlDocument();
+			XmlDocument x = strproc.StrToXmlDocument(param);
 			XmlNode z = x.SelectSingleNode("/NAV_EInvoice_Info/NAV_EInvoiceID");
 			if (z != null)
 			{
@@ -76,7 +76,7 @@ namespace kontirdotnet
 			foreach (var k in d) p = k.param;
 			if (string.IsNullOrEmpty(p)) p = "<NAV_EInvoice_Info/>";
 
-			XmlDocument x = p.StrToXmlDocument();
+			XmlDocument x = strproc.StrToXmlDocument(p);
 			XmlNode z = x.SelectSingleNode("/NAV_EInvoice_Info/NAV_EInvoiceID");
 			if (z != null)
 			{
@@ -102,7 +102,7 @@ namespace kontirdotnet
 				foreach (var k in d) p = k.param;
 				if (string.IsNullOrEmpty(p)) p = "<NAV_EInvoice_Info/>";
 
-				XmlDocument x = p.StrToXmlDocument();
+				XmlDocument x = strproc.StrToXmlDocument(p);
 				XmlNode z = x.SelectSingleNode("/NAV_EInvoice_Info/NAV_EInvoiceID");
 				if (z != null)
 				{

@@ -14,5 +14,7 @@ namespace kontirdotnet
         public decimal? arf { get; set; }
         public decimal? dbreloir { get; set; }
         public decimal? dbreloirft { get; set; }
+        public decimal? netto { get; set; }
+        public decimal? br { get; set; }
     }
 }
