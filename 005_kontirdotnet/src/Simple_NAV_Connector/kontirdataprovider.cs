@@ -1265,7 +1265,7 @@ namespace kontirdotnet
         }
         else
         {
-          err = ns.strproc.GetSzovegFromJson(prgvar.sprache, 6362, prgvar.logon);
+          err = fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(6362);
           rv = false;
         }
         return rv;
