@@ -9,6 +9,12 @@ namespace kontirdotnet
     {
     }
 
+    // a dátummezők üres értéke az SQL Serverben (datetime 0 = 1900-01-01): GettAllFokonyvitorzsertek ezt alakítja NULL-lá
+    public static class globals
+    {
+        public static readonly DateTime sqldatezero = new DateTime(1900, 1, 1);
+    }
+
     // A kontirdataprovider tagjai, amelyeket a darabok hívnak, de egyik darab sem tartalmazott (második kör).
     public partial class kontirdataprovider
     {
