@@ -110,7 +110,7 @@ namespace kontirdotnet
                 var result =
                     ProgressDialog.ProgressDialog.Execute(Application.Current.MainWindow,
                         "Atvezetési lista készítése...",
-                        (bw, we) => AfaAtvezetListaSorok(bw, we, _wkdc, par, PDFReport, observable, jx, kontirsavrsave, kruserid, aktidoszak, ref b, ref bbreak, ref b1, ref b2),
+                        (bw, we) => bbreak = szigoruprogressz(bw, we, observable, aktidoszak, PDFReport, ref b1, ref b2, par, ref b, kontirsavrsave, kruserid, _wkdc),
                         new ProgressDialogSettings(true, true, false));
 
                 if (par.output == 0)
