@@ -30,4 +30,12 @@ namespace kontirdotnet
         koNorm = 7,
         koBizIns = 8
     }
+
+    // felbonttipkhp.fbonttip: 0 munkaszám (felbontas_kont.m01), 1 költséghely (kh_kod), 2 költségviselő / közvetítő (kv_kod)
+    public enum felbontipk
+    {
+        projekt = 0,
+        kohely = 1,
+        kozvetitokod = 2
+    }
 }
