@@ -3,7 +3,7 @@ using Xunit;
 namespace kontirdotnet.Tests
 {
     // 005 data layer
-    public class DataLayerTests
+    public partial class DataLayerTests
     {
         [Fact]
         public void Regread_refuses_a_key_program_stays_demo()
