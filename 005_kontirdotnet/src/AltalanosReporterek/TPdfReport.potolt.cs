@@ -3,6 +3,9 @@ namespace kontirdotnet {
   public partial class TPDFReport {
     public int oldalonkent; // az aktuális oldalra Kiir-ral írt sorok száma
     int kiiroldal;
+    // Az éppen írt oldal száma és a lista oldalkorlátja (amíg senki nem állítja be, nincs korlát); hívó: kontcomp felbontástípus-lista.
+    public int lapszam { get { return oldal; } }
+    public int maxlap = int.MaxValue;
 
     // Az 1. sordefiníció oszlop-edik cellájának szövege (mint csvcreate.Cellamodi).
     public void Celloszlopmodi(int oszlop,string adat) {

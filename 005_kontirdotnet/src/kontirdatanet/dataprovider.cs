@@ -347,21 +347,5 @@ namespace kontirdotnet
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private string Teteltipus2String(short tip)
-		{
-			switch (tip) {
-				case 0:
-					return "Teendő";
-				case 1:
-					return "Készletel";
-				case 2:
-					return "Lekötés";
-				case 3:
-					return "Lekötött készletel";
-				default:
-					return String.Empty;
-			}
-		}
 	}
 }

@@ -91,7 +91,7 @@ namespace kontirdotnet
             return result;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static decimal mker(decimal szam, UInt16 k)
+        public static decimal mker(decimal szam, UInt16 k = 0)
         {
             return Convert.ToDecimal(mker(Convert.ToDouble(szam), k));
         }

@@ -229,10 +229,10 @@ namespace kontirdotnet
                            }
                            else
                            {
-                               PDFReport.Cellaszoveg(uj.fbontnev, 3, PdfTextAlignment.Left);
-                               PDFReport.Cellaszoveg(uj.fbontleiras, 4, PdfTextAlignment.Left);
-                               PDFReport.Cellaszoveg(uj.felbaktiv.AsBool(), 5, 0);
-                               PDFReport.Sortorveg();
+                               PDFReport.r[1].adat[0] = uj.fbontnev;
+                               PDFReport.r[1].adat[1] = uj.fbontleiras;
+                               PDFReport.r[1].adat[2] = uj.felbaktiv.AsBool();
+                               PDFReport.TablazatSorRajzol(1);
                            }
                        }
                        if (par.output == 1)

@@ -207,9 +207,10 @@ namespace kontirdotnet
 
                         if (par.output == 0)
                         {
-                            PDFReport.Sor(szamlatukoraktualis.f01, szamlatukoraktualis.f02);
+                            PDFReport.r[1].adat[1] = szamlatukoraktualis.f01; PDFReport.r[1].adat[2] = szamlatukoraktualis.f02;
                             if (par.egyenlegis)
-                                PDFReport.CellsSor(2, Convert.ToDouble(szamlatukoraktualis.egyenleg).ToString("##,##", CultureInfo.GetCultureInfo("hu-HU")));
+                                PDFReport.r[1].adat[3] = Convert.ToDouble(szamlatukoraktualis.egyenleg).ToString("##,##", CultureInfo.GetCultureInfo("hu-HU"));
+                            PDFReport.TablazatSorRajzol(1);
                         }
                         if (par.output == 1)
                         {
