@@ -15,7 +15,10 @@ namespace kontirdotnet
         numberString = texFloat,
         dateString = texDateTime,
         datumString = texDateTime,
-        logicalvalue = texBoolean
+        logicalvalue = texBoolean,
+        // a bankfájl feldolgozottság-jele (WriteCell a GrpHdr.MsgId-vel): szövegként íródik
+        Kiir = texString,
+        líbazöld = texString
     }
 
     public enum kontirstate
