@@ -279,7 +279,7 @@ namespace banklib
 				if (string.IsNullOrWhiteSpace(cam.BkToCstmrStmt.GrpHdr.MsgId))
 				{
 					cam.BkToCstmrStmt.GrpHdr.MsgId = Guid.NewGuid().ToString();
-					cc.WriteCell("A3", cam.BkToCstmrStmt.GrpHdr.MsgId, csvCellState.bold);
+					cc.WriteCell("A3", cam.BkToCstmrStmt.GrpHdr.MsgId, csvCellState.Kiir);
 					cc.filename = filename;
 					msgidelso = true;
 				}

@@ -18,7 +18,7 @@ namespace banklib
         public bool EgySorFelbontasaCheck(kontirdotnet.kontirdataEntities ent, kontirdotnet.kivonattetelkontiroz kadat, kontirdotnet.kivonatfej kfej, kontirdotnet.felbontasr fadat, ref string err)
         {
             int iid = kontirdotnet.prgvar.Aktidoszak_id;
-            kontirdotnet.idoszakwidthparams idoszaka = kontirdotnet.prgvar.idoszakok.Find(x => x.id == iid);
+            kontirdotnet.idoszakwidthparams idoszaka = kontirdotnet.prgvar.idoszakok.Find(x => x.idoszak_azonosito == iid);
             bool VEKezelese = kontirdotnet.strproc.FindBooleanParam(idoszaka.hpparam, "btf_hk", false);
             bool HHKezelese = kontirdotnet.strproc.FindBooleanParam(idoszaka.hpparam, "btf_hhk", false);
             bool HKezelese = kontirdotnet.strproc.FindBooleanParam(idoszaka.hpparam, "btf_vek", false);

@@ -70,7 +70,7 @@ namespace banklib
                             k.devizanem = kf.dnem;
                             if (kf.dnem != "HUF")
                             {
-                                dbclient.GetAktualisArfolyam(ent, datumeve, kf.dnem, adat.erteknap ?? DateTime.Today, out arf);
+                                dbclient.GetAktualisArfolyam(ent, datumeve, kf.dnem, adat.erteknap ?? DateTime.Today, ref arf);
                                 k.devertek = Math.Min(adatErtek, item.osszeg ?? 0);
                                 var ellszDev = (adat.creditdebit == 0 ? 0 : strproc.mker(k.devertek * arf.devertk, kerekites));
                                 k.s60 = ellszDev;
@@ -124,7 +124,7 @@ namespace banklib
                         k.devizanem = kf.dnem;
                         if (kf.dnem != "HUF")
                         {
-                            dbclient.GetAktualisArfolyam(ent, datumeve, kf.dnem, adat.erteknap ?? DateTime.Today, out arf);
+                            dbclient.GetAktualisArfolyam(ent, datumeve, kf.dnem, adat.erteknap ?? DateTime.Today, ref arf);
                             var ellszDev = (adat.creditdebit == 0 ? 0 : strproc.mker(adat.ertek * arf.devertk, kerekites));
                             k.s60 = ellszDev;
                             k.devertek = adat.ertek;
@@ -180,7 +180,7 @@ namespace banklib
                     k.devizanem = kf.dnem;
                     if (kf.dnem != "HUF")
                     {
-                        dbclient.GetAktualisArfolyam(ent, datumeve, kf.dnem, adat.erteknap ?? DateTime.Today, out arf);
+                        dbclient.GetAktualisArfolyam(ent, datumeve, kf.dnem, adat.erteknap ?? DateTime.Today, ref arf);
                         var ellszDev = (adat.creditdebit == 0 ? 0 : strproc.mker(adat.ertek * arf.devertk, kerekites));
                         k.s60 = ellszDev;
                         k.devertek = adat.ertek;
@@ -270,7 +270,7 @@ namespace banklib
                                     k.devizanem = kf.dnem;
                                     if (kf.dnem != "HUF")
                                     {
-                                        dbclient.GetAktualisArfolyam(ent, datumeve, kf.dnem, adat.erteknap ?? DateTime.Today, out arf);
+                                        dbclient.GetAktualisArfolyam(ent, datumeve, kf.dnem, adat.erteknap ?? DateTime.Today, ref arf);
                                         k.devertek = Math.Min(adatErtek, item.osszeg ?? 0);
                                         var ellszDev = (adat.creditdebit == 0 ? 0 : strproc.mker(k.devertek * arf.devertk, kerekites));
                                         k.s60 = ellszDev;
@@ -326,7 +326,7 @@ namespace banklib
                                         k.devizanem = kf.dnem;
                                         if (kf.dnem != "HUF")
                                         {
-                                            dbclient.GetAktualisArfolyam(ent, datumeve, kf.dnem, adat.erteknap ?? DateTime.Today, out arf);
+                                            dbclient.GetAktualisArfolyam(ent, datumeve, kf.dnem, adat.erteknap ?? DateTime.Today, ref arf);
                                             k.devertek = Math.Min(adatErtek, item.osszeg ?? 0);
                                             var ellszDev = (adat.creditdebit == 0 ? 0 : strproc.mker(k.devertek * arf.devertk, kerekites));
                                             k.s60 = ellszDev;
@@ -387,7 +387,7 @@ namespace banklib
                                 k.devizanem = kf.dnem;
                                 if (kf.dnem != "HUF")
                                 {
-                                    dbclient.GetAktualisArfolyam(ent, datumeve, kf.dnem, adat.erteknap ?? DateTime.Today, out arf);
+                                    dbclient.GetAktualisArfolyam(ent, datumeve, kf.dnem, adat.erteknap ?? DateTime.Today, ref arf);
                                     k.devertek = adat.ertek;
                                     var ellszDev = (adat.creditdebit == 0 ? 0 : strproc.mker(k.devertek * arf.devertk, kerekites));
                                     k.s60 = ellszDev;
@@ -453,7 +453,7 @@ namespace banklib
                                     k.devizanem = kf.dnem;
                                     if (kf.dnem != "HUF")
                                     {
-                                        dbclient.GetAktualisArfolyam(ent, datumeve, kf.dnem, adat.erteknap ?? DateTime.Today, out arf);
+                                        dbclient.GetAktualisArfolyam(ent, datumeve, kf.dnem, adat.erteknap ?? DateTime.Today, ref arf);
                                         k.devertek = Math.Min(adatErtek, item.osszeg ?? 0);
                                         var ellszDev = (adat.creditdebit == 0 ? 0 : strproc.mker(k.devertek * arf.devertk, kerekites));
                                         k.s60 = ellszDev;
@@ -521,7 +521,7 @@ namespace banklib
                                 k.devizanem = kf.dnem;
                                 if (kf.dnem != "HUF")
                                 {
-                                    dbclient.GetAktualisArfolyam(ent, datumeve, kf.dnem, adat.erteknap ?? DateTime.Today, out arf);
+                                    dbclient.GetAktualisArfolyam(ent, datumeve, kf.dnem, adat.erteknap ?? DateTime.Today, ref arf);
                                     k.devertek = adat.ertek;
                                     var ellszDev = (adat.creditdebit == 0 ? 0 : strproc.mker(k.devertek * arf.devertk, kerekites));
                                     k.s60 = ellszDev;
@@ -583,7 +583,7 @@ namespace banklib
                                 k.devizanem = kf.dnem;
                                 if (kf.dnem != "HUF")
                                 {
-                                    dbclient.GetAktualisArfolyam(ent, datumeve, kf.dnem, adat.erteknap ?? DateTime.Today, out arf);
+                                    dbclient.GetAktualisArfolyam(ent, datumeve, kf.dnem, adat.erteknap ?? DateTime.Today, ref arf);
                                     k.devertek = Math.Min(adatErtek, item.osszeg ?? 0);
                                     var ellszDev = (adat.creditdebit == 0 ? 0 : strproc.mker(k.devertek * arf.devertk, kerekites));
                                     k.s60 = ellszDev;

@@ -114,7 +114,7 @@ namespace banklib
                     {
                         if (actkivid != kon.kiv.kivonatfejid)
                         {
-                            dbclient.BizonylatUjModi(dbk, kon.biz);
+                            dbclient.BizonylatUjModi(dbk, kon.biz, 0);
                             actualbizonylat = strproc.CloneObject(kon.biz) as bizonylat;
                             actkivid = kon.kiv.kivonatfejid;
                         }

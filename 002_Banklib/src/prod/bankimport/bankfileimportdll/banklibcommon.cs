@@ -38,7 +38,7 @@ namespace banklib
                         var myparampartner = cntx.kivonatfej.FirstOrDefault(x=>x.kivonatfejid == myadat.kivonatfejid);
                         kivonattetelkontiroz mydata = new kivonattetelkontiroz();
                         mydata.kivonattetelid = myadat.kivonattetelid;  // kulcsfelbontások id-je - akkor kell modosuni, ha tartalom megvaltozik
-                        mydata.s20 = (myadat.creditdebit==0 ? strproc.EsitoSzamla : strproc.BankSzamla); //  '0'-BANKSZAMLA (main devizanemével 
+                        mydata.s20 = (myadat.creditdebit==0 ? prgvar.s_szamla_ar : prgvar.f_szamla_kr); //  '0'-BANKSZAMLA (main devizanemével 
                                                                                                                              //            egyezo bankszamla-kodban)
                                                                                                                              //      '1'-ESITOSZAMLA (main devizanemével 
                                                                                                                              //            egyezo bankszamla-kodban)
@@ -53,7 +53,7 @@ namespace banklib
                         mydata.kereszt = hazaieurohelyettesites; //feltöltendő
                         mydata.devizanem = akt.devrovnev;
 
-                        if (myparampartner.dnem == strproc.forint && akt.devrovnev == strproc.forint)
+                        if (myparampartner.dnem == prgvar.ForintNem && akt.devrovnev == prgvar.ForintNem)
                         {
                             mydata.s60 = Math.Min(myadat.ertek ?? 0, akt.osszeg ?? 0 ) ; // forint összege
                             mydata.devertek = 0; //valuta összege
@@ -62,7 +62,7 @@ namespace banklib
                             mydata.kereszt = hazaieurohelyettesites; //lathato_megj, devizanéemnél feltöltendő
                         }
 
-                        if (myparampartner.dnem == strproc.forint && akt.devrovnev != strproc.forint)
+                        if (myparampartner.dnem == prgvar.ForintNem && akt.devrovnev != prgvar.ForintNem)
                         {
                             mydata.s60 = myadat.ertek; // forint összege
                             mydata.devertek = akt.osszeg; //valuta összege
@@ -73,7 +73,7 @@ namespace banklib
                             mydata.kereszt = hazaieurohelyettesites; //lathato_megj, devizanéemnél feltöltendő
                         }
 
-                        if (myparampartner.dnem != strproc.forint && akt.devrovnev == myparampartner.dnem)
+                        if (myparampartner.dnem != prgvar.ForintNem && akt.devrovnev == myparampartner.dnem)
                         {
                             dbclient.GetAktualisArfolyam(cntx, Aktidoszak, myparampartner.dnem, myadat.erteknap ?? DateTime.Today, ref mydevize);
                             mydata.devertek = akt.osszeg; //valuta összege
@@ -82,7 +82,7 @@ namespace banklib
                             mydata.arfolyam = mydevize.devertk; //valuta/forint arfolyam
                             mydata.kereszt = hazaieurohelyettesites; //lathato_megj, devizanéemnél feltöltendő
                             mydata.devizanem = akt.devrovnev;
-                            if (mydata.s20 == strproc.EsitoSzamla)
+                            if (mydata.s20 == prgvar.s_szamla_ar)
                             {
                                 mydata.s60 = 0;
                                 mydata.arfolyam = 0;
@@ -90,7 +90,7 @@ namespace banklib
                             
                          }
 
-                        if (myparampartner.dnem != strproc.forint && akt.devrovnev != myparampartner.dnem)
+                        if (myparampartner.dnem != prgvar.ForintNem && akt.devrovnev != myparampartner.dnem)
                         {
                             dbclient.GetAktualisArfolyam(cntx, Aktidoszak, myparampartner.dnem, myadat.erteknap ?? DateTime.Today, ref mydevize);
                             mydata.devertek = akt.osszeg; //valuta összege
@@ -100,14 +100,14 @@ namespace banklib
                             mydata.arfolyam = mydevize.devertk; //valuta/forint arfolyam
                             mydata.kereszt = hazaieurohelyettesites; //lathato_megj, devizanéemnél feltöltendő
                             mydata.devizanem = akt.devrovnev;
-                            if (mydata.s20 == strproc.EsitoSzamla)
+                            if (mydata.s20 == prgvar.s_szamla_ar)
                             {
                                 mydata.s60 = 0;
                                 mydata.arfolyam = 0;
                             }
                         }
 
-                        if (mykivonatfej.dnem != strproc.forint && myadat.creditdebit == 0)
+                        if (mykivonatfej.dnem != prgvar.ForintNem && myadat.creditdebit == 0)
                           mydata.arfolyam = 0;
 
                         cntx.kivonattetelkontiroz.Add(mydata);
