@@ -26,7 +26,7 @@ namespace banklib
             bool result = true;
             err = string.Empty;
             double tetelossz = 0;
-            if (kfej.dnem == kontirdotnet.prgvar.ForintNem)
+            if (kfej.dnem == kontirdotnet.prgvar.Penznemhaza)
             {
                 tetelossz = Convert.ToDouble(kadat.devertek);
             }
@@ -130,7 +130,7 @@ namespace banklib
                               && felbontasr.f_id != f_id
                               select felbontasr)
             {
-                result += Convert.ToDouble(devrovnev == prgvar.ForintNem ? f.f_ertek : f.f_ertekvaluta);
+                result += Convert.ToDouble(devrovnev == prgvar.Penznemhaza ? f.f_ertek : f.f_ertekvaluta);
 
             }
             return result;
@@ -162,7 +162,7 @@ namespace banklib
 
                 foreach (var kiro in kontirek)
                 {
-                    if (f.dnem == kontirdotnet.prgvar.ForintNem)
+                    if (f.dnem == kontirdotnet.prgvar.Penznemhaza)
                     {
                         if ((t.creditdebit == 1 && kiro.s20 == prgvar.f_szamla_kr) || (t.creditdebit == 0 && kiro.s20 == prgvar.s_szamla_ar))
                         {
@@ -236,9 +236,9 @@ namespace banklib
             sav.devrovnev = a.devizanem;
             sav.kerekit = 0;
             sav.arfolyam = a.arfolyam;
-            sav.devarf = kontirdotnet.prgvar.ForintNem;
+            sav.devarf = kontirdotnet.prgvar.Penznemhaza;
             int kid = kontirdotnet.strproc.FindIntegerParam(kontirdotnet.prgvar.Aktidoszak.hpparam, "fdb", 0);
-            sav.bankid = a.devizanem != kontirdotnet.prgvar.ForintNem ? kid : 0;
+            sav.bankid = a.devizanem != kontirdotnet.prgvar.Penznemhaza ? kid : 0;
             sav.valos = 1;
             sav.kruserid = b.kruserid;
             sav.sorszam = string.Empty;

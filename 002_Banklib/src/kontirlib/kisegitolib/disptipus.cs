@@ -29,7 +29,7 @@ namespace banklib
   {
     public string pnev { get; set; }
     public decimal? ertek {
-      get { return devizanem==Kozos.Pdiftip ? s60 : kontirdotnet.strproc.mker(devertek * kereszt, kontirdotnet.strproc.FindBooleanParam(prgvar.Aktidoszak.hpparam, kontirdotnet.cel.KOREKBAL, false) ? (ushort)0 : (ushort)2); } 
+      get { return devizanem==prgvar.Penznemhaza ? s60 : kontirdotnet.strproc.mker(devertek * kereszt, kontirdotnet.strproc.FindBooleanParam(prgvar.Aktidoszak.hpparam, "KT_NEMKEREKIT", false) ? (ushort)0 : (ushort)2); } 
       set { ertek = value; }
     }
     public decimal? erteks { get; set; }

@@ -53,7 +53,7 @@ namespace banklib
                         mydata.kereszt = hazaieurohelyettesites; //feltöltendő
                         mydata.devizanem = akt.devrovnev;
 
-                        if (myparampartner.dnem == prgvar.ForintNem && akt.devrovnev == prgvar.ForintNem)
+                        if (myparampartner.dnem == prgvar.Penznemhaza && akt.devrovnev == prgvar.Penznemhaza)
                         {
                             mydata.s60 = Math.Min(myadat.ertek ?? 0, akt.osszeg ?? 0 ) ; // forint összege
                             mydata.devertek = 0; //valuta összege
@@ -62,7 +62,7 @@ namespace banklib
                             mydata.kereszt = hazaieurohelyettesites; //lathato_megj, devizanéemnél feltöltendő
                         }
 
-                        if (myparampartner.dnem == prgvar.ForintNem && akt.devrovnev != prgvar.ForintNem)
+                        if (myparampartner.dnem == prgvar.Penznemhaza && akt.devrovnev != prgvar.Penznemhaza)
                         {
                             mydata.s60 = myadat.ertek; // forint összege
                             mydata.devertek = akt.osszeg; //valuta összege
@@ -73,7 +73,7 @@ namespace banklib
                             mydata.kereszt = hazaieurohelyettesites; //lathato_megj, devizanéemnél feltöltendő
                         }
 
-                        if (myparampartner.dnem != prgvar.ForintNem && akt.devrovnev == myparampartner.dnem)
+                        if (myparampartner.dnem != prgvar.Penznemhaza && akt.devrovnev == myparampartner.dnem)
                         {
                             dbclient.GetAktualisArfolyam(cntx, Aktidoszak, myparampartner.dnem, myadat.erteknap ?? DateTime.Today, ref mydevize);
                             mydata.devertek = akt.osszeg; //valuta összege
@@ -90,7 +90,7 @@ namespace banklib
                             
                          }
 
-                        if (myparampartner.dnem != prgvar.ForintNem && akt.devrovnev != myparampartner.dnem)
+                        if (myparampartner.dnem != prgvar.Penznemhaza && akt.devrovnev != myparampartner.dnem)
                         {
                             dbclient.GetAktualisArfolyam(cntx, Aktidoszak, myparampartner.dnem, myadat.erteknap ?? DateTime.Today, ref mydevize);
                             mydata.devertek = akt.osszeg; //valuta összege
@@ -107,7 +107,7 @@ namespace banklib
                             }
                         }
 
-                        if (mykivonatfej.dnem != prgvar.ForintNem && myadat.creditdebit == 0)
+                        if (mykivonatfej.dnem != prgvar.Penznemhaza && myadat.creditdebit == 0)
                           mydata.arfolyam = 0;
 
                         cntx.kivonattetelkontiroz.Add(mydata);

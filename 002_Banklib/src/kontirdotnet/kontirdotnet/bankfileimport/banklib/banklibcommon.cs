@@ -36,15 +36,15 @@ namespace banklib
                     kontirdotnet.kivonattetelkontiroz utk = new kontirdotnet.kivonattetelkontiroz();
 
                     utk.kivonattetelid = akt.kivonattetelid;
-                    utk.s20 = akt.creditdebit == 0 ? kontirdotnet.prgvar.TTipus_KERESZT1800 : kontirdotnet.prgvar.TTipus_KONTIHUF;
-                    if (kf.dnem != kontirdotnet.prgvar.Forint)
+                    utk.s20 = akt.creditdebit == 0 ? kontirdotnet.prgvar.s_szamla_ar : kontirdotnet.prgvar.f_szamla_kr;
+                    if (kf.dnem != kontirdotnet.prgvar.Penznemhaza)
                     {
                         dbclient.GetAktualisArfolyam(entities, tetelosszeg, kf.dnem, akt.erteknap ?? DateTime.Today, ref penzmen);
                         utk.s60 = akt.creditdebit == 0 ? 0 : kontirdotnet.strproc.mker(akt.ertek * penzmen.devertk, fdpont);
                         utk.devertek = akt.ertek;
                         utk.arfolyam = akt.creditdebit == 0 ? 0 : penzmen.devertk;
 
-                        if (utk.s20 == kontirdotnet.prgvar.TTipus_KERESZT1800)
+                        if (utk.s20 == kontirdotnet.prgvar.s_szamla_ar)
                         {
                             utk.s60 = 0;
                             utk.arfolyam = 0;
