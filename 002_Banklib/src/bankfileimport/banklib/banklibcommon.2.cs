@@ -330,7 +330,7 @@ namespace banklib
                         fej.kivbizszam = accstmt.Id;
                         object accttst = accstmt.Acct.Id.Item;
                         Type t1 = accttst.GetType();
-                        if (t1.Name == Str.iAGT7PZUW(13550))
+                        if (t1.Name == nameof(GenericAccountIdentification1))
                         {
                             fej.bankszam = (accttst as GenericAccountIdentification1).Id;
                         }
@@ -339,7 +339,7 @@ namespace banklib
                         }
                         foreach (CashBalance3 bal in accstmt.Bal)
                         {
-                            if (bal.Tp.CdOrPrtry.Item.GetType().Name == Str.iAGT7PZUW(13612))
+                            if (bal.Tp.CdOrPrtry.Item.GetType().Name == nameof(BalanceType12Code))
                             {
                                 BalanceType12Code code = (BalanceType12Code)bal.Tp.CdOrPrtry.Item;
                                 switch (code)
@@ -380,7 +380,7 @@ namespace banklib
                                 if (entrdt.TxDtls[0].RltdPties != null)
                                 {
                                     object ellenaccttst = out1 == CreditDebitCode.DBIT ? (entrdt.TxDtls[0].RltdPties.CdtrAcct != null ? entrdt.TxDtls[0].RltdPties.CdtrAcct.Id.Item : string.Empty) : (entrdt.TxDtls[0].RltdPties.DbtrAcct != null ? entrdt.TxDtls[0].RltdPties.DbtrAcct.Id.Item : string.Empty);
-                                    if (ellenaccttst.GetType().Name == Str.iAGT7PZUW(13550))
+                                    if (ellenaccttst.GetType().Name == nameof(GenericAccountIdentification1))
                                     {
                                         telj.ellenszamla = (ellenaccttst as GenericAccountIdentification1).Id;
                                     }
