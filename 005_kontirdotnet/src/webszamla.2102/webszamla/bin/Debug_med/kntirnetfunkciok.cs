@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Collections.ObjectModel;
 
 namespace kontirdotnet
@@ -324,6 +325,7 @@ namespace kontirdotnet
     {
         public List<kontirsav_betolt> kontirsavok; 
         public partner partner_bizfejben;
+        public short? konyvtip { get { return kontirsavok.Select(k => k.konyvtip).FirstOrDefault(); } }
        
         public bizonylat_betolt()
         {
