@@ -8,5 +8,7 @@ namespace kontirdotnet
         public DateTime mikor;
         public string idsav;
         public bool lista100sz;
+        // a részletes főkönyvi kivonat számlaszám-kezdet szűrője (üres vagy "zzzzzz": nincs szűrés)
+        public string fokonyv_kezdo;
     }
 }

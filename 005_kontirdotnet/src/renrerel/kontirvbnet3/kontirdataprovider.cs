@@ -179,7 +179,7 @@ namespace kontirdotnet
 
                 bool b1 = true;
                 var lista = Reszletesfokonyvikivonathozlista(par);
-                hosor[] hosorok = null;
+                List<fokonyvitorzsertek> hosorok = null; // a havi bontás sorai (mint src/kontirdataprovider.8.cs)
                 if (par.reszletes) hosorok = GettAllFokonyvitorzsertekHavibontasban(em1, par.idoszak_azonosito);
 
                 ObservableCollection<fokonyvitorzsertek> observable = new ObservableCollection<fokonyvitorzsertek>(lista);
@@ -253,13 +253,12 @@ namespace kontirdotnet
                                     {
                                         if (Convert.ToString(item.fksz) == hor.fksz)
                                         {
-                                            if (par.pdfoldaltip == 0) if (PDFReport.Lapvege(4)) oldaltores(ref PDFReport);
                                             PDFReport.r[1].fontstyle = 1;
                                             PDFReport.r[1].adat[0] = string.Empty;
-                                            PDFReport.r[1].adat[1] = $"{hor.bizonylatkelte:dd.MM.yyyy}";
-                                            PDFReport.r[1].adat[2] = $"{hor.kotelezoleir}";
-                                            PDFReport.r[1].adat[3] = string.Format(prgvar.numformat, hor.tartozik);
-                                            PDFReport.r[1].adat[4] = string.Format(prgvar.numformat, hor.kovetel);
+                                            PDFReport.r[1].adat[1] = hor.honev;
+                                            PDFReport.r[1].adat[2] = string.Empty;
+                                            PDFReport.r[1].adat[3] = string.Format(prgvar.numformat, hor.tart);
+                                            PDFReport.r[1].adat[4] = string.Format(prgvar.numformat, hor.kov);
                                             PDFReport.r[1].adat[5] = string.Empty;
                                             PDFReport.r[1].adat[6] = string.Empty;
                                             PDFReport.TablazatSorRajzol(1, b1);
@@ -273,14 +272,13 @@ namespace kontirdotnet
                                     {
                                         if (Convert.ToString(item.fksz) == hor.fksz)
                                         {
-                                            if (par.pdfoldaltip == 0) csv.Oldal_end();
 
                                             csv.Cellamodi(1, string.Empty);
-                                            csv.Cellamodi(2, $"{hor.bizonylatkelte:yyyy.MM.dd}");
-                                            csv.Cellamodi(3, string.Format("{0}", hor.kotelezoleir),
+                                            csv.Cellamodi(2, hor.honev);
+                                            csv.Cellamodi(3, string.Empty,
                                                 csvCellState.texString);
-                                            csv.Cellamodi(4, string.Format(prgvar.numformat, hor.tartozik));
-                                            csv.Cellamodi(5, string.Format(prgvar.numformat, hor.kovetel));
+                                            csv.Cellamodi(4, string.Format(prgvar.numformat, hor.tart));
+                                            csv.Cellamodi(5, string.Format(prgvar.numformat, hor.kov));
                                             csv.Cellamodi(6, string.Empty);
                                             csv.Cellamodi(7, string.Empty);
                                             csv.Write(true);
@@ -291,7 +289,6 @@ namespace kontirdotnet
 
                             if (par.output == 0)
                             {
-                                if (par.pdfoldaltip == 0) if (PDFReport.Lapvege(4)) oldaltores(ref PDFReport);
                                 PDFReport.r[1].fontstyle = 1;
                                 PDFReport.r[1].adat[0] = string.Empty;
                                 PDFReport.r[1].adat[1] = item.fksz;
@@ -306,7 +303,6 @@ namespace kontirdotnet
                             }
                             else
                             {
-                                if (par.pdfoldaltip == 0) csv.Oldal_end();
                                 csv.Cellamodi(1, string.Empty);
                                 csv.Cellamodi(2, item.fksz);
                                 csv.Cellamodi(3, item.f02, csvCellState.texString);
