@@ -307,7 +307,7 @@ namespace kontirdotnet
                             afaanalclass naobj = observable[h];
 
                             csv.Cellamodi(1, idoszakstr, csvCellState.texString);
-                            csv.Cellamodi(2, gazdalkodo.neve, csvCellState.texString);
+                            csv.Cellamodi(2, prgvar.Cegnev, csvCellState.texString);
                             csv.Cellamodi(3, cegnameforlist(_wkdc, naobj.kkod, "0"), csvCellState.texString);
                             csv.Cellamodi(4, naobj.nev, csvCellState.texString);
                             csv.Cellamodi(5, naobj.elojel == 1 ? "+" : "-", csvCellState.texString);
