@@ -15,5 +15,7 @@ namespace kontirdotnet
         public DateTime? szures_rogzmeddig => datumig;
         // a "Vevo" oszlop: a lista ablaka nem állítja, így üres
         public string vevonev;
+        // a vs. karton csoportjának nyilvántartási típusa (SzallRendeles.CSZFej_nyilv_tipus)
+        public int vtip;
     }
 }

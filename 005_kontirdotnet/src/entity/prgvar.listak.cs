@@ -4,6 +4,8 @@ namespace kontirdotnet
 {
     public partial class prgvar
     {
+        // a listák egész számainak (sorszám) formázója: sor.sorszam.ToString(prgvar.intformat)
+        public static System.IFormatProvider intformat = System.Globalization.CultureInfo.InvariantCulture;
         // az időszak paraméterei (hpparam), amelyeket a munkaszám- és excel listák olvasnak; a kulcsok az altparegyeb lap mezőnevei
         public static string MIF00200_mkell = "kt_mkell";
         public static string MIF00200_khkell = "kt_khkell";
