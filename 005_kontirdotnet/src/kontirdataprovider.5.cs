@@ -59,7 +59,7 @@ namespace kontirdotnet
                                 _score = _score + ",[" + _st + "]";
                             }
 
-                            _score = _score.Substring(0, _score.Length - 1);
+                            _score = _score.Substring(1);
                             ObjectQuery<DbDataRecord> _currentrow = null;
                             idoszakwidthparams idszak = GetIdoszak(new DateTime(2000 + ev, 1, 1));
                             short vfejlecazon = (short)idszak.idoszak_azonosito;
@@ -186,7 +186,7 @@ namespace kontirdotnet
                     if (par.pdfoldaltip == 0)
                         mofont = 8; else mofont = 9;
                     PDFReport.r[1].fontsize = mofont;
-                    PDFReport.r[1].fontstyle = FontStyle.Normal;
+                    PDFReport.r[1].fontstyle = 0;
                     PDFReport.r[1].balmargo = 0;
                     PDFReport.r[1].tablaszelesseg = 100;
                 }
