@@ -191,81 +191,15 @@ namespace kontirdotnet
                     PDFReport.r[1].tablaszelesseg = 100;
                 }
 
-                string szoveg =
-                    @"SELECT [ADOAZ] ,[NEV] ,[PARAMNEV] ,[ARFOLYAM] ,[KULARFOLYAM] ,[EEEE] from (
-SELECT 1 as ADOAZ ,[NEV] ,[ADONEM1MEGNEVEZES] as PARAMNEV ,[ADONEM1] as ARFOLYAM ,[ADONEM1KUL] as KULARFOLYAM
-      FROM [dbo].[ARFOLYAMOK] union all
- SELECT 2 as ADOAZ ,[NEV] ,[ADONEM2MEGNEVEZES] as PARAMNEV ,[ADONEM2] as ARFOLYAM ,[ADONEM2KUL] as KULARFOLYAM
-      FROM [dbo].[ARFOLYAMOK] union all
-   SELECT 3 as ADOAZ ,[NEV] ,[ADONEM3MEGNEVEZES] as PARAMNEV ,[ADONEM3] as ARFOLYAM ,[ADONEM3KUL] as KULARFOLYAM
-      FROM [dbo].[ARFOLYAMOK] union all  select [ADOAZ] ,[NEV] ,[PARAMNEV] ,[ARFOLYAM] ,[KULARFOLYAM] , [ADONEM1MEGNEVEZES] + [ADONEM2MEGNEVEZES] +[ADONEM3MEGNEVEZES] as EEEE
-      from (select '4' as ADOAZ,[NEV], [ADONEM1BETULAJMEGNEVEZES] as PARAMNEV ,[ADONEM1BETULAJARFOLYAM] as ARFOLYAM , [ADONEM1BETULAJKUL] as KULARFOLYAM,
-        [ADONEM1MEGNEVEZES] from ARFOLYAMOK union all
-select '5' as ADOAZ,[NEV], [ADONEM2BETULAJMEGNEVEZES] as PARAMNEV ,[ADONEM2BETULAJARFOLYAM] as ARFOLYAM , [ADONEM2BETULAJKUL] as KULARFOLYAM,
- [ADONEM2MEGNEVEZES]  from ARFOLYAMOK union all
-select '6' as ADOAZ,[NEV], [ADONEM3BETULAJMEGNEVEZES] as PARAMNEV ,[ADONEM3BETULAJARFOLYAM] as ARFOLYAM , [ADONEM3BETULAJKUL] as KULARFOLYAM,
-[ADONEM3MEGNEVEZES] from ARFOLYAMOK
-     ) as q1
-     where PARAMNEV > ''
-     ) as q2
-     where ADOAZ in (1,4) ORDER BY EEEE,ADOAZ ";
+                string szoveg = "SELECT * FROM apeh_ael WHERE nyomtip_azon = @p0 ORDER BY sorrend";
                 IEnumerable<apeh_ael> searchResults = _wkdc.Database.SqlQuery<apeh_ael>(szoveg, par.nyomtip_azon);
                 ObservableCollection<apeh_ael> adatok = new ObservableCollection<apeh_ael>(searchResults);
                 int jx = adatok.Count();
 
+                NavEllenorzoListaContext lista = new NavEllenorzoListaContext { observable = adatok, par = par, vseged = vseged, PDFReport = PDFReport, _wkdc = _wkdc, jx = jx, provider = this };
                 result =
-                    ProgressDialog.ProgressDialog.Execute(Application.Current.MainWindow, "Feldolgozás!",
-                (bw, we) =>
-                {
-                    int i = 0;
-                    foreach (apeh_ael ql in adatok)
-                    {
-                        i++;
-                        we.Result = 0;
-                        if (bw.CancellationPending == false) { bw.ReportProgress(i * 100 / jx); } else { we.Cancel = true; bbreak = true; break; }
-                        using (PdfItem item = new PdfItem())
-                        {
-
-                            vseged.intvszapjaranyossz = 0;
-                            vseged.strpeapjaveglegesites = new List<bool>() { false, false, false, false, false, false };
-
-                            kivon_hova hova;
-
-                            string rutinnev = sys_esemeny.ColumnNev_rutin_azon((int)KifLib.Getktgsorrutinok.Nav_all_peapja_ad12);
-                            string formula = sys_esemeny.GetRutinValue((int)KifLib.Getktgsorrutinok.Nav_all_peapja_ad12);
-                            switch (ql.ADOAZ)
-                            {
-                                case "1":
-                                    {
-                                        hova = kivon_hova.mehova_elvalasztoknak;
-                                    }
-                                    break;
-                                default:
-                                    {
-                                        hova = kivon_hova.mehova_idoszaknak;
-                                    }
-                                    break;
-                            }
-                            vseged.azonosito1 = ql.ADOAZ;
-                            vseged.azonosito2 = ql.NEV;
-                            vseged.azonosito3 = ql.PARAMNEV;
-                            vseged.azonosito4 = ql.ARFOLYAM;
-                            vseged.azonosito5 = ql.KULARFOLYAM;
-
-                            string hiba = string.Empty;
-                            if (kifertekelesek.Process(rutinnev, formula, _wkdc, ql, hova, ref vseged, ref hiba) == true)
-                            {
-                                _wkdc.SaveChanges();
-                            }
-                            else
-                            {
-                                par.err = hiba;
-                                _wkdc.Dispose();
-                                return;
-                            }
-                        }
-                    }
-                }, new ProgressDialog.ProgressDialogSettings(true, true, false));
+                    ProgressDialog.ProgressDialog.Execute(Application.Current.MainWindow, "Feldolgozás!", lista.PrintKulonosEsetek, new ProgressDialog.ProgressDialogSettings(true, true, false));
+                bbreak = lista.bbreak;
                 if (par.output == 0)
                 {
                     PDFReport.Vonalrajzol(0, 100);

@@ -7,7 +7,7 @@ using System.Windows;
 
 namespace kontirdotnet
 {
-    public partial class ValtozoKiertekelesehezseged
+    public class ValtozoKiertekelesehezseged
     {
         public string cegparam { get; set; }
         public string hpparam { get; set; }
