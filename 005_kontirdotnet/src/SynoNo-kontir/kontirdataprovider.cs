@@ -65,7 +65,7 @@ namespace kontirdotnet
         decimal szsumt = 0, szsumk = 0;
         foreach (var ditem in karoninditas)
         {
-          PR.r[7].adat[0] = Convert.ToDateTime(ditem.s05).ToString(prgvar.dateformat2);
+          PR.r[7].adat[0] = Convert.ToDateTime(ditem.s05).ToString(prgvar.dateformat);
           PR.r[7].adat[2] = ditem.bsz;
           PR.r[7].adat[3] = ditem.partnerid != 0 ? _wkdc.partner.Where(p => p.partnerid == ditem.partnerid).Select(p => (p.nev1 + " " + (p.nev2 != null ? p.nev2 : string.Empty)).Trim()).FirstOrDefault() : ditem.s50;
           if (ditem.t == item.szamla)
@@ -133,16 +133,16 @@ namespace kontirdotnet
       List<int> megjelkod = null;
       List<munkaszamlistaclass> filtered = null;
       CsvReszletesFejlec(csv, oszie, mi.UppercaseFirst());
-      if (mi == MN) megjelkod = sorok.Select(x => x.mid).Distinct().ToList();
-      if (mi == HN) megjelkod = sorok.Select(x => x.khid).Distinct().ToList();
-      if (mi == VN) megjelkod = sorok.Select(x => x.kvid).Distinct().ToList();
+      if (mi == MN) megjelkod = sorok.Select(x => x.m01).Distinct().ToList();
+      if (mi == HN) megjelkod = sorok.Select(x => x.kh_kod).Distinct().ToList();
+      if (mi == VN) megjelkod = sorok.Select(x => x.kv_kod).Distinct().ToList();
 
       if (megjelkod != null)
         foreach (var item in megjelkod)
         {
-          if (mi == MN) filtered = sorok.Where(x => x.mid == item).ToList();
-          if (mi == HN) filtered = sorok.Where(x => x.khid == item).ToList();
-          if (mi == VN) filtered = sorok.Where(x => x.kvid == item).ToList();
+          if (mi == MN) filtered = sorok.Where(x => x.m01 == item).ToList();
+          if (mi == HN) filtered = sorok.Where(x => x.kh_kod == item).ToList();
+          if (mi == VN) filtered = sorok.Where(x => x.kv_kod == item).ToList();
 
           decimal k1 = 0, k2 = 0;
           var first = filtered.First();
@@ -158,6 +158,7 @@ namespace kontirdotnet
           {
             if (par.tipus == 2)
             {
+              var fokonyviszam = new { t_fokonyv_kiemelt = new[] { par.fokonyviszamtol.SafeSubstring(0, 3), par.fokonyviszamig.SafeSubstring(0, 3) } };
               k1 = filtered.Where(x => x.t.Substring(0, Math.Min(3, x.t.Length)) == fokonyviszam.t_fokonyv_kiemelt[0]).Sum(x => x.ertek) ?? 0;
               k2 = filtered.Where(x => x.t.Substring(0, Math.Min(3, x.t.Length)) == fokonyviszam.t_fokonyv_kiemelt[1]).Sum(x => x.ertek) ?? 0;
             }

@@ -157,21 +157,21 @@ namespace kontirdotnet
 
                     if (item.f00 == "G")
                     {
-                        var findK = rows.FindAll(x => x.kf012 == item.f01);
+                        var findK = rows.FindAll(x => x.k == item.f01);
                         foreach (munkaszamlistaclass t1 in findK)
                             ar.tartozik = ar.tartozik + (t1.ertek ?? 0);
 
-                        var findT = rows.FindAll(x => x.tf012 == item.f01);
+                        var findT = rows.FindAll(x => x.t == item.f01);
                         foreach (munkaszamlistaclass t1 in findT)
                             ar.kovetel = ar.kovetel + (t1.ertek ?? 0);
                     }
                     else
                     {
-                        var findt = rows.FindAll(x => x.tf012 == item.f01);
+                        var findt = rows.FindAll(x => x.t == item.f01);
                         foreach (munkaszamlistaclass t1 in findt)
                             ar.tartozik = ar.tartozik + (t1.ertek ?? 0);
 
-                        var findk = rows.FindAll(x => x.kf012 == item.f01);
+                        var findk = rows.FindAll(x => x.k == item.f01);
                         foreach (munkaszamlistaclass t1 in findk)
                             ar.kovetel = ar.kovetel + (t1.ertek ?? 0);
                     }
@@ -218,7 +218,7 @@ namespace kontirdotnet
                         {
                             wsqlt = Munkaszamlista1Sql(new Listaparams
                             {
-                                csoportszempont = new GroupItem("Tartozik (analitikus)", "[kf012]"),
+                                csoportszempont = new munkaszamlistacsoportositas { display = "Tartozik (analitikus)", orderbyteljes = "[kf012]" },
                                 rendezes_tipusa = "Tartozik (analitikus)",
                                 teljes = false,
                                 komplex_idoszak = false,
@@ -234,7 +234,7 @@ namespace kontirdotnet
                         {
                             wsqlt = Munkaszamlista1Sql(new Listaparams
                             {
-                                csoportszempont = new GroupItem("Tartozik (analitikus)", "[tf012]"),
+                                csoportszempont = new munkaszamlistacsoportositas { display = "Tartozik (analitikus)", orderbyteljes = "[tf012]" },
                                 rendezes_tipusa = "Tartozik (analitikus)",
                                 teljes = false,
                                 komplex_idoszak = false,
@@ -303,7 +303,7 @@ namespace kontirdotnet
                         {
                             wsqlt = Munkaszamlista1Sql(new Listaparams
                             {
-                                csoportszempont = new GroupItem("Követel (analitikus)", "[kf012]"),
+                                csoportszempont = new munkaszamlistacsoportositas { display = "Követel (analitikus)", orderbyteljes = "[kf012]" },
                                 rendezes_tipusa = "Követel (analitikus)",
                                 teljes = false,
                                 komplex_idoszak = false,
@@ -319,7 +319,7 @@ namespace kontirdotnet
                         {
                             wsqlt = Munkaszamlista1Sql(new Listaparams
                             {
-                                csoportszempont = new GroupItem("Követel (analitikus)", "[tf012]"),
+                                csoportszempont = new munkaszamlistacsoportositas { display = "Követel (analitikus)", orderbyteljes = "[tf012]" },
                                 rendezes_tipusa = "Követel (analitikus)",
                                 teljes = false,
                                 komplex_idoszak = false,
@@ -419,7 +419,7 @@ namespace kontirdotnet
                                             csv.Cellamodi(7, string.Format(prgvar.numformat, atadat.kovetel), csvCellState.texDecimal);
 
                                         }
-                                        csv.WriteRow();
+                                        csv.Write();
                                         sumt = sumt + (atadat.tartozik ?? 0);
                                         sumk = sumk + (atadat.kovetel ?? 0);
                                     }
@@ -437,7 +437,7 @@ namespace kontirdotnet
                                 {
                                     wsqlr = Munkaszamlista1Sql(new Listaparams
                                     {
-                                        csoportszempont = new GroupItem("Tartozik (analitikus)", "[kf012]"),
+                                        csoportszempont = new munkaszamlistacsoportositas { display = "Tartozik (analitikus)", orderbyteljes = "[kf012]" },
                                         rendezes_tipusa = "Tartozik (analitikus)",
                                         teljes = false,
                                         komplex_idoszak = false,
@@ -453,7 +453,7 @@ namespace kontirdotnet
                                 {
                                     wsqlt = Munkaszamlista1Sql(new Listaparams
                                     {
-                                        csoportszempont = new GroupItem("Tartozik (analitikus)", "[kf012]"),
+                                        csoportszempont = new munkaszamlistacsoportositas { display = "Tartozik (analitikus)", orderbyteljes = "[kf012]" },
                                         rendezes_tipusa = "Tartozik (analitikus)",
                                         teljes = false,
                                         komplex_idoszak = false,
@@ -480,7 +480,7 @@ namespace kontirdotnet
                                         csv.Cellamodi(4, sorsz.ToString(), csvCellState.texInt);
 
                                         sumt = sumt + (atadat.tartozik ?? 0);
-                                        csv.WriteRow();
+                                        csv.Write();
                                         sorsz = sorsz + 1;
                                     }
                                 }
@@ -491,7 +491,7 @@ namespace kontirdotnet
                                 {
                                     wsqlt = Munkaszamlista1Sql(new Listaparams
                                     {
-                                        csoportszempont = new GroupItem("Követel (analitikus)", "[tf012]"),
+                                        csoportszempont = new munkaszamlistacsoportositas { display = "Követel (analitikus)", orderbyteljes = "[tf012]" },
                                         rendezes_tipusa = "Követel (analitikus)",
                                         teljes = false,
                                         komplex_idoszak = false,
@@ -507,7 +507,7 @@ namespace kontirdotnet
                                 {
                                     wsqlt = Munkaszamlista1Sql(new Listaparams
                                     {
-                                        csoportszempont = new GroupItem("Követel (analitikus)", "[tf012]"),
+                                        csoportszempont = new munkaszamlistacsoportositas { display = "Követel (analitikus)", orderbyteljes = "[tf012]" },
                                         rendezes_tipusa = "Követel (analitikus)",
                                         teljes = false,
                                         komplex_idoszak = false,
@@ -533,7 +533,7 @@ namespace kontirdotnet
                                         csv.Cellamodi(4, sorsz.ToString(), csvCellState.texInt);
                                         sumk = sumk + (atadat.kovetel ?? 0);
 
-                                        csv.WriteRow();
+                                        csv.Write();
                                         sorsz = sorsz + 1;
                                     }
                                 }
@@ -546,10 +546,12 @@ namespace kontirdotnet
                             if (par.csoportszempont.display != "Főkönyvi szám (forgalmas)")
                             {
                                 string wpf = "F";
+                                bool bstr = false;
+                                int frindex = 0;
 
                                 wsqlt = Munkaszamlista1Sql(new Listaparams
                                 {
-                                    csoportszempont = new GroupItem(par.csoportszempont.display, "[f012]"),
+                                    csoportszempont = new munkaszamlistacsoportositas { display = par.csoportszempont.display, orderbyteljes = "[f012]" },
                                     rendezes_tipusa = "Főkönyvi szám (forgalmas)",
                                     komplex_idoszak = false,
                                     teljes = false,
@@ -654,7 +656,7 @@ namespace kontirdotnet
                                             // szumma csv-be
                                             if (atadat.tartozik != 0 || atadat.kovetel != 0)
                                             {
-                                                if (par.tipus == 1) csv.WriteRow();
+                                                if (par.tipus == 1) csv.Write();
                                             }
                                         }
                                     }
@@ -698,7 +700,7 @@ namespace kontirdotnet
                                         csv.Cellamodi(7, string.Format(prgvar.numformat, atadat.kovetel), csvCellState.texDecimal);
 
                                     }
-                                    csv.WriteRow();
+                                    csv.Write();
                                 }
                             }
                         }
@@ -755,17 +757,17 @@ namespace kontirdotnet
             List<munkaszamlistaclass> sr = null;
 
 			PR.r[r].fejlecadat[1] = mi.UppercaseFirst();
-			if (mi == MN) klt = sorok.Select(item => item.mf01 ?? 0).Distinct().ToList();
-			if (mi == HN) klt = sorok.Select(item => item.hf01 ?? 0).Distinct().ToList();
-			if (mi == VN) klt = sorok.Select(item => item.vf01 ?? 0).Distinct().ToList();
+			if (mi == MN) klt = sorok.Select(item => item.m01).Distinct().ToList();
+			if (mi == HN) klt = sorok.Select(item => item.kh_kod).Distinct().ToList();
+			if (mi == VN) klt = sorok.Select(item => item.kv_kod).Distinct().ToList();
 
 			if (klt != null)
             {
                 foreach (var item in klt)
                 {
-                    if(mi == MN) sr = sorok.Where(x => x.mf01 == item).ToList();
-                    if(mi == HN) sr = sorok.Where(x => x.hf01 == item).ToList();
-                    if(mi == VN) sr = sorok.Where(x => x.vf01 == item).ToList();
+                    if(mi == MN) sr = sorok.Where(x => x.m01 == item).ToList();
+                    if(mi == HN) sr = sorok.Where(x => x.kh_kod == item).ToList();
+                    if(mi == VN) sr = sorok.Where(x => x.kv_kod == item).ToList();
 
                     decimal tartozik = 0, kovetel = 0;
                     string mnev = string.Empty;
@@ -785,8 +787,8 @@ namespace kontirdotnet
                     {
                         if (par.tipus == 2)
                         {
-                            tartozik = sr.Where(x => x.kf012 != null && x.f00 == "T").Sum(x => x.ertek) ?? 0;
-                            kovetel = sr.Where(x => x.tf012 != null && x.f00 == "K").Sum(x => x.ertek) ?? 0;
+                            tartozik = sr.Where(x => x.k != null && x.f00 == "T").Sum(x => x.ertek) ?? 0;
+                            kovetel = sr.Where(x => x.t != null && x.f00 == "K").Sum(x => x.ertek) ?? 0;
                         }
                         else
                         {

@@ -24,9 +24,23 @@ namespace kontirdotnet
         public decimal? ertek { get; set; }
         public String sorszam { get; set; }
         public DateTime? afadat { get; set; }
+        // a sor főkönyvi száma (f00 típus, f01 szám, f02 megnevezés): a munkaszámlista főkönyvi bontása olvassa
+        public String f00 { get; set; }
+        public String f01 { get; set; }
+        public String f02 { get; set; }
+        // a részletes bontás (Reszletes2Alszint) összegei és szűrői
+        public String afaeu { get; set; }
+        public decimal? forintfokonyv { get; set; }
+        public decimal? deviza { get; set; }
+        public munkaszamlistafokonyv fokonyv { get; set; } = new munkaszamlistafokonyv();
 
 
 
 
+    }
+
+    public class munkaszamlistafokonyv
+    {
+        public bool tettonemzetközi { get; set; }
     }
 }

@@ -51,7 +51,7 @@ namespace kontirdotnet
 
                         PDFReport.r[k].adat[1] = nev;
                         PDFReport.r[k].adat[2] = leiras?.Substring(0, Math.Min(30, leiras.Length)) ?? string.Empty;
-                        if (par.tipus.Eleme_e(2, 3))
+                        if (strproc.Eleme_e(par.tipus, 2, 3))
                         {
                             if (par.tipus == 2 || par.tipus == 3)
                             {
@@ -60,7 +60,7 @@ namespace kontirdotnet
                             }
                             else
                             {
-                                t = alsorok.Sum(m => m.forint) ?? 0;
+                                t = alsorok.Sum(m => m.ertek) ?? 0;
                                 kk = t;
                             }
 
@@ -119,7 +119,7 @@ namespace kontirdotnet
 
                         csv.Cellamodi(celloszlop++, nev, csvCellState.texString);
                         csv.Cellamodi(celloszlop++, leiras?.Substring(0, Math.Min(30, leiras.Length)) ?? string.Empty, csvCellState.texString);
-                        if (par.tipus.Eleme_e(2, 3))
+                        if (strproc.Eleme_e(par.tipus, 2, 3))
                         {
                             if (par.tipus == 2 || par.tipus == 3)
                             {
@@ -128,7 +128,7 @@ namespace kontirdotnet
                             }
                             else
                             {
-                                t = alsorok.Sum(m => m.forint) ?? 0;
+                                t = alsorok.Sum(m => m.ertek) ?? 0;
                                 kk = t;
                             }
                             csv.Cellamodi(celloszlop++, t);
@@ -150,7 +150,7 @@ namespace kontirdotnet
                         }
                         else
                         {
-                            if (par.tipus.Eleme_e(2, 4, 5))
+                            if (strproc.Eleme_e(par.tipus, 2, 4, 5))
                             {
                                 if (par.tipus == 2)
                                 {
@@ -172,7 +172,7 @@ namespace kontirdotnet
 
                     i++;
 
-                    if (ProgressDialog.ProgressDialog.ReportWithCancellationCheck(bw, we, Convert.ToInt32(100 * i / jx), cryp.alg4("zJlPHYLMmg7cmPbQ",2584122482), i, jx))
+                    if (ProgressDialog.ProgressDialog.ReportWithCancellationCheck(bw, we, Convert.ToInt32(100 * i / jx), "{0}/{1} rekord feldolgozva", i, jx))
                     {
                         bbreak = true;
                         break;
