@@ -51,6 +51,9 @@ namespace fSxStKlmqHyEdGRUYu
             { 52822, "" }, // from use
             { 52978, "0" },
             { 52984, " - " }, // from use
+            { 52994, "a_" }, // from use
+            { 53008, "b_" }, // from use
+            { 53024, "c_" }, // from use
             { 55124, "EVTOL" }, // from use
             { 55138, "EVIG" }, // from use
             { 55168, "EHA" }, // from use

@@ -126,89 +126,9 @@ namespace kontirdotnet
                 }
                 b1 = true;
                 int j = fk.tablazat.adonemek.Count();
-                var pResult = ProgressDialog.ProgressDialog.Execute(Application.Current.MainWindow, "", (bw, e) =>
-                {
-                    try
-                    {
-                        DateTime kezdo = DateTime.Now;
-                        fszlaKivonatV0_16TablazatAdonem wfadon;
-                        wfadon = new fszlaKivonatV0_16TablazatAdonem();
-                        fszlaKivonatV0_16TablazatAdonem wfadoncombi;
-                        fszlaKivonatV0_16TablazatAdonem wfadonfedez;
-                        wfadoncombi = new fszlaKivonatV0_16TablazatAdonem();
-                        wfadonfedez = new fszlaKivonatV0_16TablazatAdonem();
-                        wfadonc1 = new fszlaKivonatV0_16TablazatAdonem();
-
-                        int _talalt = 0;
-                        for (int i = 0; (i < j); i = (i + 1))
-                        {
-                            bw.ReportProgress((i * 100 / j * 100) / 100, "");
-                            Thread.Sleep(0);
-                            if (bw.CancellationPending)
-                            {
-                                estillresult(); Thread.Sleep(0); e.Cancel = true;
-                            }
-                            if (e.Cancel == true) break;
-                            wfadon2 = fk.tablazat.adonemek[i];
-                            bw.ReportProgress((i * 100 / j * 100 + 1) / 100, "");
-                            ExecuteSQLKontir(_wkdc, "exec ap_cellaupdate " + uid.ToString() + ", 'asajtkoncellak1', " + sztriKralja(par.partnerkod) + ", " + (i + 1).ToString() + ", ''", 90);
-                            bw.ReportProgress((i * 100 / j * 100 + 3) / 100, "");
-                            weepdt = _wkdc.asajtkoncellak1kspl(uid, _kontirid).FirstOrDefault();
-                            Thread.Sleep(0);
-
-                            if (weepdt.kwert != 0)
-                            {
-                                ujadonemszamolas();
-                                if (par.csakossz == 0)
-                                    kitoltpdfadonem(wfadon2);
-                                Thread.Sleep(0);
-                                if (pdftreelevelvalt == true)
-                                {
-                                    kitoltpdffadat(wfadon);
-                                    Thread.Sleep(0);
-                                    wfadon = fa;
-                                    pdftreelevelvalt = false;
-                                }
-                                else
-                                {
-                                    kitoltpdffadat(wfadon);
-                                    Thread.Sleep(0);
-                                    if ((par.output == 0) && (par.csakossz == 0))
-                                    {
-                                        PDFReport.FixfejlecRow(0, 0, strproc.KicsomagolPar(wfadon2.adsor.adosornev) + strproc.cellasepar + fa.adonemAzon
-                                            + strproc.cellasepar + GetTermKod(wfadon2.partner.adoszamtipuskodhibat)
-                                            + strproc.cellasepar + "", 5);
-                                    }
-                                    Thread.Sleep(0);
-                                    if (par.rendezes == 0) wfadon = fa;
-                                    if (par.rendezes == 1) ordernyilvanosneven(wfadon);
-                                    if (par.rendezes == 2) ordernadonemkod(wfadon);
-                                    Thread.Sleep(0);
-                                }
-                            }
-                        }
-                        if (par.output == 0)
-                        {
-                            PDFReport.Vonalrajzol(0, 100);
-                            PDFReport.Veglegesit();
-                            PDFReport.kellsave = true;
-                            byte[] baPDFDoc1 = new byte[1] { 1 };
-                            PDFReport.pdfSave(ref baPDFDoc1);
-                            par.pdffilename = PDFReport.fname;
-                        }
-                        if (par.output == 1)
-                        {
-                            csv1.Save();
-                        }
-                    }
-                    catch (Exception consx)
-                    {
-                        if (EF_errorPrintMode)
-                            MessageBox.Show("ERROR mess#: 2018080915  exception data: " + consx.Message + "\nsourcefile: " + "F:\\projekt_cs\\_spec\\hdg.listak.ceglista\\ceglista.cs" + "  linenumber: " + 898);
-                        estillresult();
-                        e.Cancel = true;
-                    }
-                }, new ProgressDialog.ProgressDialogSettings(true, true, false));
+                var cl = new us { czm = new ur { fk = fk, czl = this }, listaparam = listaparam, tobbiadonem = tobbiadonem, _wkdc = _wkdc, par = par, PDFReport = PDFReport, csv = csv1, b1 = b1, jx = j };
+                var pResult = ProgressDialog.ProgressDialog.Execute(Application.Current.MainWindow, "", cl.czn, new ProgressDialog.ProgressDialogSettings(true, true, false));
+                bbreak = cl.bbreak;
                 if (par.output == 0)
                 {
                     PDFReport.Vonalrajzol(0, 100);
