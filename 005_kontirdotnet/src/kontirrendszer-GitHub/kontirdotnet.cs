@@ -156,7 +156,7 @@ namespace kontirdotnet
                     var reNyitObr = 0M;
                     var reNyitObec = 0M;
 
-                    PDFReport.r[1].fontstyle = FontStyle.Italic;
+                    PDFReport.r[1].fontstyle = (int)FontStyle.Italic;
 
                     var eszkozmozgast = _wkdc.Database.SqlQuery<eszkoznylapdetail>(sql2,
                         new SqlParameter("@nyitobrutto", item.eszknyitobrutto),
@@ -287,7 +287,7 @@ namespace kontirdotnet
                         PDFReport.Soremeles();
                     }
 
-                    PDFReport.r[1].fontstyle = FontStyle.Regular;
+                    PDFReport.r[1].fontstyle = (int)FontStyle.Regular;
 
                     i++;
 

@@ -100,56 +100,11 @@ namespace kontirdotnet
                 decimal net = 0;
                 decimal ecs = 0;
                 decimal ft = 0;
-                var answer = kontirdotnet.ProgressDialog.ProgressDialog.Execute(System.Windows.Application.Current.MainWindow, "Feldolgozás folyamatban ...", (bw, we) =>
-                {
-                    Int32 i = 0;
-                    foreach (var item in observable)
-                    {
-                        str2 = (++i * 100 / jx) + " % - Feldolgozás folyamatban \n " + i + " / " + jx;
-                        bw.ReportProgress(i * 100 / jx, str2);
-
-
-                        decimal x1 = (decimal)item.brutto;
-                        decimal x2 = (decimal)item.netto;
-                        decimal x3 = (decimal)item.ecs;
-                        decimal x4 = x2 + x3;
-                        br = br + x1;
-                        net = net + x2;
-                        ecs = ecs + x3;
-                        ft = ft + x4;
-                        if (par.output == 0)
-                        {
-                            PDFReport.r[1].adat[0] = item.konyvideoszakkodmost.ToString();
-                            PDFReport.r[1].adat[1] = item.konyvidoszak.ToString();
-                            PDFReport.r[1].adat[2] = item.hatarozat.ToString();
-                            PDFReport.r[1].adat[3] = ((DateTime)item.eldatum).ToString(prgvar.datumformat_rovidid);
-                            PDFReport.r[1].adat[4] = ((DateTime)item.szmday).ToString(prgvar.datumformat_rovidid);
-                            PDFReport.r[1].adat[5] = string.Format(prgvar.numformat, x1);
-                            PDFReport.r[1].adat[6] = string.Format(prgvar.numformat, x2);
-                            PDFReport.r[1].adat[7] = string.Format(prgvar.numformat, x3);
-                            PDFReport.r[1].adat[8] = string.Format(prgvar.numformat, x4);
-                            b1 = (bw.CancellationPending == true) || i != jx;
-                            PDFReport.TablazatSorRajzol(1, b1);
-
-                        }
-                        if (par.output == 1)
-                        {
-                            n = 1;
-                            csv.Cell(n++, item.konyvideoszakkodmost.ToString());
-                            csv.Cell(n++, item.konyvidoszak.ToString()); 
-                            csv.Cell(n++, item.hatarozat.ToString()); 
-                            csv.Cell(n++, ((DateTime)item.eldatum).ToString(prgvar.datumformat_rovidid));
-                            csv.Cell(n++, ((DateTime)item.szmday).ToString(prgvar.datumformat_rovidid));
-                            csv.Cell(n++, string.Format(prgvar.numformat, x1));
-                            csv.Cell(n++, string.Format(prgvar.numformat, x2));
-                            csv.Cell(n++, string.Format(prgvar.numformat, x3));
-                            csv.Cell(n++, string.Format(prgvar.numformat, x4));
-                            csv.Write(bw.CancellationPending);
-                        }
-
-
-                    }
-                }, new kontirdotnet.ProgressDialog.ProgressDialogSettings(true, true, false));
+                LeltarListaMunka munka = new LeltarListaMunka { observable = observable, par = par, PDFReport = PDFReport, b1 = b1, csv = csv, jx = jx };
+                var answer = kontirdotnet.ProgressDialog.ProgressDialog.Execute(System.Windows.Application.Current.MainWindow, "Feldolgozás folyamatban ...", munka.Futtat, new kontirdotnet.ProgressDialog.ProgressDialogSettings(true, true, false));
+                br = munka.br; net = munka.net; ecs = munka.ecs; ft = munka.ft;
+                b1 = munka.b1;
+                bbreak = munka.bbreak;
                 if (par.output == 0)
                 {
                     PDFReport.Vonalrajzol(0, 100);
@@ -334,56 +289,10 @@ namespace kontirdotnet
                 eszkozleltar sumi = new eszkozleltar();
                 sumi.brutto = 0;
                 sumi.elszecs = 0;
-                var answer = kontirdotnet.ProgressDialog.ProgressDialog.Execute(System.Windows.Application.Current.MainWindow, "Feldolgozás folyamatban ...", (bw, we) =>
-                {
-                    Int32 i = 0;
-                    foreach (var item in observable)
-                    {
-                        str2 = (++i * 100 / jx) + " % - Feldolgozás folyamatban \n " + i + " / " + jx;
-                        bw.ReportProgress(i * 100 / jx, str2);
-
-                        sumi.brutto = sumi.brutto + item.brutto;
-                        sumi.elszecs = sumi.elszecs + item.elszecs;
-                        if (par.output == 0)
-                        {
-                            PDFReport.r[1].adat[0] = item.konyvideoszakkodmost.ToString();
-                            PDFReport.r[1].adat[1] = item.konyvidoszak.ToString();
-                            PDFReport.r[1].adat[2] = item.hatarozat.ToString();
-                            PDFReport.r[1].adat[3] = item.atvevoelszamolas.ToString();
-                            PDFReport.r[1].adat[4] = ((DateTime)item.eldatum).ToString(prgvar.datumformat_rovidid);
-                            PDFReport.r[1].adat[5] = item.megszelszamcimkeid.ToString();
-                            PDFReport.r[1].adat[6] = ((DateTime)item.szmday).ToString(prgvar.datumformat_rovidid);
-                            PDFReport.r[1].adat[7] = string.Format(prgvar.numformat, sumi.brutto);
-                            PDFReport.r[1].adat[8] = string.Format(prgvar.numformat, sumi.brutto - sumi.elszecs);
-                            PDFReport.r[1].adat[9] = string.Format(prgvar.numformat, sumi.elszecs);
-                            b1 = (bw.CancellationPending == true) || i != jx;
-                            PDFReport.r[1].fontstyle = 2;
-                            PDFReport.TablazatSorRajzol(1, b1);
-
-                        }
-                        if (par.output == 1)
-                        {
-                            n = 1;
-                            csv.Cell(n++, item.megszelszamkod.ToString());
-                            csv.Cell(n++, item.konyvideoszakkodmost.ToString());
-                            csv.Cell(n++, item.konyvidoszak.ToString());
-                            csv.Cell(n++, item.hatarozat.ToString());
-                            csv.Cell(n++, item.atvevoelszamolas.ToString());
-                            csv.Cell(n++, ((DateTime)item.eldatum).ToString(prgvar.datumformat_rovidid));
-                            csv.Cell(n++, item.megszelszamcimkeid.ToString());
-                            csv.Cell(n++, ((DateTime)item.szmday).ToString(prgvar.datumformat_rovidid));
-                            csv.Cell(n++, string.Format(prgvar.numformat, sumi.brutto));
-                            csv.Cell(n++, string.Format(prgvar.numformat, sumi.brutto - sumi.elszecs));
-                            csv.Cell(n++, string.Format(prgvar.numformat, sumi.elszecs));
-
-                            csv.Write(b1);
-                        }
-
-
-                    }
-
-
-                }, new kontirdotnet.ProgressDialog.ProgressDialogSettings(true, true, false));
+                MegszuntListaMunka munka = new MegszuntListaMunka { observable = observable, par = par, PDFReport = PDFReport, b1 = b1, sumi = sumi, csv = csv, jx = jx };
+                var answer = kontirdotnet.ProgressDialog.ProgressDialog.Execute(System.Windows.Application.Current.MainWindow, "Feldolgozás folyamatban ...", munka.Futtat, new kontirdotnet.ProgressDialog.ProgressDialogSettings(true, true, false));
+                b1 = munka.b1;
+                bbreak = munka.bbreak;
 
                 if (par.output == 0)
                 {
