@@ -135,6 +135,7 @@ namespace fSxStKlmqHyEdGRUYu
             { 148286, "fordafaberj_kod" },
             { 149472, "Már be lett olvasva!" }, // from use
             { 149520, " - ismeretlen VTSZ szám: " }, // from use
+            { 149578, "Bizonylat" }, // from use
             { 149580, " - nincs könyvelési tétel: " }, // from use
             { 149648, " - nincs ilyen bizonylat: " }, // from use
             { 149796, "xml-stylesheet" }, // from use
@@ -157,6 +158,13 @@ namespace fSxStKlmqHyEdGRUYu
             { 207274, "Forint bevétel" }, // from use
             { 207306, "idoszakazon" }, // from use
             { 208008, "Nyitó" }, // from use
+            { 225052, "Br. növ" }, // from use
+            { 225070, "Br. csökk" }, // from use
+            { 225092, "Br.egyenleg" }, // from use
+            { 225118, "Écs. növ" }, // from use
+            { 225138, "Écs. csökk" }, // from use
+            { 225162, "Écs egyenleg" }, // from use
+            { 225190, "Nettó érték" }, // from use
             { 243408, "Határidő" }, // from use
             { 243430, "Előírt adó" }, // from use
             { 243456, "Teljesítés" }, // from use
