@@ -52,7 +52,7 @@ namespace kontirdotnet
                     if (par.output == 0)
                     {
                         PDFReport.r[2].fejlecadat[1] = item.partnerid.ToString();
-                        PDFReport.r[2].fejlecadat[2] = item.partnernev;
+                        PDFReport.r[2].fejlecadat[2] = item.nev1;
                         PDFReport.r[2].fejlecadat[3] = item.adoszam;
                         PDFReport.nyomtat_3(2);
                     }
