@@ -32,6 +32,7 @@ namespace fSxStKlmqHyEdGRUYu
             { 11666, "." }, // from use
             { 11672, "H" }, // from use
             { 12464, "\\d{4}\\.\\d{2}\\.\\d{2}" }, // from use
+            { 31576, "Betöltésre kerülő új partnerek" }, // from use
             { 48244, "datumtol" },
             { 48264, "datumig" },
             { 50192, "Összeg" }, // from use
