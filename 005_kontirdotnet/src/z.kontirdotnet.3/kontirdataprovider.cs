@@ -58,7 +58,7 @@ namespace kontirdotnet
 
                         for (int i = 0; i < 12; i++)
                             PDFReport.r[2].adat[i] = string.Empty;
-                        PDFReport.r[2].fontstyle = System.Drawing.FontStyle.Italic;
+                        PDFReport.r[2].fontstyle = (int)System.Drawing.FontStyle.Italic;
                         PDFReport.r[2].adat[6] = "Nyitó egyenleg";
                         PDFReport.r[2].adat[8] = string.Format(prgvar.numformat, ki.tartozik);
                         PDFReport.r[2].adat[9] = string.Format(prgvar.numformat, ki.kovetel);
@@ -67,7 +67,7 @@ namespace kontirdotnet
                         ki_ko_total_total_kum.kovetel = ki.kovetel;
                         PDFReport.TablazatSorRajzol(2, b2);
                         b2 = false;
-                        PDFReport.r[2].fontstyle = System.Drawing.FontStyle.Regular;
+                        PDFReport.r[2].fontstyle = (int)System.Drawing.FontStyle.Regular;
 
                         KL.RemoveAll(x => x.s05 < par.datumtol);
 
@@ -130,7 +130,7 @@ namespace kontirdotnet
                                         {
                                             PDFReport.r[2].adat[i] = string.Empty;
                                         }
-                                        PDFReport.r[2].fontstyle = System.Drawing.FontStyle.Italic;
+                                        PDFReport.r[2].fontstyle = (int)System.Drawing.FontStyle.Italic;
                                         PDFReport.r[2].adat[2] = KL1.First().s35;
                                         PDFReport.r[2].adat[8] = string.Format(prgvar.numformat, ki_ko.tartozik);
                                         PDFReport.r[2].adat[9] = string.Format(prgvar.numformat, ki_ko.kovetel);
@@ -138,7 +138,7 @@ namespace kontirdotnet
                                         
                                         PDFReport.r[2].adat[11] = string.Empty;
                                         PDFReport.TablazatSorRajzol(2, false);
-                                        PDFReport.r[2].fontstyle = System.Drawing.FontStyle.Regular;
+                                        PDFReport.r[2].fontstyle = (int)System.Drawing.FontStyle.Regular;
                                     }
                                 }
                             }
@@ -149,26 +149,26 @@ namespace kontirdotnet
                             {
                                 PDFReport.r[2].adat[i] = string.Empty;
                             }
-                            PDFReport.r[2].fontstyle = System.Drawing.FontStyle.Italic;
+                            PDFReport.r[2].fontstyle = (int)System.Drawing.FontStyle.Italic;
                             PDFReport.r[2].adat[6] = "ÖSSZESEN";
                             PDFReport.r[2].adat[8] = string.Format(prgvar.numformat, ki_ko_kum.tartozik);
                             PDFReport.r[2].adat[9] = string.Format(prgvar.numformat, ki_ko_kum.kovetel);
                             TartKovEgyenlegir(PDFReport, ki_ko_kum);
                             PDFReport.TablazatSorRajzol(2, false);
-                            PDFReport.r[2].fontstyle = System.Drawing.FontStyle.Regular;
+                            PDFReport.r[2].fontstyle = (int)System.Drawing.FontStyle.Regular;
 
                             for (int i = 0; i < 12; i++)
                             {
                                 PDFReport.r[2].adat[i] = string.Empty;
                             }
-                            PDFReport.r[2].fontstyle = System.Drawing.FontStyle.Italic;
+                            PDFReport.r[2].fontstyle = (int)System.Drawing.FontStyle.Italic;
                             PDFReport.r[2].adat[6] = "FŐKÖNYV KIIRATT ÖSSZESEN";
                             PDFReport.r[2].adat[8] = string.Format(prgvar.numformat, ki_ko_total_total_kum.tartozik);
                             PDFReport.r[2].adat[9] = string.Format(prgvar.numformat, ki_ko_total_total_kum.kovetel);
                             TartKovEgyenlegir(PDFReport, ki_ko_total_total_kum);
 
                             PDFReport.TablazatSorRajzol(2, false);
-                            PDFReport.r[2].fontstyle = System.Drawing.FontStyle.Regular;
+                            PDFReport.r[2].fontstyle = (int)System.Drawing.FontStyle.Regular;
 
                             PDFReport.Vonalrajzol(0, 100);
                             PDFReport.Soremeles(1);
@@ -226,14 +226,6 @@ namespace kontirdotnet
                     bbreak = true;
                     break;
                 }
-            }
-            if (par.output == 0 && !bbreak)
-            {
-                window.Dispatcher.Invoke(new Action(() => PDFReport.preview(window, false, false)));
-            }
-            if (par.output == 1 && !bbreak)
-            {
-                window.Dispatcher.Invoke(new Action(() => csv.Fileindit()));
             }
         }
     }

@@ -11,6 +11,9 @@ namespace kontirdotnet
         public int kulcs { get; set; }
         public string sorrend { get; set; }
         public string szamla { get; set; }
+        // a karton sorrendjének kulcsai (kontirdataprovider.Kartonlista: sorrend 0 és 1)
+        public string s16 { get; set; }
+        public string szamla1 { get; set; }
         public string ellenszamla { get; set; }
         public decimal? tartozik { get; set; }
         public decimal? kovetel { get; set; }
