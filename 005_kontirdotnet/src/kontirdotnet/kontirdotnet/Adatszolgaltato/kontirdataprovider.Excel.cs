@@ -51,10 +51,6 @@ namespace kontirdotnet
                                                   (bw, we) =>
                                                   {
                                                       Print_ListaLista_churn(bw, observable, (short)(par.listakod), par.datumtol, par.datumig, false, (string)(par.ftip1), (string)(par.ftip2), (string)(par.ftip3), exc, vseged, kiertekelo, par);
-                                                      while (bw.IsBusy)
-                                                      {
-                                                          Thread.Sleep(2000);
-                                                      }
                                                   },
                                                  new ProgressDialogSettings(true, true, false));
                 exc.Saveas();
