@@ -112,11 +112,11 @@ namespace kontirdotnet
 				(bw, wa) =>
 								{
 
-									itemakkpb = new akkpb();
+									akkpb itemakkpb = new akkpb();
 									int j = 0;
 
 									int cstate = 0;
-									i15= DateTimeKerek(DateTime.Now);
+									DateTime i15= DateTimeKerek(DateTime.Now);
 									INITriggerParams trgparam = GetINITrggerParamsVar();
 									foreach (akkpb i in observable) {
 										if (bw.CancellationPending) {
@@ -133,7 +133,7 @@ namespace kontirdotnet
 											}
 										}
 
-										bIsUsedPar = oktagok;
+										bool bIsUsedPar = oktagok;
 										if (!oktagok) {
 											int filcat = -1;
 											
@@ -241,12 +241,12 @@ namespace kontirdotnet
 										}
 
 										if (oktagok) {
-											delegat = LocalCallBack;
+											Func<Object, AkkpbFormulaVarValue> delegat = FormulaCallBack;
 											Func<Object, AkkpbFormulaVarValue> Call = FormulaCallBack;
-											FormulaEvalData fEvD = new FormulaEvalData() { rendkod = i.rendelesfej, cn = context };
+											FormulaEvalData fEvD = new FormulaEvalData() { rendkod = i.rendelesfej, cn = ctx };
 
 											ThreadStart th = delegate () {
-												s = strproc.GetFormulaVariableString(i, trgparam, Call, fEvD);
+												string s = strproc.GetFormulaVariableString(i, trgparam, Call, fEvD);
 											};
 											Thread t = new Thread(th);
 											t.Priority = ThreadPriority.Highest;
