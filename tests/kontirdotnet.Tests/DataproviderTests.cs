@@ -1,0 +1,22 @@
+using System.Runtime.Serialization;
+using Xunit;
+
+namespace kontirdotnet.Tests
+{
+    // 005 kontirdatanet/dataprovider.cs: the list rules that run without a database
+    public class DataproviderTests
+    {
+        // Alaplista, formula column (table version 206 on): the item's formula goes through the evaluator with the
+        // provider's FormulaCallBack naming the item's own fields; an unknown name leaves the formula text as it is
+        [Fact]
+        public void Alaplista_kepletoszlop_a_tetel_mezoivel_kiertekelve()
+        {
+            var provider = (kontirdataprovider)FormatterServices.GetUninitializedObject(typeof(kontirdataprovider));
+            var tetel = new akkpb { rendelesfej = 10, tipus = 3, formula = "RENDELESFEJ * 2 + tipus" };
+            Assert.Equal("23", strproc.GetFormulaVariableString(tetel, null, provider.FormulaCallBack, null));
+
+            tetel.formula = "nincsilyen + 1";
+            Assert.Equal("nincsilyen + 1", strproc.GetFormulaVariableString(tetel, null, provider.FormulaCallBack, null));
+        }
+    }
+}
