@@ -43,12 +43,14 @@ namespace kontirdotnet
 			return new INITriggerParams();
 		}
 
-		// a képlet változója (AkkpbFormulaVarValue) a tétel azonos nevű mezőjének értékét kapja
+		// a képlet változója (AkkpbFormulaVarValue) a tétel azonos nevű tulajdonságának vagy mezőjének értékét kapja
 		public AkkpbFormulaVarValue FormulaCallBack(object valtozo)
 		{
 			AkkpbFormulaVarValue v = (AkkpbFormulaVarValue)valtozo;
-			PropertyInfo p = typeof(akkpb).GetProperty(v.nev, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
-			v.ertek = (p == null || v.tetel == null) ? null : p.GetValue(v.tetel);
+			BindingFlags bf = BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase;
+			PropertyInfo p = typeof(akkpb).GetProperty(v.nev, bf);
+			FieldInfo f = typeof(akkpb).GetField(v.nev, bf);
+			v.ertek = v.tetel == null ? null : p != null ? p.GetValue(v.tetel) : f?.GetValue(v.tetel);
 			return v;
 		}
 	}

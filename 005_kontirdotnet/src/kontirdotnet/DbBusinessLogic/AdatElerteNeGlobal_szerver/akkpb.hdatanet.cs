@@ -2,18 +2,19 @@ using System;
 
 namespace kontirdotnet
 {
-    // az alaplista (kontirdataprovider.Alaplista) sorának mezői, amelyeket a lista akkpb-ként olvas
+    // Az alaplista (kontirdataprovider.Alaplista) sorának mezői, amelyeket a lista az akkpb tételből olvas.
+    // Nem az akkpb tábla oszlopai (mezők, nem tulajdonságok: az EF modellje nem ismeri, nem olvassa és nem írja őket).
     public partial class akkpb
     {
-        public string szallitoszam { get; set; }
-        public string szallitonev { get; set; }
-        public string rendelesszam { get; set; }
-        public string pennemprefix { get; set; }
-        public string fizetesimodpref { get; set; }
-        public string formula { get; set; }
-        public int rendelesfej { get; set; }
-        public DateTime? datumkpb { get; set; }
+        public string szallitoszam;
+        public string szallitonev;
+        public string rendelesszam;
+        public string pennemprefix;
+        public string fizetesimodpref;
+        public string formula;
+        public int rendelesfej;
+        public DateTime? datumkpb;
         // az oszlopok számértékei a lista oszlopszűrőihez (Listaparams.oszlopok), oszlopindex szerint
-        public double[] VALUES { get; set; }
+        public double[] VALUES;
     }
 }
