@@ -4,6 +4,7 @@ using Xunit;
 namespace kontirdotnet.Tests
 {
     // A könyvelő ablak (konyveles.konyvel) ablakon kívüli szabályai
+    [Collection("KontirNevToken")]
     public class KonyvelesTests
     {
         // Alapadatokfelkinal: a bruttóból az ÁFA = kerekít(bruttó * kulcs / (100 + kulcs)), forintban 0, devizában 2 tizedesre; a nettó a maradék

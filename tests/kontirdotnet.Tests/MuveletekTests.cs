@@ -6,6 +6,7 @@ using Xunit;
 namespace kontirdotnet.Tests
 {
     // 005 Műveletek (muvelettree): the rules under the operations that run without a database
+    [Collection("KontirNevToken")]
     public class MuveletekTests
     {
         static kontirdataprovider Provider()
