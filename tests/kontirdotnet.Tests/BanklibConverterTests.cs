@@ -79,6 +79,20 @@ namespace kontirdotnet.Tests
             Tetel(s.Ntry[0], 500m, CreditDebitCode.CRDT, new DateTime(2024, 1, 5), "ACME KFT", "11773016-11111111", "SZLA-12\\");
             Tetel(s.Ntry[1], 200.5m, CreditDebitCode.DBIT, new DateTime(2024, 1, 6), "BETA BT", "11600006-22222222", "DIJ\\");
 
+            // CIB txt (Cibtxt): a :61: típuskódja a tétel banki kódja
+            c = new banklibcommon();
+            Assert.True(c.statocamcib(Fajl("cib.txt",
+                ":20:CIB", ":25:10700024-12345678-51100005", ":28C:3/1", ":60F:D240101HUF1000,00",
+                ":61:2401050105D500,00NTRFNONREF", ":86:ACME KFT",
+                ":61:240106C200,50NCHG", ":86:szamlavezetesi dij",
+                ":62F:D240131HUF1299,50")));
+            s = Visszaolvas(c);
+            Assert.Equal(new[] { "CIB10700024-12345678-51100005", "3/1" }, new[] { c.cam.BkToCstmrStmt.GrpHdr.MsgId, s.Id });
+            Egyenleg(s, "10700024-12345678-51100005", "HUF", 1000m, new DateTime(2024, 1, 31), 1299.5m, new DateTime(2024, 1, 1), 500m, 200.5m);
+            Assert.Equal(new object[] { 500m, CreditDebitCode.CRDT, new DateTime(2024, 1, 5), "NTRF", 200.5m, CreditDebitCode.DBIT, new DateTime(2024, 1, 6), "NCHG" },
+                new object[] { s.Ntry[0].Amt.Value, s.Ntry[0].CdtDbtInd, s.Ntry[0].BookgDt.Item, s.Ntry[0].BkTxCd.Domn.Cd,
+                    s.Ntry[1].Amt.Value, s.Ntry[1].CdtDbtInd, s.Ntry[1].BookgDt.Item, s.Ntry[1].BkTxCd.Domn.Cd });
+
             // hibás összeg: a konverter saját catch-ága false-szal tér vissza; nem camt fájlt a DeSerialise nem olvas be
             Assert.False(new banklibcommon().statocamcibkiv(Fajl("rossz.sta", ":60F:C240101HUF1000,00", ":61:240105Cotszaz", ":62F:C240131HUF1000,00")));
             Assert.False(new banklibcommon().DeSerialise(Fajl("nemcamt.xml", "<Document><x/></Document>")));
