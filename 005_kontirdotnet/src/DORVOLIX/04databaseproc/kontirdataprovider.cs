@@ -157,7 +157,7 @@ namespace kontirdotnet
 					}
 					if (!qt.par.mindenfokonyviszam)
 					{
-						string sqlQuery = "WITH km_f0 AS\r\n(\r\nselect DISTINCT \n case when f01 like '%-%' THEN left(f01,CHARINDEX('-', f01) - 1) ELSE f01 END f01\r\nfrom dbo.konyveles \r\nwhere konyveles.konyveles_datum >= @P0\r\nand konyveles.konyveles_datum <= @P0 + '.12.31'\r\nand konyveles.idoszak_azonosito = @P1\r\nunion\r\nselect DISTINCT\n case when f01 like '%-%' THEN left(f01,CHARINDEX('-', f01) - 1) ELSE f01 END f01\r\nfrom dbo.konyveles \r\nwhere konyveles.konyveles_datum >= @P0\r\nand konyveles.konyveles_datum <= @P0 + '.12.31'\r\nand konyveles.idoszak_azonosito = @P1\r\n),km_f02 as (SELECT DISTINCT f01 FROM km_f0\r\nunion\r\nselect DISTINCT CONVERT(nvarchar(50),CASE WHEN CHARINDEX('-',keszlet,1)=0 THEN keszlet ELSE SUBSTRING(keszlet,1,CHARINDEX('-',keszlet,1)-1) END) as f01 from konyveles_auto_link.dbo.kardex_konyveles_auto_link)\r\nSELECT DISTINCT f01 FROM km_f02";
+						string sqlQuery = "select s25 from dbo.kontirsav where s05 <= @p0 and idoszak_azonosito = @p1\r\nunion\r\nselect s27 from dbo.kontirsav where s05 <= @p0 and idoszak_azonosito = @p1";
 						List<string> fok = (from x in qt._wkdc.Database.SqlQuery<string>(sqlQuery, new object[]
 						{
 							qt.par.datumig,

@@ -106,54 +106,29 @@ namespace kontirdotnet
 
       }
 
+        // a felhasználó (@kruserid) könyvelései (kontirsav.kruserid) az időszakban, főkönyvi számonként (tartozik s25 és követel s27 oldal):
+        // bizonylatok, partnerek száma, az első és utolsó tétel dátuma a @datumtol-@datumig tartományban, az időszak kezdete és vége,
+        // a tartományon kívüli és a tartománybeli tételek száma; a PDF 1-9. oszlopa
         a.sql = string.Empty;
-
-        string fd1 = "QRSTUVWXYZABCDEFGHIJKLMNOPqrstuvwxyzabcdefghijklmnop";
-        string fd2 = "UWXYZABCDEFGHIJKLMNOPQRSTuvwxyzabcdefghijklmnopqrst";
-        string fd3 = "ABCDEFGHIJQRSTUVWKLMNOPNXYZopqrstuvwxyzabcdefghijkl";
-
-        a.sql += fd1 + Environment.NewLine;
-        a.sql += fd1 + Environment.NewLine;
-        a.sql += fd1 + Environment.NewLine;
-        a.sql += fd1 + Environment.NewLine;
-        a.sql += fd1 + Environment.NewLine;
-        a.sql += fd1 + Environment.NewLine;
-        a.sql += fd1 + Environment.NewLine;
-        a.sql += fd1 + Environment.NewLine;
-        a.sql += fd1 + Environment.NewLine;
-        a.sql += fd1 + Environment.NewLine;
-        a.sql += fd2 + Environment.NewLine;
-        a.sql += fd3 + Environment.NewLine;
-        a.sql += fd2 + Environment.NewLine;
-        a.sql += fd2 + Environment.NewLine;
-        a.sql += fd2 + Environment.NewLine;
-        a.sql += fd2 + Environment.NewLine;
-        a.sql += fd2 + Environment.NewLine;
-        a.sql += fd2 + Environment.NewLine;
-        a.sql += fd2 + Environment.NewLine;
-        a.sql += fd2 + Environment.NewLine;
-        a.sql += fd2 + Environment.NewLine;
-        a.sql += fd2 + Environment.NewLine;
-        a.sql += fd2 + Environment.NewLine;
-        a.sql += fd2 + Environment.NewLine;
-        a.sql += fd2 + Environment.NewLine;
-        a.sql += fd2 + Environment.NewLine;
-        if (a.par.teteltipus == 0)
-        {
-        a.sql += fd1 + Environment.NewLine;
-        a.sql += fd1 + Environment.NewLine;
-        a.sql += fd1 + Environment.NewLine;
-        }
-        else
-        {
-        a.sql += fd2 + Environment.NewLine;
-        a.sql += fd3 + Environment.NewLine;
-        a.sql += fd1 + Environment.NewLine;
-        }
-        a.sql += fd1 + Environment.NewLine;
-        a.sql += fd1 + Environment.NewLine;
-        a.sql += fd1 + Environment.NewLine;
-        if (a.par.teteltipus == 1) a.sql = a.sql.Replace(fd3, fd2);
+        a.sql += "select x.szamla, count(distinct case when x.bent = 1 then x.bizonylatid end) as szla," + Environment.NewLine;
+        a.sql += "count(distinct case when x.bent = 1 and x.partnerid > 0 then x.partnerid end) as partner," + Environment.NewLine;
+        a.sql += "convert(nvarchar(10), min(case when x.bent = 1 then x.s05 end), 102) as tartomanykezdete," + Environment.NewLine;
+        a.sql += "convert(nvarchar(10), max(case when x.bent = 1 then x.s05 end), 102) as tartomanyvege," + Environment.NewLine;
+        a.sql += "convert(nvarchar(10), i.idoszak_kezdete, 102) as idoszakkezdete, convert(nvarchar(10), i.idoszak_vege, 102) as idoszakvege," + Environment.NewLine;
+        a.sql += "sum(1 - x.bent) as kivuli, sum(x.bent) as tetelszam" + Environment.NewLine;
+        a.sql += "from (select k.s25 as szamla, k.bizonylatid, k.partnerid, k.s05, k.vegleges, k.idoszak_azonosito," + Environment.NewLine;
+        a.sql += "case when k.s05 between @datumtol and @datumig then 1 else 0 end as bent" + Environment.NewLine;
+        a.sql += "from dbo.kontirsav k where k.idoszak_azonosito = @idoszak_azonosito and k.kruserid = @kruserid" + Environment.NewLine;
+        a.sql += "union all" + Environment.NewLine;
+        a.sql += "select k.s27, k.bizonylatid, k.partnerid, k.s05, k.vegleges, k.idoszak_azonosito," + Environment.NewLine;
+        a.sql += "case when k.s05 between @datumtol and @datumig then 1 else 0 end" + Environment.NewLine;
+        a.sql += "from dbo.kontirsav k where k.idoszak_azonosito = @idoszak_azonosito and k.kruserid = @kruserid) x" + Environment.NewLine;
+        a.sql += "inner join dbo.idoszak i on i.idoszak_azonosito = x.idoszak_azonosito" + Environment.NewLine;
+        a.sql += "where x.szamla is not null" + Environment.NewLine;
+        if (a.par.teteltipus == 1) a.sql += "and isnull(x.vegleges, 0) <> 0" + Environment.NewLine;
+        if (a.par.teteltipus == 2) a.sql += "and isnull(x.vegleges, 0) = 0" + Environment.NewLine;
+        a.sql += "group by x.szamla, i.idoszak_kezdete, i.idoszak_vege" + Environment.NewLine;
+        a.sql += "order by x.szamla" + Environment.NewLine;
 
         a.b1 = true;
         a.jx = a.par.userek.Count();
