@@ -93,11 +93,13 @@ namespace fSxStKlmqHyEdGRUYu
             { 76884, "select * from szamlatukor where idoszak_azonosito = {0} and " }, // from use
             { 77028, "---" }, // from use
             { 77038, "dev_raszam_" },
+            { 77424, "union all" }, // eszközlisták (kontir.sql)
             { 78236, "Egyenleg" }, // from use
             { 78256, "Lista" }, // from use
             { 78270, "select * from szamlatukor where idoszak_azonosito = {0} and " }, // from use
             { 78414, "order by f01" }, // from use
             { 78442, "penzeszkoz" }, // from use
+            { 87328, "from kontirsav" }, // eszközlisták (kontir.sql)
             { 96290, "listakod" }, // from use
             { 96310, "kruserid" }, // from use
             { 98642, ".pdf" }, // from use
@@ -129,6 +131,7 @@ namespace fSxStKlmqHyEdGRUYu
             { 128036, "BE" },
             { 128044, "KE" },
             { 128052, "KA" },
+            { 134412, "order by 1" }, // eszközlisták (kontir.sql)
             { 134438, "elojel" }, // from use
             { 134454, "ellsz" }, // from use
             { 136452, "SELECT:" },
@@ -153,15 +156,64 @@ namespace fSxStKlmqHyEdGRUYu
             { 157642, "/" }, // from use
             { 162036, "*" }, // from use
             { 168164, "Főkönyvi szám" }, // from use
+            { 169024, "and kontirsav.s60 <> 0" }, // eszközlisták (kontir.sql)
+            { 171804, "from kontirsav" }, // eszközlisták (kontir.sql)
+            { 173746, ", megszunes.megszunesnev" }, // eszközlisták (kontir.sql)
             { 176382, "Dátumig" }, // from use
+            { 179954, "order by " }, // eszközlisták (kontir.sql)
             { 194168, "bszam" }, // from use
             { 194182, "br" }, // from use
+            { 203296, "'130024,18;', '130030,18;'," }, // eszközlisták (kontir.sql)
             { 204622, "Dátumtól" }, // from use
             { 207226, "Deviza bevétel" }, // from use
             { 207258, "Kiadás" }, // from use
             { 207274, "Forint bevétel" }, // from use
             { 207306, "idoszakazon" }, // from use
             { 208008, "Nyitó" }, // from use
+            { 221258, "select eszkoz.*" }, // eszközlisták (kontir.sql)
+            { 221300, ", (select top 1 kontirsav.s05 from kontirsav where kontirsav.s90 = eszkoz.eszkkod" }, // eszközlisták (kontir.sql)
+            { 221452, "and kontirsav.programkod between 602 and 610 and kontirsav.s05 <= @datumig order by kontirsav.s05, kontirsav.kulcs) as megszunes" }, // eszközlisták (kontir.sql)
+            { 221664, "from eszkoz" }, // eszközlisták (kontir.sql)
+            { 221682, "from eszkoz" }, // eszközlisták (kontir.sql)
+            { 221934, "where 1 = 1" }, // eszközlisták (kontir.sql)
+            { 222016, "and eszkoz.eszkkod in (" }, // eszközlisták (kontir.sql)
+            { 222052, "select kiveszkoz.eszkkod from kiveszkoz where kiveszkoz.kruserid = @kruserid" }, // eszközlisták (kontir.sql)
+            { 222198, "and kiveszkoz.listakod = @listakod)" }, // eszközlisták (kontir.sql)
+            { 222384, "and eszkoz.eszkallapot = 1" }, // eszközlisták (kontir.sql)
+            { 222442, "eszkoz.eszkkod" }, // eszközlisták (kontir.sql)
+            { 222476, "eszkoz.eszknev" }, // eszközlisták (kontir.sql)
+            { 222510, "eszkoz.eszkleltariszam" }, // eszközlisták (kontir.sql)
+            { 222560, "select kontirsav.s05 as datum, kontirsav.s35 as bszam, kontirsav.s50 as megnevezes," }, // eszközlisták (kontir.sql)
+            { 222720, "case when kontirsav.s95 = '100001,18;'" }, // eszközlisták (kontir.sql)
+            { 222752, "then kontirsav.s60 else 0 end as brnov," }, // eszközlisták (kontir.sql)
+            { 222794, "case when kontirsav.s95 = '130000,18;'" }, // eszközlisták (kontir.sql)
+            { 222884, "then kontirsav.s60 else 0 end as brcsokk," }, // eszközlisták (kontir.sql)
+            { 222996, "case when kontirsav.s95 in ('130024,18;', '150722,18;') then kontirsav.s60 else 0 end as ecsnov," }, // eszközlisták (kontir.sql)
+            { 223106, "case when kontirsav.s95 in ('130030,18;', '150728,18;') then kontirsav.s60 else 0 end as ecscsokk" }, // eszközlisták (kontir.sql)
+            { 223236, "where kontirsav.s90 = @eszk" }, // eszközlisták (kontir.sql)
+            { 223290, "and kontirsav.s05 <= @datum2" }, // eszközlisták (kontir.sql)
+            { 223334, "and kontirsav.s95 in ('100001,18;', '130000,18;'," }, // eszközlisták (kontir.sql)
+            { 223434, "'150722,18;', '150728,18;')" }, // eszközlisták (kontir.sql)
+            { 223480, "cast(0 as decimal(19, 6)) as ecsnov," }, // eszközlisták (kontir.sql)
+            { 223510, "cast(0 as decimal(19, 6)) as ecscsokk" }, // eszközlisták (kontir.sql)
+            { 223542, "and kontirsav.s95 in ('100001,18;', '130000,18;')" }, // eszközlisták (kontir.sql)
+            { 223618, "select kontirsav.s05, kontirsav.s35, kontirsav.s50," }, // eszközlisták (kontir.sql)
+            { 223672, "cast(0 as decimal(19, 6)), cast(0 as decimal(19, 6))," }, // eszközlisták (kontir.sql)
+            { 223710, "case when kontirsav.s95 in ('130024,18;', '150722,18;')" }, // eszközlisták (kontir.sql)
+            { 223836, "then kontirsav.s60 * eszkoz.eszkecsat / nullif(eszkoz.eszkecsszt, 0)" }, // eszközlisták (kontir.sql)
+            { 223952, "else 0 end," }, // eszközlisták (kontir.sql)
+            { 224068, "case when kontirsav.s95 in ('130030,18;', '150728,18;')" }, // eszközlisták (kontir.sql)
+            { 224184, "then kontirsav.s60 * eszkoz.eszkecsat / nullif(eszkoz.eszkecsszt, 0)" }, // eszközlisták (kontir.sql)
+            { 224300, "else 0 end" }, // eszközlisták (kontir.sql)
+            { 224416, "from kontirsav" }, // eszközlisták (kontir.sql)
+            { 224532, "inner join eszkoz on eszkoz.eszkkod = kontirsav.s90" }, // eszközlisták (kontir.sql)
+            { 224648, "where kontirsav.s90 = @eszk" }, // eszközlisták (kontir.sql)
+            { 224764, "and kontirsav.s05 <= @datum2" }, // eszközlisták (kontir.sql)
+            { 224806, "and kontirsav.s95 in ('130024,18;', '130030,18;'," }, // eszközlisták (kontir.sql)
+            { 224834, "'150722,18;', '150728,18;')" }, // eszközlisták (kontir.sql)
+            { 224866, "and kontirsav.s60 <> 0" }, // eszközlisták (kontir.sql)
+            { 224914, "and isnull(eszkoz.eszkecsszt, 0) <> 0" }, // eszközlisták (kontir.sql)
+            { 224974, "and isnull(eszkoz.eszkecsat, 0) <> 0" }, // eszközlisták (kontir.sql)
             { 225052, "Br. növ" }, // from use
             { 225070, "Br. csökk" }, // from use
             { 225092, "Br.egyenleg" }, // from use
@@ -169,6 +221,27 @@ namespace fSxStKlmqHyEdGRUYu
             { 225138, "Écs. csökk" }, // from use
             { 225162, "Écs egyenleg" }, // from use
             { 225190, "Nettó érték" }, // from use
+            { 225216, "select eszkoz.*" }, // eszközlisták (kontir.sql)
+            { 225250, ", isnull(eszkoz.eszknyitobrutto, 0)" }, // eszközlisták (kontir.sql)
+            { 225302, "+ isnull((select sum(case" }, // eszközlisták (kontir.sql)
+            { 225338, "when kontirsav.s95 = '100001,18;' then kontirsav.s60" }, // eszközlisták (kontir.sql)
+            { 225374, "when kontirsav.s95 = '130000,18;' then -kontirsav.s60" }, // eszközlisták (kontir.sql)
+            { 225416, "else 0" }, // eszközlisták (kontir.sql)
+            { 225460, "end)" }, // eszközlisták (kontir.sql)
+            { 225644, "where kontirsav.s90 = eszkoz.eszkkod" }, // eszközlisták (kontir.sql)
+            { 225760, "and kontirsav.s05 <= @mddatum), 0)" }, // eszközlisták (kontir.sql)
+            { 225952, "as brutto" }, // eszközlisták (kontir.sql)
+            { 226032, ", isnull(eszkoz.eszknyitoecsszt, 0) + isnull((select sum(case when kontirsav.s95 in ('130024,18;', '150722,18;') then kontirsav.s60 when kontirsav.s95 in ('130030,18;', '150728,18;') then -kontirsav.s60 else 0 end)" }, // eszközlisták (kontir.sql)
+            { 226274, "as elszecs" }, // eszközlisták (kontir.sql)
+            { 226356, "from eszkoz" }, // eszközlisták (kontir.sql)
+            { 226408, "outer apply (select top 1 kontirsav.s45 as megszunesnev from kontirsav where kontirsav.s90 = eszkoz.eszkkod and kontirsav.programkod between 602 and 610 order by kontirsav.s05, kontirsav.kulcs) as megszunes" }, // eszközlisták (kontir.sql)
+            { 226436, "and eszkoz.eszkallapot = 1" }, // eszközlisták (kontir.sql)
+            { 226490, "select eszkoz.eszkkod from eszkoz where eszkoz.eszkecskezd <= @mddatum" }, // eszközlisták (kontir.sql)
+            { 226624, "and eszkoz.eszkkod not in (select kontirsav.s90 from kontirsav where kontirsav.s90 is not null" }, // eszközlisták (kontir.sql)
+            { 226762, "and kontirsav.programkod between 602 and 610 and kontirsav.s05 <= @mddatum))" }, // eszközlisták (kontir.sql)
+            { 226832, "eszkoz.eszkkod" }, // eszközlisták (kontir.sql)
+            { 226852, "eszkoz.eszknev" }, // eszközlisták (kontir.sql)
+            { 226872, "eszkoz.eszkleltariszam" }, // eszközlisták (kontir.sql)
             { 243408, "Határidő" }, // from use
             { 243430, "Előírt adó" }, // from use
             { 243456, "Teljesítés" }, // from use

@@ -66,60 +66,19 @@ namespace kontirdotnet
             string tss = string.Empty;
 
             tss += 
-            "SELECT "
-            + " LEFT(AF.NYILVAN, 1)   AS csoport "
-            + " ,eca.leltari AS ucsop "
-            + " , eca.azon "
-            + " , eca.enev "
-            + " , eca.brutto "
-            + " , el.devertek AS elszecs "
-            + " , el.bizonylatszam "
-            + " , el.bizonylatkelt "
-            + " , (SELECT nev FROM [dbo].[pusers] WHERE azon = el.userid) AS elkonyvelte "
-            + " FROM EGYSZTARTELESZK ESZ "
-            + " INNER JOIN EGYSZTARTSZAM eca ON ESZ.EGYSZTAZON = eca.AZON "
-            + " LEFT OUTER JOIN AFAKOD AF ON eca.ANALITIKA = AF.AFAKOD "
-            + " LEFT OUTER JOIN ESZSZAMOSIT ON ESZSZAMOSIT.EGYSZTARTAZON = eca.AZON AND ESZSZAMOSIT.HELYREALL=0 "
-            + " LEFT OUTER JOIN (SELECT di.PARTNERAZON, di.BIZONYLATAZON, di.EGYSZTARAZON, sum(di.DEVERTEK) AS DEVERTEK "
-            + " , b.BIZONYLATSZAM , b.BIZONYLATKELT, di.USERID "
-            + " FROM DEVIZAHONAP di "
-            + " INNER JOIN BIZONYLATFEJ b ON b.AZON = DI.BIZONYLATAZON AND B.BIZONYLATTIPUS = 28 "
-            + " WHERE di.EGYSZTARAZON IS NOT NULL AND di.BIZONYLATOSSZEG=1 AND b.BIZONYLATKELT<=@datumig "
-            + " GROUP BY di.PARTNERAZON, di.BIZONYLATAZON, di.EGYSZTARAZON, b.BIZONYLATKELT,b.BIZONYLATSZAM, di.USERID "
-            + " ) AS el ON ESZ.PARTNERID = el.PARTNERAZON AND ESZ.EGYSZTAZON = el.EGYSZTARAZON "
-            + " WHERE eca.AKTIV=0 AND ISNULL(ESZSZAMOSIT.DATUM,eca.BEKERULESDAT)<=@datumig ";
+            "select eszkoz.*, megszunes.megszunesnev "
+            + " , isnull(eszkoz.eszknyitobrutto, 0) + isnull((select sum(case when k.s95 = '100001,18;' then k.s60 when k.s95 = '130000,18;' then -k.s60 else 0 end) "
+            + "   from kontirsav k where k.s90 = eszkoz.eszkkod and k.s05 <= isnull(megszunes.datum, @datumig)), 0) as brutto "
+            + " , isnull(eszkoz.eszknyitoecsszt, 0) + isnull((select sum(case when k.s95 in ('130024,18;', '150722,18;') then k.s60 when k.s95 in ('130030,18;', '150728,18;') then -k.s60 else 0 end) "
+            + "   from kontirsav k where k.s90 = eszkoz.eszkkod and k.s05 <= isnull(megszunes.datum, @datumig)), 0) as elszecs "
+            + " from eszkoz "
+            + " outer apply (select top 1 k.s05 as datum, k.s45 as megszunesnev from kontirsav k "
+            + "   where k.s90 = eszkoz.eszkkod and k.programkod between 602 and 610 and k.s05 <= @datumig order by k.s05, k.kulcs) as megszunes "
+            + " where isnull(eszkoz.eszkallapot, 0) <> 1 and isnull(megszunes.datum, eszkoz.eszkecskezd) <= @datumig ";
             tss += System.Environment.NewLine;
-
-
-            tss += " UNION ALL ";
-            tss += System.Environment.NewLine;
-            tss += 
-            " SELECT  "
-            + " LEFT(AF.NYILVAN, 1) AS csoport "
-            + " ,eca.leltari AS ucsop "
-            + " , eca.azon "
-            + " , eca.nev AS enev "
-            + " , eca.ar1 AS brutto "
-            + " , ISNULL(ztar.szjell,0) AS elszecs "
-            + " , ztar.bizonylatszam "
-            + " , ztar.bizonylatkelt AS bizonylatkelt "
-            + " , (SELECT nev FROM [dbo].[pusers] WHERE azon = ztar.userid) AS elkonyvelte "
-            + " from EGYSZTARTELESZK ESZ " 
-            + " INNER JOIN EGYSZTARTSZAM eca ON ESZ.EGYSZTAZON = eca.AZON " 
-            + " LEFT OUTER JOIN AFAKOD AF ON eca.ANALITIKA = AF.AFAKOD "
-            + " LEFT OUTER JOIN (SELECT di.PARTNERAZON, di.BIZONYLATAZON, di.MARADVANY AS EGYSZTARAZON, di.MARADVANY AS arf, sum(di.DEVERTEK) AS DEVERTEK "
-            + " , b.BIZONYLATKELT, b.BIZONYLATSZAM, szak.jell AS szjell, di.USERID   "
-            + " FROM DEVIZAHONAP di "
-            + " INNER JOIN BIZONYLATFEJ b ON b.AZON = DI.BIZONYLATAZON AND B.BIZONYLATTIPUS = 16 "
-            + " LEFT OUTER JOIN SZAKFORG szak on szak.szak=di.MARADVANY AND szak.mezo=83 "
-            + " WHERE di.MARADVANY IS NOT NULL AND di.BIZONYLATOSSZEG=1 AND b.BIZONYLATKELT<=@datumig "
-            + " GROUP BY di.PARTNERAZON, di.BIZONYLATAZON, di.MARADVANY, di.MARADVANY, szak.jell, b.BIZONYLATKELT, b.BIZONYLATSZAM, di.USERID  ) "
-            + " AS ztar ON ESZ.PARTNERID = ztar.PARTNERAZON AND ESZ.EGYSZTAZON = CONVERT(nchar, ztar.EGYSZTARAZON)  "
-            + " WHERE eca.AKTIV=0 AND ISNULL(ESZSZAMOSIT.DATUM,eca.BEKERULESDAT)<=@datumig ";
-            tss += System.Environment.NewLine;
-            if (par.sorrend == 0) tss += "order by csoport,ucsop,azon " + System.Environment.NewLine;
-            if (par.sorrend == 1) tss += "order by azon " + System.Environment.NewLine;
-            if (par.sorrend == 2) tss += "order by enev " + System.Environment.NewLine;
+            if (par.sorrend == 0) tss += "order by eszkoz.eszkfoksz, eszkoz.eszkleltariszam, eszkoz.eszkkod " + System.Environment.NewLine;
+            if (par.sorrend == 1) tss += "order by eszkoz.eszkkod " + System.Environment.NewLine;
+            if (par.sorrend == 2) tss += "order by eszkoz.eszknev " + System.Environment.NewLine;
 
             return tss;
         }

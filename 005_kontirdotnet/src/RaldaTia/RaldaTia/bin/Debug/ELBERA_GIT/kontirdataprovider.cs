@@ -163,36 +163,21 @@ namespace kontirdotnet
         public String EszkozmegszuntListasqlosszeallit(Listaparams par)
         {
             String sqltxt = String.Empty;
-            sqltxt = "select " + Environment.NewLine;
-            sqltxt = sqltxt + " ko.veghatarozat, " + Environment.NewLine;
-            sqltxt = sqltxt + " ko.hatarozatseged, " + Environment.NewLine;
-            sqltxt = sqltxt + " ToMKE.azonosito as hu_mke_id, " + Environment.NewLine;
-            sqltxt = sqltxt + " ToMKe.motkod as hu_mke_kod, " + Environment.NewLine;
-            sqltxt = sqltxt + " ToMKe.megn as hu_mke_megn, " + Environment.NewLine;
-            sqltxt = sqltxt + " ko.kelt as kelt, " + Environment.NewLine;
-            sqltxt = sqltxt + " ko.txt4 as megnev, " + Environment.NewLine;
-            sqltxt = sqltxt + " tomb.tetelazon, " + Environment.NewLine;
-            sqltxt = sqltxt + " meg5.megn as megszunteteselszamakod, " + Environment.NewLine;
-            sqltxt = sqltxt + " meg5.megnev as megszunteteselszamanev, " + Environment.NewLine;
-            sqltxt = sqltxt + " eltsz.skod " + Environment.NewLine;
-            sqltxt = sqltxt + " from kontodokumentum ko with (nolock) " + Environment.NewLine;
-            sqltxt = sqltxt + " join elutalasitetel eti with (nolock) on ko.elutalasitetelekcimkeid = eti.cimkeid " + Environment.NewLine;
-            sqltxt = sqltxt + " join elutalasitetelek eltsz with (nolock) on eltsz.cimkeid = eti.ktid " + Environment.NewLine;
-            sqltxt = sqltxt + " join lastsztetel5 lte5 with (nolock) on lte5.ELUTALASITETELTIPUSCIMKEID = eti.ktid and lte5.ktipus = 5 " + Environment.NewLine;
-            sqltxt = sqltxt + " join megszamlaloitetelek meg5 with (nolock) on lte5.SZAMLATETELID = meg5.cimkeid " + Environment.NewLine;
-            sqltxt = sqltxt + " join tomb with (nolock) on ko.tombid = tomb.ID" + Environment.NewLine;
-            sqltxt = sqltxt + " join faneve fa with (nolock) on ko.hudokfa = fa.azon " + Environment.NewLine;
-            sqltxt = sqltxt + " join eltiroda eltt with (nolock) on ko.HUELTIRODA = eltt.azonosito " + Environment.NewLine;
-            sqltxt = sqltxt + " left join tomeg ToMKE with (nolock) on ToMKE.motkod = ko.hukod " + Environment.NewLine;
-            sqltxt = sqltxt + " join kotetelek kogon with (nolock) on ko.cimkeid = kogon.cimkeid and kogon.ktid in (acttetel10,acttetel3) " + Environment.NewLine;
-            sqltxt = sqltxt + " left join kotetelek kogonpasszto with (nolock) on kogon.cimkeid = kogonpasszto.cimkeid and kogonpasszto.ktid in (passztoasz) " + Environment.NewLine;
-            sqltxt = sqltxt + " where ko.mfra between @datumtol and @mddatum and kogonpasszto.ktsorsz is NULL   " + Environment.NewLine;
+            sqltxt = "select eszkoz.*, megszunes.megszunesnev, " + Environment.NewLine;
+            sqltxt = sqltxt + " isnull(eszkoz.eszknyitobrutto, 0) + isnull((select sum(case when k.s95 = '100001,18;' then k.s60 when k.s95 = '130000,18;' then -k.s60 else 0 end) " + Environment.NewLine;
+            sqltxt = sqltxt + "  from kontirsav k where k.s90 = eszkoz.eszkkod and k.s05 <= megszunes.datum), 0) as brutto, " + Environment.NewLine;
+            sqltxt = sqltxt + " isnull(eszkoz.eszknyitoecsszt, 0) + isnull((select sum(case when k.s95 in ('130024,18;', '150722,18;') then k.s60 when k.s95 in ('130030,18;', '150728,18;') then -k.s60 else 0 end) " + Environment.NewLine;
+            sqltxt = sqltxt + "  from kontirsav k where k.s90 = eszkoz.eszkkod and k.s05 <= megszunes.datum), 0) as elszecs " + Environment.NewLine;
+            sqltxt = sqltxt + " from eszkoz " + Environment.NewLine;
+            sqltxt = sqltxt + " cross apply (select top 1 k.s05 as datum, k.s45 as megszunesnev from kontirsav k " + Environment.NewLine;
+            sqltxt = sqltxt + "  where k.s90 = eszkoz.eszkkod and k.programkod between 602 and 610 order by k.s05, k.kulcs) as megszunes " + Environment.NewLine;
+            sqltxt = sqltxt + " where megszunes.datum between @datumtol and @mddatum " + Environment.NewLine;
             sqltxt = sqltxt + " order by " + Environment.NewLine;
-            if (par.sorrend == 0) sqltxt = sqltxt + " megizon,hu_mke_kod,atadas,elutazon " + Environment.NewLine;
-            if (par.sorrend == 1) sqltxt = sqltxt + " eltt.kod,hu_mke_kod,atadas,elutazon " + Environment.NewLine;
-            if (par.sorrend == 2) sqltxt = sqltxt + " ko.hukod,ReverseMegn,atadas,elutazon " + Environment.NewLine;
-            if (par.sorrend == 3) sqltxt = sqltxt + " rogzitesido" + Environment.NewLine;
-            if (par.sorrend == 4) sqltxt = sqltxt + " megizon " + Environment.NewLine;
+            if (par.sorrend == 0) sqltxt = sqltxt + " eszkoz.eszkkod " + Environment.NewLine;
+            if (par.sorrend == 1) sqltxt = sqltxt + " eszkoz.eszknev " + Environment.NewLine;
+            if (par.sorrend == 2) sqltxt = sqltxt + " eszkoz.eszkleltariszam " + Environment.NewLine;
+            if (par.sorrend == 3) sqltxt = sqltxt + " megszunes.datum, eszkoz.eszkkod " + Environment.NewLine;
+            if (par.sorrend == 4) sqltxt = sqltxt + " eszkoz.eszkfoksz, eszkoz.eszkkod " + Environment.NewLine;
 
             return sqltxt;
 
