@@ -217,7 +217,7 @@ namespace kontirdotnet
         {
             using (kontirdataEntities wkdc = new kontirdataEntities(ConnString))
             {
-                int db = wkdc.kontirsav.Where(x => x.idoszak_azonosito == iid && x.hivjell == "MARZA").Select(x => x.idoszak_azonosito).Count();
+                int db = wkdc.kontirsav.Where(x => x.idoszak_azonosito == iid && x.hivjell == "INT").Select(x => x.idoszak_azonosito).Count();
                 return db > 0;
             }
         }

@@ -57,7 +57,7 @@ namespace kontirdotnet
                     ks.valos = 1;
                     ks.konyvtip = 5;
                     ks.fiokkod = 1;
-                    ks.hivjell = "Zárás";
+                    ks.hivjell = "INZ";
                     ks.bizonylatid = nybiz.bizonylatid;
                     ks.kruserid = prgvar.Aktuseradat.kruserid;
                     ks.afabais = "n";
@@ -65,7 +65,7 @@ namespace kontirdotnet
                     string szamla = "";
                     string fszamlahiba = "";
                     bool cbaok = false;
-                    foreach (kontirsav lsav in _wkdc.kontirsav.Where(x => x.idoszak_azonosito == eiadat.idoszak_azonosito && x.hivjell == "Zárás" && (x.s25 == nyadat.zmsz || x.s27 == nyadat.zmsz)))
+                    foreach (kontirsav lsav in _wkdc.kontirsav.Where(x => x.idoszak_azonosito == eiadat.idoszak_azonosito && x.hivjell == "INT" && (x.s25 == nyadat.zmsz || x.s27 == nyadat.zmsz)))
                     {
                         if (lsav.s25 == nyadat.zmsz)
                         {

@@ -102,7 +102,7 @@ namespace kontirdotnet.muveletek
             List<szamlatukor> szamlak;
             using (kontirdataEntities kontextus = new kontirdataEntities(dbclient.ConnString))
             {
-                var kontirsavok = kontextus.kontirsav.Where(dsp => dsp.idoszak_azonosito == elozoidoszak.idoszak_azonosito && dsp.hivjell == "SZ" && (dsp.s25 == nyadat.zmsz || dsp.s27 == nyadat.zmsz));
+                var kontirsavok = kontextus.kontirsav.Where(dsp => dsp.idoszak_azonosito == elozoidoszak.idoszak_azonosito && dsp.hivjell == "INT" && (dsp.s25 == nyadat.zmsz || dsp.s27 == nyadat.zmsz));
                 foreach(kontirsav item in kontirsavok)
                 {
                     if (item.s25 == nyadat.zmsz)

@@ -17,7 +17,7 @@ namespace kontirdotnet
                         int bizid = 0;
                         _wwbrt = _wwkdc.Database.BeginTransaction();
 
-                        foreach (var kitem in from x in _wwkdc.kontirsav where x.idoszak_azonosito == iadat.idoszak_azonosito && x.hivjell == "SZSZ" select x)
+                        foreach (var kitem in from x in _wwkdc.kontirsav where x.idoszak_azonosito == iadat.idoszak_azonosito && x.hivjell == "INZ" select x)
                         {
                             bizid = kitem.bizonylatid;
                             _wwkdc.kontirsav.Remove(kitem);
