@@ -109,94 +109,11 @@ fokszamLike1 = Fokonyviszamok2like(vevoszamok,
 fokszamLike2 = Fokonyviszamok2like(vevoszamok,
                  fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(182956));
 }
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(212282) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(252222) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(252270) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(252288) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(252304) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(252408) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(252520) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(252670) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(56976) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(252694) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(252712) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(252898)
-       + fokszamLike1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(252922) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(253028) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(253220) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(253276) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(253352)
-       + fokszamLike1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(253474) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(253536) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(253710)
-       + fokszamLike2 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(253800) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(253864) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(253352)
-       + fokszamLike1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(254070) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(254142) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(253710)
-       + fokszamLike2 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(254326) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(254400) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(240578) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(254616) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(254678) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(254754) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(172054)
-       + fokszamLike1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(254970) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(56988)
-       + fokszamLike2 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(178726) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(254982) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(255064) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(252898)
-       + fokszamLike1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(255254) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(255342) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(244756) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(255358) +
-       System.Environment.NewLine;
-if (huf == 0)
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(255380) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(255468) +
-       System.Environment.NewLine;
-if (huf == 1)
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(255490) +
-       System.Environment.NewLine;
-sql += fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(250596) +
-       System.Environment.NewLine;
+sql += "select bsz, fksz, min(s05) dat, @tartozas * @elojel * sum(br) br, @tartozas * @elojel * sum(dbr) dbr, max(arfolyam) arfolyam, devrovnev from (" + System.Environment.NewLine;
+sql += "select isnull(nullif(s40, ''), s35) bsz, s25 fksz, s05, -s60 br, -isnull(devertek, 0) dbr, arfolyam, isnull(devrovnev, 'HUF') devrovnev from kontirsav where valos = @egy and partnerid = @partnerid and " + fokszamLike1 + System.Environment.NewLine;
+sql += "union all select isnull(nullif(s40, ''), s35), s27, s05, s60, isnull(devertek, 0), arfolyam, isnull(devrovnev, 'HUF') from kontirsav where valos = @egy and partnerid = @partnerid and " + fokszamLike2 + ") t" + System.Environment.NewLine;
+sql += "where (@ellsz = '' or bsz = @ellsz) and devrovnev " + (huf == 0 ? "=" : "<>") + " 'HUF'" + System.Environment.NewLine;
+sql += "group by bsz, fksz, devrovnev having sign(@elojel * sum(" + (huf == 0 ? "br" : "dbr") + ")) = @tartozas order by dat, bsz" + System.Environment.NewLine;
 return sql;
 }
 

@@ -154,6 +154,8 @@ namespace fSxStKlmqHyEdGRUYu
             { 162036, "*" }, // from use
             { 168164, "Főkönyvi szám" }, // from use
             { 176382, "Dátumig" }, // from use
+            { 182926, "kontirsav.s25" }, // from use (13 characters to 182956; Tartozassql likes it on the debit column)
+            { 182956, "kontirsav.s27" }, // from use
             { 194168, "bszam" }, // from use
             { 194182, "br" }, // from use
             { 204622, "Dátumtól" }, // from use
