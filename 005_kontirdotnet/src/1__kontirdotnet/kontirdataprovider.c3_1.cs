@@ -337,19 +337,16 @@ namespace kontirdotnet
       private string AfaAtvezetesSqlOsszeallit(Listaparams par, string altparam)
       {
          string q = string.Empty;
-         q = q + @"UPDATE fejle INNER JOIN listafmez ON fejle.snev1 = listafmez.fname_in SET fejle.srno = iif(fejle.srno = last(fejle.srno), last(listafmez.fname_out), fejle.srno)" + Environment.NewLine;
-         q = q + @"WHERE fejle.aktido = {0} AND fejle.tabl='kontirsav'" + Environment.NewLine;
-         string fok3 = strproc.FindStringParam(altparam, "FIZET_P", "") + "," + strproc.FindStringParam(altparam, "FIZET_P1", "") +
-                       "," + strproc.FindStringParam(altparam, "FIZET_P2", "") + "," + strproc.FindStringParam(altparam, "FIZET_P3", "");
-         fok3 = fok3.Replace("'", "''");
-         string fok31 = Fokonyviszamok2likeS27S27(fok3);
-         q = q + @" OR ((kontirsav.fokonyvszam) like '" + fok31 + "')" + Environment.NewLine;
-         q = q + @"UPDATE kontirsav LEFT JOIN szamtuk ON kontirsav.arfolyam = {0} AND kontirsav.idoszak_azonosito = {0}" + Environment.NewLine;
-         q = q + @"AND kontirsav.fokonyvszam = szamtuk.egyenleg WHERE (((szamtuk.fizet)<>0) )" + Environment.NewLine;
-         q = q + @"  AND kontirsav.fokonyvszam >= '" + (Convert.ToString(par.fokonyviszamtol) ?? "").Replace("'", "''") + "' AND szamtuk.mefo = {0}" + Environment.NewLine;
-         q = q + @"   AND kontirsav.s05 >= {0} AND kontirsav.s05 <= {0}" + Environment.NewLine;
-         q = q + @"  GROUP BY kontirsav.idoszak_azonosito, kontirsav.s05, kontirsav.s35, kontirsav.mbizosor, kontirsav.fiokkod, kontirsav.partnerid,szamtuk.mefo;"+ Environment.NewLine;
-
+         // a pénztár/bank tételek a vevő (par.vevok) vagy szállító számlákon, a kiegyenlített számla hivatkozásával (s40)
+         string[] kulcsok = par.vevok ? new[] { "kt_belf_vevo_fkszamok", "kt_eu_vevo_fkszamok", "kt_kulf_vevo_fkszamok" } : new[] { "kt_belf_szall_fkszamok", "kt_eu_szall_fkszamok", "kt_kulf_szall_fkszamok" };
+         string szamlak = string.Join(",", kulcsok.Select(x => strproc.FindStringParam(altparam, x, "")));
+         q = q + "select k.*, ltrim(rtrim(isnull(p.nev1, '') + ' ' + isnull(p.nev2, ''))) pnev, p.euadoszam, cast(isnull(k.s65, 0) as decimal(19, 6)) netto, cast(isnull(k.s60, 0) as decimal(19, 6)) brutto," + Environment.NewLine;
+         q = q + " cast(null as nvarchar(max)) veglegesdispl, cast(null as nvarchar(max)) konyvtipdispl, 0 bizonylatid_new, cast(0 as bit) fakell, cast(0 as smallint) srsz, cast(null as nvarchar(max)) tart, cast(null as nvarchar(max)) kov," + Environment.NewLine;
+         q = q + " cast(null as nvarchar(max)) jelleg, cast(null as nvarchar(max)) fvan, 0 fc, cast(null as nvarchar(max)) bizonylat_egyedi_azonosito, cast('19000101' as datetime2) deldat" + Environment.NewLine;
+         q = q + " from kontirsav k left join partner p on p.partnerid = k.partnerid" + Environment.NewLine;
+         q = q + " where k.konyvtip in (1, 2) and k.s05 >= {0} and k.s05 <= {1} and isnull(k.s40, '') <> ''" + Environment.NewLine;
+         q = q + " and (" + Fokonyviszamok2like(szamlak, "k.s25") + " or " + Fokonyviszamok2like(szamlak, "k.s27") + ")" + Environment.NewLine;
+         q = q + " order by k.s05, k.kulcs" + Environment.NewLine;
          return q;
       }
    }
