@@ -109,7 +109,7 @@ fokszamLike1 = Fokonyviszamok2like(vevoszamok,
 fokszamLike2 = Fokonyviszamok2like(vevoszamok,
                  fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(182956));
 }
-sql += "select bsz, fksz, min(s05) dat, @tartozas * @elojel * sum(br) br, @tartozas * @elojel * sum(dbr) dbr, max(arfolyam) arfolyam, devrovnev from (" + System.Environment.NewLine;
+sql += "select bsz, fksz, min(s05) dat, @tartozas * @elojel * sum(br) br, @tartozas * @elojel * sum(dbr) dbr, max(arfolyam) arfolyam, devrovnev, cast(0 as decimal(19, 6)) osszeg, cast(0 as bit) van, 0 srsz from (" + System.Environment.NewLine;
 sql += "select isnull(nullif(s40, ''), s35) bsz, s25 fksz, s05, -s60 br, -isnull(devertek, 0) dbr, arfolyam, isnull(devrovnev, 'HUF') devrovnev from kontirsav where valos = @egy and partnerid = @partnerid and " + fokszamLike1 + System.Environment.NewLine;
 sql += "union all select isnull(nullif(s40, ''), s35), s27, s05, s60, isnull(devertek, 0), arfolyam, isnull(devrovnev, 'HUF') from kontirsav where valos = @egy and partnerid = @partnerid and " + fokszamLike2 + ") t" + System.Environment.NewLine;
 sql += "where (@ellsz = '' or bsz = @ellsz) and devrovnev " + (huf == 0 ? "=" : "<>") + " 'HUF'" + System.Environment.NewLine;

@@ -24,7 +24,7 @@ namespace kontirdotnet
          for (int i = 0; i < tl.Count(); i++)
          {
             FifoAdat fa = tl[i];
-            if (fa.s20 == "7160" && (fa.programkod != 501 || (fa.programkod == 501 && fa.arfolyam != 0)))
+            if (fa.s20 == "K" && (fa.programkod != 501 || (fa.programkod == 501 && fa.arfolyam != 0)))
             {
                if (hozinkezdet <= 0)
                {
@@ -40,7 +40,7 @@ namespace kontirdotnet
                   sulyozottarfolyam = 0;
                }
             }
-            if (fa.s20 == "7160" && fa.programkod == 501)
+            if (fa.s20 == "K" && fa.programkod == 501)
             {
                if (fa.arfolyam == 0)
                {
@@ -61,7 +61,7 @@ namespace kontirdotnet
                   }
                }
             }
-            if (fa.s20 == "7154" && (fa.programkod == 500 || fa.arfolyam > 0))
+            if (fa.s20 == "T" && (fa.programkod == 500 || fa.arfolyam > 0))
             {
                hozinkezdet = strproc.mker((hozinkezdet - fa.devertek).GetValueOrDefault(), 2);
                if (hozinkezdet < 0)
@@ -72,7 +72,7 @@ namespace kontirdotnet
                   }
                }
             }
-            if (fa.s20 == "7154" && (fa.programkod != 500 && fa.arfolyam == 0))
+            if (fa.s20 == "T" && (fa.programkod != 500 && fa.arfolyam == 0))
             {
                hozinkezdet = strproc.mker(hozinkezdet - fa.devertek.GetValueOrDefault(), 2);
                if (hozinkezdet < 0)
@@ -186,7 +186,7 @@ namespace kontirdotnet
                         decimal reszlegesforint = 0;
                         foreach (FifoAdat fa in tal)
                         {
-                           if (fa.jelleg == "7160")
+                           if (fa.jelleg == "K")
                            {
                               hozinkezdetforint += strproc.mker(fa.devertek.GetValueOrDefault(), 2);
                               hozinkezdetbe += strproc.mker(fa.s60.GetValueOrDefault(), 0);
@@ -231,7 +231,7 @@ namespace kontirdotnet
                                     at.bizonylatid = ab.bizonylatid;
                                     at.kruserid = prgvar.Aktuseradat.kruserid;
                                     at.afabais = "Z";
-                                    at.s20 = "7154";
+                                    at.s20 = "T";
                                     at.hivjell = "";
                                     at.partnerid = 0;
                                     at.s60 = Math.Abs(reszlegesforint);

@@ -179,46 +179,14 @@ namespace kontirdotnet
         }
         #region privát que adatok
 
+        // egy deviza pénztár/bank számla (@p0) tételei FifoAdat oszlopokkal: K = bevétel (a számla a tartozik oldalon), T = kiadás
+        private const string FifoAdatsql = "select kulcs, cast(row_number() over (order by s05, kulcs) as int) sorrend, sorazonosito, s05, case when s25 = @p0 then 'K' else 'T' end sorrendjelleg, s20, case when s25 = @p0 then 'K' else 'T' end jelleg,"
+            + " devertek, arfolyam, s60, s35 S35, cast(row_number() over (partition by cast(s05 as date) order by kulcs) as int) naponbelul, programkod, s25, s27, s30, s55, devnetto, devafa from kontirsav";
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private List<FifoAdat> AdatokFifoadatListaba(kontirdataEntities _wkdc, int iid, string szamla, DateTime zdatum)
         {
-            string lekerdez = "";
-            lekerdez += " select top (1) kontirsav2.idoszak_azonosito as idoszak_azonosito, kontirsav2.s25 as szamla, kontirsav2.s35 as bizono, bizonylat.bizonylat_brutto as fbrutto, kontirsav2.s05 as konyvdatum, 0 as kell, kontirsav2.s20 as jelleg, ";
-            lekerdez += @" left(kontirsav1.s20,2) = 'dc' or left(kontirsav1.s20,2) = 'DC' as devcsat, bizonylat.devrovnev as deviza, 0 as kiegy, kontirsav2.s27 as szamlaellenszamla, ";
-            lekerdez += @" kontirsav2.s50 as megnevezes, kontirsav2.s60 as s60, 0 as devertek, 0 as deverteks, sof.s80 as sof80 ";
-            lekerdez += @" from kontirsav kontirsav1";
-            lekerdez += @" inner join  kontirsav kontirsav2 on  kontirsav1.bizonylatid = kontirsav2.bizonylatid and (SIGN(kontirsav1.s60) <> SIGN(kontirsav2.s60) or left(kontirsav1.s20,2) = 'bc' or left(kontirsav1.s20,2) = 'BC')";
-            lekerdez += @" left outer join bizonylat on kontirsav2.bizonylatid = bizonylat.bizonylatid";
-            lekerdez += @" left outer join soflag sof on sof.azon = kontirsav2.kontirsavid and sof.konyvtip = @p2";
-            lekerdez += @" where kontirsav1.sorsz_fej = kontirsav2.sorsz_fej and kontirsav1.s25 = @p0 and cast(kontirsav1.s05 as date) <= @p1";
-            lekerdez += @" UNION ALL ";
-            lekerdez += @" select top (1) kontirsav2.idoszak_azonosito as idoszak_azonosito, kontirsav2.s27 as szamla, kontirsav2.s35 as bizono, bizonylat.bizonylat_brutto as fbrutto, kontirsav2.s05 as konyvdatum, 0 as kell, kontirsav2.s20 as jelleg, ";
-            lekerdez += @" left(kontirsav1.s20,2) = 'dc' or left(kontirsav1.s20,2) = 'DC' as devcsat, bizonylat.devrovnev as deviza, 0 as kiegy, kontirsav2.s25 as szamlaellenszamla, ";
-            lekerdez += @" kontirsav2.s50 as megnevezes, kontirsav2.s60 as s60, 0 as devertek, 0 as deverteks, sof.s80 as sof80 ";
-            lekerdez += @" from kontirsav kontirsav1";
-            lekerdez += @" inner join  kontirsav kontirsav2 on  kontirsav1.bizonylatid = kontirsav2.bizonylatid and (SIGN(kontirsav1.s60) <> SIGN(kontirsav2.s60) or left(kontirsav1.s20,2) = 'bc' or left(kontirsav1.s20,2) = 'BC')";
-            lekerdez += @" left outer join bizonylat on kontirsav2.bizonylatid = bizonylat.bizonylatid";
-            lekerdez += @" left outer join soflag sof on sof.azon = kontirsav2.kontirsavid and sof.konyvtip = @p2 ";
-            lekerdez += @" where kontirsav1.sorsz_fej = kontirsav2.sorsz_fej and kontirsav1.s27 = @p0 and cast(kontirsav1.s05 as date) <= @p1";
-            lekerdez += @" UNION ALL";
-            lekerdez += @" select k.idoszak_azonosito as idoszak_azonosito, k.s25 as szamla, k.s35 as bizono, bizonylat.bizonylat_brutto as fbrutto,  k.s05 as konyvdatum, 1 as kell, k.s20 as jelleg,";
-            lekerdez += @" left(k.s20,2) = 'dc' or left(k.s20,2) = 'DC' as devcsat, bizonylat.devrovnev as deviza, 0 as kiegy, k.s27 as szamlaellenszamla, k.s50 as megnevezes, k.s60 as s60,";
-            lekerdez += @" case when left(k.s20,2) = 'dc' or left(k.s20,2) = 'DC' then devfiz.s60 - devfiz.s65 when left(k.s20,2) = 'bc' or left(k.s20,2) = 'BC' then k.s60 - k.s65 else 0 end as devertek,";
-            lekerdez += @" 0 as deverteks, 0 as sof80 ";
-            lekerdez += @" from kontirsav k";
-            lekerdez += @" cross apply (select top(1) dev.s60, dev.s65 from kontirsav dev where dev.sorsz_fej=k.sorsz_fej and(dev.s25 = @p0 or dev.s27=@p0) and left(dev.s20, 1) = '6') as devfiz";
-            lekerdez += @"  left outer join bizonylat on k.bizonylatid = bizonylat.bizonylatid";
-            lekerdez += @" where k.s25 = @p0 and cast(k.s05 as date) <= @p1 and left(k.s20,1) <> '6' and left(k.s20,2) <> 'QO' and left(k.s20,2) <> 'QQ'";
-            lekerdez += @" UNION ALL";
-            lekerdez += @" select k.idoszak_azonosito as idoszak_azonosito, k.s27 as szamla, k.s35 as bizono, bizonylat.bizonylat_brutto as fbrutto,  k.s05 as konyvdatum, 1 as kell, k.s20 as jelleg,";
-            lekerdez += @" left(k.s20,2) = 'dc' or left(k.s20,2) = 'DC' as devcsat, bizonylat.devrovnev as deviza, 0 as kiegy, k.s25 as szamlaellenszamla, k.s50 as megnevezes, k.s60 as s60,";
-            lekerdez += @" case when left(k.s20,2) = 'dc' or left(k.s20,2) = 'DC' then devfiz.s60 - devfiz.s65 when left(k.s20,2) = 'bc' or left(k.s20,2) = 'BC' then k.s60 - k.s65 else 0 end as devertek,";
-            lekerdez += @" 0 as deverteks, 0 as sof80 ";
-            lekerdez += @" from kontirsav k";
-            lekerdez += @" cross apply (select top(1) dev.s60, dev.s65 from kontirsav dev where dev.sorsz_fej=k.sorsz_fej and(dev.s25 = @p0 or dev.s27 =@p0) and left(dev.s20, 1) = '6') as devfiz";
-            lekerdez += @"  left outer join bizonylat on k.bizonylatid = bizonylat.bizonylatid";
-            lekerdez += @" where k.s27 = @p0 and cast(k.s05 as date) <= @p1 and left(k.s20, 1) <> '6'  and left(k.s20, 2) <> 'QO' and left(k.s20, 2) <> 'QQ'";
-            lekerdez += @" order by idoszak_azonosito, konyvdatum, bizono";
+            string lekerdez = FifoAdatsql + " where (s25 = @p0 or s27 = @p0) and cast(s05 as date) <= @p1 and idoszak_azonosito = @p2 order by s05, kulcs";
             List<FifoAdat> vissza = _wkdc.Database.SqlQuery<FifoAdat>(lekerdez, szamla, zdatum, iid).ToList();
             foreach (FifoAdat sor in vissza)
             {

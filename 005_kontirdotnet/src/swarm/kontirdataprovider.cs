@@ -9,161 +9,7 @@ namespace kontirdotnet
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private List<FifoAdat> AdatokArfolyamnyeresegListaba(kontirdataEntities _wkdc, int iid, string szamla, DateTime zdatum)
         {
-            string strsql = "";
-            strsql = strsql + "SELECT CAST(bizkapcs.ffizn AS integer) AS kulcs,";
-            strsql = strsql + "bizkapcs.devert AS devertek,";
-            strsql = strsql + "bizkapcs.atvetel AS atvetel,";
-            strsql = strsql + "bizkapcs.bankid AS bankid,";
-            strsql = strsql + "bizkapcs.zdatum AS s05,";
-            strsql = strsql + "CAST(NULL AS DATETIME) AS s05b,";
-            strsql = strsql + "CAST(NULL AS CHAR(1)) AS ut7,";
-            strsql = strsql + "CAST(NULL AS CHAR(12)) AS aazon2,";
-            strsql = strsql + "CAST(NULL AS CHAR(25)) AS ktip,";
-            strsql = strsql + "CAST(NULL AS DECIMAL(8,2)) AS grosz,";
-            strsql = strsql + "CAST(NULL AS DECIMAL(8,2)) AS rktszam,";
-            strsql = strsql + "CAST(NULL AS CHAR(50)) AS rossz,";
-            strsql = strsql + "CAST(NULL AS CHAR(1)) AS ar,";
-            strsql = strsql + "CAST(NULL AS CHAR(1)) AS atv,";
-            strsql = strsql + "CAST(NULL AS CHAR(3)) AS k39,";
-            strsql = strsql + "CAST(NULL AS INTEGER) AS karzon,";
-            strsql = strsql + "CAST(NULL AS INTEGER) AS bjazon,";
-            strsql = strsql + "CAST(NULL AS CHAR(2)) AS nyazon,";
-            strsql = strsql + "CAST('BKF' AS CHAR(3)) AS s01,";
-            strsql = strsql + "CAST(NULL AS CHAR(2)) AS ffunt,";
-            strsql = strsql + "CAST(bizonylat.bfejdat AS DATETIME) AS s13,";
-            strsql = strsql + "CAST(NULL AS CHAR(11)) AS s04,";
-            strsql = strsql + "bizonylat.databid AS sorazonosito,";
-            strsql = strsql + "bizkapcs.bfej AS szazon,";
-            strsql = strsql + "CAST(CASE WHEN bizkapcs.ffiz IN ('N','49','M9') OR bizkapcs.ffizn IN ('4',49,55,57,64,68,84,86,2) THEN 1 ELSE 0 END AS BIT) AS cash,";
-            strsql = strsql + "CAST(CASE WHEN bizkapcs.ffiz IN ('B','4A','MA') OR bizkapcs.ffizn IN ('6',65,66,69,82,83,96,67) THEN 1 ELSE 0 END AS BIT) AS bank,";
-            strsql = strsql + "CAST('N' AS CHAR(1)) AS x ,";
-            strsql = strsql + "(SELECT TOP(1) bizonylatid FROM bizonylat WHERE(bizkodszid = 3 OR bizkodszid = 12 OR bizkodszid = 26 OR bizkodszid = 28 OR bizkodszid = 77) AND bizonylatszam = @P3) AS bizonylatid,";
-            strsql = strsql + "CAST(0 AS INTEGER) AS rangsorsz,";
-            strsql = strsql + "CAST(CASE WHEN bizkapcs.ffiz IN ('N','49','M9') OR bizkapcs.ffizn IN ('4',49,55,57,64,68,84,86,2)  THEN 501 ELSE 700 END AS SMALLINT) AS programkod,";
-            strsql = strsql + "bizkapcs.bkod AS devrovnev,";
-            strsql = strsql + "bizkapcs.ffiz AS fokonyviszam,";
-            strsql = strsql + "CAST(NULL AS DECIMAL(12,2)) AS maradek,";
-            strsql = strsql + "CAST(NULL AS CHAR(1)) AS kivalasztott,";
-            strsql = strsql + "bizkapcs.bbrutto AS bbrutto,";
-            strsql = strsql + "bizkapcs.bkonyv AS bkonyv,";
-            strsql = strsql + "bizonylat.bfufo AS bfufo,";
-            strsql = strsql + "bizonylat.bkonyvel AS bkonyvel,";
-            strsql = strsql + "CAST(0 AS INTEGER) AS daratszam,";
-            strsql = strsql + "CAST(NULL AS CHAR(8)) AS szamchar,";
-            strsql = strsql + "bizkapcs.ossz1 AS ossz1,";
-            strsql = strsql + "CAST(NULL AS CHAR(50)) AS tr1soknev,";
-            strsql = strsql + "bizonylat.bfej AS bfej,";
-            strsql = strsql + "CAST(NULL AS INTEGER) AS szazon2,";
-            strsql = strsql + "CAST(NULL AS CHAR(6)) AS tranzakcioazon,";
-            strsql = strsql + "bizkapcs.arfolyam AS arfolyam,";
-            strsql = strsql + "CAST(NULL AS DATETIME) AS s05sz,";
-            strsql = strsql + "CAST(NULL AS CHAR(300)) AS bellrovid,";
-            strsql = strsql + "CAST(NULL AS DATETIME) AS iktdate,";
-            strsql = strsql + "CAST(NULL AS CHAR(50)) AS loghely,";
-            strsql = strsql + "CAST(NULL AS SMALLINT) AS prognap,";
-            strsql = strsql + "CAST(NULL AS CHAR(30)) AS bloszlop";
-            strsql = strsql + " FROM [NAV10DB].[dbo].[bizkapcs]";
-            strsql = strsql + " INNER JOIN [NAV10DB].[dbo].[bizonylat] ON [NAV10DB].[dbo].[bizonylat].kod = [NAV10DB].[dbo].[bizkapcs].bkod";
-            strsql = strsql + " WHERE bizonylat.[fokonyvikod] = @P1";
-            strsql = strsql + " AND bizonylat.[kontir] < convert(char(8), @P2, 112)";
-            strsql = strsql + " AND bizkapcs.bfajta1 <= 3";
-            strsql = strsql + " AND bizkapcs.devert > 0";
-            strsql = strsql + " AND bizkapcs.arfolyam <> 0";
-            strsql = strsql + " AND bizonylat.bizkodszid = @P4";
-            strsql = strsql + " AND (";
-            strsql = strsql + " (";
-            strsql = strsql + "SELECT COUNT (*)";
-            strsql = strsql + " FROM bizkapcs t";
-            strsql = strsql + " WHERE bizkapcs.[bkod] = t.[bkod]  AND t.ffiz='B'";
-            strsql = strsql + " ) <> 0";
-            strsql = strsql + " AND bizkapcs.ffiz IN (N'B', N'4A', N'MA')";
-            strsql = strsql + " OR (";
-            strsql = strsql + " (";
-            strsql = strsql + "SELECT COUNT (*)";
-            strsql = strsql + " FROM bizkapcs t";
-            strsql = strsql + " WHERE bizkapcs.[bkod] = t.[bkod]  AND t.ffiz='N'";
-            strsql = strsql + " ) <> 0";
-            strsql = strsql + " AND bizkapcs.ffiz IN (N'N', N'49', N'M9')";
-            strsql = strsql + ")";
-            strsql = strsql + " )";
-            strsql = strsql + " UNION";
-            strsql = strsql + " SELECT";
-            strsql = strsql + " CAST(bizkapcs.ffizh AS integer) AS kulcs,";
-            strsql = strsql + " bizkapcs.devert AS devertek,";
-            strsql = strsql + " bizkapcs.atvetel AS atvetel,";
-            strsql = strsql + " bizkapcs.bankid AS bankid,";
-            strsql = strsql + " bizkapcs.zdatum AS s05,";
-            strsql = strsql + " CAST(NULL AS DATETIME) AS s05b,";
-            strsql = strsql + " CAST(NULL AS CHAR(1)) AS ut7,";
-            strsql = strsql + " CAST(NULL AS CHAR(12)) AS aazon2,";
-            strsql = strsql + " CAST(NULL AS CHAR(25)) AS ktip,";
-            strsql = strsql + " CAST(NULL AS DECIMAL(8,2)) AS grosz,";
-            strsql = strsql + " CAST(NULL AS DECIMAL(8,2)) AS rktszam,";
-            strsql = strsql + " CAST(NULL AS CHAR(50)) AS rossz,";
-            strsql = strsql + " CAST(NULL AS CHAR(1)) AS ar,";
-            strsql = strsql + " CAST(NULL AS CHAR(1)) AS atv,";
-            strsql = strsql + " CAST(NULL AS CHAR(3)) AS k39,";
-            strsql = strsql + " CAST(NULL AS INTEGER) AS karzon,";
-            strsql = strsql + " CAST(NULL AS INTEGER) AS bjazon,";
-            strsql = strsql + " CAST(NULL AS CHAR(2)) AS nyazon,";
-            strsql = strsql + " CAST('BKF' AS CHAR(3)) AS s01,";
-            strsql = strsql + " CAST(NULL AS CHAR(2)) AS ffunt,";
-            strsql = strsql + " CAST(bizonylat.bfejdat AS DATETIME) AS s13,";
-            strsql = strsql + " CAST(NULL AS CHAR(11)) AS s04,";
-            strsql = strsql + " bizonylat.databid AS sorazonosito,";
-            strsql = strsql + " bizkapcs.bfej AS szazon,";
-            strsql = strsql + " CAST(CASE WHEN bizkapcs.ffiz IN ('N','49','M9') OR bizkapcs.ffizn IN ('4',49,55,57,64,68,84,86,2) THEN 1 ELSE 0 END AS BIT) AS cash,";
-            strsql = strsql + " CAST(CASE WHEN bizkapcs.ffiz IN ('B','4A','MA') OR bizkapcs.ffizn IN ('6',65,66,69,82,83,96,67) THEN 1 ELSE 0 END AS BIT) AS bank,";
-            strsql = strsql + " CAST('N' AS CHAR(1)) AS x,";
-            strsql = strsql + " (SELECT TOP(1) bizonylatid FROM bizonylat WHERE(bizkodszid = 3 OR bizkodszid = 12 OR bizkodszid = 26 OR bizkodszid = 28 OR bizkodszid = 77) AND bizonylatszam = @P3) AS bizonylatid,";
-            strsql = strsql + " CAST(0 AS INTEGER) AS rangsorsz,";
-            strsql = strsql + " CAST(CASE WHEN bizkapcs.ffiz IN ('N','49','M9') OR bizkapcs.ffizn IN ('4',49,55,57,64,68,84,86,2) THEN 501 ELSE 700 END AS SMALLINT) AS programkod,";
-            strsql = strsql + " bizkapcs.bkod AS devrovnev,";
-            strsql = strsql + " bizkapcs.ffizh AS fokonyviszam,";
-            strsql = strsql + " CAST(NULL AS DECIMAL(12,2)) AS maradek,";
-            strsql = strsql + " CAST(NULL AS CHAR(1)) AS kivalasztott,";
-            strsql = strsql + " bizkapcs.bbrutto AS bbrutto,";
-            strsql = strsql + " bizkapcs.bkonyv AS bkonyv,";
-            strsql = strsql + " bizonylat.bfufo AS bfufo,";
-            strsql = strsql + " bizonylat.bkonyvel AS bkonyvel,";
-            strsql = strsql + " CAST(0 AS INTEGER) AS daratszam,";
-            strsql = strsql + " CAST(NULL AS CHAR(8)) AS szamchar,";
-            strsql = strsql + " bizkapcs.ossz1 AS ossz1,";
-            strsql = strsql + " CAST(NULL AS CHAR(50)) AS tr1soknev,";
-            strsql = strsql + " bizonylat.bfej AS bfej,";
-            strsql = strsql + " CAST(NULL AS INTEGER) AS szazon2,";
-            strsql = strsql + " CAST(NULL AS CHAR(6)) AS tranzakcioazon,";
-            strsql = strsql + " bizkapcs.arfolyam AS arfolyam,";
-            strsql = strsql + " CAST(NULL AS DATETIME) AS s05sz,";
-            strsql = strsql + " CAST(NULL AS CHAR(300)) AS bellrovid,";
-            strsql = strsql + " CAST(NULL AS DATETIME) AS iktdate,";
-            strsql = strsql + " CAST(NULL AS CHAR(50)) AS loghely,";
-            strsql = strsql + " CAST(NULL AS SMALLINT) AS prognap,";
-            strsql = strsql + " CAST(NULL AS CHAR(30)) AS bloszlop";
-            strsql = strsql + " FROM [NAV10DB].[dbo].[bizkapcs]";
-            strsql = strsql + " INNER JOIN [NAV10DB].[dbo].[bizonylat] ON [NAV10DB].[dbo].[bizonylat].kod = [NAV10DB].[dbo].[bizkapcs].bkod";
-            strsql = strsql + " WHERE bizonylat.[fokonyvikod] = @P1";
-            strsql = strsql + " AND bizonylat.[kontir] < convert(char(8), @P2, 112)";
-            strsql = strsql + " AND bizkapcs.ffizh <> ''";
-            strsql = strsql + " AND  bizkapcs.enyossz1 <> 0";
-            strsql = strsql + " AND bizonylat.bizkodszid = @P4";
-            strsql = strsql + " AND bizkapcs.ossz1 = @P5";
-            strsql = strsql + " AND (";
-            strsql = strsql + " (";
-            strsql = strsql + "SELECT COUNT (*)";
-            strsql = strsql + " FROM bizkapcs t";
-            strsql = strsql + " WHERE bizkapcs.[bkod] = t.[bkod]  AND t.ffizh='B'";
-            strsql = strsql + " ) <> 0";
-            strsql = strsql + " AND bizkapcs.ffizh IN (N'B', N'4A', N'MA')";
-            strsql = strsql + " OR (";
-            strsql = strsql + " (";
-            strsql = strsql + "SELECT COUNT (*)";
-            strsql = strsql + " FROM bizkapcs t";
-            strsql = strsql + " WHERE bizkapcs.[bkod] = t.[bkod]  AND t.ffizn='N'";
-            strsql = strsql + " ) <> 0";
-            strsql = strsql + " AND  bizkapcs.ffiz IN (N'N', N'49', N'M9')";
-            strsql = strsql + "  )";
-            strsql = strsql + " )";
+            string strsql = FifoAdatsql + " where (s25 = @p0 or s27 = @p0) and cast(s05 as date) <= @p1 and idoszak_azonosito = @p2 order by s05, kulcs";
             List<FifoAdat> fifotl = _wkdc.Database.SqlQuery<FifoAdat>(strsql, szamla, zdatum, iid).ToList();
 
 
@@ -188,18 +34,18 @@ namespace kontirdotnet
             for (int darab = 0; darab < tl.Count(); darab++)
             {
                 FifoAdat f02 = tl[darab];
-                if (f02.s20 == "BKF" && f02.programkod == 501 && f02.arfolyam == 0)
+                if (f02.s20 == "K" && f02.programkod == 501 && f02.arfolyam == 0)
                 {
                     f02.arfolyam = KiadasArfolyam(tl, f02.sorazonosito ?? 0);
                     f02.kell = true;
                 }
-                if (f02.s20 == "BKB" && (f02.programkod == 500 || f02.arfolyam > 0))
+                if (f02.s20 == "T" && (f02.programkod == 500 || f02.arfolyam > 0))
                 {
                     atsz = f02.devertek ?? 0;
                     for (int darab2 = 0; darab2 <= darab; darab2++)
                     {
                         f01 = tl[darab2];
-                        if ((f01.s20 == "BKF") && (f01.devertek != 0) && (atsz != 0))
+                        if ((f01.s20 == "K") && (f01.devertek != 0) && (atsz != 0))
                         {
                             if (f01.devertek >= atsz)
                             {
@@ -221,7 +67,7 @@ namespace kontirdotnet
                             for (int darab2 = darab + 1; darab2 < tl.Count(); darab2++)
                             {
                                 f01 = tl[darab2];
-                                if ((f01.s20 == "BKF") && (f01.devertek != 0) && (atsz != 0))
+                                if ((f01.s20 == "K") && (f01.devertek != 0) && (atsz != 0))
                                 {
                                     if (f01.devertek >= atsz)
                                     {
@@ -240,7 +86,7 @@ namespace kontirdotnet
                     }
                 }
 
-                if (f02.s20 == "BKB" && f02.programkod != 500 && f02.arfolyam == 0)
+                if (f02.s20 == "T" && f02.programkod != 500 && f02.arfolyam == 0)
                 {
                     atsz = f02.devertek ?? 0;
                     darabold = f02.devertek ?? 0;
@@ -248,7 +94,7 @@ namespace kontirdotnet
                     for (int darab2 = 0; darab2 <= darab; darab2++)
                     {
                         f01 = tl[darab2];
-                        if ((f01.s20 == "BKF") && (f01.devertek != 0) && (atsz != 0))
+                        if ((f01.s20 == "K") && (f01.devertek != 0) && (atsz != 0))
                         {
                             if (f01.devertek >= atsz)
                             {
@@ -286,7 +132,7 @@ namespace kontirdotnet
                                 for (int darab2 = darab + 1; darab2 < tl.Count(); darab2++)
                                 {
                                     f01 = tl[darab2];
-                                    if ((f01.s20 == "BKF") && (f01.devertek != 0) && (atsz != 0))
+                                    if ((f01.s20 == "K") && (f01.devertek != 0) && (atsz != 0))
                                     {
                                         if (f01.devertek >= atsz)
                                         {

@@ -48,106 +48,8 @@ namespace kontirdotnet
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private List<FifoAdat> GetAllFifoAdatZarashoz(kontirdataEntities _wwkdc, string szamla, short iid)
         {
-            string sqlstr = string.Empty;
-            sqlstr +=
-            "SELECT O.SZAML AS Szamla, O.KNV_AZON_ " +
-            "AS KnvAzon, IIF(O.FIZM_AZON_ = 1, 1, 2) AS MuvStatusz, " +
-            "O.DATUM AS Datum, S.S60 AS Ertek, S.DEVRATE AS DevRate, " +
-            ",S.BIZONYLATID AS Bizonylatid " +
-            "FROM IDOSZAK INNER " +
-            "JOIN KONTIRSAV AS S ON S.IDOSZAK_AZONOSITO = IDOSZAK.AZON_ " +
-            ",M.IDOSZAK_AZONOSITO FROM IDOSZAK " +
-            "INNER JOIN MNYILV M ON M.IDOSZAK_AZONOSITO = IDOSZAK.AZON_ ";
-            sqlstr +=
-            " INNER " +
-            "JOIN OLDALI AS O ON O.KNV_AZON_ = M.KONYVEL_AZONOSITO " +
-            "WHERE (SELECT OSZLO_AZON_ FROM IDOSZAK WHERE AZON_ = "
-            + ") " + "= (SELECT OSZLO_AZON_ FROM IDOSZAK WHERE AZON_ = (SELECT IDOS_AZON_ " +
-            "FROM IDOSZAK WHERE AZON_ = "
-            + ") AND BEVKI_ = "
-            + "(SELECT BEVKI_ FROM IDOSZAK "
-            + "WHERE AZON_ = "; 
-            sqlstr +=
-            ")) AND O.SZAML = M.SZLASZ"
-            + "AND O.SZAML = N'";
-            sqlstr +=
-            @"' AND M.IDOSZAK_AZONOSITO = (SELECT IDOS_AZON_ FROM IDOSZAK"
-            + @" WHERE AZON_ = "
-            + @"(SELECT IDOS_AZON_ FROM IDOSZAK WHERE AZON_ = "
-            + @"(SELECT IDOS_AZON_ FROM IDOSZAK WHERE AZON_ = "
-            + @"(SELECT IDOS_AZON_ FROM IDOSZAK WHERE AZON_ = "
-            + @"(SELECT IDOS_AZON_ FROM IDOSZAK WHERE AZON_ = ";
-            sqlstr +=
-            @"(SELECT IIF(TNEV_ = N'EI', "
-            + @"(SELECT IDOS_AZON_ FROM IDOSZAK WHERE AZON_ = "
-            + @"(SELECT IIF( (SELECT BEVKI_ FROM IDOSZAK WHERE AZON_ = "
-            + ") BETWEEN 1 AND 11, " +
-            @"(SELECT AZON_ FROM IDOSZAK WHERE DATUM_='" + "'"
-            + ", " +
-            @"(SELECT IIF( (SELECT BEVKI_ FROM IDOSZAK WHERE AZON_ = "
-            + ") BETWEEN 1 AND 11, "
-            + @"(SELECT AZON_ FROM IDOSZAK WHERE DATUM_='" + "'"
-            + "))))))))))),S.UZLETAZONOSITO,IDOSZAK.EVTIP_) " +
-            "AS IDOSZAK INNER " +
-            "JOIN MNYILV ON MNYILV.IDOSZAK_AZONOSITO = "
-             + "IDOSZAK.AZON_ ";
-            sqlstr +=
-            "INNER " +
-            "JOIN OLDALI AS O ON O.KNV_AZON_ = MNYILV.KONYVEL_AZONOSITO " + 
-            "AND O.SZAML = MNYILV.SZLASZ" +
-            @"AND MNYILV.IDOSZAK_AZONOSITO = (SELECT IDOS_AZON_ FROM IDOSZAK" +
-            @" WHERE AZON_ = " +
-            @"(SELECT IDOS_AZON_ FROM IDOSZAK WHERE AZON_ = " +
-            @"(SELECT IDOS_AZON_ FROM IDOSZAK WHERE AZON_ = " +
-            @"(SELECT IDOS_AZON_ FROM IDOSZAK WHERE AZON_ = ";
-            sqlstr +=
-            @"(SELECT IIF(TNEV_ = N'EI', " +
-            @"(SELECT IDOS_AZON_ FROM IDOSZAK WHERE AZON_ = " +
-            @"(SELECT IIF( (SELECT BEVKI_ FROM IDOSZAK WHERE AZON_ = " +
-            ") BETWEEN 1 AND 11, " +
-            @"(SELECT AZON_ FROM IDOSZAK WHERE DATUM_='" + "'"
-            + ", " +
-            @"(SELECT IIF( (SELECT BEVKI_ FROM IDOSZAK WHERE AZON_ = " +
-            ") BETWEEN 1 AND 11, " +
-            @"(SELECT AZON_ FROM IDOSZAK WHERE DATUM_='" + "'" +
-            "))))))))))),S.UZLETAZONOSITO,IDOSZAK.EVTIP_)" +
-            " INNER JOIN " +
-            "SZALAMADAT ON SZALAMADAT.KTG9999S05 = " +
-            @"S.S05 AND SZALAMADAT.S19 = O.NEW_AZON AND " +
-            @"SZALAMADAT.KONYVEL_AZONOSITO = N'";
-            sqlstr +=
-            @"'  AND MUVELETFECSOAZON = 1 " +
-            @"LEFT OUTER JOIN " +
-            @"BIZONYLAT AS BIZONYLAT_1 ON BIZONYLAT_1.BIZONYLATID = " +
-            @"S.ARUFEJBIZONYLATID WHERE (IDOSZAK.EVTIP_ NOT IN ('05', '06', ''))";
-            sqlstr +=
-            @" AND (O.FIZM_AZON_ NOT IN (1, 2)) AND O.SZAML = N'" +
-            @"' ";
-            sqlstr +=
-            @"UNION SELECT O.SZAML AS Szamla, O.KNV_AZON_ AS KnvAzon, " +
-            @"IIF(O.FIZM_AZON_ = 1, 1, 2) AS MuvStatusz, BIZONYLAT_1.KELTDAT AS Datum, " +
-            @"O.DEVIZAERTEK AS Ertek, S.DEVRATE AS DevRate, " +
-            @"S.BIZONYLATID AS Bizonylatid FROM IDOSZAK INNER JOIN KONTIRSAV AS S ON " +
-            @"S.IDOSZAK_AZONOSITO = IDOSZAK.AZON_ ";
-            sqlstr +=
-            @"INNER JOIN OLDALI AS O ON O.KNV_AZON_ = S.KONYVELESIHELYAZON " +
-            @"AND O.SZAML = S.SZLASZ AND IDOSZAK.AZON_ = (SELECT IDOS_AZON_ FROM IDOSZAK " +
-            @"WHERE AZON_ = (SELECT IDOS_AZON_ FROM IDOSZAK WHERE AZON_ = " +
-            @"(SELECT IDOS_AZON_ FROM IDOSZAK WHERE AZON_ = " +
-            @"(SELECT IDOS_AZON_ FROM IDOSZAK WHERE AZON_ = ";
-            sqlstr +=
-            @"(SELECT IIF(TNEV_ = N'EI', (SELECT IDOS_AZON_ FROM IDOSZAK WHERE AZON_ = " +
-            @"(SELECT IIF((SELECT BEVKI_ FROM IDOSZAK WHERE AZON_ = " +
-            ") BETWEEN 1 AND 11, (SELECT AZON_ FROM IDOSZAK WHERE DATUM_='" + "'"
-            + ", (SELECT IIF((SELECT BEVKI_ FROM IDOSZAK WHERE AZON_ = " +
-            ") BETWEEN 1 AND 11, (SELECT AZON_ FROM IDOSZAK WHERE DATUM_='" + "')))))))))))) ";
-            sqlstr +=
-            @"AND (MUVELETFECSOAZON = 1) LEFT OUTER JOIN BIZONYLAT AS BIZONYLAT_1 " +
-            @"ON BIZONYLAT_1.BIZONYLATID = S.ARUFEJBIZONYLATID AND BIZONYLAT_1.ERVENYBONTAST < '3000-01-01' " +
-            @"AND O.DEVIZAERTEK >= 0 WHERE (IDOSZAK.EVTIP_ NOT IN ('05', '06', ''))";
-            sqlstr +=
-            @" AND (O.FIZM_AZON_ NOT IN (1, 2)) AND O.SZAML = N'" +
-            @"' ORDER BY Datum, Bizonylatid ";
+            // az időszak bevételei (K) a legújabbtól: a FIFO szerint ezekből áll a maradék egyenleg
+            string sqlstr = FifoAdatsql + " where s25 = @p0 and idoszak_azonosito = @p1 order by s05 desc, kulcs desc";
             return _wwkdc.Database.SqlQuery<FifoAdat>(sqlstr, szamla, iid).ToList();
         }
 
@@ -172,54 +74,8 @@ namespace kontirdotnet
             newsx.s25 = sax.s25;
             newsx.s27 = sax.s27;
 
-            string sqlstr =
-            "SELECT (ISNULL(SUM(ISNULL(-S.DEVERTEK, 0) * (SELECT DEVRATE FROM KONTIRSAV WHERE BIZONYLATID = S.BIZONYLATID AND UZLETAZONOSITO = 'IO')), 0)) AS s " +
-            ", IDOSZAK.AZON_ " +
-            ", IDOSZAK.NEV_ " +
-            ", IDOSZAK.KEZD_, IDOSZAK.VEG_ " +
-            ", IDOSZAK.NYITO_ LSX_, IDOSZAK.ZARO_ LSX2_, IDOSZAK.EVTIP_, IDOSZAK.UZLETKOD_ " +
-            "FROM IDOSZAK INNER " +
-            "JOIN KONTIRSAV AS S ON S.IDOSZAK_AZONOSITO = " +
-            "IDOSZAK.AZON_ INNER " +
-            "JOIN OLDALI AS O ON O.KNV_AZON_ = S.KONYVELESIHELYAZON " +
-            "AND O.SZAML = S.SZLASZ AND IDOSZAK.AZON_ = " +
-            "(SELECT IDOS_AZON_ FROM IDOSZAK " +
-            "WHERE AZON_ = (SELECT IDOS_AZON_ FROM IDOSZAK WHERE AZON_ = " +
-            "(SELECT IDOS_AZON_ FROM IDOSZAK WHERE AZON_ = ";
-            sqlstr +=
-            "(SELECT IDOS_AZON_ FROM IDOSZAK WHERE AZON_ = " +
-            "(SELECT IIF(TNEV_ = N'EI', (SELECT IDOS_AZON_ FROM IDOSZAK WHERE AZON_ = " +
-            "(SELECT IIF((SELECT BEVKI_ FROM IDOSZAK WHERE AZON_ = " +
-            ") BETWEEN 1 AND 11, (SELECT AZON_ FROM IDOSZAK WHERE DATUM_='" + "'"
-            + ", (SELECT IIF((SELECT BEVKI_ FROM IDOSZAK WHERE AZON_ = " +
-            ") BETWEEN 1 AND 11, (SELECT AZON_ FROM IDOSZAK WHERE DATUM_='" + "')))))))))))), ";
-            sqlstr +=
-            "S.UZLETAZONOSITO, IDOSZAK.EVTIP_) " +
-            "AS IDOSZAK INNER " +
-            "JOIN MNYILV ON MNYILV.IDOSZAK_AZONOSITO = " +
-            "IDOSZAK.AZON_ " +
-            "INNER JOIN OLDALI AS O ON O.KNV_AZON_ = MNYILV.KONYVEL_AZONOSITO " 
-            + "AND O.SZAML = MNYILV.SZLASZ " +
-            @"AND MNYILV.IDOSZAK_AZONOSITO = (SELECT IDOS_AZON_ FROM IDOSZAK WHERE AZON_ = " +
-            @"(SELECT IDOS_AZON_ FROM IDOSZAK WHERE AZON_ = " +
-            @"(SELECT IDOS_AZON_ FROM IDOSZAK WHERE AZON_ = ";
-            sqlstr +=
-            @"(SELECT IIF(TNEV_ = N'EI', (SELECT IDOS_AZON_ FROM IDOSZAK WHERE AZON_ = " +
-            @"(SELECT IIF( (SELECT BEVKI_ FROM IDOSZAK WHERE AZON_ = " +
-            @") BETWEEN 1 AND 11, (SELECT AZON_ FROM IDOSZAK WHERE DATUM_='" + "'"
-            + @", (SELECT IIF( (SELECT BEVKI_ FROM IDOSZAK WHERE AZON_ = " +
-            @") BETWEEN 1 AND 11, (SELECT AZON_ FROM IDOSZAK WHERE DATUM_='" + "'"
-            + @"))))))))))),S.UZLETAZONOSITO,IDOSZAK.EVTIP_)"; 
-            sqlstr +=
-            @" INNER JOIN SZALAMADAT ON SZALAMADAT.KTG9999S05 = S.S05 AND SZALAMADAT.S19 = O.NEW_AZON " +
-            @"AND SZALAMADAT.KONYVEL_AZONOSITO = N'";
-            sqlstr +=
-            @" AND MUVELETFECSOAZON = 1 LEFT OUTER JOIN BIZONYLAT AS BIZONYLAT_1 " +
-            @"ON BIZONYLAT_1.BIZONYLATID = S.ARUFEJBIZONYLATID WHERE (IDOSZAK.EVTIP_ NOT IN ('05', '06', ''))" +
-            @" AND (O.NEV = '" + "') ";
-            sqlstr +=
-            @" GROUP BY IDOSZAK.AZON_, IDOSZAK.NEV_, IDOSZAK.KEZD_, " +
-            @"IDOSZAK.VEG_, IDOSZAK.NYITO_, IDOSZAK.ZARO_, IDOSZAK.EVTIP_, IDOSZAK.UZLETKOD_ ";
+            // a számla deviza egyenlege az előző időszakban
+            string sqlstr = "select isnull(sum(case when s25 = @p0 then devertek else -devertek end), 0) from kontirsav where idoszak_azonosito = @p1 and (s25 = @p0 or s27 = @p0)";
             var dt = _wwkdc.Database.SqlQuery<decimal>(sqlstr, szamla, eiadat.idoszak_azonosito);
 
             decimal maramegy = 0;
