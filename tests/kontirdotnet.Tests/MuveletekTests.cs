@@ -32,16 +32,16 @@ namespace kontirdotnet.Tests
             Assert.Single(lista);
         }
 
-        // T003 FIFO: an outgoing foreign-currency item (BKB) takes its rate from the earliest receipts (BKF) first
+        // T003 FIFO: an outgoing foreign-currency item (T) takes its rate from the earliest receipts (K) first (jelleg as FifoAdatsql gives it)
         [Fact]
         public void Fifo_kiadas_arfolyama_a_korabbi_bevetelekbol()
         {
             var tl = new List<FifoAdat>
             {
-                new FifoAdat { s20 = "BKF", devertek = 100m, arfolyam = 300m, programkod = 0 },
-                new FifoAdat { s20 = "BKF", devertek = 100m, arfolyam = 320m, programkod = 0 },
-                new FifoAdat { s20 = "BKB", devertek = 150m, arfolyam = 0m, programkod = 0 },
-                new FifoAdat { s20 = "BKB", devertek = 80m, arfolyam = 0m, programkod = 0 },
+                new FifoAdat { s20 = "K", devertek = 100m, arfolyam = 300m, programkod = 0 },
+                new FifoAdat { s20 = "K", devertek = 100m, arfolyam = 320m, programkod = 0 },
+                new FifoAdat { s20 = "T", devertek = 150m, arfolyam = 0m, programkod = 0 },
+                new FifoAdat { s20 = "T", devertek = 80m, arfolyam = 0m, programkod = 0 },
             };
             object[] args = { null, tl, false, "EUR", string.Empty, "3841", 0 };
             typeof(kontirdataprovider).GetMethod("Fifoz", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Provider(), args);
@@ -55,6 +55,25 @@ namespace kontirdotnet.Tests
             Assert.Equal(0m, tl[1].devertek);
             Assert.Contains("3841", (string)args[4]);
             Assert.False(tl[3].kell);
+        }
+
+        // T003 weighted rate (Sulyoz, the Forintertek path when the period asks no FIFO): a payment (T) takes the average of the receipts (K) before it
+        [Fact]
+        public void Sulyozott_kiadas_arfolyama_a_bevetelek_atlaga()
+        {
+            var tl = new List<FifoAdat>
+            {
+                new FifoAdat { s20 = "K", devertek = 100m, arfolyam = 300m, programkod = 0 },
+                new FifoAdat { s20 = "K", devertek = 100m, arfolyam = 320m, programkod = 0 },
+                new FifoAdat { s20 = "T", devertek = 50m, arfolyam = 0m, programkod = 0 },
+            };
+            object[] args = { null, tl, false, "EUR", string.Empty, "3841", 0 };
+            typeof(kontirdataprovider).GetMethod("Sulyoz", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Provider(), args);
+
+            Assert.Equal(310m, tl[2].arfolyam);
+            Assert.True(tl[2].kell);
+            Assert.Equal((short)500, tl[2].programkod);
+            Assert.Equal(string.Empty, (string)args[4]);
         }
 
         // T008 OBR / T0083 Excel változók: the formulas go through the kontír evaluator with its period names
