@@ -297,11 +297,11 @@ namespace kontirdotnet
          {
             _wkdc.Database.Connection.Open();
             tr = _wkdc.Database.BeginTransaction();
-            string q = @"DELETE kontirsavr FROM kontirsavr kr INNER JOIN kontirsav k ON kr.osztottszam = k.kulcs
-               WHERE k.s35 ={0} AND k.idoszak_azonosito = {1} AND k.s85 >= {2};" + Environment.NewLine;
-            q = q + @"DELETE kontirsavr FROM kontirsavr kr INNER JOIN kontirsav k ON kr.kulcs = k.kulcs
-               WHERE k.s35 ={0} AND k.idoszak_azonosito = {1} AND k.s85 >= {2};" + Environment.NewLine;
-            q = q + @"DELETE kontirsav WHERE s35 ={0} AND idoszak_azonosito = {1} AND s85 >= {2}" + Environment.NewLine;
+            // Forintertek sorai: bizonylat és kontirsavr "számla/bizonylatid" számmal, s85 = s05 a megadott dátumig
+            string q = @"DELETE kontirsavr WHERE s35 LIKE {0} + '/%' AND idoszak_azonosito = {1} AND s85 <= {2};" + Environment.NewLine;
+            q = q + @"DELETE kontirsav WHERE s35 LIKE {0} + '/%' AND idoszak_azonosito = {1} AND s85 <= {2};" + Environment.NewLine;
+            q = q + @"DELETE b FROM bizonylat b WHERE b.bizonylat_szama LIKE {0} + '/%' AND b.bizonylat_datuma <= {2}
+               AND NOT EXISTS (SELECT 1 FROM kontirsav k WHERE k.bizonylatid = b.bizonylatid) AND NOT EXISTS (SELECT 1 FROM kontirsavr r WHERE r.bizonylatid = b.bizonylatid)" + Environment.NewLine;
             foreach (SzamlasszamKijelol item in szamok)
             {
                if (item.van)
