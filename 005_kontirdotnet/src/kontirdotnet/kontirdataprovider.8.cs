@@ -325,14 +325,14 @@ namespace kontirdotnet
 
             String sqlsor;
             sqlsor = string.Empty;
-            sqlsor = sqlsor + "/*NAPLO_SQL_01*/" + Environment.NewLine;
-            sqlsor = sqlsor + "/*NAPLO_SQL_02*/" + Environment.NewLine;
-            sqlsor = sqlsor + "/*NAPLO_SQL_03*/" + Environment.NewLine;
-            sqlsor = sqlsor + "/*NAPLO_SQL_04*/" + Environment.NewLine;
-            sqlsor = sqlsor + "/*NAPLO_SQL_05*/" + Environment.NewLine;
+            sqlsor = sqlsor + "select k.*, case when k.partnerid > 0 then ltrim(rtrim(isnull(p.nev1, N'') + N' ' + isnull(p.nev2, N''))) else k.s50 end as pnev, p.euadoszam, isnull(k.s65, 0) as netto, isnull(k.s60, 0) as brutto," + Environment.NewLine;
+            sqlsor = sqlsor + "cast(k.vegleges as nvarchar(10)) as veglegesdispl, cast(k.konyvtip as nvarchar(10)) as konyvtipdispl, k.bizonylatid as bizonylatid_new, cast(0 as bit) as fakell, cast(0 as smallint) as srsz," + Environment.NewLine;
+            sqlsor = sqlsor + "k.s25 as tart, k.s27 as kov, k.hivjell as jelleg, cast(null as nvarchar(10)) as fvan, 0 as fc, b.bizonylat_egyedi_azonosito, cast('19000101' as datetime2) as deldat" + Environment.NewLine;
+            sqlsor = sqlsor + "from dbo.kontirsav k inner join dbo.idoszak i on i.idoszak_azonosito = k.idoszak_azonosito left outer join dbo.partner p on p.partnerid = k.partnerid left outer join dbo.bizonylat b on b.bizonylatid = k.bizonylatid" + Environment.NewLine;
+            sqlsor = sqlsor + "where k.s05 >= @p0 and k.s05 <= @p1 and (k.rogzdat is null or k.rogzdat >= @p2)" + Environment.NewLine;
             if (!string.IsNullOrWhiteSpace(sqlkonyvtiplist))
             {
-                sqlsor = sqlsor + "/*NAPLO_SQL_06*/" + sqlkonyvtiplist + "/*NAPLO_SQL_07*/" + Environment.NewLine;
+                sqlsor = sqlsor + " and (k.konyvtip in (" + sqlkonyvtiplist + ") or k.hivjell = N'Zárás')" + Environment.NewLine;
             }
             else
             {
@@ -340,55 +340,55 @@ namespace kontirdotnet
                 {
                     if (par.nyitois && par.zarois)
                     {
-                        sqlsor += "/*NAPLO_SQL_08*/";
+                        sqlsor += " and k.hivjell = N'Zárás'";
                     }
                     else
                     {
                         if (par.nyitois)
                         {
-                            sqlsor = sqlsor + "/*NAPLO_SQL_09*/" + Environment.NewLine;
+                            sqlsor = sqlsor + " and k.hivjell = N'Zárás'" + Environment.NewLine;
                         }
                         if (par.zarois)
                         {
-                            sqlsor = sqlsor + "/*NAPLO_SQL_10*/" + Environment.NewLine;
+                            sqlsor = sqlsor + " and k.hivjell = N'Zárás'" + Environment.NewLine;
                         }
                     }
                 }
                 else
                 {
-                    sqlsor = sqlsor + "/*NAPLO_SQL_11*/" + Environment.NewLine;
+                    sqlsor = sqlsor + " and 1 = 0" + Environment.NewLine;
                 }
             }
-            if (par.fiokszur) sqlsor = sqlsor + "/*NAPLO_SQL_12*/" + par.fiok.ToString() + Environment.NewLine;
+            if (par.fiokszur) sqlsor = sqlsor + " and k.fiokkod = " + par.fiok.ToString() + Environment.NewLine;
             if (!par.nyitois || !par.zarois)
             {
-                sqlsor = sqlsor + "/*NAPLO_SQL_13*/" + Environment.NewLine;
+                sqlsor = sqlsor + " and not (" + Environment.NewLine;
                 if (!par.nyitois)
                 {
-                    sqlsor = sqlsor + "/*NAPLO_SQL_14*/" + Environment.NewLine;
-                    sqlsor = sqlsor + "/*NAPLO_SQL_15*/" + Environment.NewLine;
+                    sqlsor = sqlsor + "(isnull(k.hivjell, N'') = N'Zárás'" + Environment.NewLine;
+                    sqlsor = sqlsor + " and k.s05 <= i.idoszak_kezdete)" + Environment.NewLine;
                 }
                 if (!par.zarois)
                 {
-                    if (!par.nyitois) sqlsor = sqlsor + "/*NAPLO_SQL_16*/" + Environment.NewLine;
-                    sqlsor = sqlsor + "/*NAPLO_SQL_17*/" + Environment.NewLine;
+                    if (!par.nyitois) sqlsor = sqlsor + " or " + Environment.NewLine;
+                    sqlsor = sqlsor + "(isnull(k.hivjell, N'') = N'Zárás' and k.s05 > i.idoszak_kezdete)" + Environment.NewLine;
                 }
-                sqlsor = sqlsor + "/*NAPLO_SQL_18*/" + Environment.NewLine;
+                sqlsor = sqlsor + ")" + Environment.NewLine;
             }
-            sqlsor = sqlsor + "/*NAPLO_SQL_19*/" + Environment.NewLine;
-            sqlsor = sqlsor + "/*NAPLO_SQL_20*/" + Environment.NewLine;
-            sqlsor = sqlsor + "/*NAPLO_SQL_21*/" + sqlszoveg(par.fokonyviszamtol) + "/*NAPLO_SQL_22*/" + Environment.NewLine;
-            sqlsor = sqlsor + "/*NAPLO_SQL_23*/" + sqlszoveg(par.fokonyviszamig) + "/*NAPLO_SQL_24*/" + Environment.NewLine;
-            sqlsor = sqlsor + "/*NAPLO_SQL_25*/" + sqlszoveg(par.fokonyviszamtol) + "/*NAPLO_SQL_22*/" + Environment.NewLine;
-            sqlsor = sqlsor + "/*NAPLO_SQL_26*/" + sqlszoveg(par.fokonyviszamig) + "/*NAPLO_SQL_27*/" + Environment.NewLine;
-            sqlsor = sqlsor + "/*NAPLO_SQL_28*/" + sqlszoveg(par.fokonyviszamtol) + "/*NAPLO_SQL_22*/" + Environment.NewLine;
-            sqlsor = sqlsor + "/*NAPLO_SQL_29*/" + sqlszoveg(par.fokonyviszamig) + "/*NAPLO_SQL_30*/" + Environment.NewLine;
+            sqlsor = sqlsor + " and (" + Environment.NewLine;
+            sqlsor = sqlsor + "" + Environment.NewLine;
+            sqlsor = sqlsor + "(k.s25 >= N'" + sqlszoveg(par.fokonyviszamtol) + "'" + Environment.NewLine;
+            sqlsor = sqlsor + " and k.s25 <= N'" + sqlszoveg(par.fokonyviszamig) + "') or " + Environment.NewLine;
+            sqlsor = sqlsor + "(k.s27 >= N'" + sqlszoveg(par.fokonyviszamtol) + "'" + Environment.NewLine;
+            sqlsor = sqlsor + " and k.s27 <= N'" + sqlszoveg(par.fokonyviszamig) + "') or " + Environment.NewLine;
+            sqlsor = sqlsor + "(k.s30 >= N'" + sqlszoveg(par.fokonyviszamtol) + "'" + Environment.NewLine;
+            sqlsor = sqlsor + " and k.s30 <= N'" + sqlszoveg(par.fokonyviszamig) + "'))" + Environment.NewLine;
             if (par.teteltipus > 0)
             {
                 sqlsor = sqlsor + "/*NAPLO_SQL_31*/" + Environment.NewLine;
                 if (par.teteltipus == 2) sqlsor = sqlsor + "/*NAPLO_SQL_32*/" + Environment.NewLine;
             }
-            sqlsor = sqlsor + "/*NAPLO_SQL_33*/" + Environment.NewLine;
+            sqlsor = sqlsor + " order by k.s05, k.s35, k.kulcs" + Environment.NewLine;
             return sqlsor;
         }
         private static string sqlszoveg(string s)
