@@ -21,22 +21,22 @@ namespace kontirdotnet
             bool voltsz = false;
             using (kontirdataEntities ctx = new kontirdataEntities(prgvar.EFConnectionString))
             {
-                string iklike = Fokonyviszamok2like(par.fokonyviszamtol, par.figyelmeztetess25 ? "9" : "25");
-                string s = string.Empty;
-                s += ($"with folyo as(");
-                s += ($" SELECT DISTINCT targyhonap = FORMAT(targydat, 'yyyyMM')");
-                s += ($" FROM bizbizonylatfej where KT >= @datumtol and KT <= @datumig");
-                s += @" and left(fokonyvitetel, linelen) + '*' not like " + iklike + "";
-                s += ($" and Left(ISNULL((stornos),''),1)!='S'");
-                s += ($" and (f_bizosszes > 0 or bi_bizosszes > 0)");
-                s += ")";
-                s += ($" SELECT top 1 1 from folyo");
+                // nem véglegesített (vegleges 0) könyvelés a lista számláin (tartozik s25 vagy követel s27 oldalon) a dátumtartományban
+                string s = "select top 1 1 from dbo.kontirsav k where k.s05 >= @datumtol and k.s05 <= @datumig and isnull(k.vegleges, 0) = 0"
+                    + " and (" + Fokonyviszamok2like(par.fokonyviszamtol, "k.s25") + " or " + Fokonyviszamok2like(par.fokonyviszamtol, "k.s27") + ")";
                 voltsz = ctx.Database.SqlQuery<int>(s,
                     new SqlParameter("datumtol", par.datumtol),
                     new SqlParameter("datumig", par.datumig)).
                         FirstOrDefault() != 0;
             }
             return voltsz;
+        }
+
+        // a folyószámla tételei (kontirsav): a partner könyvelései a lista számláin; a számla oldala (vevőnél tartozik s25, szállítónál
+        // követel s27) az előírás (fajta 1, előjel +1), a másik oldal a kiegyenlítés (fajta 2, előjel -1); s40 a számla hivatkozása
+        private string Folyolistaoldal(Listaparams par)
+        {
+            return Fokonyviszamok2like(par.fokonyviszamtol, par.vevok ? "k.s25" : "k.s27");
         }
 
         /// <summary>
@@ -47,89 +47,28 @@ namespace kontirdotnet
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string Folyolistasqlmaster(Listaparams par)
         {
-            string tetelikl = Fokonyviszamok2like(par.fokonyviszamtol, "9");
-            string eiklike = Fokonyviszamok2like(par.fokonyviszamtol, "25");
-            string s = string.Empty;
-
-            s += "with folyo as (";
-            s += $"SELECT distinct targyhonap = FORMAT(targydat,'yyyyMM'), kelt = KT";
-            s += ", ikonyv";
-            s += $", fokonyviszam";
-            s += $", netto = isnull(Round(f_tetelosszes, 0), 0)";
-            s += $", afa = isnull(Round(f_afaossz, 0), 0)";
-            s += $", brutto  = isnull(Round(f_bizosszes, 0), 0)";
-            s += $", nettoeur = isnull(Round(bi_tetelosszes, 0), 0)";
-            s += $", afaeur = isnull(Round(bi_afaossz, 0), 0)";
-            s += $", bruttoeur = isnull(Round(bi_bizosszes, 0), 0)";
-            s += $", devnem";
-            s += ", case when left(fokonyvitetel, linelen) + '*' like " + tetelikl + " then 'ELSŐ' else 'ALATTI' end as n_ikonyv";
-            s += ", case when left(fokonyvitetel, linelen) + '*' like " + eiklike + " then 2 else 1 end as sorrend";
-            s += $", nagyker";
-            s += $", sorszam6";
-            s += ", partnerdb = partnerdb.ID"; // itt azért kell, hogy új nav azonosítóval dolgozó ügyfélnél is tudjunk ÁFA források szerint számolni minnden felületen
-            s += $", vtszam_   =  vtszam ";
-            s += ", case when left(fokonyvitetel, linelen) + '*' like " + tetelikl + " then cast('fej' as varchar(10)) else cast('tetel' as varchar(10)) end as fej";
-            s += ", case when left(fokonyvitetel, linelen) + '*' like " + eiklike + " then 1 else 0 end as szallitoecsak";
-            s += ", tetel = cast('tetel' as varchar(10))";
-            s += $", netto2 = isnull(Round(f_tetelosszes, 0), 0)";
-            s += $", brutto2 = isnull(Round(f_bizosszes, 0), 0)";
-            s += $" FROM bizbizonylatfej ";
-            s += $" LEFT JOIN partnerdb on partnerdb.azon = bizbizonylatfej.azon OR partnerdb.regiazon = bizbizonylatfej.azon";
-            s += $" where KT >= @datumtol and KT <= @datumig";
-            s += $" and Left(ISNULL((stornos),''),1) != 'S'";
-            s += $" and (f_bizosszes > 0 or bi_bizosszes > 0)";
-            s += " and (left(fokonyvitetel, linelen) + '*' like " + tetelikl + "";
-            s += " or left(fokonyvitetel, linelen) + '*' like " + eiklike + ")";
-            s += ") select *";
-            if (par.devvevoszallitoe == 2) s += " ,devvevoszallito = 3";
-            s += " from folyo";
-            s += " left join partnerdb on partnerdb.ID = folyo.partnerdb";
-            if (par.partnerek == (int)rkieropar.eltiltottak)
-            {
-                s += " where partnerdb.adoalanytipus = 9";
-            }
-
-            if (par.partnerek == (int)rkieropar.csterb3k)
-            {
-                s += " where partnerdb.adoalanytipus in (5)";
-            }
-
-            if (par.partnerek == (int)rkieropar.ettermek)
-            {
-                s += " where partnerdb.adoalanytipus = 4";
-            }
-            s += " order by partnerdb.ID, n_ikonyv desc";
-
-            if (par.devvevoszallitoe == 2)
-            {
-                if (par.teteltipus == 1) s += " ,sorrend, devvevoszallitoe, partnerdb "; // akkor értékesítéssel kezdjük meg a fej tételek nyomtatását,
-                if (par.teteltipus == 2) s += " ,sorrend, devvevoszallitoe, partnerdb "; // akkor értékesítéssel kezdjük meg a fej tételek nyomtatását,
-            }
-            if (par.devvevoszallitoe == 1)
-            {
-                if (par.teteltipus == 1) s += " ,sorrend, partnerdb, ikonyv desc ";
-                if (par.teteltipus == 2) s += " ,sorrend, partnerdb, ikonyv desc ";
-            }
-
-            switch (par.sorrend)
-            {
-                case (int)rksorrend.elsoalatti:
-                    s += ", sorszam ";
-                    break;
-                case (int)rksorrend.elsoalatti__p__devnem:
-                    s += ", sorszam, devnem ";
-                    break;
-                case (int)rksorrend.alatticsoport:
-                    s += ", ikonyv desc ";
-                    break;
-                case (int)rksorrend.alatticsoport__p__devnem:
-                    s += ", ikonyv desc, devnem ";
-                    break;
-                case (int)rksorrend.alatticsoport6:
-                    s += ", sorszam6 ";
-                    break;
-            }
-
+            // partnerenként és számlánként (s40) devizanemmel: egyenleg forintban és devizában, a partner adatai;
+            // @DevisoID 2: csak a devizás tételek; partnerek 1: a listához kijelöltek (kivpartner), 2: a partnercsoport (pcsop)
+            string s = "with f as (select k.partnerid, isnull(k.s40, N'') as s40, isnull(k.devrovnev, N'HUF') as dev, k.s05, k.s85,"
+                + " case when " + Folyolistaoldal(par) + " then 1 else -1 end as elojel, isnull(k.s60, 0) as s60, isnull(k.devertek, 0) as devertek"
+                + " from dbo.kontirsav k where k.partnerid > 0 and k.s05 >= @mettol and k.s05 <= @medig"
+                + " and (" + Fokonyviszamok2like(par.fokonyviszamtol, "k.s25") + " or " + Fokonyviszamok2like(par.fokonyviszamtol, "k.s27") + "))" + Environment.NewLine;
+            s += "select max(ltrim(rtrim(isnull(p.nev1, N'') + N' ' + isnull(p.nev2, N'')))) as nev, f.partnerid, f.s40, min(f.s05) as konyvdat, max(f.s85) as eskelt, f.dev,"
+                + " sum(f.s60 * f.elojel) as egyenleghuf, sum(f.devertek * f.elojel) as egyenlegdev, max(p.adoszam) as adoszam, max(p.euadoszam) as euadoszam,"
+                + " max(ltrim(rtrim(isnull(p.irsz, N'') + N' ' + isnull(p.telepules, N'') + N' ' + isnull(p.utca, N'') + N' ' + isnull(p.hazszam, N'')))) as cim,"
+                + " f.dev as devrovnev, max(p.bankszam) as bankszam" + Environment.NewLine;
+            s += "from f inner join dbo.partner p on p.partnerid = f.partnerid where (@DevisoID <> 2 or f.dev <> N'HUF')" + Environment.NewLine;
+            if (par.partnerek == 1) s += " and f.partnerid in (select kp.partnerid from dbo.kivpartner kp where kp.listakod = @ListaKod and kp.kruserid = @KrUserid)" + Environment.NewLine;
+            if (par.partnerek == 2) s += " and f.partnerid in (select pc.partnerid from dbo.pcsop pc where pc.pcstipid = @PrcspId)" + Environment.NewLine;
+            s += "group by f.partnerid, f.s40, f.dev" + Environment.NewLine;
+            // tételek: 1 a nyitott (nem nulla egyenlegű), 2 a rendezett számlák
+            if (par.teteltipus == 1) s += "having case when @DevisoID = 2 then sum(f.devertek * f.elojel) else sum(f.s60 * f.elojel) end <> 0" + Environment.NewLine;
+            if (par.teteltipus == 2) s += "having case when @DevisoID = 2 then sum(f.devertek * f.elojel) else sum(f.s60 * f.elojel) end = 0" + Environment.NewLine;
+            // sorrend: 0 partner és kelte, 1 partner és számla, 2 kelte, 3 esedékesség (a 0 és 1 partnerenként összesít)
+            if (par.sorrend == 0) s += "order by nev, f.partnerid, konyvdat, f.s40";
+            else if (par.sorrend == 1) s += "order by nev, f.partnerid, f.s40";
+            else if (par.sorrend == 2) s += "order by konyvdat, nev, f.s40";
+            else s += "order by eskelt, nev, f.s40";
             return s;
         }
 
@@ -141,51 +80,14 @@ namespace kontirdotnet
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string Folyolistasqldetail(Listaparams par)
         {
-            string tetelikl = Fokonyviszamok2like(par.fokonyviszamtol, "9");
-            string eiklike = Fokonyviszamok2like(par.fokonyviszamtol, "25");
-            string s = string.Empty;
-
-            if (par.osszevonas)
-            {
-                s += ($"with fej as (SELECT fokonyviszam");
-                s += ($", sorszam");
-                s += " from folyomaster)";
-            }
-            s = s + " -- tet" + Environment.NewLine;
-            s += " ";
-            if (par.osszevonas) s += ", tet as ("; else s += ";WITH tet as (";
-            s += " ";
-            s += $"     SELECT targyhonap = FORMAT(targydat,'yyyyMM')";
-            s += $"     , kelt = KT";
-            s += $"     , ikonyv ";
-            s += $"     , fokonyviszam";
-            s += $"     , devnem";
-            s += " ";
-            s += "     , case when left(fokonyvitetel, linelen) + '*' like " + tetelikl + " then 'ELSŐ' else 'ALATTI' end as n_ikonyv";
-            s += "     , case when left(fokonyvitetel, linelen) + '*' like " + eiklike + " then 2 else 1 end as sorrend";
-            s += $"     , netto = isnull(Round(f_tetelosszes,0),0)";
-            s += $"     , afa = isnull(Round(f_afaossz,0),0)";
-            s += $"     , brutto = isnull(Round(f_bizosszes,0),0)";
-            s += $"     , nettoeur = isnull(Round(bi_tetelosszes, 0), 0.0) ";
-            s += $"     , afaeur = isnull(Round(bi_afaossz,0),0)";
-            s += $"     , bruttoeur = isnull(Round(bi_bizosszes, 0), 0) ";
-            s += $"     , sorszam6";
-            s += $"         FROM bizbizonylatfej ";
-            s += $"         where KT >= @datumtol and KT <= @datumig";
-            s += " and (left(fokonyvitetel, linelen) + '*' like " + tetelikl + " ";
-            s += " or left(fokonyvitetel, linelen) + '*' like " + eiklike + ") ";
-            s += $"         and Left(ISNULL((stornos),''),1)!='S'";
-            s += $"         and (f_bizosszes > 0 or bi_bizosszes > 0)";
-            s += " ) select * ";
-            if (par.devvevoszallitoe == 2) s += " ,devvevoszallito = 3";
-            s = s + " from tet" + Environment.NewLine;
-            if (par.osszevonas)
-            {
-                s += $" union all";
-                s += $" select top 0 * from tet";
-            }
-            s += " order by 1";
-
+            // egy számla (@szlevkod) tételei a partnernél (@partnerid) a devizanemben (@dev): előbb az előírás, aztán a kiegyenlítések
+            string s = "select isnull(k.konyvtip, cast(0 as smallint)) as konyvtip, k.s40, k.s05, k.afadat, k.s85, k.s45,"
+                + " case when " + Folyolistaoldal(par) + " then 1 else 2 end as fajta, case when " + Folyolistaoldal(par) + " then 1 else -1 end as elojel,"
+                + " k.s60, k.s55, k.devertek, k.sorszam, b.bizonylat_egyedi_azonosito, isnull(k.devrovnev, N'HUF') as devrovnev" + Environment.NewLine;
+            s += "from dbo.kontirsav k left outer join dbo.bizonylat b on b.bizonylatid = k.bizonylatid" + Environment.NewLine;
+            s += "where k.partnerid = @partnerid and isnull(k.s40, N'') = @szlevkod and isnull(k.devrovnev, N'HUF') = @dev and k.s05 >= @datumtol and k.s05 <= @datumig"
+                + " and (" + Fokonyviszamok2like(par.fokonyviszamtol, "k.s25") + " or " + Fokonyviszamok2like(par.fokonyviszamtol, "k.s27") + ")" + Environment.NewLine;
+            s += "order by fajta, k.s05, k.kulcs";
             return s;
         }
     }
