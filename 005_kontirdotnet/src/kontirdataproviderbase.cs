@@ -276,109 +276,38 @@ namespace kontirdotnet
         #endregion
         #region Afaanal
 
+        // az áfás tételek (kontirsav, s30 az áfa számla; s60 bruttó, s65 nettó alap, s70 áfa, s55 kulcs) a teljesítés (afadat) szerint
+        // @date1-@date2 között a lista számláin: vevőnél a tartozik (s25), szállítónál a követel (s27) oldal +, a másik oldal (sztornó) -
+        private string afaanaloldal(Listaparams par, bool szamlaoldal)
+        {
+            return Fokonyviszamok2like(par.fokonyviszamtol, (par.vevok == szamlaoldal) ? "k.s25" : "k.s27");
+        }
+
+        private const string afaanalpartnernev = "case when k.partnerid > 0 then ltrim(rtrim(isnull(p.nev1, N'') + N' ' + isnull(p.nev2, N''))) else k.s50 end";
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string afaanalListasqlosszeallit(Listaparams par)
         {
-            string f1 = Sqlszovegliteral(Fokonyviszamok2like(par.fokonyviszamtol, "akt"));
-
-            string listasor = string.Empty;
-            listasor = listasor + "SELECT " + Environment.NewLine;
-            listasor = listasor + "kontir.bizszam, " + Environment.NewLine;
-            listasor = listasor + "kontir.afaalap1, " + Environment.NewLine;
-            listasor = listasor + "kontir.afaalap2, " + Environment.NewLine;
-            listasor = listasor + "kontir.afaalap3, " + Environment.NewLine;
-            listasor = listasor + "kontir.devalaptotal, " + Environment.NewLine;
-            listasor = listasor + "kontir.forintalap, " + Environment.NewLine;
-            listasor = listasor + "kontir.afakod1, " + Environment.NewLine;
-            listasor = listasor + "kontir.afakod2, " + Environment.NewLine;
-            listasor = listasor + "kontir.afakod3, " + Environment.NewLine;
-            listasor = listasor + "kontir.afaertek1, " + Environment.NewLine;
-            listasor = listasor + "kontir.afaertek2, " + Environment.NewLine;
-            listasor = listasor + "kontir.afaertek3, " + Environment.NewLine;
-            listasor = listasor + "kontir.konyvsz, " + Environment.NewLine;
-            listasor = listasor + "kontir.teldat, " + Environment.NewLine;
-            listasor = listasor + "kontir.bizdat, " + Environment.NewLine;
-            listasor = listasor + "kontir.penznem, " + Environment.NewLine;
-            listasor = listasor + "kontir.belszov," + Environment.NewLine;
-            listasor = listasor + "kontir.mko," + Environment.NewLine;
-            listasor = listasor + "kontir.konto," + Environment.NewLine;
-            listasor = listasor + "kontir.dbkredit," + Environment.NewLine;
-            listasor = listasor + "kontir.devosszeg, " + Environment.NewLine;
-            listasor = listasor + "kontir.azonosito," + Environment.NewLine;
-            listasor = listasor + "kontir.devizanem," + Environment.NewLine;
-            listasor = listasor + "kontir.foko, " + Environment.NewLine;
-            listasor = listasor + "kontir.Fokonyv.fmegnev, " + Environment.NewLine;
-            listasor = listasor + "kontir.Fokonyv.jelfej, " + Environment.NewLine;
-            listasor = listasor + "kontir.vizsgalatszam + '/' + kontir.divizon AS Expr1 " + Environment.NewLine;
-            listasor = listasor + "FROM kontir INNER JOIN " + Environment.NewLine;
-            listasor = listasor + "kontir.Fokonyv ON kontir.foko = kontir.Fokonyv.fokonyvszam AND kontir.foko LIKE '" + f1 + "' " + Environment.NewLine;
-            listasor = listasor + "WHERE (tellato.dbo.kontir.teldat >= @teldatumtol)" + Environment.NewLine;
-            if (!par.beszerzes) listasor = listasor + "  AND vizsgalatszam <> '(bevételeimhez + beszerzéseimhez)'" + Environment.NewLine;
-            listasor = listasor + "  AND (tellato.dbo.kontir.teldat <= @teldatumig)" + Environment.NewLine;
-            listasor = listasor + "  AND (tellato.dbo.kontir.afakod1 in ('ANK','ARK','NKF','RKF','NFN','RFN','TMN','TMR'))" + Environment.NewLine;
-            if (par.teteltipus == 0)
-            {
-                listasor = listasor + "  AND (tellato.dbo.fokonyv.tetel = 'K') " + Environment.NewLine;
-            }
-            if (par.teteltipus == 1)
-            {
-                listasor = listasor + "  AND (tellato.dbo.fokonyv.tetel = 'T') " + Environment.NewLine;
-            }
-            if (par.sorrend == 0) listasor = listasor + "ORDER BY teldat,bizszam " + Environment.NewLine;
-            if (par.sorrend == 1) listasor = listasor + "ORDER BY bizszam " + Environment.NewLine;
-            if (par.sorrend == 2) listasor = listasor + "ORDER BY vizsgalatszam ASC,teldat ASC,fokonyv.listasorrend,konyvsz ASC" + Environment.NewLine;
+            string listasor = "select cast(isnull(k.fiokkod, 0) as nvarchar(10)) as kkod, " + afaanalpartnernev + " as nev, p.fizmodtip as fizmod, isnull(k.konyvtip, cast(0 as smallint)) as konyvtip," + Environment.NewLine;
+            listasor += "k.s05, convert(nvarchar(10), b.bizonylat_datuma, 23) as s10, convert(nvarchar(10), k.s85, 23) as s30, k.s35, k.s30 as s36, k.s45, isnull(k.s55, 0) as s55, isnull(k.s70, 0) as s70," + Environment.NewLine;
+            listasor += "0 as valap, isnull(k.devrovnev, N'HUF') as valtip, k.afadat, case when " + afaanaloldal(par, true) + " then 1 else -1 end as elojel, isnull(k.s65, 0) as alap, k.sorszam," + Environment.NewLine;
+            listasor += "b.bizonylat_egyedi_azonosito, k.s20 as bizonylat_tipus_kod, p.adoszam as adosz, k.afatipid, k.afagyujt, k.rogzdat, k.s25 as tartozik, k.s27 as kovetel" + Environment.NewLine;
+            listasor += "from dbo.kontirsav k left outer join dbo.partner p on p.partnerid = k.partnerid left outer join dbo.bizonylat b on b.bizonylatid = k.bizonylatid" + Environment.NewLine;
+            listasor += "where k.afadat >= @date1 and k.afadat <= @date2 and k.s30 <> N'' and (" + afaanaloldal(par, true) + " or " + afaanaloldal(par, false) + ")" + Environment.NewLine;
+            if (par.sorrend == 0) listasor += "order by k.afadat, k.s35, k.kulcs" + Environment.NewLine;
+            if (par.sorrend == 1) listasor += "order by nev, k.afadat, k.s35, k.kulcs" + Environment.NewLine;
             return listasor;
         }
+
+        // szállításban összesítés: a szállítók (számláik: fokonyviszamig) áfás számlái, teljesítésük (afadat) a szállítási időszakban, könyvelésük @datumig
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string afaanalListaSzallanalfosqlosszeallit(Listaparams par)
         {
-            string f1 = Sqlszovegliteral(Fokonyviszamok2like(par.fokonyviszamig, "321"));
-            string f2 = Sqlszovegliteral(Fokonyviszamok2like(par.fokonyviszamig, "324"));
-
-            string listasor = string.Empty;
-
-
-            listasor = listasor + "SELECT " + Environment.NewLine;
-            listasor = listasor + "kontir.bizszam, " + Environment.NewLine;
-            listasor = listasor + "kontir.teldat, " + Environment.NewLine;
-            listasor = listasor + "kontir.bizdat, " + Environment.NewLine;
-            listasor = listasor + "kontir.konyvsz, " + Environment.NewLine;
-            listasor = listasor + "kontir.foko, " + Environment.NewLine;
-            listasor = listasor + "kontir.Fokonyv.fmegnev, " + Environment.NewLine;
-            listasor = listasor + "kontir.vizsgalatszam," + Environment.NewLine;
-            listasor = listasor + "kontir.divizon AS vizszam " + Environment.NewLine;
-            listasor = listasor + "FROM kontir INNER JOIN kontir.Fokonyv ON kontir.foko = kontir.Fokonyv.fokonyvszam WHERE (" + Environment.NewLine;
-            listasor = listasor + "tellato.dbo.kontir.foko LIKE '" + f1 + "' OR " + Environment.NewLine;
-            listasor = listasor + "tellato.dbo.kontir.foko LIKE '" + f2 + "') " + Environment.NewLine;
-            listasor = listasor + "AND (kontir.divizon <> 'ALL') " + Environment.NewLine;
-            listasor = listasor + "AND (tellato.dbo.kontir.bizdat >= @bizdatumtol) " + Environment.NewLine;
-            listasor = listasor + "AND (tellato.dbo.kontir.bizdat <= @bizdatumig) " + Environment.NewLine;
-            listasor = listasor + "UNION ALL " + Environment.NewLine;
-            listasor = listasor + "SELECT " + Environment.NewLine;
-            listasor = listasor + "kontir.bizszam, " + Environment.NewLine;
-            listasor = listasor + "kontir.teldat, " + Environment.NewLine;
-            listasor = listasor + "kontir.bizdat, " + Environment.NewLine;
-            listasor = listasor + "kontir.konyvsz, " + Environment.NewLine;
-            listasor = listasor + "kontir.foko, " + Environment.NewLine;
-            listasor = listasor + "kontir.Fokonyv.fmegnev, kontir.vizsgalatszam, kontir.divizon AS vizszam FROM kontir INNER JOIN kontir.Fokonyv ON kontir.foko = kontir.Fokonyv.fokonyvszam " + Environment.NewLine;
-            listasor = listasor + "WHERE (tellato.dbo.kontir.foko LIKE '" + f1 + "' " + Environment.NewLine;
-            listasor = listasor + "OR tellato.dbo.kontir.foko LIKE '" + f2 + "') " + Environment.NewLine;
-            listasor = listasor + "AND (kontir.divizon = 'ALL') " + Environment.NewLine;
-            listasor = listasor + "AND (tellato.dbo.kontir.bizdat >= @bizdatumtol) " + Environment.NewLine;
-            listasor = listasor + "AND (tellato.dbo.kontir.bizdat <= @bizdatumig) " + Environment.NewLine;
-            listasor = listasor + "ORDER BY vizsgalatszam ASC," + Environment.NewLine;
-            listasor = listasor + "teldat," + Environment.NewLine;
-            listasor = listasor + "bizdat," + Environment.NewLine;
-            listasor = listasor + "konyvsz " + Environment.NewLine;
-
+            string listasor = "select distinct k.partnerid, ltrim(rtrim(isnull(p.nev1, N'') + N' ' + isnull(p.nev2, N''))) as nev, p.adoszam, p.euadoszam," + Environment.NewLine;
+            listasor += "ltrim(rtrim(isnull(p.irsz, N'') + N' ' + isnull(p.telepules, N'') + N' ' + isnull(p.utca, N'') + N' ' + isnull(p.hazszam, N''))) as cim, isnull(k.s40, N'') as s40" + Environment.NewLine;
+            listasor += "from dbo.kontirsav k inner join dbo.partner p on p.partnerid = k.partnerid" + Environment.NewLine;
+            listasor += "where k.afadat >= @datumszallitoanaltol and k.afadat <= @datumszallitoanalig and k.s05 <= @datumig and k.s30 <> N'' and " + Fokonyviszamok2like(par.fokonyviszamig, "k.s27") + Environment.NewLine;
             return listasor;
-        }
-
-        private static string Sqlszovegliteral(string ertek)
-        {
-            if (ertek == null)
-                return null;
-            return ertek.Replace("'", "''");
         }
         #endregion
     }

@@ -10,103 +10,16 @@ namespace kontirdotnet
     public partial class kontirdataprovider
     {
 
+        // egy szállítói számla (@partnerid, @selbizonylatszama: s40) tételei @datumig: 1 az áfás számlasor (teljesítés, esedékesség, összegek;
+        // a követel oldalon +, sztornóként -), 2 a kiegyenlítés (dátum, könyvtípus; a tartozik oldalon +)
         public string afaanalListaSzallanalalsqlosszeallit(Listaparams par)
         {
-            string aig = Fokonyviszamok2like(par.fokonyviszamig, "32%");
-            string big = Fokonyviszamok2like(par.fokonyviszamig, "91%");
-            string sqlstr = string.Empty;
-            sqlstr += @"select 
-                    bs.s40,
-                    0 as fajta,   
-                    bs.s05,
-                    0 as konyvtip,
-                    bt.s05 as s85,  
-                    bt.s60 as s60,
-                    bt.s65 as s65,
-		            bt.s70 as s70,
-                    0 as s55 
-		        from btetelek bt 
-		        join bizonylatfej bf on bt.bizonylatfejid = bf.bizonylatfejid
-		        join bizonylatszallitasok bs on bf.bizonylatfejid = bs.bizonylatfejid
-		        join partnerek pa on bs.partnerid = pa.partnerid
-		        where 
-		        bs.s05>=@datumszallitoanaltol
-		        and bs.s05<=@datumszallitoanalig
-                and bf.s25<=@datumig
-				and pa.kibe = 2
-		        and bt.s10 like " + aig + System.Environment.NewLine;
-            sqlstr += @" Union ALL
-		        select 
-                    bs.s40,
-                    0 as fajta,   
-                    bs.s05,
-                    0 as konyvtip,
-                    bt.s05 as s85,
-                    bt.s60 as s60,
-                    bt.s65 as s65,
-		            0 as s70,
-                    bt.s55 as s55 
-		        from btetelek bt 
-		        join bizonylatfej bf on bt.bizonylatfejid = bf.bizonylatfejid
-		        join bizonylatszallitasok bs on bf.bizonylatfejid = bs.bizonylatfejid
-				join partnerek pa on bs.partnerid = pa.partnerid
-				join partnerek pb on pb.partnerid = bf.partnerid
-		        where bs.s05>=@datumszallitoanaltol
-		        and bs.s05<=@datumszallitoanalig
-                and bf.s25<=@datumig
-				and pa.kibe = 2
-                and pb.SzálFAanalitikában=1
-		        and bt.s25 like " + big + System.Environment.NewLine;
-            sqlstr += @" Union ALL
-				select 
-                    bs.s40,
-                    1 as fajta,   
-                    bs.s05,
-                    konyvtip=1,
-                    k.s45 as s85,
-                    k.s50 as s60,
-                    k.s87 as s65,
-		            0 as s70,
-                    0 as s55 
-				from 
-				konyvtargy k
-				join bizonylatszallitasok bs on k.s25 = bs.bizonylatfejid
-				join partnerek pa on bs.partnerid = pa.partnerid
-				where
-				s05>=@datumszallitoanaltol
-		        and s05<=@datumszallitoanalig
-                and s45<=@datumig
-				and pa.kibe = 2
-				and k.s212 like " + aig + System.Environment.NewLine;
-            sqlstr += @"Union ALL
-				select 
-                    bs.s40,
-                    1 as fajta,   
-                    bs.s05,
-                    konyvtip=2,
-                    k.s45 as s85,
-                    k.s50 as s60,
-                    k.s87 as s65,
-		            0 as s70,
-                    0 as s55 
-				from 
-				konyveltetelek k
-				join bizonylatszallitasok bs on k.s25 = bs.bizonylatfejid
-				join partnerek pa on bs.partnerid = pa.partnerid
-				where
-				s05>=@datumszallitoanaltol
-		        and s05<=@datumszallitoanalig
-                and s45<=@datumig
-				and pa.kibe = 2
-				and k.s212 like " + big + System.Environment.NewLine;
-            sqlstr += @" group by 
-                    bs.s40,
-                    s05,
-					bt.s05,
-					bt.s60,
-					bt.s65,
-					s70,
-					s55" + System.Environment.NewLine;
+            string t25 = Fokonyviszamok2like(par.fokonyviszamig, "k.s25");
+            string k27 = Fokonyviszamok2like(par.fokonyviszamig, "k.s27");
+            string sqlstr = "select isnull(k.s40, N'') as s40, case when k.s30 <> N'' then 1 else 2 end as fajta, case when k.s30 <> N'' then k.afadat else k.s05 end as s05, k.konyvtip, k.s85," + System.Environment.NewLine;
+            sqlstr += "case when (k.s30 <> N'' and " + k27 + ") or (isnull(k.s30, N'') = N'' and " + t25 + ") then 1 else -1 end as elojel, k.s55, k.s60, k.s65, k.s70" + System.Environment.NewLine;
+            sqlstr += "from dbo.kontirsav k where k.partnerid = @partnerid and isnull(k.s40, N'') = @selbizonylatszama and k.s05 <= @datumig and (" + t25 + " or " + k27 + ")" + System.Environment.NewLine;
+            sqlstr += "order by fajta, s05, k.kulcs" + System.Environment.NewLine;
             return sqlstr;
         }
 

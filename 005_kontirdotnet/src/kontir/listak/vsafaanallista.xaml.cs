@@ -30,7 +30,7 @@ namespace kontirdotnet.listak
 			//Partnercsoport
 			cb_csop.ItemsSource = dbclient.GetAllPartnercsoport();
 			cb_csop.IsEnabled = true;
-			cb_csop.DisplayMemberPath = "pcsoption";
+			cb_csop.DisplayMemberPath = "pcsnev";
 			cb_csop.SelectedIndex = (cb_csop.ItemsSource as List<pcsoptip>).Count() > 0 ? 0 : -1;
 			//idoszaknál 
 			datumtol.SelectedDate = prgvar.Aktidoszak.idoszak_kezdete;

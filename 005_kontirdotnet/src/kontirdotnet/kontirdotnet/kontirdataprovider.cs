@@ -419,33 +419,20 @@ namespace kontirdotnet
         }
         
 
+        // a vevők/szállítók áfás számlái (kontirsav, s30 az áfa számla) a teljesítés (afadat) szerint @mettol-@meddig között, partnerenként (valnev):
+        // vevőnél a tartozik (s25), szállítónál a követel (s27) oldal +, a másik -; partnerek 1: a listához kijelöltek (kivpartner), 2: a csoport (pcsop)
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string vsafaanallistasqlosszeallit(Listaparams par)
         {
-            string fokonyvek = Fokonyviszamok2like(par.fokonyviszamtol, "tfokonyv");
-
-            string sql = string.Empty;
-            sql += "select distinct s.kkod,s.nev,s.fizmod,s.konyvtip,s.s35,s.s36,s.s45,s.valap,s.valtip,s.s05,s.s10,s.s30,s.afadat,s.elojel,s.alap,s.s55,s.s70," + Environment.NewLine;
-            sql += "k.nev as kozpnev, b.* from {0} s" + Environment.NewLine;
-            sql += "left join " + ConstKozpontTablanev + " k on k.kod=s.kkod" + Environment.NewLine;
-            sql += "left join tbizonylattipus b on b.bizonylat_tipus_azonosito=s.s32" + Environment.NewLine;
-            sql += "inner join " + ConstTetelTablanev + " t on t.mikor=s.mikor" + Environment.NewLine;
-            sql += "inner join " + ConstNaploTablanev + " n on n.mikor=t.fmikor" + Environment.NewLine;
-            sql += "where n.torolt=0 " + Environment.NewLine;
-            sql += "and t.torolt=0 and t.kozpkod in ('0')" + Environment.NewLine;
-            sql += "and t.afanum={1} and t.deviza_azonosito={3}" + Environment.NewLine;
-            sql += "and t.fazonumtol='{4}' and t.fazonumig='{5}'" + Environment.NewLine;
-            sql += "and t.fevszam>={6} and t.fevszamig<={7}" + Environment.NewLine;
-            sql += "and n.idoszak_azonosito>={2} and n.idoszak_azonosito<={10}" + Environment.NewLine;
-            sql += "and n.balk={8} and n.szamlazas=0 and n.devizanem like @devizanem" + Environment.NewLine;
-            if (par.partnerek == Yesno.y) sql += "and s.nev like @p0" + Environment.NewLine;
-            if (par.partnerek == Yesno.n) sql += "and s.nev not like @p0" + Environment.NewLine;
-            if (par.partnerek == Yesno.b) sql += "and ( s.nev like @p0 or s.nev not like @p0 )" + Environment.NewLine;
-            sql += "and s.konyvtip in ({0})" + Environment.NewLine;
-            sql += "and (" + fokonyvek + ")" + Environment.NewLine;
-            sql += "and s.alap<>0" + Environment.NewLine;
-            sql += "and s.kapcs=0" + Environment.NewLine;
-
+            string oldal = Fokonyviszamok2like(par.fokonyviszamtol, par.vevok ? "k.s25" : "k.s27");
+            string nev = "case when k.partnerid > 0 then ltrim(rtrim(isnull(p.nev1, N'') + N' ' + isnull(p.nev2, N''))) else k.s50 end";
+            string sql = "select k.partnerid, " + nev + " as nev, " + nev + " as valnev, 0 as valap, p.adoszam as afano, cast(null as nvarchar(10)) as matr, k.afadat, k.s35," + Environment.NewLine;
+            sql += "case when " + oldal + " then 1 else -1 end as elojel, isnull(k.s60, 0) as ertek, isnull(k.s55, 0) as perc55, isnull(k.s65, 0) as alap, isnull(k.s55, 0) as s55, isnull(k.s70, 0) as s70" + Environment.NewLine;
+            sql += "from dbo.kontirsav k left outer join dbo.partner p on p.partnerid = k.partnerid" + Environment.NewLine;
+            sql += "where k.afadat >= @mettol and k.afadat <= @meddig and k.s30 <> N'' and (" + Fokonyviszamok2like(par.fokonyviszamtol, "k.s25") + " or " + Fokonyviszamok2like(par.fokonyviszamtol, "k.s27") + ")" + Environment.NewLine;
+            if (par.partnerek == 1) sql += "and k.partnerid in (select kp.partnerid from dbo.kivpartner kp where kp.listakod = @bf_kod and kp.kruserid = @user_id)" + Environment.NewLine;
+            if (par.partnerek == 2) sql += "and k.partnerid in (select pc.partnerid from dbo.pcsop pc where pc.pcstipid = @vevo)" + Environment.NewLine;
+            sql += "order by valnev, k.afadat, k.s35, k.kulcs";
             return sql;
         }
     }
