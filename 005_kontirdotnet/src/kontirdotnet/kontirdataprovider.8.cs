@@ -328,11 +328,11 @@ namespace kontirdotnet
             sqlsor = sqlsor + "select k.*, case when k.partnerid > 0 then ltrim(rtrim(isnull(p.nev1, N'') + N' ' + isnull(p.nev2, N''))) else k.s50 end as pnev, p.euadoszam, isnull(k.s65, 0) as netto, isnull(k.s60, 0) as brutto," + Environment.NewLine;
             sqlsor = sqlsor + "cast(k.vegleges as nvarchar(10)) as veglegesdispl, cast(k.konyvtip as nvarchar(10)) as konyvtipdispl, k.bizonylatid as bizonylatid_new, cast(0 as bit) as fakell, cast(0 as smallint) as srsz," + Environment.NewLine;
             sqlsor = sqlsor + "k.s25 as tart, k.s27 as kov, k.hivjell as jelleg, cast(null as nvarchar(10)) as fvan, 0 as fc, b.bizonylat_egyedi_azonosito, cast('19000101' as datetime2) as deldat" + Environment.NewLine;
-            sqlsor = sqlsor + "from dbo.kontirsav k inner join dbo.idoszak i on i.idoszak_azonosito = k.idoszak_azonosito left outer join dbo.partner p on p.partnerid = k.partnerid left outer join dbo.bizonylat b on b.bizonylatid = k.bizonylatid" + Environment.NewLine;
+            sqlsor = sqlsor + "from dbo.kontirsav k left outer join dbo.partner p on p.partnerid = k.partnerid left outer join dbo.bizonylat b on b.bizonylatid = k.bizonylatid" + Environment.NewLine;
             sqlsor = sqlsor + "where k.s05 >= @p0 and k.s05 <= @p1 and (k.rogzdat is null or k.rogzdat >= @p2)" + Environment.NewLine;
             if (!string.IsNullOrWhiteSpace(sqlkonyvtiplist))
             {
-                sqlsor = sqlsor + " and (k.konyvtip in (" + sqlkonyvtiplist + ") or k.hivjell = N'Zárás')" + Environment.NewLine;
+                sqlsor = sqlsor + " and (k.konyvtip in (" + sqlkonyvtiplist + ") or k.hivjell in (N'INZ', N'INT'))" + Environment.NewLine;
             }
             else
             {
@@ -340,17 +340,17 @@ namespace kontirdotnet
                 {
                     if (par.nyitois && par.zarois)
                     {
-                        sqlsor += " and k.hivjell = N'Zárás'";
+                        sqlsor += " and k.hivjell in (N'INZ', N'INT')";
                     }
                     else
                     {
                         if (par.nyitois)
                         {
-                            sqlsor = sqlsor + " and k.hivjell = N'Zárás'" + Environment.NewLine;
+                            sqlsor = sqlsor + " and k.hivjell = N'INZ'" + Environment.NewLine;
                         }
                         if (par.zarois)
                         {
-                            sqlsor = sqlsor + " and k.hivjell = N'Zárás'" + Environment.NewLine;
+                            sqlsor = sqlsor + " and k.hivjell = N'INT'" + Environment.NewLine;
                         }
                     }
                 }
@@ -365,13 +365,13 @@ namespace kontirdotnet
                 sqlsor = sqlsor + " and not (" + Environment.NewLine;
                 if (!par.nyitois)
                 {
-                    sqlsor = sqlsor + "(isnull(k.hivjell, N'') = N'Zárás'" + Environment.NewLine;
-                    sqlsor = sqlsor + " and k.s05 <= i.idoszak_kezdete)" + Environment.NewLine;
+                    sqlsor = sqlsor + "isnull(k.hivjell, N'') = N'INZ'" + Environment.NewLine;
+                    sqlsor = sqlsor + "" + Environment.NewLine;
                 }
                 if (!par.zarois)
                 {
                     if (!par.nyitois) sqlsor = sqlsor + " or " + Environment.NewLine;
-                    sqlsor = sqlsor + "(isnull(k.hivjell, N'') = N'Zárás' and k.s05 > i.idoszak_kezdete)" + Environment.NewLine;
+                    sqlsor = sqlsor + "isnull(k.hivjell, N'') = N'INT'" + Environment.NewLine;
                 }
                 sqlsor = sqlsor + ")" + Environment.NewLine;
             }
