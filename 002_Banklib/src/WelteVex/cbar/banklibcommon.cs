@@ -334,8 +334,8 @@ namespace banklib
                 bizonylatdisplay newb = new bizonylatdisplay();
                 strproc.CloneObject(kh.biz, newb);
                 newb.pnev = kh.fszam;
-                newb.netto = newb.devrovnev == prgvar.nemzeticim ? Convert.ToDecimal(newb.bizonylat_netto) : Convert.ToDecimal(newb.deviza_netto);
-                newb.brutto = newb.devrovnev == prgvar.nemzeticim ? Convert.ToDecimal(newb.bizonylat_brutto) : Convert.ToDecimal(newb.deviza_brutto);
+                newb.netto = newb.devrovnev == prgvar.Penznemhaza ? Convert.ToDecimal(newb.bizonylat_netto) : Convert.ToDecimal(newb.deviza_netto);
+                newb.brutto = newb.devrovnev == prgvar.Penznemhaza ? Convert.ToDecimal(newb.bizonylat_brutto) : Convert.ToDecimal(newb.deviza_brutto);
                 kd.Add(newb);
               }
             }
@@ -345,14 +345,14 @@ namespace banklib
           {
             case "bizonylatdatuma":
               #region sort
-              if (parx.asc) kd = kd.OrderBy(p => p.bizonylatdatum_strkonv).ToList();
-              else kd = kd.OrderByDescending(p => p.bizonylatdatum_strkonv).ToList();
+              if (parx.asc) kd = kd.OrderBy(p => p.bizonylat_datuma).ToList();
+              else kd = kd.OrderByDescending(p => p.bizonylat_datuma).ToList();
               #endregion
               break;
             case "bizonylatszeeszama":
               #region sort
-              if (parx.asc) kd = kd.OrderBy(p => p.bizonylatszeeszama_strkonv).ToList();
-              else kd = kd.OrderByDescending(p => p.bizonylatszeeszama_strkonv).ToList();
+              if (parx.asc) kd = kd.OrderBy(p => p.bizonylat_szama).ToList();
+              else kd = kd.OrderByDescending(p => p.bizonylat_szama).ToList();
               #endregion
               break;
             case "sfiokazon":
@@ -363,26 +363,26 @@ namespace banklib
               break;
             case "esedekessegkelte":
               #region sort
-              if (parx.asc) kd = kd.OrderBy(p => p.esedekessegkelte).ToList();
-              else kd = kd.OrderByDescending(p => p.esedekessegkelte).ToList();
+              if (parx.asc) kd = kd.OrderBy(p => p.esedekesseg_kelte).ToList();
+              else kd = kd.OrderByDescending(p => p.esedekesseg_kelte).ToList();
               #endregion
               break;
             case "dlejaratdat":
               #region sort
-              if (parx.asc) kd = kd.OrderBy(p => p.dlejarat).ToList();
-              else kd = kd.OrderByDescending(p => p.dlejarat).ToList();
+              if (parx.asc) kd = kd.OrderBy(p => p.esedekesseg_kelte).ToList();
+              else kd = kd.OrderByDescending(p => p.esedekesseg_kelte).ToList();
               #endregion
               break;
             case "fllejaratdat":
               #region sort
-              if (parx.asc) kd = kd.OrderBy(p => p.fllejarat).ToList();
-              else kd = kd.OrderByDescending(p => p.fllejarat).ToList();
+              if (parx.asc) kd = kd.OrderBy(p => p.esedekesseg_kelte).ToList();
+              else kd = kd.OrderByDescending(p => p.esedekesseg_kelte).ToList();
               #endregion
               break;
             case "vfossz":
               #region sort
-              if (parx.asc) kd = kd.OrderBy(p => p.vfossz).ToList();
-              else kd = kd.OrderByDescending(p => p.vfossz).ToList();
+              if (parx.asc) kd = kd.OrderBy(p => p.bizonylat_brutto).ToList();
+              else kd = kd.OrderByDescending(p => p.bizonylat_brutto).ToList();
               #endregion
               break;
             case "mwst1":
