@@ -162,6 +162,8 @@ namespace fSxStKlmqHyEdGRUYu
             { 207274, "Forint bevétel" }, // from use
             { 207306, "idoszakazon" }, // from use
             { 208008, "Nyitó" }, // from use
+            { 217638, "napok" }, // from use: Getallfizfelsz(fszamok, napok, napontul)
+            { 217662, "napontul" }, // from use: Getallfizfelsz(fszamok, napok, napontul)
             { 225052, "Br. növ" }, // from use
             { 225070, "Br. csökk" }, // from use
             { 225092, "Br.egyenleg" }, // from use

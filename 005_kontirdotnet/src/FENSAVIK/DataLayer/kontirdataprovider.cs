@@ -202,42 +202,21 @@ namespace kontirdotnet
             string ffkk_ki;
             string msql = string.Empty;
 
-            ffkk_be = Fokonyviszamok2like(fszamok, 119738.ForditasGetString());
-            ffkk_ki = Fokonyviszamok2like(fszamok, 119748.ForditasGetString());
-
-            msql = msql + 213672.ForditasGetString() + Environment.NewLine;
-            msql = msql + 213844.ForditasGetString() + Environment.NewLine;
-            msql = msql + 213990.ForditasGetString() + Environment.NewLine;
-            msql = msql + 70046.ForditasGetString() + Environment.NewLine;
-            msql = msql + 214120.ForditasGetString() + Environment.NewLine;
-            msql = msql + 189836.ForditasGetString() + Environment.NewLine;
-            msql = msql + 189856.ForditasGetString() + Environment.NewLine;
-            msql = msql + 190580.ForditasGetString() + ffkk_be + 189944.ForditasGetString() + Environment.NewLine;
-            msql = msql + 190580.ForditasGetString() + ffkk_ki + 214518.ForditasGetString() + Environment.NewLine;
-            msql = msql + 190126.ForditasGetString() + Environment.NewLine;
-            msql = msql + 190242.ForditasGetString() + Environment.NewLine;
-            msql = msql + 190034.ForditasGetString() + Environment.NewLine;
-            msql = msql + 189836.ForditasGetString() + Environment.NewLine;
-            msql = msql + 189856.ForditasGetString() + Environment.NewLine;
-            msql = msql + 190580.ForditasGetString() + ffkk_be + 190650.ForditasGetString() + Environment.NewLine;
-            msql = msql + 190580.ForditasGetString() + ffkk_ki + 190704.ForditasGetString() + Environment.NewLine;
-            msql = msql + 190760.ForditasGetString() + Environment.NewLine;
-            msql = msql + 191042.ForditasGetString() + Environment.NewLine;
-            msql = msql + 189856.ForditasGetString() + Environment.NewLine;
-            msql = msql + 191072.ForditasGetString() + Environment.NewLine;
-            msql = msql + 191234.ForditasGetString() + Environment.NewLine;
-            msql = msql + 191398.ForditasGetString() + Environment.NewLine;
-            msql = msql + 87328.ForditasGetString() + Environment.NewLine;
-            msql = msql + 133604.ForditasGetString() + Environment.NewLine;
-            msql = msql + 191500.ForditasGetString() + Environment.NewLine;
-            msql = msql + 172054.ForditasGetString() + ffkk_be + 169024.ForditasGetString() + Environment.NewLine;
-            msql = msql + 172070.ForditasGetString() + ffkk_ki + 172082.ForditasGetString() + Environment.NewLine;
-            msql = msql + 133990.ForditasGetString() + Environment.NewLine;
-            msql = msql + 95542.ForditasGetString() + Environment.NewLine;
-            msql = msql + 191728.ForditasGetString() + Environment.NewLine;
-            msql = msql + 191812.ForditasGetString() + Environment.NewLine;
-            msql = msql + 214586.ForditasGetString() + Environment.NewLine;
-            msql = msql + 173214.ForditasGetString() + Environment.NewLine;
+            ffkk_be = Fokonyviszamok2like(fszamok, "k.s25");
+            ffkk_ki = Fokonyviszamok2like(fszamok, "k.s27");
+            // a folyószámla tételei (s40 hivatkozás) partnerenként, devizanemenként a záró napig; nyitott tételek
+            msql += "select k.partnerid as partnerid, max(p.nev1) as nev, min(k.s05) as bizkelt, k.s40 as bszamstr," + Environment.NewLine;
+            msql += "  isnull(max(case when k.s35 = k.s40 then k.s85 end), max(k.s85)) as fizhat," + Environment.NewLine;
+            msql += "  @elojel * sum(case when " + ffkk_be + " then 1 else -1 end * case when isnull(k.devrovnev, '') in ('', 'HUF', 'FT') then k.s60 else k.devertek end) as osszeg," + Environment.NewLine;
+            msql += "  isnull(nullif(k.devrovnev, ''), 'HUF') as devrovnev, k.s40 as bszam, isnull(max(case when k.s35 = k.s40 then k.bizonylatid end), max(k.bizonylatid)) as bizid," + Environment.NewLine;
+            msql += "  0 as fejszulId, k.s40 as fejszulszam, min(k.s05) as fejszul_bizonylatdatum, isnull(max(case when k.s35 = k.s40 then k.s85 end), max(k.s85)) as fejszul_esedekesseg," + Environment.NewLine;
+            msql += "  cast(null as decimal(19, 6)) as tetelnettoosszeg, cast(null as decimal(19, 6)) as tetelphetjaosszeg, max(k.arfolyam) as tetelearfolyam, min(k.kulcs) as tetelid," + Environment.NewLine;
+            msql += "  cast(null as nvarchar(max)) as meno, isnull(nullif(k.devrovnev, ''), 'HUF') as valuta, sum(case when " + ffkk_be + " then 1 else -1 end * k.devertek) as teteldevadosszeg" + Environment.NewLine;
+            msql += "from kontirsav k inner join partner p on p.partnerid = k.partnerid" + Environment.NewLine;
+            msql += "where k.idoszak_azonosito = (select top 1 i.idoszak_azonosito from idoszak i where @datumig between i.idoszak_kezdete and i.idoszak_vege)" + Environment.NewLine;
+            msql += "  and k.s05 <= @datumig and (" + ffkk_be + " or " + ffkk_ki + ")" + Environment.NewLine;
+            msql += "group by k.partnerid, k.s40, isnull(nullif(k.devrovnev, ''), 'HUF')" + Environment.NewLine;
+            msql += "having sum(case when " + ffkk_be + " then 1 else -1 end * k.s60) <> 0" + Environment.NewLine;
             #endregion kerdezolap
 
             using (kontirdataEntities k1 = new kontirdataEntities(ConnString))
@@ -255,66 +234,24 @@ namespace kontirdotnet
             string ffkk_ki;
             string msql = string.Empty;
 
-            ffkk_be = Fokonyviszamok2like(fszamok, 119738.ForditasGetString());
-            ffkk_ki = Fokonyviszamok2like(fszamok, 119748.ForditasGetString());
-
-            msql = msql + 214752.ForditasGetString() + Environment.NewLine;
-            msql = msql + 213844.ForditasGetString() + Environment.NewLine;
-            msql = msql + 214942.ForditasGetString() + Environment.NewLine;
-            msql = msql + 215074.ForditasGetString() + Environment.NewLine;
-            msql = msql + 70046.ForditasGetString() + Environment.NewLine;
-            msql = msql + 215090.ForditasGetString() + Environment.NewLine;
-            msql = msql + 131896.ForditasGetString() + Environment.NewLine;
-            msql = msql + 131930.ForditasGetString() + Environment.NewLine;
-
-            msql = msql + 215482.ForditasGetString() + ffkk_be + 189944.ForditasGetString() + Environment.NewLine;
-            msql = msql + 215482.ForditasGetString() + ffkk_ki + 214518.ForditasGetString() + Environment.NewLine;
-            msql = msql + 215574.ForditasGetString() + Environment.NewLine;
-            msql = msql + 215712.ForditasGetString() + Environment.NewLine;
-            msql = msql + 132602.ForditasGetString() + Environment.NewLine;
-            msql = msql + 131896.ForditasGetString() + Environment.NewLine;
-            msql = msql + 131930.ForditasGetString() + Environment.NewLine;
-            msql = msql + 215482.ForditasGetString() + ffkk_be + 190650.ForditasGetString() + Environment.NewLine;
-            msql = msql + 215482.ForditasGetString() + ffkk_ki + 190704.ForditasGetString() + Environment.NewLine;
-            msql = msql + 215852.ForditasGetString() + Environment.NewLine;
-            msql = msql + 215920.ForditasGetString() + Environment.NewLine;
-            msql = msql + 131930.ForditasGetString() + Environment.NewLine;
-            msql = msql + 215964.ForditasGetString() + Environment.NewLine;
-            msql = msql + 216148.ForditasGetString() + Environment.NewLine;
-            msql = msql + 216334.ForditasGetString() + Environment.NewLine;
-            msql = msql + 216438.ForditasGetString() + Environment.NewLine;
-            msql = msql + 87328.ForditasGetString() + Environment.NewLine;
-            msql = msql + 133604.ForditasGetString() + Environment.NewLine;
-            msql = msql + 191500.ForditasGetString() + Environment.NewLine;
-            msql = msql + 172054.ForditasGetString() + ffkk_be + 169024.ForditasGetString() + Environment.NewLine;
-            msql = msql + 172070.ForditasGetString() + ffkk_ki + 172082.ForditasGetString() + Environment.NewLine;
-            msql = msql + 133990.ForditasGetString() + Environment.NewLine;
-
-            msql = msql + 216614.ForditasGetString() + Environment.NewLine;
-            msql = msql + 191728.ForditasGetString() + Environment.NewLine;
-            msql = msql + 191812.ForditasGetString() + Environment.NewLine;
-            msql = msql + 216658.ForditasGetString() + Environment.NewLine;
-            msql = msql + 216820.ForditasGetString() + Environment.NewLine;
-            msql = msql + 216852.ForditasGetString() + Environment.NewLine;
-            msql = msql + 216944.ForditasGetString() + Environment.NewLine;
-            msql = msql + 77130.ForditasGetString() + Environment.NewLine;
-            msql = msql + 77130.ForditasGetString() + Environment.NewLine;
-            msql = msql + 216958.ForditasGetString() + Environment.NewLine;
-            msql = msql + 198114.ForditasGetString() + Environment.NewLine;
-            msql = msql + 217132.ForditasGetString() + Environment.NewLine;
-            msql = msql + 217208.ForditasGetString() + Environment.NewLine;
-            msql = msql + 217240.ForditasGetString() + Environment.NewLine;
-            msql = msql + 217350.ForditasGetString() + Environment.NewLine;
-            msql = msql + 169024.ForditasGetString() + Environment.NewLine;
-
-
-            msql = msql + 203296.ForditasGetString() + Environment.NewLine;
-            msql = msql + 77130.ForditasGetString() + Environment.NewLine;
-
-            msql = msql + 217456.ForditasGetString() + Environment.NewLine;
-            msql = msql + 169024.ForditasGetString() + Environment.NewLine;
-            msql = msql + 169024.ForditasGetString() + Environment.NewLine;
-            msql = msql + 173214.ForditasGetString() + Environment.NewLine;
+            ffkk_be = Fokonyviszamok2like(fszamok, "k.s25");
+            ffkk_ki = Fokonyviszamok2like(fszamok, "k.s27");
+            // a ma nyitott vevő tételek (s40 hivatkozás), amelyek legalább @napok napja lejártak, és @napontul napon belül nem kaptak felszólítást (fizfelsz)
+            msql += "declare @datumig datetime2 = cast(getdate() as date);" + Environment.NewLine;
+            msql += "select k.partnerid as partnerid, max(p.nev1) as nev, min(k.s05) as bizkelt, k.s40 as bszamstr," + Environment.NewLine;
+            msql += "  isnull(max(case when k.s35 = k.s40 then k.s85 end), max(k.s85)) as fizhat," + Environment.NewLine;
+            msql += "  @elojel * sum(case when " + ffkk_be + " then 1 else -1 end * case when isnull(k.devrovnev, '') in ('', 'HUF', 'FT') then k.s60 else k.devertek end) as osszeg," + Environment.NewLine;
+            msql += "  isnull(nullif(k.devrovnev, ''), 'HUF') as devrovnev, k.s40 as bszam, isnull(max(case when k.s35 = k.s40 then k.bizonylatid end), max(k.bizonylatid)) as bizid," + Environment.NewLine;
+            msql += "  0 as fejszulId, k.s40 as fejszulszam, min(k.s05) as fejszul_bizonylatdatum, isnull(max(case when k.s35 = k.s40 then k.s85 end), max(k.s85)) as fejszul_esedekesseg," + Environment.NewLine;
+            msql += "  cast(null as decimal(19, 6)) as tetelnettoosszeg, cast(null as decimal(19, 6)) as tetelphetjaosszeg, max(k.arfolyam) as tetelearfolyam, min(k.kulcs) as tetelid," + Environment.NewLine;
+            msql += "  cast(null as nvarchar(max)) as meno, isnull(nullif(k.devrovnev, ''), 'HUF') as valuta, sum(case when " + ffkk_be + " then 1 else -1 end * k.devertek) as teteldevadosszeg" + Environment.NewLine;
+            msql += "from kontirsav k inner join partner p on p.partnerid = k.partnerid" + Environment.NewLine;
+            msql += "where k.idoszak_azonosito = (select top 1 i.idoszak_azonosito from idoszak i where @datumig between i.idoszak_kezdete and i.idoszak_vege)" + Environment.NewLine;
+            msql += "  and k.s05 <= @datumig and (" + ffkk_be + " or " + ffkk_ki + ")" + Environment.NewLine;
+            msql += "group by k.partnerid, k.s40, isnull(nullif(k.devrovnev, ''), 'HUF')" + Environment.NewLine;
+            msql += "having sum(case when " + ffkk_be + " then 1 else -1 end * k.s60) > 0" + Environment.NewLine;
+            msql += "  and isnull(max(case when k.s35 = k.s40 then k.s85 end), max(k.s85)) <= dateadd(day, -@napok, @datumig)" + Environment.NewLine;
+            msql += "  and not exists (select 1 from fizfelsz f where f.bszam = isnull(max(case when k.s35 = k.s40 then k.bizonylatid end), max(k.bizonylatid)) and f.fizfelsz_dat > dateadd(day, -@napontul, @datumig))" + Environment.NewLine;
             #endregion kerdezolap
 
             using (kontirdataEntities k1 = new kontirdataEntities(ConnString))

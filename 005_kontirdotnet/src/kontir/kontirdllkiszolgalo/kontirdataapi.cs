@@ -293,7 +293,7 @@ namespace kontirdotnet
             using (kontirdataEntities wkdxy = new kontirdataEntities(ConnString))
             {
                 string sqlszoveg = string.Empty;
-                sqlszoveg += "SELECT * FROM szamlatukor ";
+                sqlszoveg += "SELECT * FROM szamlatukor where idoszak_azonosito = {0} and ";
 
                 idoszakwidthparams iwp = prgvar.idoszakok.Find(r => r.idoszak_azonosito == iid);
                 string devnc = penztar ? (strproc.FindStringParam(iwp.hpparam, "pengyito1r", "")) : (strproc.FindStringParam(iwp.hpparam, "bank_nyito_r1", ""));

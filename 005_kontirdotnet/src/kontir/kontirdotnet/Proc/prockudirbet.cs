@@ -247,38 +247,16 @@ namespace kontirdotnet
         {
             string sqls1 = "";
 
-            string fokonyv = Fokonyviszamok2like(par.fokonyviszamtol, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(119738));
+            string fokonyv = Fokonyviszamok2like(par.fokonyviszamtol, "k.s25");
 
-            string fokonyv2 = Fokonyviszamok2like(par.fokonyviszamtol, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(119748));
+            string fokonyv2 = Fokonyviszamok2like(par.fokonyviszamtol, "k.s27");
 
-            sqls1 = sqls1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(207372) + Environment.NewLine;
-            sqls1 = sqls1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(87328) + Environment.NewLine;
-            sqls1 = sqls1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(207454) + fokonyv2 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(155790) + Environment.NewLine;
-            sqls1 = sqls1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(207474) + Environment.NewLine;
-            sqls1 = sqls1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(207586) + Environment.NewLine;
-            sqls1 = sqls1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(152690) + Environment.NewLine;
-            sqls1 = sqls1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(207372) + Environment.NewLine;
-            sqls1 = sqls1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(87328) + Environment.NewLine;
-            sqls1 = sqls1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(207454) + fokonyv + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(155790) + Environment.NewLine;
-            sqls1 = sqls1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(207616) + Environment.NewLine;
-            sqls1 = sqls1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(207586) + Environment.NewLine;
-            sqls1 = sqls1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(152690) + Environment.NewLine;
-
-            sqls1 = sqls1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(207702) + Environment.NewLine;
-            sqls1 = sqls1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(87328) + Environment.NewLine;
-            sqls1 = sqls1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(207454) + fokonyv2 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(207784) + Environment.NewLine;
-            sqls1 = sqls1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(207794) + Environment.NewLine;
-            sqls1 = sqls1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(207586) + Environment.NewLine;
-            sqls1 = sqls1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(152690) + Environment.NewLine;
-            sqls1 = sqls1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(207702) + Environment.NewLine;
-            sqls1 = sqls1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(87328) + Environment.NewLine;
-            sqls1 = sqls1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(207454) + fokonyv2 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(207784) + Environment.NewLine;
-            sqls1 = sqls1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(207616) + Environment.NewLine;
-            sqls1 = sqls1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(207586) + Environment.NewLine;
-            sqls1 = sqls1 + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(134412) + Environment.NewLine;
-
-
-
+            // naponként a pénztárszámlák bevétele (tartozik), kiadása (követel) és változása; @p0 az időszak kezdete, @p1 a záró nap
+            sqls1 += "select cast(k.s05 as date) as datum, k.idoszak_azonosito as konyvelesidoszak_azonosito," + Environment.NewLine;
+            sqls1 += "  sum(case when " + fokonyv + " then k.s60 else 0 end) - sum(case when " + fokonyv2 + " then k.s60 else 0 end) as kp," + Environment.NewLine;
+            sqls1 += "  sum(case when " + fokonyv + " then k.s60 else 0 end) as bev, sum(case when " + fokonyv2 + " then k.s60 else 0 end) as kiad" + Environment.NewLine;
+            sqls1 += "from kontirsav k where k.s05 >= @p0 and k.s05 <= @p1 and (" + fokonyv + " or " + fokonyv2 + ")" + Environment.NewLine;
+            sqls1 += "group by cast(k.s05 as date), k.idoszak_azonosito order by 1" + Environment.NewLine;
             return sqls1;
 
         }
