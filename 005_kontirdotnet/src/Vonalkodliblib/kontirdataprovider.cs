@@ -17,14 +17,16 @@ namespace kontirdotnet
             kontirdataEntities wkdc1 = wkdcx ?? wkdc;
 
             string Query = string.Empty;
-            // a főkönyvi számlák havi tartozik/követel forgalma (kontirsav s25/s27, s60) @eleje és @indulo között, a számlatükör egyenleg oldalával
-            Query += "select t.fksz, isnull(sum(t.tart), 0) as tart, isnull(sum(t.kov), 0) as kov," + Environment.NewLine;
-            Query += "  case when isnull(max(sz.egyenleg), 1) = 1 then isnull(sum(t.tart), 0) - isnull(sum(t.kov), 0) else isnull(sum(t.kov), 0) - isnull(sum(t.tart), 0) end as egy," + Environment.NewLine;
-            Query += "  cast(isnull(max(sz.egyenleg), 1) as smallint) as egyenleg, t.ev, t.honap, cast(1 as bit) as van, max(sz.f00) as f00, max(sz.f02) as f02" + Environment.NewLine;
-            Query += "from (select k.idoszak_azonosito, k.s25 as fksz, k.s60 as tart, cast(0 as decimal(19, 6)) as kov, year(k.s05) as ev, month(k.s05) as honap from kontirsav k where k.s05 >= @eleje and k.s05 <= @indulo and isnull(k.s25, '') <> ''" + Environment.NewLine;
-            Query += "  union all select k.idoszak_azonosito, k.s27, cast(0 as decimal(19, 6)), k.s60, year(k.s05), month(k.s05) from kontirsav k where k.s05 >= @eleje and k.s05 <= @indulo and isnull(k.s27, '') <> '') t" + Environment.NewLine;
-            Query += "left outer join szamlatukor sz on sz.idoszak_azonosito = t.idoszak_azonosito and sz.f01 = t.fksz" + Environment.NewLine;
-            Query += "group by t.fksz, t.ev, t.honap order by t.fksz, t.ev, t.honap" + Environment.NewLine;
+            // a számlák havi forgalma @eleje és @indulo között; a T003 GettAllFokonyvitorzsertekHavibontasban lekérdezése (kontirsav s25 tartozik, s27 követel, s60, s05;
+            // a nyitás és a zárás tételei, hivjell 'Zárás', a 0. és a 13. hónapba), időszak helyett dátumtartományra, a sor időszakának számlatükrével
+            Query += "with t as (select k.idoszak_azonosito, k.s25 as fksz, isnull(k.s60, 0) as tart, cast(0 as decimal(19, 6)) as kov, k.s05, k.hivjell from dbo.kontirsav k where k.s05 >= @eleje and k.s05 <= @indulo and k.s25 <> N''" + Environment.NewLine;
+            Query += "union all select k.idoszak_azonosito, k.s27, cast(0 as decimal(19, 6)), isnull(k.s60, 0), k.s05, k.hivjell from dbo.kontirsav k where k.s05 >= @eleje and k.s05 <= @indulo and k.s27 <> N'')," + Environment.NewLine;
+            Query += "h as (select t.idoszak_azonosito, t.fksz, t.tart, t.kov, year(t.s05) as ev, case when t.hivjell = N'Zárás' and t.s05 <= i.idoszak_kezdete then 0 when t.hivjell = N'Zárás' then 13 else month(t.s05) end as honap" + Environment.NewLine;
+            Query += "from t inner join dbo.idoszak i on i.idoszak_azonosito = t.idoszak_azonosito)" + Environment.NewLine;
+            Query += "select h.fksz, sum(h.tart) as tart, sum(h.kov) as kov, case when sz.egyenleg = 1 then sum(h.tart) - sum(h.kov) else sum(h.kov) - sum(h.tart) end as egy," + Environment.NewLine;
+            Query += "isnull(sz.egyenleg, cast(0 as smallint)) as egyenleg, h.ev, h.honap, cast(1 as bit) as van, sz.f00, sz.f02" + Environment.NewLine;
+            Query += "from h left outer join dbo.szamlatukor sz on sz.idoszak_azonosito = h.idoszak_azonosito and sz.f01 = h.fksz" + Environment.NewLine;
+            Query += "group by h.fksz, h.ev, h.honap, sz.egyenleg, sz.f00, sz.f02 order by h.fksz, h.ev, h.honap" + Environment.NewLine;
 
             DateTime wkv = new DateTime(par.datumtol.AddYears(-1).Year, 1, 1);
 

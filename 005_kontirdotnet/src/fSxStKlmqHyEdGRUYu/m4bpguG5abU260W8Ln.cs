@@ -113,6 +113,7 @@ namespace fSxStKlmqHyEdGRUYu
             { 104692, "HUF" },
             { 104792, "UTF-8" }, // from use
             { 104828, "1.0" }, // from use
+            { 108992, "*.ktm" }, // from use: twin GetAllSablon(short) in KontirDataProvider.2.cs
             { 111454, "partnerid" }, // from use
             { 120044, "egy" }, // from use
             { 125398, "User ID=" }, // from use
@@ -162,6 +163,7 @@ namespace fSxStKlmqHyEdGRUYu
             { 207274, "Forint bevétel" }, // from use
             { 207306, "idoszakazon" }, // from use
             { 208008, "Nyitó" }, // from use
+            { 213646, "title" }, // from use: twin GetAllSablon(short) in KontirDataProvider.2.cs
             { 217638, "napok" }, // from use: Getallfizfelsz(fszamok, napok, napontul)
             { 217662, "napontul" }, // from use: Getallfizfelsz(fszamok, napok, napontul)
             { 225052, "Br. növ" }, // from use

@@ -26,7 +26,7 @@ namespace kontirdotnet.listak
         void fizfelsz_Loaded(object sender, RoutedEventArgs e)
         {
             sablonnev.ItemsSource = dbclient.GetAllSablon("118");
-            sablonnev.DisplayMemberPath = "sablonnev";
+            sablonnev.DisplayMemberPath = "displnev";
             if ((sablonnev.ItemsSource as List<sablon>).Count() > 0) sablonnev.SelectedIndex = 0;
         }
         private void btnLista_Click(object sender, RoutedEventArgs e)

@@ -38,7 +38,7 @@ namespace kontirdotnet.listak
         private void egyenlegkozlo_Loaded(object sender, RoutedEventArgs e)
         {
             sablonnev.ItemsSource = dbclient.GetAllSablon("320798");
-            sablonnev.DisplayMemberPath = "nev";
+            sablonnev.DisplayMemberPath = "displnev";
             if ((sablonnev.ItemsSource as List<sablon>).Count() > 0) sablonnev.SelectedIndex = 0;
 
             datumtol.SelectedDate = prgvar.Aktidoszak.idoszak_vege;
