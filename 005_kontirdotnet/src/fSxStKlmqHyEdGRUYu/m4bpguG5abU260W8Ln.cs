@@ -162,6 +162,8 @@ namespace fSxStKlmqHyEdGRUYu
             { 173746, ", megszunes.megszunesnev" }, // eszközlisták (kontir.sql)
             { 176382, "Dátumig" }, // from use
             { 179954, "order by " }, // eszközlisták (kontir.sql)
+            { 182926, "kontirsav.s25" }, // from use (13 characters to 182956; Tartozassql likes it on the debit column)
+            { 182956, "kontirsav.s27" }, // from use
             { 194168, "bszam" }, // from use
             { 194182, "br" }, // from use
             { 203296, "'130024,18;', '130030,18;'," }, // eszközlisták (kontir.sql)
