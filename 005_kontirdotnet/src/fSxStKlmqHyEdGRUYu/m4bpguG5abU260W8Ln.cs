@@ -115,6 +115,7 @@ namespace fSxStKlmqHyEdGRUYu
             { 104692, "HUF" },
             { 104792, "UTF-8" }, // from use
             { 104828, "1.0" }, // from use
+            { 108992, "*.ktm" }, // from use: twin GetAllSablon(short) in KontirDataProvider.2.cs
             { 111454, "partnerid" }, // from use
             { 120044, "egy" }, // from use
             { 125398, "User ID=" }, // from use
@@ -172,6 +173,9 @@ namespace fSxStKlmqHyEdGRUYu
             { 207274, "Forint bevétel" }, // from use
             { 207306, "idoszakazon" }, // from use
             { 208008, "Nyitó" }, // from use
+            { 213646, "title" }, // from use: twin GetAllSablon(short) in KontirDataProvider.2.cs
+            { 217638, "napok" }, // from use: Getallfizfelsz(fszamok, napok, napontul)
+            { 217662, "napontul" }, // from use: Getallfizfelsz(fszamok, napok, napontul)
             { 221258, "select eszkoz.*" }, // eszközlisták (kontir.sql)
             { 221300, ", (select top 1 kontirsav.s05 from kontirsav where kontirsav.s90 = eszkoz.eszkkod" }, // eszközlisták (kontir.sql)
             { 221452, "and kontirsav.programkod between 602 and 610 and kontirsav.s05 <= @datumig order by kontirsav.s05, kontirsav.kulcs) as megszunes" }, // eszközlisták (kontir.sql)
