@@ -39,13 +39,13 @@ namespace kontirdotnet
         public void Bizonylattorol(kontirdataEntities _wkdc, int bizonylatid)
         {
             _wkdc.SaveChanges();
-            List<string> tablasz = GetTablabanattributumkiveveegy(_wkdc, "KONYVHIV", "S41");
+            List<string> tablasz = new List<string> { "kontirsav", "kontirsavr" }; // a bizonylatra hivatkozó könyvelési sorok táblái (kontir.sql; a tolawkrow metatábla nincs benne)
             int hivat = 0;
             foreach (string t in tablasz)
             {
                 if (t != "*")
                 {
-                    string strsql = "select count(konyvkod) from " + t + " where bizonylatid=" + bizonylatid.ToString();
+                    string strsql = "select count(*) from dbo." + t + " where bizonylatid=" + bizonylatid.ToString();
                     var vv = _wkdc.Database.SqlQuery<int>(strsql);
                     foreach (var jdb in vv)
                     {

@@ -258,10 +258,11 @@ namespace kontirdotnet
             using (kontirdataEntities wkdxy = new kontirdataEntities(ConnString))
             {
                 string sqlszoveg = string.Empty;
-                sqlszoveg += "SELECT * FROM szamlatukor ";
+                sqlszoveg += "SELECT * FROM szamlatukor where idoszak_azonosito = {0} and ";
 
                 idoszakwidthparams iwp = prgvar.idoszakok.Find(r => r.idoszak_azonosito == iid);
-                string devnc = penztar ? (strproc.FindStringParam(iwp.hpparam, "dev_nyito_cs", "") + '%' + strproc.FindStringParam(iwp.hpparam, "pengyito1r", "")) : (strproc.FindStringParam(iwp.hpparam, "dev_nyito_cs7", "") + '%' + strproc.FindStringParam(iwp.hpparam, "bank_nyito_r1", ""));
+                // a pénztár/bank főkönyvi számai, ahogy a paraméterlap (altparfokonyviszamok) írja és a PenztarBankszamlaszamokHUF olvassa
+                string devnc = penztar ? strproc.FindStringParam(iwp.hpparam, "kt_penz_fkszamok", "") : strproc.FindStringParam(iwp.hpparam, "kt_bank_fkszamok", "");
                 sqlszoveg += Fokonyviszamok2like(devnc);
 
                 sqlszoveg += " order by f01 ";
@@ -363,13 +364,12 @@ namespace kontirdotnet
             List<szamlatukor> lst1 = new List<szamlatukor>();
 
             string sqlszoveg = string.Empty;
-            sqlszoveg += "SELECT * FROM szamlatukor ";
+            sqlszoveg += "SELECT * FROM szamlatukor where idoszak_azonosito = {0} and ";
 
             idoszakwidthparams iwp = prgvar.idoszakok.Find(r => r.idoszak_azonosito == iid);
-            string hnc = strproc.FindStringParam(iwp.hpparam, "afalapnyito_r1", "") + '%' +
-                strproc.FindStringParam(iwp.hpparam, "muvhaz_rabevn", "") + '%' +
-                strproc.FindStringParam(iwp.hpparam, "afaalanytya_r1", "") + '%' +
-                strproc.FindStringParam(iwp.hpparam, "afaalanycsop_r2", "") ;
+            // a fizetendő és az előzetesen felszámított ÁFA főkönyvi számai, ahogy a paraméterlap (altparfokonyviszamok) írja; a Fokonyviszamok2like vesszőnél bont
+            string hnc = strproc.FindStringParam(iwp.hpparam, "kt_bev_afa_fkszamok", "") + ',' +
+                strproc.FindStringParam(iwp.hpparam, "kt_kiad_afa_fkszamok", "");
 
             sqlszoveg += Fokonyviszamok2like(hnc);
 

@@ -160,23 +160,13 @@ namespace kontirdotnet.konyveles
 		{
 			string stat = string.Empty;
 
-			stat += "SELECT  ID " + System.Environment.NewLine;
-			stat += " ,KONYVTIP " + System.Environment.NewLine;
-			stat += " ,FIOKKOD " + System.Environment.NewLine;
-			stat += " ,CASE WHEN MEZO25 IS NOT NULL THEN 'KH' ELSE CASE WHEN MEZO35 IS NULL AND MEZO40 IS NULL THEN 'KV' ELSE " + System.Environment.NewLine;
-			stat += " CASE WHEN (select count(id) FROM KONTIRSAVDATA K16 " + System.Environment.NewLine;
-			stat += " WHERE K16.KONYVTIP = K.KONYVTIP AND K16.FIOKKOD = K.FIOKKOD AND K16.OLDALSORSZAM = K.OLDALSORSZAM AND K16.SORSZAM = K.SORSZAM " + System.Environment.NewLine;
-			stat += " AND  K16.MEZO16 IN ('481','482','461','462')) > 0  THEN 'M'  " + System.Environment.NewLine;
-			stat += " ELSE 'TK' END END END AS MTIPUS" + System.Environment.NewLine;
-			stat += " ,IDOSZAK_AZONOSITO " + System.Environment.NewLine;
-			stat += " ,1 AS BIZTIP " + System.Environment.NewLine;
-			stat += " ,OLDALSORSZAM " + System.Environment.NewLine;
-			stat += " ,KONYVELESEBIZSZAM " + System.Environment.NewLine;
-			stat += " ,BIZONYLATDAT " + System.Environment.NewLine;
-			stat += " ,VISSZONT_FELBONTOTT" + System.Environment.NewLine;
-			stat += " FROM KONTIRSAVDATA K " + System.Environment.NewLine;
-			stat += "Where " + System.Environment.NewLine;
-			stat += " OLDALSORSZAM = SORSZAM " + System.Environment.NewLine;
+			// a könyv sorai (Tools: végleges kontirsav, különben a rögzítés alatti kontirsavr) a kontirsavdisplay minden oszlopával (mint a NaploListasqlosszeallit)
+			stat += "SELECT * FROM (SELECT k.*, CASE WHEN k.partnerid > 0 THEN LTRIM(RTRIM(ISNULL(p.nev1, N'') + N' ' + ISNULL(p.nev2, N''))) ELSE k.s50 END AS pnev, p.euadoszam, ISNULL(k.s65, 0) AS netto, ISNULL(k.s60, 0) AS brutto," + System.Environment.NewLine;
+			stat += " CAST(k.vegleges AS nvarchar(10)) AS veglegesdispl, CAST(k.konyvtip AS nvarchar(10)) AS konyvtipdispl, k.bizonylatid AS bizonylatid_new, CAST(0 AS bit) AS fakell, CAST(0 AS smallint) AS srsz," + System.Environment.NewLine;
+			stat += " k.s25 AS tart, k.s27 AS kov, k.hivjell AS jelleg, CAST(NULL AS nvarchar(10)) AS fvan, b.bizonylat_egyedi_azonosito, CAST('19000101' AS datetime2) AS deldat, CAST(NULL AS nvarchar(max)) AS penztaradat," + System.Environment.NewLine;
+			stat += (Tools ? " (SELECT COUNT(*) FROM dbo.felbontas_kont f WHERE f.kulcs = k.kulcs) AS fc FROM dbo.kontirsav k" : " (SELECT COUNT(*) FROM dbo.felbontasr f WHERE f.kulcstype = 0 AND f.kulcs = k.kulcs) AS fc FROM dbo.kontirsavr k") + System.Environment.NewLine;
+			stat += " LEFT OUTER JOIN dbo.partner p ON p.partnerid = k.partnerid LEFT OUTER JOIN dbo.bizonylat b ON b.bizonylatid = k.bizonylatid) K" + System.Environment.NewLine;
+			stat += "WHERE 1 = 1" + System.Environment.NewLine;
 			if (konyvtipkell.IsChecked == true)
 			{
 				string kvtipter = string.Empty;
@@ -193,35 +183,33 @@ namespace kontirdotnet.konyveles
 			}
 			if (s05kell.IsChecked == true)
 			{
-				stat += " AND BIZONYLATDAT BETWEEN '" + (s05from.SelectedDate ?? DateTime.Today).ToString("yyyy-MM-dd") + "' AND '" + (s05to.SelectedDate ?? DateTime.Today).ToString("yyyy-MM-dd") + "'" + System.Environment.NewLine;
+				stat += " AND S05 BETWEEN '" + (s05from.SelectedDate ?? DateTime.Today).ToString("yyyy-MM-dd") + "' AND '" + (s05to.SelectedDate ?? DateTime.Today).ToString("yyyy-MM-dd") + "'" + System.Environment.NewLine;
 			}
 			if (s35kell.IsChecked == true && !string.IsNullOrEmpty(s35szur.Text))
 			{
-				stat += " AND MEZO35 LIKE '%" + Sqlszoveg(s35szur.Text) + "%'" + System.Environment.NewLine;
+				stat += " AND S35 LIKE '%" + Sqlszoveg(s35szur.Text) + "%'" + System.Environment.NewLine;
 
 			}
 			if (s40kell.IsChecked == true && !string.IsNullOrEmpty(s40szur.Text))
 			{
-				stat += " AND MEZO40 LIKE '%" + Sqlszoveg(s40szur.Text) + "%'" + System.Environment.NewLine;
+				stat += " AND S40 LIKE '%" + Sqlszoveg(s40szur.Text) + "%'" + System.Environment.NewLine;
 
 			}
 			if (s25kell.IsChecked == true && !string.IsNullOrEmpty(s25szur.Text))
 			{
 				stat += " AND (" + System.Environment.NewLine;
-				stat += " MEZO25 IN (select MEZO01 from KONTIRPNEVTORZS WHERE MEZO02 LIKE '%" + Sqlszoveg(s25szur.Text) + "%' and KONYVTIP = 1 AND FIOKKOD = 1)" + System.Environment.NewLine;
-				stat += " OR MEZO25 IN (select MEZO01 from KONTIRPNEVTORZS WHERE MEZO03 LIKE '%" + Sqlszoveg(s25szur.Text) + "%' AND KONYVTIP = 1 AND FIOKKOD = 1) " + System.Environment.NewLine;
-				stat += " OR MEZO25 IN (select MEZO01 from KONTIRPNEVTORZS WHERE MEZO06 LIKE '%" + Sqlszoveg(s25szur.Text) + "%' AND KONYVTIP = 1 AND FIOKKOD = 1)) " + System.Environment.NewLine;
+				stat += " S25 IN (SELECT vevofszam FROM dbo.partner WHERE NEV1 LIKE '%" + Sqlszoveg(s25szur.Text) + "%'" + System.Environment.NewLine;
+				stat += " OR NEV2 LIKE '%" + Sqlszoveg(s25szur.Text) + "%')) " + System.Environment.NewLine;
 			}
 			if (s27kell.IsChecked == true && !string.IsNullOrEmpty(s27szur.Text))
 			{
 				stat += " AND (" + System.Environment.NewLine;
-				stat += " MEZO27 IN (select MEZO01 from KONTIRPNEVTORZS WHERE MEZO02 LIKE '%" + Sqlszoveg(s27szur.Text) + "%' and KONYVTIP = 2 AND FIOKKOD = 1)" + System.Environment.NewLine;
-				stat += " OR MEZO27 IN (select MEZO01 from KONTIRPNEVTORZS WHERE MEZO03 LIKE '%" + Sqlszoveg(s27szur.Text) + "%' AND KONYVTIP = 2 AND FIOKKOD = 1) " + System.Environment.NewLine;
-				stat += " OR MEZO27 IN (select MEZO01 from KONTIRPNEVTORZS WHERE MEZO06 LIKE '%" + Sqlszoveg(s27szur.Text) + "%' AND KONYVTIP = 2 AND FIOKKOD = 1)) " + System.Environment.NewLine;
+				stat += " S27 IN (SELECT szallitofszam FROM dbo.partner WHERE NEV1 LIKE '%" + Sqlszoveg(s27szur.Text) + "%'" + System.Environment.NewLine;
+				stat += " OR NEV2 LIKE '%" + Sqlszoveg(s27szur.Text) + "%')) " + System.Environment.NewLine;
 			}
 			if (s30kell.IsChecked == true && !string.IsNullOrEmpty(s30szur.Text))
 			{
-				stat += " AND MEZO30 LIKE '%" + Sqlszoveg(s30szur.Text) + "%'" + System.Environment.NewLine;
+				stat += " AND S30 LIKE '%" + Sqlszoveg(s30szur.Text) + "%'" + System.Environment.NewLine;
 
 			}
 			if (pnevkell.IsChecked == true && !string.IsNullOrEmpty(pnevszur.Text))
@@ -231,19 +219,20 @@ namespace kontirdotnet.konyveles
 			}
 			if (sorszamszurkell.IsChecked == true && !string.IsNullOrEmpty(sorszamszur.Text))
 			{
-				stat += " AND KONYVELESEBIZSZAM LIKE '%" + Sqlszoveg(sorszamszur.Text) + "%'" + System.Environment.NewLine;
+				stat += " AND SORSZAM LIKE '%" + Sqlszoveg(sorszamszur.Text) + "%'" + System.Environment.NewLine;
 
 			}
 			if (s60kell.IsChecked == true)
 			{
-				stat += " AND MEZO60 BETWEEN " + nums60.Value.ToString().Replace(',', '.') + " AND " + nums60ig.Value.ToString().Replace(',', '.') + System.Environment.NewLine;
+				stat += " AND S60 BETWEEN " + nums60.Value.ToString().Replace(',', '.') + " AND " + nums60ig.Value.ToString().Replace(',', '.') + System.Environment.NewLine;
 
 			}
 			if (devbruttokell.IsChecked == true)
 			{
-				stat += " AND DEVBRUTTO BETWEEN " + numdevbrutto.Value.ToString().Replace(',', '.') + " AND " + numdevbruttoig.Value.ToString().Replace(',', '.') + System.Environment.NewLine;
+				stat += " AND DEVERTEK BETWEEN " + numdevbrutto.Value.ToString().Replace(',', '.') + " AND " + numdevbruttoig.Value.ToString().Replace(',', '.') + System.Environment.NewLine;
 
 			}
+			stat += "ORDER BY S05, S35, KULCS" + System.Environment.NewLine;
 			using (new StackedCursorOverride(Cursors.Wait))
 			{
 				dgItemskeres.ItemsSource = dbclient.Reszleteskeres(stat);
