@@ -150,11 +150,12 @@ namespace kontirdotnet
 
             string s = string.Empty;
 
-            s += "SELECT szamlatukor.* FROM szamlatukor where szamlatukor.mindosszeg<>0 and(";
+            s += "SELECT szamlatukor.* FROM szamlatukor where szamlatukor.idoszak_azonosito = {0} and(";
 
             idoszakwidthparams widthpar = GetIdoszak(d0);
 
-            string s1 = strproc.FindStringParam(widthpar.hpparam, "fokonyvihonapjaibol", "");
+            // a pénztárak (forint és deviza) főkönyvi számai és számlánként a devizanem, ahogy a paraméterlap (altparfokonyviszamok) írja
+            string s1 = strproc.FindStringParam(widthpar.hpparam, "kt_penz_fkszamok", "") + "," + strproc.FindStringParam(widthpar.hpparam, "kt_deviza_fkszamok", "");
             s += Fokonyviszamok2like(s1);
 
 
@@ -164,7 +165,7 @@ namespace kontirdotnet
 
             foreach (szamlatukor o in s2)
             {
-                if (strproc.FindStringParam(widthpar.hpparam, "valutaszamlaf9kod" + o.f01, String.Empty) == valutaiso) s0 = o.f01;
+                if (strproc.FindStringParam(widthpar.hpparam, "dev_raszam_" + o.f01, String.Empty) == valutaiso) s0 = o.f01;
             }
 
 

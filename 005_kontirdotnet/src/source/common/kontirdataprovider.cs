@@ -14,40 +14,17 @@ namespace kontirdotnet
 
             string sql = "";
 
-            if (tip == 0)
-            {
-                sql += "SELECT TOP 1 CASE WHEN a.BIZOSLEVELTIPUSID <> 2 THEN a.ENSZLA ELSE 'ISKIVETEL' END as n, count(1) as i " + Environment.NewLine;
-                sql += "from kimenosor a (nolock) left join kimeno b (nolock)on a.KIMENOID = b.KIMENOID left join KIMENOTIPUS c (nolock) on b.kimenotipusid = c.KIMENOTIPUSID  " + Environment.NewLine;
-                sql += "where a.gorogenyaffesz >= DATEADD(m, -6, getdate()) and b.partnerid = @partnerid and c.SPASTORNO = 0 and b.sztorno = 0 and b.stornozott = 0 and ((a.fajtatel = 0 and a.BIZOSLEVELTIPUSID <> 1) OR c.BIZONYLATVITELEM=1) " + Environment.NewLine;
-                sql += "group by case when a.BIZOSLEVELTIPUSID <> 2 THEN a.ENSZLA ELSE 'ISKIVETEL' END " + Environment.NewLine;
-                sql += "having CAST(case when a.BIZOSLEVELTIPUSID <> 2 THEN a.ENSZLA ELSE 'ISKIVETEL' END as decimal(12,2)) = @afakulcs " + Environment.NewLine;
-                sql += "order by 2 desc" + Environment.NewLine;
-            }
-
-            if (tip == 1)
-            {
-                sql += "SELECT TOP 1 CASE WHEN a.BIZOSLEVELTIPUSID <> 2 THEN a.ENSZLA ELSE 'ISKIVETEL' END as n, count(1) as i " + Environment.NewLine;
-                sql += "from kimenosor a (nolock) left join kimeno b (nolock)on a.KIMENOID = b.KIMENOID left join KIMENOTIPUS c (nolock) on b.kimenotipusid = c.KIMENOTIPUSID  " + Environment.NewLine;
-                sql += "where a.gorogenyaffesz >= DATEADD(m, -6, getdate()) and b.partnerid = @partnerid and b.SZTORNO = 0 and b.STORNOZOTT = 0 and (a.fajtatel = 1 or a.BIZOSLEVELTIPUSID = 1) " + s25 + " " + Environment.NewLine;
-                sql += "group by case when a.BIZOSLEVELTIPUSID <> 2 THEN a.ENSZLA ELSE 'ISKIVETEL' END " + Environment.NewLine;
-                sql += "having CAST(case when a.BIZOSLEVELTIPUSID <> 2 THEN a.ENSZLA ELSE 'ISKIVETEL' END as decimal(12,2)) = @afakulcs " + Environment.NewLine;
-                sql += "order by 2 desc" + Environment.NewLine;
-            }
-
-            if (tip == 2)
-            {
-                sql += "SELECT TOP 1 CASE WHEN a.BIZOSLEVELTIPUSID <> 2 THEN a.ENSZLA ELSE 'ISKIVETEL' END as n, count(1) as i " + Environment.NewLine;
-                sql += "from kimenosor a (nolock) left join kimeno b (nolock)on a.KIMENOID = b.KIMENOID left join KIMENOTIPUS c (nolock) on b.kimenotipusid = c.KIMENOTIPUSID  " + Environment.NewLine;
-                sql += "where a.gorogenyaffesz >= DATEADD(m, -6, getdate()) and b.partnerid = @partnerid and c.SPASTORNO = 1 and b.sztorno = 0 and b.stornozott = 0 and ((a.fajtatel = 0 and a.BIZOSLEVELTIPUSID <> 1) OR c.BIZONYLATVITELEM=1) " + s25 + " " + Environment.NewLine;
-                sql += "group by case when a.BIZOSLEVELTIPUSID <> 2 THEN a.ENSZLA ELSE 'ISKIVETEL' END " + Environment.NewLine;
-                sql += "having CAST(case when a.BIZOSLEVELTIPUSID <> 2 THEN a.ENSZLA ELSE 'ISKIVETEL' END as decimal(12,2)) = @afakulcs " + Environment.NewLine;
-                sql += "order by 2 desc" + Environment.NewLine;
-            }
+            // a partner utolsó fél év könyvelt (kontirsav) és rögzített (kontirsavr) sorai ugyanazzal az ÁFA kulccsal (s55): a leggyakoribb
+            // tip 0 ellenszámla (s25), tip 1 szöveg (s45) és tip 2 ÁFA gyűjtő (afagyujt) az s25 ellenszámlán
+            string mezo = tip == 0 ? "s25" : tip == 1 ? "s45" : "afagyujt";
+            sql += "SELECT TOP 1 k.n, COUNT(1) AS c FROM (SELECT " + mezo + " AS n, s25, s55, s05, partnerid FROM dbo.kontirsav UNION ALL SELECT " + mezo + " AS n, s25, s55, s05, partnerid FROM dbo.kontirsavr) k" + Environment.NewLine;
+            sql += "WHERE k.partnerid = @partnerid AND k.s55 = @afakulcs AND k.s05 >= DATEADD(m, -6, GETDATE()) AND ISNULL(k.n, N'') <> N''" + (tip == 0 ? "" : " AND k.s25 = @s25") + Environment.NewLine;
+            sql += "GROUP BY k.n ORDER BY 2 DESC" + Environment.NewLine;
 
             var o = ent.Database.SqlQuery<ellenszlautolso>(sql,
                 new SqlParameter("afakulcs", afakulcs),
                 new SqlParameter("partnerid", partnerid),
-                new SqlParameter("alanyimentes", alanyimentes)).FirstOrDefault();
+                new SqlParameter("s25", s25 ?? string.Empty)).FirstOrDefault();
 
             if (o != null)
                 res = o.n;
