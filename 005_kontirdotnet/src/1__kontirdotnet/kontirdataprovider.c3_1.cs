@@ -342,7 +342,7 @@ namespace kontirdotnet
          string szamlak = string.Join(",", kulcsok.Select(x => strproc.FindStringParam(altparam, x, "")));
          q = q + "select k.*, ltrim(rtrim(isnull(p.nev1, '') + ' ' + isnull(p.nev2, ''))) pnev, p.euadoszam, cast(isnull(k.s65, 0) as decimal(19, 6)) netto, cast(isnull(k.s60, 0) as decimal(19, 6)) brutto," + Environment.NewLine;
          q = q + " cast(null as nvarchar(max)) veglegesdispl, cast(null as nvarchar(max)) konyvtipdispl, 0 bizonylatid_new, cast(0 as bit) fakell, cast(0 as smallint) srsz, cast(null as nvarchar(max)) tart, cast(null as nvarchar(max)) kov," + Environment.NewLine;
-         q = q + " cast(null as nvarchar(max)) jelleg, cast(null as nvarchar(max)) fvan, 0 fc, cast(null as nvarchar(max)) bizonylat_egyedi_azonosito, cast('19000101' as datetime2) deldat, cast(null as nvarchar(max)) penztaradat" + Environment.NewLine;
+         q = q + " cast(null as nvarchar(max)) jelleg, cast(null as nvarchar(max)) fvan, 0 fc, cast(null as nvarchar(max)) bizonylat_egyedi_azonosito, cast('19000101' as datetime2) deldat" + Environment.NewLine;
          q = q + " from kontirsav k left join partner p on p.partnerid = k.partnerid" + Environment.NewLine;
          q = q + " where k.konyvtip in (1, 2) and k.s05 >= {0} and k.s05 <= {1} and isnull(k.s40, '') <> ''" + Environment.NewLine;
          q = q + " and (" + Fokonyviszamok2like(szamlak, "k.s25") + " or " + Fokonyviszamok2like(szamlak, "k.s27") + ")" + Environment.NewLine;

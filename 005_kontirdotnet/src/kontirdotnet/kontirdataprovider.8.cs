@@ -327,7 +327,7 @@ namespace kontirdotnet
             sqlsor = string.Empty;
             sqlsor = sqlsor + "select k.*, case when k.partnerid > 0 then ltrim(rtrim(isnull(p.nev1, N'') + N' ' + isnull(p.nev2, N''))) else k.s50 end as pnev, p.euadoszam, isnull(k.s65, 0) as netto, isnull(k.s60, 0) as brutto," + Environment.NewLine;
             sqlsor = sqlsor + "cast(k.vegleges as nvarchar(10)) as veglegesdispl, cast(k.konyvtip as nvarchar(10)) as konyvtipdispl, k.bizonylatid as bizonylatid_new, cast(0 as bit) as fakell, cast(0 as smallint) as srsz," + Environment.NewLine;
-            sqlsor = sqlsor + "k.s25 as tart, k.s27 as kov, k.hivjell as jelleg, cast(null as nvarchar(10)) as fvan, 0 as fc, b.bizonylat_egyedi_azonosito, cast('19000101' as datetime2) as deldat, cast(null as nvarchar(max)) as penztaradat" + Environment.NewLine;
+            sqlsor = sqlsor + "k.s25 as tart, k.s27 as kov, k.hivjell as jelleg, cast(null as nvarchar(10)) as fvan, 0 as fc, b.bizonylat_egyedi_azonosito, cast('19000101' as datetime2) as deldat" + Environment.NewLine;
             sqlsor = sqlsor + "from dbo.kontirsav k left outer join dbo.partner p on p.partnerid = k.partnerid left outer join dbo.bizonylat b on b.bizonylatid = k.bizonylatid" + Environment.NewLine;
             sqlsor = sqlsor + "where k.s05 >= @p0 and k.s05 <= @p1 and (k.rogzdat is null or k.rogzdat >= @p2)" + Environment.NewLine;
             if (!string.IsNullOrWhiteSpace(sqlkonyvtiplist))

@@ -17,8 +17,8 @@ namespace kontirdotnet
         public string fvan { get; set; } = default;
         public int fc { get; set; } = default;
         public string bizonylat_egyedi_azonosito { get; set; } = default;
-        // 002 Fioklista: a Penztarvagybank_e kérdése (mirevagykivancsi) a sor számlájára; a klón nem tölti
-        public string penztaradat { get; set; } = default;
+        // 002 Fioklista: a Penztarvagybank_e kérdése (mirevagykivancsi) a sor számlájára; a klón nem tölti (mező: az SqlQuery nem vár rá oszlopot)
+        public string penztaradat;
         public void Alapraallit()
         {
         }

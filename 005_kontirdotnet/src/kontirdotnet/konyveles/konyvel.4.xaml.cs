@@ -163,7 +163,7 @@ namespace kontirdotnet.konyveles
 			// a könyv sorai (Tools: végleges kontirsav, különben a rögzítés alatti kontirsavr) a kontirsavdisplay minden oszlopával (mint a NaploListasqlosszeallit)
 			stat += "SELECT * FROM (SELECT k.*, CASE WHEN k.partnerid > 0 THEN LTRIM(RTRIM(ISNULL(p.nev1, N'') + N' ' + ISNULL(p.nev2, N''))) ELSE k.s50 END AS pnev, p.euadoszam, ISNULL(k.s65, 0) AS netto, ISNULL(k.s60, 0) AS brutto," + System.Environment.NewLine;
 			stat += " CAST(k.vegleges AS nvarchar(10)) AS veglegesdispl, CAST(k.konyvtip AS nvarchar(10)) AS konyvtipdispl, k.bizonylatid AS bizonylatid_new, CAST(0 AS bit) AS fakell, CAST(0 AS smallint) AS srsz," + System.Environment.NewLine;
-			stat += " k.s25 AS tart, k.s27 AS kov, k.hivjell AS jelleg, CAST(NULL AS nvarchar(10)) AS fvan, b.bizonylat_egyedi_azonosito, CAST('19000101' AS datetime2) AS deldat, CAST(NULL AS nvarchar(max)) AS penztaradat," + System.Environment.NewLine;
+			stat += " k.s25 AS tart, k.s27 AS kov, k.hivjell AS jelleg, CAST(NULL AS nvarchar(10)) AS fvan, b.bizonylat_egyedi_azonosito, CAST('19000101' AS datetime2) AS deldat," + System.Environment.NewLine;
 			stat += (Tools ? " (SELECT COUNT(*) FROM dbo.felbontas_kont f WHERE f.kulcs = k.kulcs) AS fc FROM dbo.kontirsav k" : " (SELECT COUNT(*) FROM dbo.felbontasr f WHERE f.kulcstype = 0 AND f.kulcs = k.kulcs) AS fc FROM dbo.kontirsavr k") + System.Environment.NewLine;
 			stat += " LEFT OUTER JOIN dbo.partner p ON p.partnerid = k.partnerid LEFT OUTER JOIN dbo.bizonylat b ON b.bizonylatid = k.bizonylatid) K" + System.Environment.NewLine;
 			stat += "WHERE 1 = 1" + System.Environment.NewLine;
