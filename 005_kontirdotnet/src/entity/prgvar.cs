@@ -458,8 +458,8 @@ namespace kontirdotnet
         public static void ParamsRead()
         {
 
-            Cc = munk_par.Munkaallomas_Paramread("CC");
-            Fcc = munk_par.Munkaallomas_Paramread("FCC");
+            Cc = munk_par.Munkaallomas_Paramread("CC", "White");
+            Fcc = munk_par.Munkaallomas_Paramread("FCC", "Black");
 
             OrigPdfDir = munk_par.Munkaallomas_Paramread("DEFPDFDIR");
 
