@@ -256,7 +256,7 @@ namespace kontirdotnet
 					//azonosító megtalálható. Ha van akkor nem törölheti az adott kruser rekordot...
 
 					int Darab = 0;
-					foreach ( String TableName  in wkdc.Database.SqlQuery<String>( SqlString ) )
+					foreach ( String TableName  in wkdc.Database.SqlQuery<String>( String.Format( SqlString, wkdc.Database.Connection.Database, "kruserid", "kruser" ) ) )
 					{
 						foreach ( int i  in wkdc.Database.SqlQuery<int>(
 							@" SELECT count(*) " +
