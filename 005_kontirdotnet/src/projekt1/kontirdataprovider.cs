@@ -44,7 +44,7 @@ namespace kontirdotnet
                 _wkdc.Database.ExecuteSqlCommand(sql1);
 
             }
-            else
+            else if (!string.IsNullOrEmpty(sb.filenev))
             {
                 XElement xeleq = XElement.Load(sb.filenev);
                 if (xeleq != null)
