@@ -130,12 +130,12 @@ namespace kontirdotnet.nyitowindows
                         string filemasolatscript = bkp.Script(srv);
 
                         XElement xXml = XElement.Load(prgvar.AbsPath() + prgvar.naplocegekxmlfile);
-                        IEnumerable<XElement> filter = from el in xXml.Elements("E")
-                                                       where el.Attribute("T").Value == prgvar.Cegnyitasbolcegadat.Id.ToString()
+                        IEnumerable<XElement> filter = from el in xXml.Elements("ceg")
+                                                       where el.Attribute("id").Value == prgvar.Cegnyitasbolcegadat.Id.ToString()
                                                        select el;
                         foreach (XElement el in filter)
                         {
-                            el.Element("KE").Value = DateTime.Today.ToString(@"yyyy-MM-dd");
+                            el.Element("save").Value = DateTime.Today.ToString(@"yyyy-MM-dd");
                         }
                         xXml.Save(prgvar.AbsPath() + prgvar.naplocegekxmlfile);
 
