@@ -44,6 +44,15 @@ namespace kontirdotnet
                 _wkdc.Database.ExecuteSqlCommand(sql1);
 
             }
+            else if (sb.filenev != null && sb.filenev.StartsWith("DB:"))
+            {   // időszak nyitás: az előző időszak (eid) időszakhoz kötött törzsadatai és paraméterei (hpparam) az újba (id)
+                foreach (string[] t in new[] { new[] { "szamlatukor", "f01, f00, f02, idegen, egyenleg, hasznalt" },
+                    new[] { "szamlatukornaplo", "fokszam, oszlopnev, idegen, konyvelheto, tartorkov, afaoszlop, afatipid, afalehete, afafokszam, hasznalt" },
+                    new[] { "akkpb", "tipus, akkpbid, akkfksz, akkpbell, akkpbafa, akkpbmegj, akkpbmegnevezes, akkpbkjell, gyujto_kod" },
+                    new[] { "atvezetes", "at01, at02, at03, megn" }, new[] { "kapr", "tip, tkey, megn, fszam" } })
+                    _wkdc.Database.ExecuteSqlCommand("insert into " + t[0] + " (idoszak_azonosito, " + t[1] + ") select @p0, " + t[1] + " from " + t[0] + " where idoszak_azonosito = @p1", id, eid);
+                _wkdc.Database.ExecuteSqlCommand("update idoszak set hpparam = (select hpparam from idoszak where idoszak_azonosito = @p1) where idoszak_azonosito = @p0", id, eid);
+            }
             else if (!string.IsNullOrEmpty(sb.filenev))
             {
                 XElement xeleq = XElement.Load(sb.filenev);
