@@ -387,7 +387,7 @@ namespace kontirdotnet
         {
             kontirdataEntities wkdxc = (_wkdc == null) ? wkdc : _wkdc;
             szamlatukor szt1 = EgySzamlatukoradatKiolvas(wkdxc, iid, f01);
-            return (szt1 != null && szt1.f00 == "Ö");
+            return (szt1 != null && szt1.f00 == "I");
         }
     }
 }
