@@ -133,13 +133,13 @@ namespace kontirdotnet
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DeleteIdoszakAdatok(kontirdataEntities _wkdc, Int16 id)
         {
-            string sql1 = "select name from sys.tables where (name like 'szamla%' or name like 'nyilvbizonylat' or name like 'datum_tipus' or name like 'nyito%')  and name != 'szamlafej'";
+            string sql1 = "select name from sys.tables where (name like 'szamla%' or name like 'nyilvbizonylat' or name like 'datum_tipus' or name like 'nyito%' or name in ('akkpb', 'atvezetes', 'kapr'))  and name != 'szamlafej'";
 
             var ss = _wkdc.Database.SqlQuery<string>(sql1);
 
             foreach (string mit in ss)
             {
-                string sql = "delete from " + mit + " where idoszak = " + id.ToString();
+                string sql = "delete from " + mit + " where idoszak_azonosito = " + id.ToString();
                 _wkdc.Database.ExecuteSqlCommand(sql);
             }
         }
@@ -148,12 +148,9 @@ namespace kontirdotnet
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Idoszaktorolheto(short id)
         {
-            string sql1 = "select count(*) from ninyito where idoszak = @p0";
-            sql1 += " union select sum(case when idoszak = @p0 THEN 1 else 0 end) as uj from datum_tipus";
-            sql1 += " union select sum(case when idoszak = @p0 THEN 1 else 0 end) as uj from szamlafej";
-            sql1 += " union select sum(case when idoszak = @p0 THEN 1 else 0 end) as uj from nyilvbizonylat";
-            sql1 += " union select sum(case when idoszak = @p0 THEN 1 else 0 end) as uj from szamlatetelek";
-            sql1 += " union select sum(case when idoszak = @p0 THEN 1 else 0 end) as uj from szamlaafa";
+            // a kontir.sql-ben a periódus könyvelései: kontirsav (végleges) és kontirsavr (rögzített)
+            string sql1 = "select count(*) from kontirsav where idoszak_azonosito = @p0";
+            sql1 += " union all select count(*) from kontirsavr where idoszak_azonosito = @p0";
             var ss = wkdc.Database.SqlQuery<int>(sql1, id);
 
             int mennyi = 0;
