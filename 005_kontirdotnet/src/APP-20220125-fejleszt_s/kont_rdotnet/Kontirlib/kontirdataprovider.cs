@@ -56,7 +56,7 @@ namespace kontirdotnet
                     x.f01.Substring(0, 1) == "2" ||
                     x.f01.Substring(0, 1) == "3" ||
                     x.f01.Substring(0, 1) == "4") &&
-                    x.f00 == "ZÁR" && x.idoszak_azonosito == zadat.idoszak_azonosito);
+                    x.f00 == "I" && x.idoszak_azonosito == zadat.idoszak_azonosito);
                     fokonyvitorzsertek zarasert = GetEgyFokonyvitorzsertek(akertekek, zadat.aesz);
                     foreach (szamlatukor bszamitor in qez1)
                     {
@@ -100,7 +100,7 @@ namespace kontirdotnet
                     x.f01.Substring(0, 1) == "1" ||
                     x.f01.Substring(0, 1) == "2" ||
                     x.f01.Substring(0, 1) == "3") && 
-                    x.f00 == "ZÁR" && x.f01 != zadat.zmasz && x.idoszak_azonosito == zadat.idoszak_azonosito);
+                    x.f00 == "I" && x.f01 != zadat.zmasz && x.idoszak_azonosito == zadat.idoszak_azonosito);
 
                     foreach (szamlatukor bszamitor in qez2)
                     {
