@@ -461,16 +461,18 @@ namespace kontirdotnet
             Cc = munk_par.Munkaallomas_Paramread("CC", "White");
             Fcc = munk_par.Munkaallomas_Paramread("FCC", "Black");
 
-            OrigPdfDir = munk_par.Munkaallomas_Paramread("DEFPDFDIR");
+            // a munkaállomás-fájl a PDF és Excel mappát PDFMAPPA / EXCELMENTESEDIG néven hozza létre: azok az alapértékek
+            OrigPdfDir = munk_par.Munkaallomas_Paramread("DEFPDFDIR", munk_par.Munkaallomas_Paramread("PDFMAPPA") + @"\");
 
             kulsopdfwiev= Convert.ToBoolean(munk_par.Munkaallomas_Paramread("kulsopdfwiev","false"));
 
             if(cegnyitasbolcegadat != null) PdfDir = OrigPdfDir+ Cegnyitasbolcegadat.Id.ToString() + @"/";
             if (!string.IsNullOrEmpty(PdfDir) && !Directory.Exists(PdfDir)) Directory.CreateDirectory(PdfDir);
 
-            PdfListDir = munk_par.Munkaallomas_Paramread("DEFPDFLISTDIR");
+            PdfListDir = munk_par.Munkaallomas_Paramread("DEFPDFLISTDIR", munk_par.Munkaallomas_Paramread("PDFMAPPA") + @"\");
 
-            ExcelDir = munk_par.Munkaallomas_Paramread("DEFEXLDIR");
+            ExcelDir = munk_par.Munkaallomas_Paramread("DEFEXLDIR", munk_par.Munkaallomas_Paramread("EXCELMENTESEDIG") + @"\");
+            if (!string.IsNullOrEmpty(ExcelDir) && !Directory.Exists(ExcelDir)) Directory.CreateDirectory(ExcelDir);
 
             DokDir = munk_par.Munkaallomas_Paramread("DOKDIR", string.Empty);
             if (string.IsNullOrEmpty(DokDir))
