@@ -1,6 +1,6 @@
 -- DotNet Kontir: the database of one company (SQL Server 2012 or later).
 -- Creating a company (nyitowindowscegyinyit: Cegdatabasenew) creates the empty database and runs this script in it;
--- Cegdatabaseupdate runs it again on an existing company database: a table that exists stays as it is, the functions and
+-- Cegdatabaseupdate and DatabaseUpdate (at every login) run it again on an existing company database: a table that exists stays as it is, the functions and
 -- procedures are made anew, the first user is added only to a database without users.
 -- The build writes it beside the program as Accessdbs/kontir.xls, in the form strproc.File2Base64String(path, true) reads
 -- (base64 of the UTF-16LE text); the script is split into batches at the GO lines.

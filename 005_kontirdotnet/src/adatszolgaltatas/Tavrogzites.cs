@@ -319,19 +319,13 @@ namespace kontirdotnet
             Mouse.OverrideCursor = Cursors.Wait;
             try
             {
-                string ssql = string.Empty;
+                // the program's own script (kontir.sql), written to run again on an existing company database, as Cegdatabaseupdate runs it
+                string ssql = strproc.File2Base64String(prgvar.AbsPath() + @"Accessdbs\kontir.xls", true);
                 System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection(prgvar.ConnectionString);
                 Microsoft.SqlServer.Management.Common.ServerConnection connection = new Microsoft.SqlServer.Management.Common.ServerConnection(conn);
                 Microsoft.SqlServer.Management.Smo.Server server = new Microsoft.SqlServer.Management.Smo.Server(connection);
 
-                ResourceSet resourceSet = kontirdotnet.Properties.Resources.ResourceManager.GetResourceSet(CultureInfo.CurrentUICulture, true, true);
-
-                int resCount = resourceSet.Cast<object>().Count();
-                for (int i = 1; i <= resCount; i++)
-                {
-                    ssql = kontirdotnet.Properties.Resources.ResourceManager.GetString("q" + i.ToString());
-                    server.ConnectionContext.ExecuteNonQuery(ssql);
-                }
+                server.ConnectionContext.ExecuteNonQuery(ssql);
 
                 server.ConnectionContext.Disconnect();
             }
