@@ -1047,6 +1047,9 @@ BEGIN
     INSERT INTO dbo.krusergroup (ugnev) VALUES (N'Rendszergazda');
     INSERT INTO dbo.kruser (krusergroupid, krusernev, accnev) VALUES (SCOPE_IDENTITY(), N'Rendszergazda', N'admin');
 END
+-- the company row (krceg) whose profile the company pages update (SaveCegParam: company data, addresses, NAV data)
+IF NOT EXISTS (SELECT 1 FROM dbo.krceg)
+    INSERT INTO dbo.krceg (cegnev) VALUES (LEFT(DB_NAME(), 100));
 GO
 
 -- adotorv: the depreciation by the tax law (eszkecsat, % a year of the gross value eszknyitobrutto) of asset @eszkkod
