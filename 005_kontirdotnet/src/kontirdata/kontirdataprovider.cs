@@ -600,7 +600,9 @@ namespace kontirdotnet
             {
                 retv = s1;
             }
-
+            // egy új időszak paraméterlapja még üres (NULL): az üres lap, ahogy GetCegadatok adja
+            if (string.IsNullOrWhiteSpace(retv))
+                retv = fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(75016);
 
             return retv;
         }
