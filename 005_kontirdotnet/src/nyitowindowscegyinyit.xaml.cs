@@ -128,12 +128,12 @@ namespace kontirdotnet.nyitowindows
                 if (prgvar.Cegnyitasbolcegadat.IntegratedSecurity)
                 {
                     prgvar.ConnectionString = string.Format("{0}",
-                        "Data Source=" + prgvar.Cegnyitasbolcegadat.Sqlserver + ";Initial Catalog='" + prgvar.Cegnyitasbolcegadat.Catalog + "';integrated security = SSPI");
+                        "Data Source=" + prgvar.Cegnyitasbolcegadat.Sqlserver + ";Initial Catalog='" + prgvar.Cegnyitasbolcegadat.Catalog + "';integrated security = SSPI;MultipleActiveResultSets=True");
                 }
                 else
                 {
                     prgvar.ConnectionString = string.Format("{0}",
-                        "Data Source=" + prgvar.Cegnyitasbolcegadat.Sqlserver + ";Initial Catalog='" + prgvar.Cegnyitasbolcegadat.Catalog + "';User ID=" + prgvar.Cegnyitasbolcegadat.Userid + ";Password=" + prgvar.Cegnyitasbolcegadat.Paswword + ";Asynchronous Processing=True");
+                        "Data Source=" + prgvar.Cegnyitasbolcegadat.Sqlserver + ";Initial Catalog='" + prgvar.Cegnyitasbolcegadat.Catalog + "';User ID=" + prgvar.Cegnyitasbolcegadat.Userid + ";Password=" + prgvar.Cegnyitasbolcegadat.Paswword + ";Asynchronous Processing=True;MultipleActiveResultSets=True");
                 }
 
                 if (String.IsNullOrEmpty(prgvar.Cegnyitasbolcegadat.Reg))
