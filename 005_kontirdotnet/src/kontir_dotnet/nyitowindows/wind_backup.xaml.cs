@@ -469,13 +469,13 @@ namespace kontirdotnet.nyitowindows
                 stsql += @" set @MagyarSzotar = @MagyarSzotar + 'TimeZone,' + 'Időzóna' + ';';" + System.Environment.NewLine;
                 stsql += @" set @MagyarSzotar = @MagyarSzotar + 'Type,' + 'Típus' + ';';" + System.Environment.NewLine;
                 stsql += @" set @MagyarSzotar = @MagyarSzotar + 'UserName,' + 'Felhasználónév' + ';';" + System.Environment.NewLine;
-                stsql += @" with Honnan(Kod, Atnevezes) as (select Split.a.value('.', 'VARCHAR(100)') AS SplitData FROM (select cast('<M>' + replace(IIF(@MagyarSzotar = '', '!', @MagyarSzotar), ';', '</M><M>') + '</M>' as xml) as SV CROSS APPLY SV.nodes('/M') AS split(a) WHERE split.a.value('.', 'VARCHAR(100)') != '') Select convert(smallint, Kod) as 'Pozíció', isnull(Atnevezes, '') as 'Adatmező', ';' + IXName + ';' as Ker from sp_indexes_rowset Left outer join Honnan on Kod = Pozicio where TableName = 'BACKUPHEADER' ORDER BY convert(smallint, Kod)" + System.Environment.NewLine;
-                using (kontirdataEntities contextkontirdata = new kontirdataEntities(prgvar.EFConnectionString))
-                {
-                    DbRawSqlQuery<backuprestoredata> ddd = contextkontirdata.Database.SqlQuery<backuprestoredata>(stsql
-                                                        , prgvar.Cegnyitasbolcegadat.Catalog.ToUpper());
-                    dgItems.ItemsSource = ddd.ToList();
-                }
+                // the fields of a backup header as SQL Server records them (msdb.dbo.backupset), with the Hungarian names of @MagyarSzotar (Kod,Atnevezes;...)
+                stsql += @" with Honnan(Kod, Atnevezes) as (select left(t.v, charindex(',', t.v + ',') - 1), substring(t.v, charindex(',', t.v + ',') + 1, 200) FROM (select cast('<M>' + replace(IIF(@MagyarSzotar = '', '!', @MagyarSzotar), ';', '</M><M>') + '</M>' as xml) as SV) as x CROSS APPLY x.SV.nodes('/M') AS split(a) CROSS APPLY (select split.a.value('.', 'NVARCHAR(200)') as v) as t WHERE t.v != '')";
+                stsql += @" Select c.column_id as 'Pozíció', isnull(h.Atnevezes, '') as 'Adatmező', ';' + c.name + ';' as Ker from msdb.sys.columns c outer apply (select top 1 Atnevezes from Honnan where Kod = replace(c.name, '_', '') collate database_default) h where c.object_id = object_id('msdb.dbo.backupset') ORDER BY c.column_id" + System.Environment.NewLine;
+                DataTable dt = new DataTable();
+                using (System.Data.SqlClient.SqlDataAdapter da = new System.Data.SqlClient.SqlDataAdapter(stsql, prgvar.ConnectionString))
+                    da.Fill(dt);
+                dgItems.ItemsSource = dt.DefaultView;
             }
         }
     }
