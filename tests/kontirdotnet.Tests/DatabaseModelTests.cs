@@ -5,7 +5,6 @@ using System.Data.Entity.Core.Mapping;
 using System.Data.Entity.Core.Metadata.Edm;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -59,17 +58,15 @@ namespace kontirdotnet.Tests
         public void Company_script_decodes_as_the_program_reads_it_and_creates_the_storage_side()
         {
             string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Accessdbs", "kontir.xls");
-            // the program's reader (strprocnet.cs) once it is in the build; till then the same decoding: base64 of UTF-16LE
-            var olvaso = typeof(kontirdataEntities).Assembly.GetType("kontirdotnet.strproc")?.GetMethod("File2Base64String");
-            string sql = olvaso != null ? (string)olvaso.Invoke(null, new object[] { path, true })
-                : Encoding.Unicode.GetString(Convert.FromBase64String(File.ReadAllText(path, Encoding.Default)));
+            string sql = strproc.File2Base64String(path, true);
 
             MetadataWorkspace ws = Modell();
             var tablak = ws.GetItems<EntityType>(DataSpace.SSpace);
             Assert.Equal(Entitasok().Count(), tablak.Count);
             foreach (EntityType tabla in tablak)
             {
-                Match m = Regex.Match(sql, @"\nCREATE TABLE dbo\." + tabla.Name + @" \(\n(.*?)\n\);\nGO\n", RegexOptions.Singleline);
+                // guarded, so that DatabaseUpdate can run the script again on an existing database
+                Match m = Regex.Match(sql, @"\nIF OBJECT_ID\(N'dbo\." + tabla.Name + @"', N'U'\) IS NULL\nCREATE TABLE dbo\." + tabla.Name + @" \(\n(.*?)\n\);\nGO\n", RegexOptions.Singleline);
                 Assert.True(m.Success, tabla.Name);
                 foreach (EdmProperty p in tabla.Properties)
                     Assert.Matches(new Regex("^    " + p.Name + " " + Regex.Escape(p.TypeName) + @"(\(\d+(, \d+)?\))?" + (p.IsStoreGeneratedIdentity ? @" IDENTITY\(1, 1\)" : "")
@@ -78,7 +75,7 @@ namespace kontirdotnet.Tests
             }
             foreach (EdmFunction f in ws.GetItems<EdmFunction>(DataSpace.SSpace).Where(f => f.NamespaceName == "kontirdataModel.Store"))
             {
-                Match m = Regex.Match(sql, @"\nCREATE (FUNCTION|PROCEDURE) dbo\." + f.Name + @" ([^\n]*)");
+                Match m = Regex.Match(sql, @"\nIF OBJECT_ID\(N'dbo\." + f.Name + @"'\) IS NOT NULL DROP (FUNCTION|PROCEDURE) dbo\." + f.Name + @";\nGO\nCREATE \1 dbo\." + f.Name + @" ([^\n]*)");
                 Assert.True(m.Success && m.Groups[1].Value == (f.IsComposableAttribute ? "FUNCTION" : "PROCEDURE"), f.Name);
                 Assert.Equal(f.Parameters.Select(p => "@" + p.Name), Regex.Matches(m.Groups[2].Value, @"@\w+").Cast<Match>().Select(x => x.Value));
             }
