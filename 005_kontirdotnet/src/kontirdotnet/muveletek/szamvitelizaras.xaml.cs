@@ -26,7 +26,7 @@ namespace kontirdotnet.muveletek
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             comboBoxidoszak.ItemsSource = prgvar.idoszakok;
-            comboBoxidoszak.DisplayMemberPath = "idoszak_neve";
+            comboBoxidoszak.DisplayMemberPath = "idoszak_nev";
 
             if ((comboBoxidoszak.ItemsSource as List<idoszakwidthparams>).Count > 0)
             {

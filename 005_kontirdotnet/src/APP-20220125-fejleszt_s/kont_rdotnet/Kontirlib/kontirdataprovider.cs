@@ -26,7 +26,7 @@ namespace kontirdotnet
             {
                 context.Database.Connection.Open();
                 transaction = context.Database.BeginTransaction();
-                List<fokonyvitorzsertek> akertekek = GettAllFokonyvitorzsertek(context, zadat.idoszak_azonosito);
+                List<fokonyvitorzsertek> akertekek = GettAllFokonyvitorzsertek(context, new Listaparams { idoszak_azonosito = zadat.idoszak_azonosito, datumtol = iadat.idoszak_kezdete, datumig = iadat.idoszak_vege ?? DateTime.Today });
                 bizonylat abiz = new bizonylat();
                 abiz.partnerid = 0;
                 abiz.bizonylat_szama = "ZÁR" + (iadat.idoszak_vege.HasValue ? iadat.idoszak_vege.Value : DateTime.Today).ToShortDateString();
@@ -51,11 +51,11 @@ namespace kontirdotnet
                     myk.s20 = "ZÁRÁS";
 
                     var qez1 = context.szamlatukor.Where(x =>
-                    (x.f01.Substring(0, 1) == "0" ||
-                    x.f01.Substring(0, 1) == "1" ||
-                    x.f01.Substring(0, 1) == "2" ||
-                    x.f01.Substring(0, 1) == "3" ||
-                    x.f01.Substring(0, 1) == "4") &&
+                    (x.f01.Substring(0, 1) == "5" ||
+                    x.f01.Substring(0, 1) == "6" ||
+                    x.f01.Substring(0, 1) == "7" ||
+                    x.f01.Substring(0, 1) == "8" ||
+                    x.f01.Substring(0, 1) == "9") &&
                     x.f00 == "I" && x.idoszak_azonosito == zadat.idoszak_azonosito);
                     fokonyvitorzsertek zarasert = GetEgyFokonyvitorzsertek(akertekek, zadat.aesz);
                     foreach (szamlatukor bszamitor in qez1)
@@ -99,7 +99,8 @@ namespace kontirdotnet
                     (x.f01.Substring(0, 1) == "0" ||
                     x.f01.Substring(0, 1) == "1" ||
                     x.f01.Substring(0, 1) == "2" ||
-                    x.f01.Substring(0, 1) == "3") && 
+                    x.f01.Substring(0, 1) == "3" ||
+                    x.f01.Substring(0, 1) == "4") && 
                     x.f00 == "I" && x.f01 != zadat.zmasz && x.idoszak_azonosito == zadat.idoszak_azonosito);
 
                     foreach (szamlatukor bszamitor in qez2)

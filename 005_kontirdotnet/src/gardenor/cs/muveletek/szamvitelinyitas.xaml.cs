@@ -24,7 +24,7 @@ namespace kontirdotnet.muveletek
         private void Window_Loaded(object sender, System.Windows.RoutedEventArgs e)
         {
             comboBoxidoszak.ItemsSource = prgvar.idoszakok;
-            comboBoxidoszak.DisplayMemberPath = "idoszaknev";
+            comboBoxidoszak.DisplayMemberPath = "idoszak_nev";
             if ((comboBoxidoszak.ItemsSource as List<idoszakwidthparams>).Count > 0)
             {
                 if (prgvar.Aktidoszak_id == 0)
