@@ -202,9 +202,11 @@ namespace kontirdotnet
             {
                 cn.Open();
 
-                string ss = @"CREATE NONCLUSTERED INDEX idx_kontirsav_datum
-                    ON [bizhk].[kontirsav] ([datum])
-                    INCLUDE ([kontirsavid],[ev],[ho],[kontirtipus],[deviza],[devaluta]); ";
+                // a tételek dátumindexe (kontir.sql kontirsav: s05 dátum, kulcs, konyvtip, devrovnev, devertek); egyszer jön létre
+                string ss = @"IF NOT EXISTS (SELECT 1 FROM sys.indexes WHERE name = N'idx_kontirsav_datum' AND object_id = OBJECT_ID(N'dbo.kontirsav'))
+                    CREATE NONCLUSTERED INDEX idx_kontirsav_datum
+                    ON [dbo].[kontirsav] ([s05])
+                    INCLUDE ([kulcs],[idoszak_azonosito],[konyvtip],[devrovnev],[devertek]); ";
 
                 SqlCommand cmd = new SqlCommand(ss, cn);
                 int iLo1 = cmd.ExecuteNonQuery();

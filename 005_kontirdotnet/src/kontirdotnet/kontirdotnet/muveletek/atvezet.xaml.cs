@@ -32,13 +32,13 @@ namespace kontirdotnet.muveletek
             if (radioButton1.IsChecked == true)
             {
                 fszafa.Text = "454*";
-                fsztech.Text = strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "VEVO_TECH", "");
+                fsztech.Text = strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_afa_penzf_vevo", "");
             }
 
             if (radioButton2.IsChecked == true)
             {
                 fszafa.Text = "474";
-                fsztech.Text = strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "SZALL_TECH", "");
+                fsztech.Text = strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_afa_penzf_szall", "");
             }
         }
 
