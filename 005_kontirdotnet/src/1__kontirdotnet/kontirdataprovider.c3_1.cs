@@ -125,7 +125,7 @@ namespace kontirdotnet
             _wkdc.Database.Connection.Open();
             tr = _wkdc.Database.BeginTransaction();
             idoszakwidthparams ip = prgvar.idoszakok.Find(x => x.idoszak_azonosito == iid);
-            int visszavezetesmodszer = strproc.FindIntegerParam(ip.hpparam, "XVISSZAVEZ", 0);
+            int visszavezetesmodszer = strproc.FindIntegerParam(ip.hpparam, "kt_fifo_bank", 0);
             bool soha = (strproc.FindIntegerParam(ip.hpparam, "XILYENFIFO", 0) == 0);
             bool alltaszam = strproc.FindBooleanParam(ip.hpparam, "XNYERESF", false);
             #region ciklus
@@ -136,8 +136,8 @@ namespace kontirdotnet
                if (item.van)
                {
                   List<FifoAdat> tl = AdatokFifoadatListaba(_wkdc, iid, item.f01, zdatum);
-                  devbanke = strproc.Penztarvagybank_e(item.f01, "1002", iid, "");
-                  devrovnev = strproc.FindStringParam(ip.hpparam, "XDEVBELORO" + item.f01, "");
+                  devbanke = strproc.Penztarvagybank_e(item.f01, "devizabank", iid, "");
+                  devrovnev = strproc.FindStringParam(ip.hpparam, "dev_raszam_" + item.f01, "");
                   if (tl.Count > 0)
                   {
                      if (soha) Fifoz(_wkdc, ref tl, devbanke, devrovnev, ref err, item.f01, visszavezetesmodszer); else Sulyoz(_wkdc, ref tl, devbanke, devrovnev, ref err, item.f01, visszavezetesmodszer);

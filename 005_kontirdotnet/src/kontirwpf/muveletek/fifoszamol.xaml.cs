@@ -19,8 +19,8 @@ namespace kontirdotnet.muveletek
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             DateTo.datum.SelectedDate = DateTime.Today.AddDays(-1 * DateTime.Today.Day);
-            anyfsz.Text = strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "FFORINTSZAM3", "");
-            avfsz.Text = strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "FFORINTSZAM32", "");
+            anyfsz.Text = strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_arf_nyer_fksz", "");
+            avfsz.Text = strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_arf_vesz_fksz", "");
             luj = dbclient.GetDevizaBankPenztarSzamlaszamok(prgvar.Aktidoszak_id);
             dgItems.ItemsSource = luj;
         }
