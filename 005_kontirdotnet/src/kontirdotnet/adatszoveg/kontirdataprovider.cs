@@ -217,7 +217,7 @@ namespace kontirdotnet
                             root.Attributes.Append(RPT);
                         }
 
-                        if (Editoken(item) == "SJA")
+                        if (Editoken(item) == "sja")
                         {
                             System.Xml.XmlNode SJA = doc.CreateElement("adatok");
                             nodeval = EdiValue(item);
@@ -245,7 +245,7 @@ namespace kontirdotnet
                             SJA.Attributes.Append(SJAtartalom);
                             nodelist.Add(SJA);
                         }
-                        if (Editoken(item) == "DATA")
+                        if (Editoken(item) == "data")
                         {
                             System.Xml.XmlNode lastitem = nodelist.Last();
 

@@ -139,7 +139,7 @@ namespace kontirdotnet.muveletek
                     if (dbclient.AnyFileConvert(dlg.FileName))
                     {
                         exten = ".aix";
-                        processfilename = System.IO.Path.ChangeExtension(dlg.FileName, exten);
+                        processfilename = dlg.FileName + ".xml";
                     }
                     else
                     {
