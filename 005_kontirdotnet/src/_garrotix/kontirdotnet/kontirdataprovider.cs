@@ -117,9 +117,10 @@ namespace kontirdotnet
                                     kontirdataEntity.Database.ExecuteSqlCommand(str7, parameters.ToArray());
                                 }
                             }
-                            if (str3 == "alszamla")
+                            // az ÁFA gyűjtőkódok (a lista táblája, apeh_agy: gyujto_kod, megnevezes): a fájl szakasza a tábla nevét viseli, mint az alszamla-szakasz, és a listát egészében cseréli
+                            if (str3 == "apeh_agy")
                             {
-                                kontirdataEntity.Database.ExecuteSqlCommand("set ansi_nulls on set quoted_identifier on delete from alszamla where datum is null;", Array.Empty<object>());
+                                kontirdataEntity.Database.ExecuteSqlCommand("delete from apeh_agy;", Array.Empty<object>());
                                 str4 = string.Concat("insert into ", str3, "( ");
                                 IEnumerable<XElement> xElements1 =
                                     from r in element.Elements("row")
