@@ -169,7 +169,7 @@ namespace kontirdotnet
         private void btnimport_Click(object sender, RoutedEventArgs e)
         {
              Microsoft.Win32.FileDialog dialog = new Microsoft.Win32.OpenFileDialog();
-             dialog.Filter = "Folyószámlakivonat impor";
+             dialog.Filter = "Folyószámlakivonat import (*.xml)|*.xml";
              var result = dialog.ShowDialog();
             if (result == true)
             {
