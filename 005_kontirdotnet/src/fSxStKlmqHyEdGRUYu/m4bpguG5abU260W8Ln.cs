@@ -139,8 +139,8 @@ namespace fSxStKlmqHyEdGRUYu
             { 136478, ":" },
             { 137526, "osszes" }, // from use
             { 145736, "fokonyviszamtol" }, // from use
-            { 148200, "fordafaszj_kod" },
-            { 148286, "fordafaberj_kod" },
+            { 148200, "kt_forditotttermekbeszerzes_gyujto_kodok_" }, // altparafagyujto writes control name + "_" + year; 41 letters by the spacing
+            { 148286, "kt_forditotttermekertekesites_gyujto_kodok_" }, // its pair on the same page (értékesítés)
             { 149472, "Már be lett olvasva!" }, // from use
             { 149520, " - ismeretlen VTSZ szám: " }, // from use
             { 149578, "Bizonylat" }, // from use

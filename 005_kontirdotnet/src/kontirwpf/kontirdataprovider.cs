@@ -223,18 +223,18 @@ namespace kontirdotnet
                     {
                         var bx = bzs.First();
                         int kulcs = 0;
-                        var ks = wdc.kontirsav.Where(x => x.bizonylatid == bx.bizonylatid && x.konyvtip == (int)xkonyvelestipus.ktdij && x.idoszak_azonosito == idoszak.idoszak_azonosito).ToList().FirstOrDefault(x=>gyujtokodok.Contains(x.kulcs.ToString()));
+                        var ks = wdc.kontirsav.Where(x => x.bizonylatid == bx.bizonylatid && x.konyvtip == (int)xkonyvelestipus.ktdij && x.idoszak_azonosito == idoszak.idoszak_azonosito).ToList().FirstOrDefault(x=>gyujtokodok.Contains(x.afagyujt));
                         if (ks != null)
                             kulcs = ks.kulcs;
                         if (kulcs == 0)
                         {
-                            ks = wdc.kontirsav.Where(x => x.bizonylatid == bx.bizonylatid && x.konyvtip == (int)xkonyvelestipus.ktstornodij && x.idoszak_azonosito == idoszak.idoszak_azonosito).ToList().FirstOrDefault(x => gyujtokodok.Contains(x.kulcs.ToString()));
+                            ks = wdc.kontirsav.Where(x => x.bizonylatid == bx.bizonylatid && x.konyvtip == (int)xkonyvelestipus.ktstornodij && x.idoszak_azonosito == idoszak.idoszak_azonosito).ToList().FirstOrDefault(x => gyujtokodok.Contains(x.afagyujt));
                             if (ks != null)
                                 kulcs = ks.kulcs;
                         }
                         if (kulcs == 0)
                         {
-                            ks = wdc.kontirsav.Where(x => x.bizonylatid == bx.bizonylatid && x.konyvtip == (int)xkonyvelestipus.ktkovetelesnovekmeny && x.idoszak_azonosito == idoszak.idoszak_azonosito).ToList().FirstOrDefault(x => gyujtokodok.Contains(x.kulcs.ToString()));
+                            ks = wdc.kontirsav.Where(x => x.bizonylatid == bx.bizonylatid && x.konyvtip == (int)xkonyvelestipus.ktkovetelesnovekmeny && x.idoszak_azonosito == idoszak.idoszak_azonosito).ToList().FirstOrDefault(x => gyujtokodok.Contains(x.afagyujt));
                             if (ks != null)
                                 kulcs = ks.kulcs;
                         }
