@@ -178,12 +178,11 @@ public partial class kontirdataprovider
 
                             /*bruttó összeg*/
                             XmlNode bruttoErtekElem = doc.CreateElement("BRUTTO");
-                            var si = from a in _wkdc.imelemertekek
-                                     where (a.sorazonosito == tetelek2.c.sorazonosito) && (a.idoszak == idoszak)
-                                     orderby a.ossz1 descending
-                                     select a.ossz1;
-                            if (si.FirstOrDefault() != null)
-                                bruttoosszegcount += (double) (si.FirstOrDefault());
+                            // a sor képlete (imkepletek.keplet) a kontír kiértékelővel, a hiba a bevallás hibalistájába
+                            if (kiertekelo.Kiertekeles(tetelek2.d.keplet))
+                                bruttoosszegcount += kiertekelo.doubleretek;
+                            else
+                                vseged.SumErr += tetelek2.c.sorazonosito + "/" + tetelek2.d.oszlopszam + " " + tetelek2.d.keplet + " hiba: " + kiertekelo.KifErr + Environment.NewLine;
 
                             bruttoErtekElem.InnerText = bruttoosszegcount.ToString();
                             melemnode.AppendChild(bruttoErtekElem);
@@ -216,12 +215,11 @@ public partial class kontirdataprovider
 
                             /*bruttó összeg*/
                             XmlNode bruttoErtekElem = doc.CreateElement("BRUTTO");
-                            var si = from a in _wkdc.imelemertekek
-                                     where (a.sorazonosito == tetelek3.c.sorazonosito) && (a.idoszak == idoszak)
-                                     orderby a.ossz1 descending
-                                     select a.ossz1;
-                            if (si.FirstOrDefault() != null)
-                                bruttoosszegcount += (double) (si.FirstOrDefault());
+                            // a sor képlete (imkepletek.keplet) a kontír kiértékelővel, a hiba a bevallás hibalistájába
+                            if (kiertekelo.Kiertekeles(tetelek3.d.keplet))
+                                bruttoosszegcount += kiertekelo.doubleretek;
+                            else
+                                vseged.SumErr += tetelek3.c.sorazonosito + "/" + tetelek3.d.oszlopszam + " " + tetelek3.d.keplet + " hiba: " + kiertekelo.KifErr + Environment.NewLine;
 
                             bruttoErtekElem.InnerText = bruttoosszegcount.ToString();
                             melemnode.AppendChild(bruttoErtekElem);

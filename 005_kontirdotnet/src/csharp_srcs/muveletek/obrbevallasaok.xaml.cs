@@ -75,7 +75,7 @@ namespace kontirdotnet.muveletek
                             foreach (string file in Directory.GetFiles(tempfoldvilag))
                             {
                                 string fileextlower = System.IO.Path.GetExtension(file).ToLower();
-                                if (fileextlower == ".xlsx")
+                                if (fileextlower == ".xml")
                                 {
                                     using (new StackedCursorOverride(Cursors.Wait))
                                     {
@@ -114,12 +114,12 @@ namespace kontirdotnet.muveletek
             bool result = true;
             string sz = string.Empty;
             Microsoft.Win32.FileDialog dlg = new Microsoft.Win32.OpenFileDialog();
-            dlg.Filter = "Excel fájl|*.xls*";
+            dlg.Filter = "OBR leírás (XML)|*.xml";
             if (dlg.ShowDialog() == true)
             {
                 string fileextlower = System.IO.Path.GetExtension(dlg.FileName).ToLower();
                 string filename = dlg.FileName;
-                if (fileextlower == ".xlsx")
+                if (fileextlower == ".xml")
                 {
                     using (new StackedCursorOverride(Cursors.Wait))
                     {
