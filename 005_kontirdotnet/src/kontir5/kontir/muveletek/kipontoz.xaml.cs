@@ -27,7 +27,7 @@ namespace kontirdotnet.muveletek
 
 		private void Kipontoz_Loaded(object sender, RoutedEventArgs e)
 		{
-			bankok = dbclient.PenztarBankszamlaszamokHUF(prgvar.Aktidoszak_id);
+			bankok = dbclient.PenztarBankszamlaszamokHUF(prgvar.Aktidoszak_id, false);
 			string kk = dbclient.GetListaParam(133);
 			cbbankok.ItemsSource = bankok;
 			if (bankok.Count>0)
