@@ -31,10 +31,10 @@ namespace kontirdotnet.muveletek
 
             #region "Cégnev és adószám lekérdezése"
             string strcegadatok = dbclient.GetCegadatok();
-            cegnev.Text = strproc.FindStringParam(strcegadatok, "NEV", string.Empty);
+            cegnev.Text = strproc.FindStringParam(strcegadatok, "cegnev", string.Empty);
             if (string.IsNullOrEmpty(radat.adoszam))
             {
-                radat.adoszam = strproc.FindStringParam(strcegadatok, "ADO_ALANYI_ADOSZAMA", string.Empty);
+                radat.adoszam = strproc.FindStringParam(strcegadatok, "adoszam", string.Empty);
                 if (radat.adoszam.Length >= 8) radat.adoszam = radat.adoszam.Substring(0, 8);
             }
             adoszam.Text = radat.adoszam;
@@ -180,7 +180,10 @@ namespace kontirdotnet.muveletek
             string ki = strproc.Md5AddSecret(radat.adoszam + radat.email + radat.passw + prgvar.Updatedate.ToString("yyyy-MM-dd") + dbclient.z);
             string outfile = string.Empty;
             TavrogzitesWebServiceSoapClient tws = new TavrogzitesWebServiceSoapClient();
-            if (tws.DDC(radat.adoszam, radat.email, radat.passw, prgvar.Updatedate.ToString("yyyy-MM-dd"), ki, out outfile))
+            bool ddc = false;
+            try { ddc = tws.DDC(radat.adoszam, radat.email, radat.passw, prgvar.Updatedate.ToString("yyyy-MM-dd"), ki, out outfile); }
+            catch (Exception) { }
+            if (ddc)
             {
                 if (!string.IsNullOrWhiteSpace(outfile))
                 {
@@ -220,7 +223,9 @@ namespace kontirdotnet.muveletek
 
             string ki = strproc.Md5AddSecret(radat.adoszam + radat.email + radat.passw + prgvar.Updatedate.ToString("yyyy-MM-dd") + dbclient.z);
             TavrogzitesWebServiceSoapClient tws = new TavrogzitesWebServiceSoapClient();
-            bool ret = tws.DUP(radat.adoszam, radat.email, radat.passw, prgvar.Updatedate.ToString("yyyy-MM-dd"), ki, string.Empty);
+            bool ret = false;
+            try { ret = tws.DUP(radat.adoszam, radat.email, radat.passw, prgvar.Updatedate.ToString("yyyy-MM-dd"), ki, string.Empty); }
+            catch (Exception) { }
             if (ret)
             {
                 radat.email = string.Empty;
