@@ -1,8 +1,10 @@
 // Stand-in for Spire.Xls.Workbook (E-iceblue Spire.XLS, commercial, not served).
 // Only the members that kontirdotnet, its plug-ins and banklib call. The spreadsheet work is handed on to ClosedXML:
 // workbooks are read and written as Office Open XML (.xlsx/.xlsm); CSV is read and written here.
+// FileFormat.PDF writes each sheet's used range as text on A4 pages through PDFsharp 6.2.4 (cells as shown, columns as wide as
+// in the sheet; no borders, colours or merged cells).
 // Not done by this stand-in: Excel 97-2003 binary (.xls) and encrypted files are not read (NotSupportedException),
-// ExcelVersion.Version97to2003 is written as Office Open XML, and FileFormat.PDF is refused (NotSupportedException).
+// ExcelVersion.Version97to2003 is written as Office Open XML.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -12,6 +14,10 @@ using System.Text;
 using ClosedXML.Excel;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
+using PdfSharp;
+using PdfSharp.Drawing;
+using PdfSharp.Fonts;
+using PdfSharp.Pdf;
 
 namespace Spire.Xls
 {
@@ -131,6 +137,9 @@ namespace Spire.Xls
                 case FileFormat.Xlsm:
                     OpenXmlMent(fileName, true);
                     break;
+                case FileFormat.PDF:
+                    PdfMent(fileName);
+                    break;
                 default:
                     throw new NotSupportedException("A Spire.Xls helyettesítő nem készít " + fileFormat + " fájlt.");
             }
@@ -198,6 +207,52 @@ namespace Spire.Xls
                 }
             }
             File.WriteAllText(fileName, sb.ToString(), Encoding.UTF8);
+        }
+
+        // Every sheet that holds anything, row by row from its first used row and column: the text as the cell shows it,
+        // at the column's left edge (Excel's width in characters: 7 px a character and 5 px padding, at 96 dpi), rows as high as
+        // in the sheet; a row that does not fit goes on a new A4 page.
+        private void PdfMent(string fileName)
+        {
+            const double margo = 40;
+            GlobalFontSettings.UseWindowsFontsUnderWindows = true;
+            var font = new XFont("Arial", 10);
+            using (var doc = new PdfDocument())
+            {
+                foreach (var ws in xl.Worksheets)
+                {
+                    var used = ws.RangeUsed();
+                    if (used == null) continue;
+                    int r0 = used.RangeAddress.FirstAddress.RowNumber, r1 = used.RangeAddress.LastAddress.RowNumber;
+                    int c0 = used.RangeAddress.FirstAddress.ColumnNumber, c1 = used.RangeAddress.LastAddress.ColumnNumber;
+                    PdfPage lap = null;
+                    XGraphics gfx = null;
+                    double y = 0;
+                    for (int r = r0; r <= r1; r++)
+                    {
+                        double h = ws.Row(r).Height;
+                        if (gfx == null || y + h > lap.Height.Point - margo)
+                        {
+                            gfx?.Dispose();
+                            lap = doc.AddPage();
+                            lap.Size = PageSize.A4;
+                            gfx = XGraphics.FromPdfPage(lap);
+                            y = margo;
+                        }
+                        double x = margo;
+                        for (int c = c0; c <= c1; c++)
+                        {
+                            string szoveg = ws.Cell(r, c).GetFormattedString(CultureInfo.CurrentCulture);
+                            if (szoveg.Length > 0) gfx.DrawString(szoveg, font, XBrushes.Black, x + 2, y + h - 3);
+                            x += (ws.Column(c).Width * 7 + 5) * 0.75;
+                        }
+                        y += h;
+                    }
+                    gfx?.Dispose();
+                }
+                if (doc.PageCount == 0) doc.AddPage().Size = PageSize.A4;
+                doc.Save(fileName);
+            }
         }
 
         internal static IEnumerable<List<string>> CsvSorok(string szoveg, string separator)
