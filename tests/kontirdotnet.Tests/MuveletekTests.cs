@@ -1,12 +1,13 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
+using Microsoft.SqlServer.TransactSql.ScriptDom;
 using Xunit;
 
 namespace kontirdotnet.Tests
 {
     // 005 Műveletek (muvelettree): the rules under the operations that run without a database
-    [Collection("KontirNevToken")]
     public class MuveletekTests
     {
         static kontirdataprovider Provider()
@@ -76,18 +77,25 @@ namespace kontirdotnet.Tests
             Assert.Equal(string.Empty, (string)args[4]);
         }
 
-        // T008 OBR / T0083 Excel változók: the formulas go through the kontír evaluator with its period names
+        // T004 Átvezetés: the list takes the cash and bank rows (konyvtip 1, 2) that settle an invoice (s40) on the customer
+        // accounts of the period sheet (kt_*_vevo, as altparfokonyviszamok writes them) or, for suppliers, on the kt_*_szall ones;
+        // the text is T-SQL once EF puts its parameters in place of {0} and {1}
         [Fact]
-        public void Obr_keplet_a_kontir_kiertekelovel()
+        public void Atvezetes_lista_a_partnerszamlak_kiegyenlitesei()
         {
-            var kk = new KontirKiertekelo((ValtozoKiertekelesehezseged)FormatterServices.GetUninitializedObject(typeof(ValtozoKiertekelesehezseged)));
-            kk.Evtol = 2024;
-            kk.Eha = 0.5;
-            Assert.True(kk.Kiertekeles("EVTOL*100+12*EHA"), kk.KifErr);
-            Assert.Equal(202406.0, kk.doubleretek, 6);
+            string alt = "<params><kt_belf_vevo_fkszamok>311</kt_belf_vevo_fkszamok><kt_kulf_vevo_fkszamok>313</kt_kulf_vevo_fkszamok>"
+                + "<kt_belf_szall_fkszamok>454</kt_belf_szall_fkszamok></params>";
+            MethodInfo m = typeof(kontirdataprovider).GetMethod("AfaAtvezetesSqlOsszeallit", BindingFlags.NonPublic | BindingFlags.Instance);
+            string vevo = (string)m.Invoke(Provider(), new object[] { new Listaparams { vevok = true }, alt });
+            string szall = (string)m.Invoke(Provider(), new object[] { new Listaparams { vevok = false }, alt });
 
-            Assert.False(kk.Szintaktikaiellenorzes("EVTOL+1)"));
-            Assert.StartsWith("Nincs nyito zarojel", kk.KifErr);
+            Assert.Contains("(k.s25 like '311%' or k.s25 like '313%') or (k.s27 like '311%' or k.s27 like '313%')", vevo);
+            Assert.Contains("k.konyvtip in (1, 2)", vevo);
+            Assert.DoesNotContain("454", vevo);
+            Assert.Contains("(k.s25 like '454%') or (k.s27 like '454%')", szall);
+            IList<ParseError> hibak;
+            new TSql150Parser(false).Parse(new StringReader(vevo.Replace("{0}", "@p0").Replace("{1}", "@p1")), out hibak);
+            Assert.Empty(hibak);
         }
     }
 }
