@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
@@ -79,13 +80,21 @@ namespace kontirdotnet.muveletek
                 pinterface.GetMethod("SetCegnev").Invoke(dll, new object[] { prgvar.Cegnev });
                 pinterface.GetMethod("SetListarakerulocegnev").Invoke(dll, new object[] { prgvar.Listarakerulocegnev });
                 pinterface.GetMethod("SetCegadat").Invoke(dll, new object[] { prgvar.Cegnyitasbolcegadat });
+                // azonosítóval (GetGUID) jelölt bővítmény csak akkor nyílik meg, ha a jogosultságok (prgvar.Guidk) között van, ahogy a PluginLoad-ban
+                bool dllFlag = true;
+                string id = Convert.ToString(pinterface.GetMethod("GetGUID").Invoke(dll, new object[] { }));
+                if (!string.IsNullOrEmpty(id))
+                {
+                    string GuidFound = prgvar.Guidk.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries).ToList().Find(x => x == id);
+                    if (GuidFound == null) dllFlag = false;
+                }
                 Window win = new Window();
                 win.Owner = Application.Current.MainWindow;
                 win.Title = Convert.ToString(pinterface.GetMethod("GetTitleText").Invoke(dll, new object[] { }));
                 win.Width = Convert.ToDouble(pinterface.GetMethod("GetWidth").Invoke(dll, new object[] { })) + 20;
                 win.Height = Convert.ToDouble(pinterface.GetMethod("GetHeight").Invoke(dll, new object[] { })) + 40;
                 win.WindowStartupLocation = WindowStartupLocation.CenterOwner;
-                win.Content = dll;
+                if (dllFlag) win.Content = dll; else win.Content = "Az Ön jogosultsága nem megfelelő, ezért a Plugin modul nem nyitható meg!";
                 win.ShowDialog();
             }
             catch (Exception e1)
