@@ -221,13 +221,13 @@ namespace kontirdotnetplugin
                                 decimal kontol = 0;
                                 foreach (kontirsav item in kontolasm)
                                 {
-                                    if (strproc.Vevovagyszallito_e(item.s25, "PLACEHOLDER", 0, ""))
+                                    if (strproc.Vevovagyszallito_e(item.s25, "vevo", 0, ""))
                                     {
                                         adat.s25 = item.s25;
                                         kontol += item.s60.GetValueOrDefault();
                                     }
 
-                                    if (strproc.Vevovagyszallito_e(item.s27, "PLACEHOLDER", 0, ""))
+                                    if (strproc.Vevovagyszallito_e(item.s27, "vevo", 0, ""))
                                     {
                                         adat.s25 = item.s27;
                                         kontol -= item.s60.GetValueOrDefault();
