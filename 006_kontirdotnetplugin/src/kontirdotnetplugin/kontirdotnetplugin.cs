@@ -280,6 +280,8 @@ namespace kontirdotnetplugin
                     string bhp = prgvar.Aktidoszak.hpparam;
                     int bel_bankid = strproc.FindIntegerParam(bhp, "DEVIZABANK", 1);
                     bel_bankid = Math.Max(bel_bankid, 1);
+                    // a vevők főkönyvi számai, ahogy a paraméterlap (altparfokonyviszamok) írja
+                    string vevoszamlak = strproc.FindStringParam(bhp, "kt_belf_vevo_fkszamok", "") + "," + strproc.FindStringParam(bhp, "kt_eu_vevo_fkszamok", "") + "," + strproc.FindStringParam(bhp, "kt_kulf_vevo_fkszamok", "");
                     try
                     {
                         contextfolyo.Database.Connection.Open();
@@ -315,10 +317,10 @@ namespace kontirdotnetplugin
                             Spire.Xls.CellRange at3 = workSheet.Range[sor, 1];
                             sav0.s50 = at3.Value2.ToString();
                             string selstr = string.Empty;
-                            selstr += "select	k.*,bk.bankid from partnerek p, partnerbankszlaszam  bk, kontir k" + System.Environment.NewLine;
-                            selstr += "where	k.partnerid=bk.partnerid and k.devertek=@ertek and (bk.banksz1=+@bank or bk.banksz2=+@bank or bk.banksz3=+@bank)" + System.Environment.NewLine;
+                            selstr += "select	k.* from partner p, bankpartner bk, kontirsav k" + System.Environment.NewLine;
+                            selstr += "where	k.partnerid=bk.partnerid and k.devertek=@ertek and bk.bankszam=@bank" + System.Environment.NewLine;
                             selstr += "and		p.partnerid=k.partnerid and	year(k.s05)=year(@date) and month(k.s05)=month(@date) and day(k.s05)=day(@date)" + System.Environment.NewLine;
-                            selstr += "and		(k.s25='60682910-2' or k.s27='60682910-2')" + System.Environment.NewLine;
+                            selstr += "and		(" + dbclient.Fokonyviszamok2like(vevoszamlak, "k.s25") + " or " + dbclient.Fokonyviszamok2like(vevoszamlak, "k.s27") + ")" + System.Environment.NewLine;
                             List<kontirsav> pl = contextfolyo.Database.SqlQuery<kontirsav>(selstr,
                                             new SqlParameter("@ertek", sav.s60),
                                             new SqlParameter("@date", d0),
@@ -328,12 +330,12 @@ namespace kontirdotnetplugin
                                 decimal ertek = 0;
                                 foreach (kontirsav k in pl)
                                 {
-                                    if (strproc.Vevovagyszallito_e(k.s25, "60682910-2"))
+                                    if (strproc.Vevovagyszallito_e(k.s25, "vevo"))
                                     {
                                         sav.s25 = k.s25;
                                         ertek += k.devertek ?? 0;
                                     }
-                                    if (strproc.Vevovagyszallito_e(k.s27, "60682910-2"))
+                                    if (strproc.Vevovagyszallito_e(k.s27, "vevo"))
                                     {
                                         sav.s25 = k.s27;
                                         ertek -= k.devertek ?? 0;
