@@ -130,10 +130,10 @@ namespace banklib
 
             if (string.IsNullOrEmpty(kozlemeny)) return link;
 
-            sql = sql + "select t1.[WebHivatkozas] from [Vevo] t1" + Environment.NewLine;
-            sql = sql + "where (CHARINDEX(UPPER(t1.[VevoKod]), UPPER(@kozlemeny)) > 0 or CHARINDEX(UPPER(t1.[Nev]), UPPER(@kozlemeny)) > 0)" + Environment.NewLine;
-            sql = sql + "and (REPLACE(CONVERT(varchar(20), @ertek COLLATE Latin1_General_CI_AS), ',', '.') | replace(CONVERT(varchar(20), t1.Osszeg COLLATE Latin1_General_CI_AS), ',', '.') = '')" + Environment.NewLine;
-            sql = sql + "and replace(CONVERT(varchar(20), @ertek COLLATE Latin1_General_CI_AS), ',', '.') = replace(CONVERT(varchar(20), t1.Osszeg COLLATE Latin1_General_CI_AS), ',', '.')" + Environment.NewLine;
+            // a "Webes hivatkozások" lapon beolvasott sorok (webhivatkozas): a közleményben álló hivatkozás (hiv1, hiv2) és az összeg adja a számla számát (bszam)
+            sql = sql + "select top 1 t1.[bszam] from [webhivatkozas] t1" + Environment.NewLine;
+            sql = sql + "where ((t1.[hiv1] <> N'' and CHARINDEX(UPPER(t1.[hiv1]), UPPER(@kozlemeny)) > 0) or (t1.[hiv2] <> N'' and CHARINDEX(UPPER(t1.[hiv2]), UPPER(@kozlemeny)) > 0))" + Environment.NewLine;
+            sql = sql + "and t1.[ertek] = @ertek" + Environment.NewLine;
 
             var webhiv = ent.Database.SqlQuery<string>(sql, new System.Data.SqlClient.SqlParameter("kozlemeny", kozlemeny), new System.Data.SqlClient.SqlParameter("ertek", ertek)).FirstOrDefault();
             if (!string.IsNullOrWhiteSpace(webhiv)) link = webhiv;
