@@ -43,37 +43,30 @@ namespace banklib
         {
             string szresz = string.Empty;
             if (vevok)
-                szresz += kontirdotnet.strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "vevscasrev", "") + "," + kontirdotnet.strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "vevliscasrev", "") + "," + kontirdotnet.strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "vevjelasrev", "");
+                szresz += kontirdotnet.strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_belf_vevo_fkszamok", "") + "," + kontirdotnet.strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_eu_vevo_fkszamok", "") + "," + kontirdotnet.strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_kulf_vevo_fkszamok", "");
             if (!vevok)
-                szresz += kontirdotnet.strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "koscasrev", "") + "," + kontirdotnet.strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kolicasrev", "") + "," + kontirdotnet.strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kojelrev", "");
-            string pzarok = dbclient.Fokonyviszamok2like(szresz, "1%");
-            string pbevetelek = dbclient.Fokonyviszamok2like(szresz, "2%");
+                szresz += kontirdotnet.strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_belf_szall_fkszamok", "") + "," + kontirdotnet.strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_eu_szall_fkszamok", "") + "," + kontirdotnet.strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_kulf_szall_fkszamok", "");
+            // a számla oldala: vevőnél a tartozik (s25), szállítónál a követel (s27) oldal
+            string oldal = dbclient.Fokonyviszamok2like(szresz, vevok ? "k.s25" : "k.s27");
 
+            // nyitott tételek az időszak könyveléseiből (kontirsav): partnerenként, számlánként (s40), devizanemenként és vevő/szállító főkönyvi számlánként;
+            // a számlák (3, 4, 7 könyv) a számla oldalán növelik, a másik oldalon (jóváíró) csökkentik, a többi könyv (pénztár, bank, vegyes) sora kiegyenlítés: csökkenti
             string query = "";
-            query += "WITH bevetel as" + Environment.NewLine;
-            query += "(" + Environment.NewLine + "select fej.folyoszamlaszam, tet.megjegyzes, tet.typ, tet.tetelszamlaszam," + Environment.NewLine + "totrow=SUM(iif(left(tet.tetelszamlaszam,1)='@' and typ<>'6',0,1)) over (partition by fej.folyoszamlaszam)," + Environment.NewLine;
-            query += "koz=sum(case when left(tet.folyoszamlaszam,len(@bevetelek)) in (select value from string_split(@bevetelek,',')) then tet.ertek else 0 end ) over (partition by fej.folyoszamlaszam)," + Environment.NewLine;
-            query += "x=(case when left(tet.folyoszamlaszam,len(@bevetelek)) in (select value from string_split(@bevetelek,',')) then tet.ertek else 0 end)," + Environment.NewLine;
-            query += "torlendo=(iif(left(tet.tetelszamlaszam,1)='@' and typ<>'6',0,1))*196" + Environment.NewLine + "from folyoszlaszamfej as fej with(nolock)" + Environment.NewLine;
-            query += "JOIN folyoszamlatetel AS tet WITH (NOLOCK) " + Environment.NewLine + "ON fej.folyoszamlaszam = tet.folyoszamlaszam" + Environment.NewLine + "where rogzitett=0" + Environment.NewLine;
-            query += "and left(tet.tetelszamlaszam,len(@bevetelek)) in (select value from string_split(@bevetelek,','))" + Environment.NewLine + ")," + Environment.NewLine;
-            query += "zaras as" + Environment.NewLine + "(" + Environment.NewLine + "select fej.folyoszamlaszam, tet.megjegyzes, tet.typ, tet.tetelszamlaszam," + Environment.NewLine;
-            query += "totrow=sum(iif(left(tet.tetelszamlaszam,1)='@' and typ<>'6',0,1)) over (partition by fej.folyoszamlaszam)," + Environment.NewLine;
-            query += "koz=sum(case when left(tet.folyoszamlaszam,len(@zarok)) in (select value from string_split(@zarok,',')) then tet.ertek else 0 end ) over (partition by fej.folyoszamlaszam)," + Environment.NewLine;
-            query += "x=(case when left(tet.folyoszamlaszam,len(@zarok)) in (select value from string_split(@zarok,',')) then tet.ertek else 0 end),torlendo=(iif(left(tet.tetelszamlaszam,1)='@' and typ<>'6',0,1))*196" + Environment.NewLine;
-            query += "from folyoszlaszamfej as fej with(nolock)" + Environment.NewLine + "JOIN folyoszamlatetel AS tet WITH (NOLOCK) " + Environment.NewLine + "ON fej.folyoszamlaszam = tet.folyoszamlaszam" + Environment.NewLine + "where rogzitett=0" + Environment.NewLine;
-            query += "and left(tet.tetelszamlaszam,len(@zarok)) in (select value from string_split(@zarok,','))" + Environment.NewLine + ")" + Environment.NewLine;
-            query += "select folyoszamlaszam, megjegyzes,typ,tetelszamlaszam,az from" + Environment.NewLine + "(select sorreszaklista, folyoszamlaszam=a.folyoszamlaszam, megjegyzes = a.megjegyzes, typ = a.typ" + Environment.NewLine;
-            query += ", tetelszamlaszam = a.tetelszamlaszam, az = a.totrow - sum(befodik) over (partition by a.folyoszamlaszam)" + Environment.NewLine + "from" + Environment.NewLine + "(select * from zaras UNION all select * from bevetel ) as a," + Environment.NewLine;
-            query += "(" + Environment.NewLine + "select risequence = row_number() over (order by(select 0))-1,sorreszaklista=value" + Environment.NewLine + "from string_split(@zarok + ',' + @bevetelek + ',',',') ) as sfull" + Environment.NewLine;
-            query += "where a.typ <> '6' and a.totrow>1" + Environment.NewLine + "and sfull.sorreszaklista = left(a.tetelszamlaszam,len(sfull.sorreszaklista))) as b" + Environment.NewLine + "where az = 1" + Environment.NewLine;
+            query += "with f as (select k.kulcs, k.partnerid, k.s40, isnull(k.devrovnev, N'HUF') as dev, k.s85," + Environment.NewLine;
+            query += "case when " + oldal + " then " + (vevok ? "k.s25" : "k.s27") + " else " + (vevok ? "k.s27" : "k.s25") + " end as fksz," + Environment.NewLine;
+            query += "case when k.konyvtip in (3, 4, 7) and " + oldal + " then 1 else -1 end as elojel, isnull(k.s60, 0) as s60, isnull(k.devertek, 0) as devertek" + Environment.NewLine;
+            query += "from dbo.kontirsav k where k.idoszak_azonosito = @iid and k.partnerid > 0 and isnull(k.s40, N'') <> N''" + Environment.NewLine;
+            query += "and (" + dbclient.Fokonyviszamok2like(szresz, "k.s25") + " or " + dbclient.Fokonyviszamok2like(szresz, "k.s27") + "))" + Environment.NewLine;
+            query += "select min(f.kulcs) as id, f.partnerid, max(ltrim(rtrim(isnull(p.nev1, N'') + N' ' + isnull(p.nev2, N'')))) as nev, f.s40 as bszamstr, f.fksz, f.dev as devrovnev," + Environment.NewLine;
+            query += "case when f.dev = N'HUF' then sum(f.s60 * f.elojel) else sum(f.devertek * f.elojel) end as osszeg, max(f.s85) as esedat" + Environment.NewLine;
+            query += "from f inner join dbo.partner p on p.partnerid = f.partnerid" + Environment.NewLine;
+            query += "group by f.partnerid, f.s40, f.dev, f.fksz" + Environment.NewLine;
+            query += "having case when f.dev = N'HUF' then sum(f.s60 * f.elojel) else sum(f.devertek * f.elojel) end <> 0";
 
             using (var ent = new kontirdataEntities(ConnString))
             {
                 return ent.Database.SqlQuery<FolyoTetelSeged>(query,
-                    new System.Data.SqlClient.SqlParameter("vevok", vevok ? 1 : -1),
-                    new System.Data.SqlClient.SqlParameter("zarok", pzarok ?? string.Empty),
-                    new System.Data.SqlClient.SqlParameter("bevetelek", pbevetelek ?? string.Empty)).ToList();
+                    new System.Data.SqlClient.SqlParameter("iid", (int)prgvar.Aktidoszak_id)).ToList();
             }
         }
 
