@@ -21,7 +21,7 @@ namespace banklib
         {
             int defaultkereszt = 1;
             bool createdkivonattetelkontiroz = false;
-            int datumeve = strproc.FindIntegerParam(prgvar.Aktidoszak.hpparam, "<datumeve-param>", 0);
+            int datumeve = strproc.FindIntegerParam(prgvar.Aktidoszak.hpparam, "<datumeve-param>", 1);
             ushort kerekites = strproc.FindBooleanParam(prgvar.Aktidoszak.hpparam, "<kerekites-param>", false) ? (ushort)0 : (ushort)2;
             var arf = new kontirdotnet.arfolyam();
             var kf = ent.kivonatfej.FirstOrDefault(a => a.kivonatfejid == adat.kivonatfejid);
@@ -60,7 +60,7 @@ namespace banklib
                         {
                             var k = new kivonattetelkontiroz();
                             k.kivonattetelid = adat.kivonattetelid;
-                            k.s20 = adat.creditdebit == 0 ? "gs" : "pb";
+                            k.s20 = adat.creditdebit == 0 ? prgvar.s_szamla_ar : prgvar.f_szamla_kr;
                             k.s25 = item.fksz;
                             k.s40 = item.bszamstr;
                             k.s45 = adat.kozlemeny.SafeSubstring(0, 30);
@@ -75,7 +75,7 @@ namespace banklib
                                 var ellszDev = (adat.creditdebit == 0 ? 0 : strproc.mker(k.devertek * arf.devertk, kerekites));
                                 k.s60 = ellszDev;
                                 k.arfolyam = (adat.creditdebit == 0 ? 0 : arf.devertk);
-                                if (k.s20 == "gs")
+                                if (k.s20 == prgvar.s_szamla_ar)
                                 {
                                     k.s60 = 0; //0-ra
                                     k.arfolyam = 0; //0-ra
@@ -115,7 +115,7 @@ namespace banklib
                     {
                         var k = new kivonattetelkontiroz();
                         k.kivonattetelid = adat.kivonattetelid;
-                        k.s20 = (adat.creditdebit == 0 ? "gs" : "pb");
+                        k.s20 = (adat.creditdebit == 0 ? prgvar.s_szamla_ar : prgvar.f_szamla_kr);
                         k.s25 = fixb.ellenszamla;
                         k.s45 = (!string.IsNullOrWhiteSpace(fixb.megjegyzes)) ? fixb.megjegyzes : adat.kozlemeny.SafeSubstring(0, 30);
                         k.s50 = (!string.IsNullOrWhiteSpace(fixb.megnevezes)) ? fixb.megnevezes : adat.pnev.SafeSubstring(0, 40);
@@ -129,7 +129,7 @@ namespace banklib
                             k.s60 = ellszDev;
                             k.devertek = adat.ertek;
                             k.arfolyam = (adat.creditdebit == 0 ? 0 : arf.devertk);
-                            if (k.s20 == "gs")
+                            if (k.s20 == prgvar.s_szamla_ar)
                             {
                                 k.s60 = 0; //0-ra
                                 k.arfolyam = 0; //0-ra
@@ -171,7 +171,7 @@ namespace banklib
                 {
                     var k = new kivonattetelkontiroz();
                     k.kivonattetelid = adat.kivonattetelid;
-                    k.s20 = (adat.creditdebit == 0 ? "gs" : "pb");
+                    k.s20 = (adat.creditdebit == 0 ? prgvar.s_szamla_ar : prgvar.f_szamla_kr);
                     k.s25 = mymarodek.ellenszamla;
                     k.s45 = (!string.IsNullOrWhiteSpace(mymarodek.megjegyzes)) ? mymarodek.megjegyzes : adat.kozlemeny.SafeSubstring(0, 30);
                     k.s50 = (!string.IsNullOrWhiteSpace(mymarodek.megnevezes)) ? mymarodek.megnevezes : adat.pnev.SafeSubstring(0, 40);
@@ -185,7 +185,7 @@ namespace banklib
                         k.s60 = ellszDev;
                         k.devertek = adat.ertek;
                         k.arfolyam = (adat.creditdebit == 0 ? 0 : arf.devertk);
-                        if (k.s20 == "gs")
+                        if (k.s20 == prgvar.s_szamla_ar)
                         {
                             k.s60 = 0; //0-ra
                             k.arfolyam = 0; //0-ra
@@ -260,7 +260,7 @@ namespace banklib
                                 {
                                     var k = new kivonattetelkontiroz();
                                     k.kivonattetelid = adat.kivonattetelid;
-                                    k.s20 = (adat.creditdebit == 0 ? "gs" : "pb");
+                                    k.s20 = (adat.creditdebit == 0 ? prgvar.s_szamla_ar : prgvar.f_szamla_kr);
                                     k.s25 = item.fksz;
                                     k.s40 = item.bszamstr;
                                     k.s45 = adat.kozlemeny.SafeSubstring(0, 30);
@@ -275,7 +275,7 @@ namespace banklib
                                         var ellszDev = (adat.creditdebit == 0 ? 0 : strproc.mker(k.devertek * arf.devertk, kerekites));
                                         k.s60 = ellszDev;
                                         k.arfolyam = (adat.creditdebit == 0 ? 0 : arf.devertk);
-                                        if (k.s20 == "gs")
+                                        if (k.s20 == prgvar.s_szamla_ar)
                                         {
                                             k.s60 = 0; //0-ra
                                             k.arfolyam = 0; //0-ra
@@ -316,7 +316,7 @@ namespace banklib
                                     {
                                         var k = new kivonattetelkontiroz();
                                         k.kivonattetelid = adat.kivonattetelid;
-                                        k.s20 = (adat.creditdebit == 0 ? "gs" : "pb");
+                                        k.s20 = (adat.creditdebit == 0 ? prgvar.s_szamla_ar : prgvar.f_szamla_kr);
                                         k.s25 = item.fksz;
                                         k.s40 = item.bszamstr;
                                         k.s45 = adat.kozlemeny.SafeSubstring(0, 30);
@@ -331,7 +331,7 @@ namespace banklib
                                             var ellszDev = (adat.creditdebit == 0 ? 0 : strproc.mker(k.devertek * arf.devertk, kerekites));
                                             k.s60 = ellszDev;
                                             k.arfolyam = (adat.creditdebit == 0 ? 0 : arf.devertk);
-                                            if (k.s20 == "gs")
+                                            if (k.s20 == prgvar.s_szamla_ar)
                                             {
                                                 k.s60 = 0; //0-ra
                                                 k.arfolyam = 0; //0-ra
@@ -377,7 +377,7 @@ namespace banklib
                             {
                                 var k = new kivonattetelkontiroz();
                                 k.kivonattetelid = adat.kivonattetelid;
-                                k.s20 = (adat.creditdebit == 0 ? "gs" : "pb");
+                                k.s20 = (adat.creditdebit == 0 ? prgvar.s_szamla_ar : prgvar.f_szamla_kr);
                                 k.s25 = item2.fksz;
                                 k.s40 = item2.bszamstr;
                                 k.s45 = adat.kozlemeny.SafeSubstring(0, 30);
@@ -392,7 +392,7 @@ namespace banklib
                                     var ellszDev = (adat.creditdebit == 0 ? 0 : strproc.mker(k.devertek * arf.devertk, kerekites));
                                     k.s60 = ellszDev;
                                     k.arfolyam = (adat.creditdebit == 0 ? 0 : arf.devertk);
-                                    if (k.s20 == "gs")
+                                    if (k.s20 == prgvar.s_szamla_ar)
                                     {
                                         k.s60 = 0; //0-ra
                                         k.arfolyam = 0; //0-ra
@@ -443,7 +443,7 @@ namespace banklib
                                 {
                                     var k = new kivonattetelkontiroz();
                                     k.kivonattetelid = adat.kivonattetelid;
-                                    k.s20 = (adat.creditdebit == 0 ? "gs" : "pb");
+                                    k.s20 = (adat.creditdebit == 0 ? prgvar.s_szamla_ar : prgvar.f_szamla_kr);
                                     k.s25 = item.fksz;
                                     k.s40 = item.bszamstr;
                                     k.s45 = adat.kozlemeny.SafeSubstring(0, 30);
@@ -458,7 +458,7 @@ namespace banklib
                                         var ellszDev = (adat.creditdebit == 0 ? 0 : strproc.mker(k.devertek * arf.devertk, kerekites));
                                         k.s60 = ellszDev;
                                         k.arfolyam = (adat.creditdebit == 0 ? 0 : arf.devertk);
-                                        if (k.s20 == "gs")
+                                        if (k.s20 == prgvar.s_szamla_ar)
                                         {
                                             k.s60 = 0; //0-ra
                                             k.arfolyam = 0; //0-ra
@@ -511,7 +511,7 @@ namespace banklib
                             {
                                 var k = new kivonattetelkontiroz();
                                 k.kivonattetelid = adat.kivonattetelid;
-                                k.s20 = (adat.creditdebit == 0 ? "gs" : "pb");
+                                k.s20 = (adat.creditdebit == 0 ? prgvar.s_szamla_ar : prgvar.f_szamla_kr);
                                 k.s25 = item2.fksz;
                                 k.s40 = item2.bszamstr;
                                 k.s45 = adat.kozlemeny.SafeSubstring(0, 30);
@@ -526,7 +526,7 @@ namespace banklib
                                     var ellszDev = (adat.creditdebit == 0 ? 0 : strproc.mker(k.devertek * arf.devertk, kerekites));
                                     k.s60 = ellszDev;
                                     k.arfolyam = (adat.creditdebit == 0 ? 0 : arf.devertk);
-                                    if (k.s20 == "gs")
+                                    if (k.s20 == prgvar.s_szamla_ar)
                                     {
                                         k.s60 = 0; //0-ra
                                         k.arfolyam = 0; //0-ra
@@ -573,7 +573,7 @@ namespace banklib
                             {
                                 var k = new kivonattetelkontiroz();
                                 k.kivonattetelid = adat.kivonattetelid;
-                                k.s20 = (adat.creditdebit == 0 ? "gs" : "pb");
+                                k.s20 = (adat.creditdebit == 0 ? prgvar.s_szamla_ar : prgvar.f_szamla_kr);
                                 k.s25 = item.fksz;
                                 k.s40 = item.bszamstr;
                                 k.s45 = adat.kozlemeny.SafeSubstring(0, 30);
@@ -588,7 +588,7 @@ namespace banklib
                                     var ellszDev = (adat.creditdebit == 0 ? 0 : strproc.mker(k.devertek * arf.devertk, kerekites));
                                     k.s60 = ellszDev;
                                     k.arfolyam = (adat.creditdebit == 0 ? 0 : arf.devertk);
-                                    if (k.s20 == "gs")
+                                    if (k.s20 == prgvar.s_szamla_ar)
                                     {
                                         k.s60 = 0; //0-ra
                                         k.arfolyam = 0; //0-ra

@@ -265,7 +265,8 @@ namespace kontirdotnetplugin
             banks30.tukor = tukor;
             bankfsz.tukor = bankok;
 
-            banks20.its(dbclient.GatAllJelleg());
+            // a kontírsor jellege: jóváírás (f_szamla_kr) vagy terhelés (s_szamla_ar) oldala, ahogy az Egysorkontiroz és a Folyokoniroz írja
+            banks20.its(new List<devizatip> { new devizatip { devrovnev = prgvar.f_szamla_kr }, new devizatip { devrovnev = prgvar.s_szamla_ar } });
             banks40.dbclient = dbclient;
 
             bankpartneridt.dbclient = dbclient;
@@ -281,7 +282,7 @@ namespace kontirdotnetplugin
             devizak.Insert(0, dd);
             bankdevrovnev.its(devizak);
             bankarfolyam.dbclient = dbclient;
-            int hp = strproc.FindIntegerParam(prgvar.Aktidoszak.hpparam, "ARFORRAS", 0);
+            int hp = strproc.FindIntegerParam(prgvar.Aktidoszak.hpparam, "ARFORRAS", 1);
             bankarfolyam.Bank = hp;
             bankarfolyam.ArfolyamTipus = "KÖZ";
 
@@ -954,7 +955,7 @@ namespace kontirdotnetplugin
             kivonatfej aktkf = dgItemskivonatfej.SelectedItem as kivonatfej;
             if (aktkf != null && !string.IsNullOrWhiteSpace(aktkf.bankfokszam))
             {
-                egyb.Dev = strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "SZAMLATUKOR" + aktkf.bankfokszam, "");
+                egyb.Dev = strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "dev_raszam_" + aktkf.bankfokszam, prgvar.Penznemhaza);
                 dbclient.PBEgyenlegszamol(egyb, (int)prgvar.Aktidoszak_id, aktkf.bankfokszam);
                 string s = string.Empty;
                 s += "Tartozik: " + string.Format("{0:n2}", egyb.T) + Environment.NewLine;
@@ -966,7 +967,7 @@ namespace kontirdotnetplugin
 
         private void buttonfsztarol_Click(object sender, RoutedEventArgs e)
         {
-            string currency = strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "SZAMLATUKOR" + bankfsz.Text, prgvar.Penznemhaza);
+            string currency = strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "dev_raszam_" + bankfsz.Text, prgvar.Penznemhaza);
             if (currency != devizatext.Text)
             {
                 MessageBox.Show("Hibás devizanem!");
@@ -1553,7 +1554,7 @@ namespace kontirdotnetplugin
             s.devertek = (decimal)bankdevertek.Value;
             s.kereszt = (decimal)ons;
             s.devizanem = bankdevrovnev.selectedstring();
-            s.s20 = banks20.selectedstringT();
+            s.s20 = banks20.selectedstring();
 
             if (akt_tdisp.tipus == 3)
             {
@@ -1567,7 +1568,7 @@ namespace kontirdotnetplugin
                 }
                 if (akt_kfej.dnem != prgvar.Penznemhaza && aktk_d.devizanem == akt_kfej.dnem)
                 {
-                    int hp = strproc.FindIntegerParam(prgvar.Aktidoszak.hpparam, "ARFORRAS", 0);
+                    int hp = strproc.FindIntegerParam(prgvar.Aktidoszak.hpparam, "ARFORRAS", 1);
                     arfolyam devarf = new arfolyam();
                     dbclient.GetAktualisArfolyam(new kontirdataEntities(ConnectionString), hp, akt_kfej.dnem, akt_tdisp.erteknap ?? DateTime.Today, ref devarf);
                     if (s.s20 == "SZÁMLA")
@@ -1588,7 +1589,7 @@ namespace kontirdotnetplugin
                 }
                 if (akt_kfej.dnem != prgvar.Penznemhaza && aktk_d.devizanem != akt_kfej.dnem)
                 {
-                    int hp = strproc.FindIntegerParam(prgvar.Aktidoszak.hpparam, "ARFORRAS", 0);
+                    int hp = strproc.FindIntegerParam(prgvar.Aktidoszak.hpparam, "ARFORRAS", 1);
                     arfolyam devarf = new arfolyam();
                     dbclient.GetAktualisArfolyam(new kontirdataEntities(ConnectionString), hp, akt_kfej.dnem, akt_tdisp.erteknap ?? DateTime.Today, ref devarf);
                     if (s.s20 == "SZÁMLA")
@@ -1630,7 +1631,7 @@ namespace kontirdotnetplugin
                 s.kereszt = (decimal)ons;
             }
             s.partnerid = bankpartneridt.LastPartner;
-            s.s20 = banks20.selectedstringT();
+            s.s20 = banks20.selectedstring();
             s.s25 = banks25.Text;
             s.s30 = string.IsNullOrWhiteSpace(banks30.Text) ? null : banks30.Text;
             s.s40 = banks40.Text;

@@ -20,7 +20,7 @@ namespace banklib
 
             try
             {
-                int Aktidoszak = strproc.FindIntegerParam(prgvar.Aktidoszak.hpparam, "AKTIDOSZAK", 0);
+                int Aktidoszak = strproc.FindIntegerParam(prgvar.Aktidoszak.hpparam, "AKTIDOSZAK", 1);
                 int hazaieurohelyettesites=1;
                 arfolyam mydevize = new arfolyam();
               

@@ -18,7 +18,7 @@ namespace banklib
                 ushort fdpont = (kontirdotnet.strproc.FindBooleanParam(kontirdotnet.prgvar.Aktidoszak.hpparam, "FORINTBANKKES", false) == true ? (ushort)0 : (ushort)2);
 
 
-                int tetelosszeg = kontirdotnet.strproc.FindIntegerParam(kontirdotnet.prgvar.Aktidoszak.hpparam, "ORGTTID", 0);
+                int tetelosszeg = kontirdotnet.strproc.FindIntegerParam(kontirdotnet.prgvar.Aktidoszak.hpparam, "ORGTTID", 1);
                 kontirdotnet.arfolyam penzmen = new kontirdotnet.arfolyam();
 
                 using (kontirdotnet.kontirdataEntities entities = new kontirdotnet.kontirdataEntities(ConnString))
