@@ -140,7 +140,7 @@ namespace banklib
 				kontirdotnetplugin.mt940.MKB.MT940 ad;
 				if (tip == 11)
 				{
-					ad = new kontirdotnetplugin.mt940.MKB.MT940(filename, Encoding.GetEncoding(812));
+					ad = new kontirdotnetplugin.mt940.MKB.MT940(filename, Encoding.GetEncoding(852));
 				}
 				else
 				{

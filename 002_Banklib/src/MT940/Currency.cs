@@ -23,7 +23,7 @@ namespace kontirdotnetplugin.mt940.Obmeto
             var val = m.Groups[4].Value;
             amount = decimal.Parse(val, culture);
 
-            amount *= credit_debit == "C" ? -1 : 1;
+            amount *= credit_debit == "D" ? -1 : 1;
         }
     }
 }

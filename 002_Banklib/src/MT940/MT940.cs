@@ -173,8 +173,8 @@ namespace kontirdotnetplugin.mt940.Obmeto
 
             c.amount = decimal.Parse(val, cVal);
 
-            if (c.credit_debit == "C") terheles += c.amount; else jovairas += c.amount;
-            c.amount *= c.credit_debit == "C" ? -1 : 1;
+            if (c.credit_debit == "D") terheles += c.amount; else jovairas += c.amount;
+            c.amount *= c.credit_debit == "D" ? -1 : 1;
         }
     }
 }

@@ -138,8 +138,8 @@ namespace kontirdotnetplugin.mt940.Cibkiv
             c.erteknap = DateTime.ParseExact(date, "yyMMdd", CultureInfo.InvariantCulture);
             string amount = result.Groups["amount"].Value;
             c.amount = Decimal.Parse(amount, culture);
-            if (c.credit_debit == "C") terheles += c.amount; else jovairas += c.amount;
-            c.amount *= (c.credit_debit == "C") ? -1 : 1;
+            if (c.credit_debit == "D") terheles += c.amount; else jovairas += c.amount;
+            c.amount *= (c.credit_debit == "D") ? -1 : 1;
         }
 
     }
@@ -162,7 +162,7 @@ namespace kontirdotnetplugin.mt940.Cibkiv
             currencyCode = result.Groups["currencyCode"].Value;
             string amount = result.Groups["amount"].Value;
             this.amount = Decimal.Parse(amount, culture);
-            this.amount *= (credit_debit == "C") ? -1 : 1;
+            this.amount *= (credit_debit == "D") ? -1 : 1;
         }
     }
 

@@ -56,8 +56,8 @@ namespace grid.aotgui.cn
             { "MT940CIB45", ismeretlen }, // unknown: code 10
             { "MT940CIB46", string.Empty }, // unknown: its text (not reached)
             { "MT940CIB47", "amount" }, // Cibkiv
-            { "MT940CIB48", "C" }, // Cibkiv: C -> terheles
-            { "MT940CIB49", "C" }, // Cibkiv: C -> negative
+            { "MT940CIB48", "D" }, // MT940: D (debit) -> terheles
+            { "MT940CIB49", "D" }, // MT940: D -> negative
             { "Currency50", "hu" }, // Cibkiv Currency
             { "Currency51", @"(?'credit_debit'C|D)(?'date'\d{6})(?'currencyCode'[A-Z]{3})(?'amount'[\d,]+)" }, // Cibkiv Currency
             { "Currency52", "credit_debit" }, // Cibkiv Currency
@@ -65,7 +65,7 @@ namespace grid.aotgui.cn
             { "Currency54", "yyMMdd" }, // Cibkiv Currency
             { "Currency55", "currencyCode" }, // Cibkiv Currency
             { "Currency56", "amount" }, // Cibkiv Currency
-            { "Currency57", "C" }, // Cibkiv Currency
+            { "Currency57", "D" }, // MT940: a D (debit) balance is negative
         };
 
         public static string GetString(string nev)

@@ -24,7 +24,7 @@ namespace banklib
                     Camnew();
 
 
-                    cam.BkToCstmrStmt.GrpHdr.MsgId = m.id;
+                    cam.BkToCstmrStmt.GrpHdr.MsgId = filesha.filesha.GetHashSha256(filename);
                     var dt = m.openingBalance.date.Date;
                     var dt2 = m.closingBalance.date.Date;
                     cam.BkToCstmrStmt.GrpHdr.MsgRcpt.Nm = m.firmName;
