@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Xml.Serialization;
 using banklib;
 using Xunit;
 
@@ -17,20 +16,20 @@ namespace kontirdotnet.Tests
 
         string Fajl(string nev, params string[] sorok)
         {
+            return Fajl(nev, Encoding.ASCII, sorok);
+        }
+
+        string Fajl(string nev, Encoding enc, params string[] sorok)
+        {
             string f = Path.Combine(mappa, nev);
-            File.WriteAllLines(f, sorok, Encoding.ASCII);
+            File.WriteAllLines(f, sorok, enc);
             return f;
         }
 
-        // a konverter camt-ját fájlba írja, és DeSerialise-zal visszaolvassa (a DeSerialise nyitva hagyja a fájlt: mindig új név)
-        AccountStatement2 Visszaolvas(banklibcommon c)
+        // a konverter camt-ja, ahogy a lap a cam2kivonat-nak adja
+        static AccountStatement2 Kivonat(banklibcommon c)
         {
-            string f = Path.Combine(mappa, Guid.NewGuid().ToString("N") + ".xml");
-            using (var w = File.Create(f)) new XmlSerializer(typeof(Document)).Serialize(w, c.cam);
-            var b = new banklibcommon();
-            Assert.True(b.DeSerialise(f));
-            Assert.Contains("urn:iso:std:iso:20022:tech:xsd:camt.053.001.02", File.ReadAllText(f));
-            return b.cam.BkToCstmrStmt.Stmt.Single();
+            return c.cam.BkToCstmrStmt.Stmt.Single();
         }
 
         static void Egyenleg(AccountStatement2 s, string szamla, string dnem, decimal nyito, DateTime nyitodat, decimal zaro, DateTime zarodat, decimal jovairas, decimal terheles)
@@ -52,46 +51,56 @@ namespace kontirdotnet.Tests
                     jov ? t.RltdPties.Dbtr.Nm : t.RltdPties.Cdtr.Nm, jov ? t.RltdPties.DbtrAcct.Id.Item : t.RltdPties.CdtrAcct.Id.Item, t.RmtInf.Ustrd[0] });
         }
 
+        // MT940: a :60F:/:62F: egyenleg és a :61: tétel C jele jóváírás (pozitív, CRDT), D jele terhelés (negatív, DBIT)
         [Fact]
         public void MT940_kivonatok_camt_ba()
         {
+            // CIB (xml gomb, Cibkiv)
             var c = new banklibcommon();
             Assert.True(c.statocamcibkiv(Fajl("cib.sta",
-                ":20:CIB", ":25:10700024-12345678-51100005", ":28C:3/1", ":60F:D240101HUF1000,00",
-                ":61:2401050105D500,00NTRFNONREF", ":86:ATUTALAS/BAHU12/BB34/BXACME /BYKFT/CNSZLA-12",
-                ":61:240106C200,50NTRF", ":86:DIJ/BA11773016/BXBETA BT/CNdij",
-                ":62F:D240131HUF1299,50")));
-            var s = Visszaolvas(c);
+                ":20:CIB", ":25:10700024-12345678-51100005", ":28C:3/1", ":60F:C240101HUF1000,00",
+                ":61:2401050105C500,00NTRFNONREF", ":86:ATUTALAS/BAHU12/BB34/BXACME /BYKFT/CNSZLA-12",
+                ":61:240106D200,50NTRF", ":86:DIJ/BA11773016/BXBETA BT/CNdij",
+                ":62F:C240131HUF1299,50")));
+            var s = Kivonat(c);
             Assert.Equal("3/1", s.Id);
             Egyenleg(s, "10700024-12345678-51100005", "HUF", 1000m, new DateTime(2024, 1, 31), 1299.5m, new DateTime(2024, 1, 1), 500m, 200.5m);
             Tetel(s.Ntry[0], 500m, CreditDebitCode.CRDT, new DateTime(2024, 1, 5), "ACME KFT", "HU1234", "SZLA-12");
             Tetel(s.Ntry[1], 200.5m, CreditDebitCode.DBIT, new DateTime(2024, 1, 6), "BETA BT", "11773016", "dij");
 
+            // MKB PCBankár: 852-es kódlap
             c = new banklibcommon();
-            Assert.True(c.statocammkb(Fajl("mkb.sta",
-                ":20:OPERATIVE", ":GMC01:10300002-10111111-49020011 HU", ":28C:00005", ":60F:C240101HUF1000.00",
-                ":61:2401050105CK500.00NTRF", "11773016-11111111\\ACME KFT", ":86:Atutalas", "SZLA-12",
+            Assert.True(c.statocammkb(Fajl("mkb.sta", Encoding.GetEncoding(852),
+                ":20:OPERATIVE", ":GMC01:10300002-10111111-49020011 HU", ":28C:00005", ":60F:D240101HUF1000.00",
+                ":61:2401050105CK500.00NTRF", "11773016-11111111\\ÁRVÍZTŰRŐ KFT", ":86:Átutalás", "SZLA-12",
                 ":61:2401060106DK200.50NTRF", "11600006-22222222\\BETA BT", ":86:Kartyadij", "DIJ",
-                ":62F:C240131HUF1299.50"), 0));
-            s = Visszaolvas(c);
+                ":62F:C240131HUF1299.50"), 11));
+            s = Kivonat(c);
             Assert.Equal("00005", s.Id);
-            Egyenleg(s, "10300002-10111111-49020011", "HUF", 1000m, new DateTime(2024, 1, 1), 1299.5m, new DateTime(2024, 1, 31), 500m, 200.5m);
-            Tetel(s.Ntry[0], 500m, CreditDebitCode.CRDT, new DateTime(2024, 1, 5), "ACME KFT", "11773016-11111111", "SZLA-12\\");
+            Egyenleg(s, "10300002-10111111-49020011", "HUF", -1000m, new DateTime(2024, 1, 1), 1299.5m, new DateTime(2024, 1, 31), 500m, 200.5m);
+            Tetel(s.Ntry[0], 500m, CreditDebitCode.CRDT, new DateTime(2024, 1, 5), "ÁRVÍZTŰRŐ KFT", "11773016-11111111", "SZLA-12\\");
             Tetel(s.Ntry[1], 200.5m, CreditDebitCode.DBIT, new DateTime(2024, 1, 6), "BETA BT", "11600006-22222222", "DIJ\\");
+            Assert.Equal("Átutalás", s.Ntry[0].NtryDtls[0].TxDtls[0].AddtlTxInf);
 
-            // CIB txt (Cibtxt): a :61: típuskódja a tétel banki kódja
+            // CIB (b43 gomb, Cibtxt): a :61: típuskódja a tétel banki kódja
             c = new banklibcommon();
             Assert.True(c.statocamcib(Fajl("cib.txt",
                 ":20:CIB", ":25:10700024-12345678-51100005", ":28C:3/1", ":60F:D240101HUF1000,00",
-                ":61:2401050105D500,00NTRFNONREF", ":86:ACME KFT",
-                ":61:240106C200,50NCHG", ":86:szamlavezetesi dij",
-                ":62F:D240131HUF1299,50")));
-            s = Visszaolvas(c);
+                ":61:2401050105C500,00NTRFNONREF", ":86:ACME KFT",
+                ":61:240106D200,50NCHG", ":86:szamlavezetesi dij",
+                ":62F:C240131HUF1299,50")));
+            s = Kivonat(c);
             Assert.Equal(new[] { "CIB10700024-12345678-51100005", "3/1" }, new[] { c.cam.BkToCstmrStmt.GrpHdr.MsgId, s.Id });
-            Egyenleg(s, "10700024-12345678-51100005", "HUF", 1000m, new DateTime(2024, 1, 31), 1299.5m, new DateTime(2024, 1, 1), 500m, 200.5m);
+            Egyenleg(s, "10700024-12345678-51100005", "HUF", -1000m, new DateTime(2024, 1, 31), 1299.5m, new DateTime(2024, 1, 1), 500m, 200.5m);
             Assert.Equal(new object[] { 500m, CreditDebitCode.CRDT, new DateTime(2024, 1, 5), "NTRF", 200.5m, CreditDebitCode.DBIT, new DateTime(2024, 1, 6), "NCHG" },
                 new object[] { s.Ntry[0].Amt.Value, s.Ntry[0].CdtDbtInd, s.Ntry[0].BookgDt.Item, s.Ntry[0].BkTxCd.Domn.Cd,
                     s.Ntry[1].Amt.Value, s.Ntry[1].CdtDbtInd, s.Ntry[1].BookgDt.Item, s.Ntry[1].BkTxCd.Domn.Cd });
+
+            // a kivonat fejei és tételei, ahogy a lap a cam2kivonat után mutatja: jóváírás 1, terhelés 0
+            Assert.True(c.cam2kivonat(7));
+            var fej = c.kivonat.kivonatfej.Single();
+            Assert.Equal(new object[] { -1000m, 1299.5m, (short)1, 500m, (short)0, 200.5m },
+                new object[] { fej.nyito, fej.zaro, fej.tetelek[0].creditdebit, fej.tetelek[0].ertek, fej.tetelek[1].creditdebit, fej.tetelek[1].ertek });
 
             // hibás összeg: a konverter saját catch-ága false-szal tér vissza; nem camt fájlt a DeSerialise nem olvas be
             Assert.False(new banklibcommon().statocamcibkiv(Fajl("rossz.sta", ":60F:C240101HUF1000,00", ":61:240105Cotszaz", ":62F:C240131HUF1000,00")));
@@ -107,7 +116,7 @@ namespace kontirdotnet.Tests
                 "STA2,a,elso jovairas,c,0001,4070281099,x,500,x,x,x,x,x,05-01-2024,STA0,fizetes ,\"szla, 12\",,,x,x,x,x,PARTNER OOO",
                 "STA2,a,dij,c,0002,4070281088,x,200,x,x,x,x,x,06-01-2024,STA1,jutalek,,,,x,x,x,x,BANK OOO",
                 "STA3,x,1300,x,x,x,200,500")));
-            var s = Visszaolvas(c);
+            var s = Kivonat(c);
             Assert.Equal("K-77", s.Id);
             Egyenleg(s, "40817810000001234567", "RUB", 1000m, new DateTime(2024, 1, 5), 1300m, new DateTime(2024, 1, 6), 500m, 200m);
             Tetel(s.Ntry[0], 500m, CreditDebitCode.CRDT, new DateTime(2024, 1, 5), "PARTNER OOO", "40702810990001", "fizetesszla, 12");
@@ -123,7 +132,7 @@ namespace kontirdotnet.Tests
                 "ID,Date,Amount,Currency,Description,Reference,a,b,c,d,Payer Name,Payee Name,Payee Account",
                 "W1,2024.01.05,500.00,EUR,Befizetes,SZLA-12,x,x,x,x,ACME Ltd,,",
                 "W2,2024.01.06,-200.50,EUR,Kifizetes,\"dij, januar\",x,x,x,x,,BETA GmbH,DE89370400440532013000")));
-            var s = Visszaolvas(c);
+            var s = Kivonat(c);
             Assert.Equal("EUR", s.Acct.Ccy);
             Assert.Equal(new object[] { 0m, new DateTime(2024, 1, 5), 0m, new DateTime(2024, 1, 6), 500m, 200.5m },
                 new object[] { s.Bal[0].Amt.Value, s.Bal[0].Dt.Item, s.Bal[1].Amt.Value, s.Bal[1].Dt.Item, s.TxsSummry.TtlCdtNtries.Sum, s.TxsSummry.TtlDbtNtries.Sum });
