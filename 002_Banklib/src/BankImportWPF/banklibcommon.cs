@@ -150,19 +150,19 @@ namespace banklib
                 {
                     var kpejs = from m in ent.kivonatfej where m.kivonatid == id select m;
 
-                    foreach (kivonatfej kpej in kpejs)
+                    foreach (kivonatfej kpej in kpejs.ToList())
                     {
                         int kid = kpej.kivonatfejid;
 
                         var kteis = from m in ent.kivonattetel where m.kivonatfejid == kid select m;
 
-                        foreach (kivonattetel ktei in kteis)
+                        foreach (kivonattetel ktei in kteis.ToList())
                         {
                             int tid = ktei.kivonattetelid;
 
                             var ktetels = from m in ent.kivonattetelkontiroz where m.kivonattetelid == tid select m;
 
-                            foreach(kivonattetelkontiroz ktk in ktetels)
+                            foreach(kivonattetelkontiroz ktk in ktetels.ToList())
                             {
                                 ent.kivonattetelkontiroz.Remove(ktk);
                             }

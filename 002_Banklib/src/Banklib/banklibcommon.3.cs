@@ -21,7 +21,7 @@ namespace banklib
             var deviza = kivonatfej.dnem;
 
 
-            var deases = (from x in dbContext.kivonattetelkontiroz where x.kivonattetelid == id orderby x.s25 select x);
+            var deases = (from x in dbContext.kivonattetelkontiroz where x.kivonattetelid == id orderby x.s25 select x).ToList();
             var talan = new List<kivonattetelkontirozdisplay>();
             foreach (var item in deases)
             {

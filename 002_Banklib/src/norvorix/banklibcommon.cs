@@ -42,11 +42,11 @@ namespace banklib
 
                 using (kontirdataEntities dbk = new kontirdataEntities(ConnString))
                 {
-                    foreach (kivonatfej item in dbk.kivonatfej.Where(x => x.kivonatid == kivid))
+                    foreach (kivonatfej item in dbk.kivonatfej.Where(x => x.kivonatid == kivid).ToList())
                     {
 
                         listarafokszamok += item.bankfokszam + " ";
-                        foreach (kivonattetel itemt in dbk.kivonattetel.Where(x => x.kivonatfejid == item.kivonatfejid))
+                        foreach (kivonattetel itemt in dbk.kivonattetel.Where(x => x.kivonatfejid == item.kivonatfejid).ToList())
                         {
                             kontirseged actkonts = new kontirseged();
                             actkonts.kiv = itemt;
@@ -147,11 +147,11 @@ namespace banklib
                         }
                     }
 
-                    foreach (kivonatfej kivfej in dbk.kivonatfej.Where(x => x.kivonatid == id))
+                    foreach (kivonatfej kivfej in dbk.kivonatfej.Where(x => x.kivonatid == id).ToList())
                     {
-                        foreach (kivonattetel kivtet in dbk.kivonattetel.Where(x => x.kivonatfejid == kivfej.kivonatfejid))
+                        foreach (kivonattetel kivtet in dbk.kivonattetel.Where(x => x.kivonatfejid == kivfej.kivonatfejid).ToList())
                         {
-                            foreach (kivonattetelkontiroz kivkonti in dbk.kivonattetelkontiroz.Where(x => x.kivonattetelid == kivtet.kivonattetelid))
+                            foreach (kivonattetelkontiroz kivkonti in dbk.kivonattetelkontiroz.Where(x => x.kivonattetelid == kivtet.kivonattetelid).ToList())
                             {
                                 foreach (felbontasr felbr in dbk.felbontasr.Where(x => x.kulcs == kivkonti.kivonattetelkontirozid && x.kulcstype == 1))
                                 {
