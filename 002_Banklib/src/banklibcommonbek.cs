@@ -19,20 +19,20 @@ namespace banklib
         {
             int iid = kontirdotnet.prgvar.Aktidoszak_id;
             kontirdotnet.idoszakwidthparams idoszaka = kontirdotnet.prgvar.idoszakok.Find(x => x.idoszak_azonosito == iid);
-            bool VEKezelese = kontirdotnet.strproc.FindBooleanParam(idoszaka.hpparam, "btf_hk", false);
-            bool HHKezelese = kontirdotnet.strproc.FindBooleanParam(idoszaka.hpparam, "btf_hhk", false);
-            bool HKezelese = kontirdotnet.strproc.FindBooleanParam(idoszaka.hpparam, "btf_vek", false);
+            bool VEKezelese = kontirdotnet.strproc.FindBooleanParam(idoszaka.hpparam, "kt_kvkell", false);
+            bool HHKezelese = kontirdotnet.strproc.FindBooleanParam(idoszaka.hpparam, "kt_khkell", false);
+            bool HKezelese = kontirdotnet.strproc.FindBooleanParam(idoszaka.hpparam, "kt_mkell", false);
             bool Forintszamla = kontirdotnet.strproc.FindIntegerParam(idoszaka.hpparam, "fve", 0) == 0;
             bool result = true;
             err = string.Empty;
             double tetelossz = 0;
             if (kfej.dnem == kontirdotnet.prgvar.Penznemhaza)
             {
-                tetelossz = Convert.ToDouble(kadat.devertek);
+                tetelossz = Convert.ToDouble(kadat.s60);
             }
             else
             {
-                tetelossz = Convert.ToDouble(kadat.s60);
+                tetelossz = Convert.ToDouble(kadat.devertek);
             }
 
             bool vanFelbontas = false;

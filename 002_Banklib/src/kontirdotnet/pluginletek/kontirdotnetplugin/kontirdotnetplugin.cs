@@ -1964,18 +1964,18 @@ namespace kontirdotnetplugin
             kivonattetelkontirozdisplay aktk_d = dgItemskont.SelectedItem as kivonattetelkontirozdisplay;
             if (sender == kontfelb2) aktk_d = dgItemskont2.SelectedItem as kivonattetelkontirozdisplay;
 
-            bool felb = strproc.FindBooleanParam(prgvar.Aktidoszak.hpparam, "FELBONTHATO_KONYVELES_PENZFORGALMI", false)
-                || strproc.FindBooleanParam(prgvar.Aktidoszak.hpparam, "FELBONTHATO_KONYVELES_PENZPOTLO", false)
-                || strproc.FindBooleanParam(prgvar.Aktidoszak.hpparam, "FELBONTHATO_KONYVELES_KESZPENZ", false);
+            bool felb = strproc.FindBooleanParam(prgvar.Aktidoszak.hpparam, "kt_kvkell", false)
+                || strproc.FindBooleanParam(prgvar.Aktidoszak.hpparam, "kt_khkell", false)
+                || strproc.FindBooleanParam(prgvar.Aktidoszak.hpparam, "kt_mkell", false);
             if (aktk_d == null || !felb) return;
             bool kszamolni = strproc.FindIntegerParam(prgvar.Aktidoszak.hpparam, "VALTER", 0) == 0;
             kontirdotnet.konyveles.felbontas fb = new kontirdotnet.konyveles.felbontas();
             fb.Owner = System.Windows.Application.Current.MainWindow;
             fb.tools = false;
             fb.kulcstype = 1;
-            fb.kvkell = strproc.FindBooleanParam(prgvar.Aktidoszak.hpparam, "FELBONTHATO_KONYVELES_PENZFORGALMI", false);
-            fb.khkell = strproc.FindBooleanParam(prgvar.Aktidoszak.hpparam, "FELBONTHATO_KONYVELES_PENZPOTLO", false);
-            fb.mkell = strproc.FindBooleanParam(prgvar.Aktidoszak.hpparam, "FELBONTHATO_KONYVELES_KESZPENZ", false);
+            fb.kvkell = strproc.FindBooleanParam(prgvar.Aktidoszak.hpparam, "kt_kvkell", false);
+            fb.khkell = strproc.FindBooleanParam(prgvar.Aktidoszak.hpparam, "kt_khkell", false);
+            fb.mkell = strproc.FindBooleanParam(prgvar.Aktidoszak.hpparam, "kt_mkell", false);
             fb.kulcs = aktk_d.kivonattetelkontirozid;
             fb.rogzit = true;
             if (akt_kfej.dnem != prgvar.Penznemhaza)
