@@ -237,7 +237,7 @@ namespace banklib
             sav.kerekit = 0;
             sav.arfolyam = a.arfolyam;
             sav.devarf = kontirdotnet.prgvar.Penznemhaza;
-            int kid = kontirdotnet.strproc.FindIntegerParam(kontirdotnet.prgvar.Aktidoszak.hpparam, "fdb", 0);
+            int kid = kontirdotnet.strproc.FindIntegerParam(kontirdotnet.prgvar.Aktidoszak.hpparam, "fdb", 1);
             sav.bankid = a.devizanem != kontirdotnet.prgvar.Penznemhaza ? kid : 0;
             sav.valos = 1;
             sav.kruserid = b.kruserid;
