@@ -30,22 +30,14 @@ namespace kontirdotnet
             sb.Append(" WHERE eszkoz.eszkkod = @EszkKod  ");
             sb.Append("   and eszkoz.eszkallapot != '1'  ");
             sb.Append("   and(  ");
-            sb.Append("      (select count(*) from szamlat where szamlat.eszkkod = eszkoz.eszkkod and eszkoz.eszkallapot != '1') > 0  ");
+            sb.Append("      (select count(*) from kontirsav where kontirsav.s90 = eszkoz.eszkkod and eszkoz.eszkallapot != '1') > 0  ");
             sb.Append("     or   ");
-            sb.Append("      (select count(*) from begytet where begytet.eszkkod = eszkoz.eszkkod and eszkoz.eszkallapot != '1') > 0  ");
-            sb.Append("     or   ");
-            sb.Append("      (select count(*) from kiadas where kiadas.eszkkod = eszkoz.eszkkod and eszkoz.eszkallapot != '1') > 0  ");
-            sb.Append("     or   ");
-            sb.Append("      (select count(*) from beszum where beszum.eszkkod = eszkoz.eszkkod and eszkoz.eszkallapot != '1') > 0  ");
-            sb.Append("     or   ");
-            sb.Append("      (select count(*) from parameterezes where parameterezes.eszkkod = eszkoz.eszkkod and parameterezes.s1 not like 'INV%' and eszkoz.eszkallapot != '1') > 0  ");
-            sb.Append("     or   ");
-            sb.Append("      (select count(*) from tamogatottlista where tamogatottlista.eszkkod = eszkoz.eszkkod and eszkoz.eszkallapot != '1') > 0  ");
+            sb.Append("      (select count(*) from kontirsavr where kontirsavr.s90 = eszkoz.eszkkod and eszkoz.eszkallapot != '1') > 0  ");
             sb.Append("      )  ");
 
             using (kontirdataEntities dc = new kontirdataEntities(this.ConnString))
             {
-                return dc.Database.SqlQuery<mennyi>(sb.ToString(), new SqlParameter("eszkkod", adat.eszkkod)).FirstOrDefault().darab == 0;
+                return dc.Database.SqlQuery<mennyi>(sb.ToString(), new SqlParameter("EszkKod", adat.eszkkod)).FirstOrDefault().darab == 0;
             }
 
         }

@@ -109,39 +109,39 @@ namespace kontirdotnet
             string sql = String.Empty;
             if (adat.fbonttip == (int)felbontipk.projekt)
             {
-                sql += " select count(a.fcsoper_id) darab  ";
-                sql += " from fcsopers a with (nolock) ";
+                sql += " select count(a.f_id) darab  ";
+                sql += " from felbontas_kont a with (nolock) ";
                 sql += " where a.m01 = @id ";
                 sql += " union all ";
-                sql += " select count(a.id) darab ";
-                sql += " from projektadmin a with (nolock) ";
-                sql += " where a.projektkod = @id ";
+                sql += " select count(a.f_id) darab ";
+                sql += " from felbontasr a with (nolock) ";
+                sql += " where a.m01 = @id ";
 
             }
             if (adat.fbonttip == (int)felbontipk.kohely)
             {
-                sql += " select count(a.fcsoper_id) darab  ";
-                sql += " from fcsopers a with (nolock) ";
+                sql += " select count(a.f_id) darab  ";
+                sql += " from felbontas_kont a with (nolock) ";
                 sql += " where a.kh_kod = @id ";
                 sql += " union all ";
-                sql += " select count(a.belsoid) darab ";
-                sql += " from cpsedi_rkeszlet a with (nolock) ";
-                sql += " where a.kohelykod = @id ";
+                sql += " select count(a.f_id) darab ";
+                sql += " from felbontasr a with (nolock) ";
+                sql += " where a.kh_kod = @id ";
             }
             if (adat.fbonttip == (int)felbontipk.kozvetitokod)
             {
-                sql += " select count(a.fcsoper_id) darab  ";
-                sql += " from fcsopers a with (nolock) ";
+                sql += " select count(a.f_id) darab  ";
+                sql += " from felbontas_kont a with (nolock) ";
                 sql += " where a.kv_kod = @id ";
                 sql += " union all ";
-                sql += " select count(a.fvonal_id) darab ";
-                sql += " from fvonal a with (nolock) ";
-                sql += " where a.f16 = @id ";
+                sql += " select count(a.f_id) darab ";
+                sql += " from felbontasr a with (nolock) ";
+                sql += " where a.kv_kod = @id ";
 
             }
             using (kontirdataEntities wkdcx = new kontirdataEntities(ConnString))
             {
-                return (from c in wkdcx.Database.SqlQuery<mennyi>(sql, new SqlParameter("@id", adat.felbonttipid)) select c).FirstOrDefault().darab == 0;
+                return (from c in wkdcx.Database.SqlQuery<mennyi>(sql, new SqlParameter("@id", adat.felbonttipid)) select c).All(c => c.darab == 0);
             }
         }
         // listasqlösszeálítás

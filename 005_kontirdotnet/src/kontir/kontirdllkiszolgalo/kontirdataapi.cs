@@ -82,13 +82,10 @@ namespace kontirdotnet
             sqlszoveg += "from ";
             sqlszoveg += "( ";
             sqlszoveg += " select COUNT(*) as darab ";
-            sqlszoveg += "from felia where f01 = @f01 and idoszak_azonosito = @idoszak_azonosito ";
-            sqlszoveg += "union ";
+            sqlszoveg += "from kontirsav where (s25 = @f01 or s27 = @f01) and idoszak_azonosito = @idoszak_azonosito ";
+            sqlszoveg += "union all ";
             sqlszoveg += "select COUNT(*) as darab ";
-            sqlszoveg += "from felja where f01 = @f01 and idoszak_azonosito = @idoszak_azonosito ";
-            sqlszoveg += "union ";
-            sqlszoveg += "select COUNT(*) as darab ";
-            sqlszoveg += "from jobbtabla where f01 = @f01 and idoszak_azonosito = @idoszak_azonosito ";
+            sqlszoveg += "from kontirsavr where (s25 = @f01 or s27 = @f01) and idoszak_azonosito = @idoszak_azonosito ";
             sqlszoveg += ") as x1 ";
 
             using (kontirdataEntities wkdx = new kontirdataEntities(ConnString))
