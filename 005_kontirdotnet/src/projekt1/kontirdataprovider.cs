@@ -270,11 +270,17 @@ namespace kontirdotnet
                         }
                         mezonev = mezonev.Substring(0, mezonev.Length - 1);
 
-                        var allas = new ObjectQuery<DbDataRecord>("select " + mezonev + " from [" + mit +"] where idoszak = @id", ob);
-                         allas.Parameters.Add(new ObjectParameter("id", id));
+                        // az időszak sorai: SQL (nem Entity SQL) a tábla oszlopaival, idoszak_azonosito szerint
+                        DbCommand allas = context.Database.Connection.CreateCommand();
+                        allas.CommandText = "select " + mezonev + " from [" + mit + "] where idoszak_azonosito = @id";
+                        DbParameter idpar = allas.CreateParameter();
+                        idpar.ParameterName = "@id";
+                        idpar.Value = id;
+                        allas.Parameters.Add(idpar);
+                        if (context.Database.Connection.State != ConnectionState.Open) context.Database.Connection.Open();
 
-
-                        foreach (var dr in allas)
+                        using (DbDataReader dr = allas.ExecuteReader())
+                        while (dr.Read())
                         {
                             XmlNode elemNode = exprtDoc.CreateElement("record");
                             dtNode.AppendChild(elemNode);

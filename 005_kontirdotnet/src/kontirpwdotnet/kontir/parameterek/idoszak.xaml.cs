@@ -228,11 +228,15 @@ namespace kontirdotnet.parameterek
                 if (sender == btnPopupE && dsp != null && !string.IsNullOrEmpty(exportfilename))
                 {
                     
-                    string[] paramlist = new string[4] { 
-"ktr_sablon",
-"ktr_rendelekezesbeallitasok",
-"ktr_sablon_sor",
-"ktr_sablon_mezok"
+                    // az időszak táblái a kontir.sql-ben (idoszak_azonosito): paraméterei és időszakhoz kötött törzsadatai
+                    string[] paramlist = new string[7] { 
+"idoszak",
+"szamlatukor",
+"szamlatukornaplo",
+"akkpb",
+"atvezetes",
+"kapr",
+"nyitohp"
 };
                     if (dbclient.IdoszakParam2Xml(paramlist, exportfilename, pnev_popup.Text, dsp.idoszak_azonosito))
                         MessageBox.Show("export_sikeres");
