@@ -123,10 +123,12 @@ namespace fSxStKlmqHyEdGRUYu
             { 125442, ";DataSource=" }, // from use
             { 125470, ";Charset=NONE;" }, // from use
             { 125502, "Kontír átvétel" }, // from use
+            { 125534, "select count(*) from kontirsavr" }, // Importalnilehete (kontir.sql): rögzített, nem véglegesített tételek
             { 125672, "APEH átvétel" }, // from use
             { 125700, "Importhiba:" }, // from use
             { 125726, ": " }, // from use
             { 125728, "\r\n" }, // from use
+            { 125736, "select count(*) from apeh_iasr" }, // Importalnilehete (kontir.sql): rögzített, nem véglegesített vámhatározatok
             { 125950, "\n" }, // from use
             { 125956, "color" }, // from use
             { 128036, "BE" },
