@@ -112,7 +112,7 @@ namespace kontirdotnet
         public string AkkpbListasqlosszeallit(Listaparams par)
         {
             string result = string.Empty;
-            result = @"select fa.akkpbid
+            result = @"select fa.*
                              from akkpb fa 
                          where fa.idoszak_azonosito = {1} and fa.tipus = {0}
                         order by  fa.akkpbid ";
