@@ -31,7 +31,7 @@ namespace kontirdotnet.parameterek
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             comboBoxidoszak.ItemsSource = p.idoszakok;
-            comboBoxidoszak.DisplayMemberPath = "cim";
+            comboBoxidoszak.DisplayMemberPath = "idoszak_nev";
 
             if ((comboBoxidoszak.ItemsSource as List<idoszakwidthparams>).Count > 0)
             {

@@ -29,7 +29,7 @@ namespace kontirdotnet.torzsek
         private void fokonyvitorzs_Loaded(object sender, System.Windows.RoutedEventArgs e)
         {
             comboBoxidoszak.ItemsSource = prgvar.idoszakok;
-            comboBoxidoszak.DisplayMemberPath = "idoszak_megnevezes";
+            comboBoxidoszak.DisplayMemberPath = "idoszak_nev";
 
             if ((comboBoxidoszak.ItemsSource as List<idoszakwidthparams>).Count > 0)
             {

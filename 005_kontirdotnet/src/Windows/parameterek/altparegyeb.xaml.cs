@@ -74,7 +74,7 @@ namespace kontirdotnet.parameterek
             kt_arf_nyer_fksz.tukor = tukor;
             kt_arf_vesz_fksz.tukor = tukor;
             kt_fifo_bank.ItemsSource = dbclient.GetAllBanktip();
-            kt_fifo_bank.DisplayMemberPath = "bankkod";
+            kt_fifo_bank.DisplayMemberPath = "displ";
             ertekad();
             bool w500kell = dbclient.Van500asprogramkod(idoszak_azonosito);
             kt_fifo.IsEnabled = w500kell;

@@ -24,7 +24,7 @@ namespace kontirdotnet.parameterek
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             comboBoxakkeszkoztipus.ItemsSource = dbclient.GetAkkeszkoztipusok();
-            comboBoxakkeszkoztipus.DisplayMemberPath = "akkeszkoztipus";
+            comboBoxakkeszkoztipus.DisplayMemberPath = "koddispl";
             if ((comboBoxakkeszkoztipus.ItemsSource as List<akkeszkozdisplay>).Count > 0)
                 comboBoxakkeszkoztipus.SelectedIndex = 0;
         }

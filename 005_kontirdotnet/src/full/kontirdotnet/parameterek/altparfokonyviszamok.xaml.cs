@@ -33,12 +33,12 @@ namespace kontirdotnet.parameterek
         {
             this.afak = dbclient.GetAllAfakulcs();
             kt_euak.ItemsSource = afak;
-            kt_euak.DisplayMemberPath = "afanev";
+            kt_euak.DisplayMemberPath = "afabiznev";
             kt_faak.ItemsSource = afak;
-            kt_faak.DisplayMemberPath = "afanev";
+            kt_faak.DisplayMemberPath = "afabiznev";
 
             comboBoxidoszak.ItemsSource = prgvar.idoszakok;
-            comboBoxidoszak.DisplayMemberPath = "idoszakneve";
+            comboBoxidoszak.DisplayMemberPath = "idoszak_nev";
             if ((comboBoxidoszak.ItemsSource as List<idoszakwidthparams>).Count > 0)
             {
                 if (prgvar.Aktidoszak_id == 0)

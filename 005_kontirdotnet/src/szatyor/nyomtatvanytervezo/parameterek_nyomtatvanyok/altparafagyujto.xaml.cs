@@ -40,7 +40,7 @@ namespace kontirdotnet.parameterek
             this.kt_forditotttermekbeszerzes_gyujto_kodok.tukor = tukor;
             this.kt_forditotttermekertekesites_gyujto_kodok.tukor = tukor;
             comboBoxidoszak.ItemsSource = prgvar.idoszakok;
-            comboBoxidoszak.DisplayMemberPath = "idoszak_megnevezese";
+            comboBoxidoszak.DisplayMemberPath = "idoszak_nev";
             if ((comboBoxidoszak.ItemsSource as List<idoszakwidthparams>).Count > 0)
             {
                 if (prgvar.Aktidoszak_id == 0)
