@@ -151,7 +151,7 @@ namespace kontirdotnet
             sql += " SELECT felbonttipkhp.*	";
             sql += " FROM felbonttipkhp	";
             sql += " WHERE felbonttipkhp.felbaktiv = 1	";
-            sql += " AND fbonttip = @column01	";
+            sql += " AND fbonttip = @p0	";
             return sql;
         }
         // felbonttipkhp lista beolvasása
