@@ -25,10 +25,11 @@ namespace kontirdotnet
             InitializeComponent();
             Loaded += partnerek_Loaded;
             
-             columns = new string[]{"nev1", "nev2", "irsz", "varos", 
-                                       "ckod", "ettxt", "e_mail", 
+             // a partner tagjai: varos -> telepules, ckod -> orszag, ettxt -> megjegyzes, e_mail -> email, ath -> atutalasnap, cim -> utca, ato -> adoszam
+             columns = new string[]{"nev1", "nev2", "irsz", "telepules", 
+                                       "orszag", "megjegyzes", "email", 
                                        "telefon", "fax", "partnerid", 
-                                       "ath", "cim", "ato"};
+                                       "atutalasnap", "utca", "adoszam"};
              
         }
 
