@@ -698,6 +698,12 @@ CREATE TABLE dbo.partner (
     CONSTRAINT PK_partner PRIMARY KEY (partnerid)
 );
 GO
+-- The first partner (partnerid 1) of a new company: the partner page offers the xlsx partner import while exactly one partner
+-- is listed, and the import leaves partner 1 as it is; used (hasznalt 1), so the page does not delete it.
+IF NOT EXISTS (SELECT 1 FROM dbo.partner)
+    INSERT INTO dbo.partner (nev1, engtermek, engforg, engpartcsoport, megjelenik, fizmodtip, csodjelzo, artipid, atutalasnap, hasznalt, engi, pidregi)
+    VALUES (N'Egyéb partner', 1, 1, 1, 1, 0, 0, 0, 0, 1, 0, 0);
+GO
 IF OBJECT_ID(N'dbo.imbevallas', N'U') IS NULL
 CREATE TABLE dbo.imbevallas (
     bevallid int IDENTITY(1, 1) NOT NULL,

@@ -349,7 +349,8 @@ namespace kontirdotnet
                     if (vmax < maxellennehossz)
                     {
 
-                        _wkdc.Database.ExecuteSqlCommand("UPDATE MIN_DB SET PIDHOSSZ= {0}", maxellennehossz);
+                        // a következő partnerazonosító a legnagyobb külső azonosító után (kontir.sql: partner.partnerid IDENTITY)
+                        _wkdc.Database.ExecuteSqlCommand("DBCC CHECKIDENT ('partner', RESEED, {0})", maxellennehossz);
                     }
                     xlswb.Dispose();
                 }
