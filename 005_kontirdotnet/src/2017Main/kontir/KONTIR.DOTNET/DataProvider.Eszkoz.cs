@@ -31,9 +31,10 @@ namespace kontirdotnet
                     idoszakwidthparams ip = GetIdoszak(zdatum);
                     bool volttetel = false;
 
-                    bool nemvolteloido = strproc.FindBooleanParam(ip.hpparam, "http://schemas.brateno.hu/book/no-acquisition-or-disposal-datum", false);
-                    bool tevekenyseg = strproc.FindBooleanParam(ip.hpparam, "http://schemas.brateno.hu/book/music-against-disposal", false);
-                    bool tevekenyseg2 = strproc.FindBooleanParam(ip.hpparam, "http://schemas.brateno.hu/book/remaining-value-tracking", false);
+                    // AmortizacioFelbontasadd(..., mkell, khkell, kvkell, ...) paraméterei: az altparegyeb lap kt_mkell, kt_khkell, kt_kvkell jelölői
+                    bool nemvolteloido = strproc.FindBooleanParam(ip.hpparam, "kt_kvkell", false);
+                    bool tevekenyseg = strproc.FindBooleanParam(ip.hpparam, "kt_khkell", false);
+                    bool tevekenyseg2 = strproc.FindBooleanParam(ip.hpparam, "kt_mkell", false);
 
 
                     var eszkoz = dataAccess.eszkoz.Where(_wkdc => _wkdc.eszkkod == parameters.eszkkod && (_wkdc.eszkecsmod <= 2));
