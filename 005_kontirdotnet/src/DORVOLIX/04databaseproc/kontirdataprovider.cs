@@ -142,7 +142,7 @@ namespace kontirdotnet
 				if (qt.par.tipus == 0)
 				{
 					foreach (fokonyvitorzsdisplay fokonyvitorzsdisplay in from x in qt._wkdc.szamlatukor
-					where x.f01.CompareTo(qt.par.fokonyviszamtol) >= 0 && x.f01.CompareTo(qt.par.fokonyviszamig) <= 0 && x.f00 == "N" && (int)x.idoszak_azonosito == (int)qt.par.idoszak_azonosito
+					where x.f01.CompareTo(qt.par.fokonyviszamtol) >= 0 && x.f01.CompareTo(qt.par.fokonyviszamig) <= 0 && x.f00 == "I" && (int)x.idoszak_azonosito == (int)qt.par.idoszak_azonosito
 					orderby x.f01
 					select new fokonyvitorzsdisplay
 					{
