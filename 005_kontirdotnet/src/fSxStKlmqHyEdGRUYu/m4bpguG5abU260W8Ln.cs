@@ -36,6 +36,8 @@ namespace fSxStKlmqHyEdGRUYu
             { 48244, "datumtol" },
             { 48264, "datumig" },
             { 50192, "Összeg" }, // from use
+            { 50208, "FKT" }, // formula name, ledger debit turnover: no file tells it (README)
+            { 50286, "FKK" }, // formula name, ledger credit turnover: no file tells it (README)
             { 50446, "kt_penz_fkszamok" },
             { 50636, "kt_bank_fkszamok" },
             { 50824, "kt_belf_szall_fkszamok" },
@@ -57,6 +59,8 @@ namespace fSxStKlmqHyEdGRUYu
             { 53024, "c_" }, // from use
             { 55124, "EVTOL" }, // from use
             { 55138, "EVIG" }, // from use
+            { 55150, "HTO" }, // formula name, month from: length from the spacing (README)
+            { 55160, "HI" }, // formula name, month to: length from the spacing (README)
             { 55168, "EHA" }, // from use
             { 55178, "A számlaszám nem szöveges" }, // from use
             { 55232, "A kezdő év nem egész szám!" }, // from use
