@@ -157,7 +157,7 @@ namespace kontirdotnet
                     if (p == 2)
                     {
                         if ((parameter2 = m_ZarojelezettErtekek.GetErtek(2).Erteke).ErtekTipus != EErtekTipus.EgeszErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55232));
-                        if (parameter2.EgeszErtek < 2000 || parameter2.EgeszErtek > 2020) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55290));
+                        if (parameter2.EgeszErtek < 2000 || parameter2.EgeszErtek > 2040) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55290));
                     }
                     if (p == 3)
                     {
@@ -167,7 +167,7 @@ namespace kontirdotnet
                     if (p == 4)
                     {
                         if ((parameter4 = m_ZarojelezettErtekek.GetErtek(4).Erteke).ErtekTipus != EErtekTipus.EgeszErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55424));
-                        if (parameter4.EgeszErtek < 2000 || parameter4.EgeszErtek > 2020) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55480));
+                        if (parameter4.EgeszErtek < 2000 || parameter4.EgeszErtek > 2040) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55480));
                     }
                     if (p == 5)
                     {
@@ -217,7 +217,7 @@ namespace kontirdotnet
                     if (p == 2)
                     {
                         if ((parameter2 = m_ZarojelezettErtekek.GetErtek(2).Erteke).ErtekTipus != EErtekTipus.EgeszErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55232));
-                        if (parameter2.EgeszErtek < 2000 || parameter2.EgeszErtek > 2020) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55290));
+                        if (parameter2.EgeszErtek < 2000 || parameter2.EgeszErtek > 2040) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55290));
                     }
                     if (p == 3)
                     {
@@ -227,7 +227,7 @@ namespace kontirdotnet
                     if (p == 4)
                     {
                         if ((parameter4 = m_ZarojelezettErtekek.GetErtek(4).Erteke).ErtekTipus != EErtekTipus.EgeszErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55424));
-                        if (parameter4.EgeszErtek < 2000 || parameter4.EgeszErtek > 2020) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55480));
+                        if (parameter4.EgeszErtek < 2000 || parameter4.EgeszErtek > 2040) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55480));
                     }
                     if (p == 5)
                     {
@@ -277,7 +277,7 @@ namespace kontirdotnet
                     if (p == 2)
                     {
                         if ((parameter2 = m_ZarojelezettErtekek.GetErtek(2).Erteke).ErtekTipus != EErtekTipus.EgeszErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55232));
-                        if (parameter2.EgeszErtek < 2000 || parameter2.EgeszErtek > 2020) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55290));
+                        if (parameter2.EgeszErtek < 2000 || parameter2.EgeszErtek > 2040) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55290));
                     }
                     if (p == 3)
                     {
@@ -287,7 +287,7 @@ namespace kontirdotnet
                     if (p == 4)
                     {
                         if ((parameter4 = m_ZarojelezettErtekek.GetErtek(4).Erteke).ErtekTipus != EErtekTipus.EgeszErtek) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55424));
-                        if (parameter4.EgeszErtek < 2000 || parameter4.EgeszErtek > 2020) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55480));
+                        if (parameter4.EgeszErtek < 2000 || parameter4.EgeszErtek > 2040) throw new KifejezesException(this, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(55480));
                     }
                     if (p == 5)
                     {
