@@ -160,23 +160,23 @@ namespace kontirdotnet
             switch (tip)
             {
                 case 0:
-                    afagyujtok = strproc.FindStringParam(hpparam, "IFPARAM:EUIMPORTBEV:EUIMPORTAFAGYUJT:"+datumtol.Year.ToString(), "");
-                    gyujtokoszsz = strproc.FindStringParam(hpparam, "IFPARAM:B4010-BEV:B4020-FSZSZURO", "");
+                    afagyujtok = strproc.FindStringParam(hpparam, "kt_afa_eu_import_" + datumtol.Year.ToString(), "");
+                    gyujtokoszsz = strproc.FindStringParam(hpparam, "kt_kiad_afa_fkszamok", "");
                     break;
 
                 case 1:
-                    afagyujtok = strproc.FindStringParam(hpparam, "IFPARAM:B4010-BEV:B4010-AFAGYUJT:" + datumtol.Year.ToString(), "");
-                    gyujtokoszsz = strproc.FindStringParam(hpparam, "IFPARAM:B4010-BEV:B4010-FSZSZURO", "");
+                    afagyujtok = strproc.FindStringParam(hpparam, "kt_afa_eu_export_" + datumtol.Year.ToString(), "");
+                    gyujtokoszsz = strproc.FindStringParam(hpparam, "kt_bev_afa_fkszamok", "");
                     break;
 
                 case 2:
-                    afagyujtok = strproc.FindStringParam(hpparam, "IFPARAM:EUEXPORTBEV:EUEXPORTAFAGYUJT:" + datumtol.Year.ToString(), "");
-                    gyujtokoszsz = strproc.FindStringParam(hpparam, "IFPARAM:B4010-BEV:B4020-FSZSZURO", "");
+                    afagyujtok = strproc.FindStringParam(hpparam, "kt_afa_eu_import_szolg_" + datumtol.Year.ToString(), "");
+                    gyujtokoszsz = strproc.FindStringParam(hpparam, "kt_kiad_afa_fkszamok", "");
                     break;
 
                 case 3:
-                    afagyujtok = strproc.FindStringParam(hpparam, "IFPARAM:B4010-BEV:B4020-AFAGYUJT:" + datumtol.Year.ToString(), "");
-                    gyujtokoszsz = strproc.FindStringParam(hpparam, "IFPARAM:B4010-BEV:B4010-FSZSZURO", "");
+                    afagyujtok = strproc.FindStringParam(hpparam, "kt_afa_eu_export_szolg_" + datumtol.Year.ToString(), "");
+                    gyujtokoszsz = strproc.FindStringParam(hpparam, "kt_bev_afa_fkszamok", "");
                     break;
             }
 
@@ -913,8 +913,8 @@ namespace kontirdotnet
                 adatok = adatok.Where(x => sktomball.IndexOf(x.s55.GetValueOrDefault()) >= 0).ToList();
             }
             string szur = string.Empty;
-            if (ertekesites) szur = strproc.FindStringParam(hpparam, "IFPARAM:B4010-BEV:B4010-FSZSZURO", "");
-            else szur = strproc.FindStringParam(hpparam, "IFPARAM:B4010-BEV:B4020-FSZSZURO", "");
+            if (ertekesites) szur = strproc.FindStringParam(hpparam, "kt_bev_afa_fkszamok", "");
+            else szur = strproc.FindStringParam(hpparam, "kt_kiad_afa_fkszamok", "");
             adatok = adatok.Where(x => strproc.SzamMeglel(szur, x.s30)).ToList();
             if (evtol!=0 && evig != 0 && hotol != 0 && hoig != 0)
             {
