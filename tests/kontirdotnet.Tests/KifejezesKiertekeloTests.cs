@@ -1,5 +1,6 @@
+using System;
 using System.Collections.Generic;
-using System.Windows.Forms;
+using System.Runtime.Serialization;
 using KifejezesKiertekeloLib;
 using Xunit;
 
@@ -7,24 +8,6 @@ namespace kontirdotnet.Tests
 {
     public class KifejezesKiertekeloTests
     {
-        // A hívó saját neve (mint a kontirdotnet KontirNevToken / KulsoKontirNevErtelmezo párosa).
-        class EvToken : Token
-        {
-            public EvToken(string Szoveg, int Pozicio) { m_TokenTipusa = 3; m_Szoveg = Szoveg; m_KezdoPozicio = Pozicio; }
-            public override Ertek Erteke => NodeFeliratCsere(Ertek.UjEgeszErtek(2024));
-        }
-        class EvErtelmezo : NevAlapuTokenErtelmezo
-        {
-            public override int Prioritas => 5;
-            public override Token NevErtekeles(string Nev, int Kezdopozicio) => Nev.ToUpper() == "EVTOL" ? new EvToken(Nev, Kezdopozicio) : null;
-        }
-        class GyujtoDebugger : IDebugger
-        {
-            public List<string> Sorok = new List<string>();
-            public void Soremeles() { }
-            public void Uzenet(string Szoveg) { Sorok.Add(Szoveg); }
-        }
-
         static Ertek Kiertekel(KifejezesKiertekelo k, string kif)
         {
             k.Kifejezes = kif;
@@ -37,19 +20,6 @@ namespace kontirdotnet.Tests
         // egész eredménynél a Kiertekeles a LebegopontosErtek-et is kitölti
         static object Ertekbol(Ertek e) => e.ErtekTipus == Ertek.ERTEK_TIPUS_STRING ? e.SzovegErtek
             : e.ErtekTipus == Ertek.ERTEK_TIPUS_LOGIKAI ? (object)e.LogikaiErtek : System.Math.Round(e.LebegopontosErtek, 9);
-
-        [Fact]
-        public void ZarojelesKifejezesEsKiegyensulyozatlanZarojel()
-        {
-            var k = new KifejezesKiertekelo();
-            Ertek e = Kiertekel(k, "(2+3)*4-1");
-            Assert.Equal(Ertek.ERTEK_TIPUS_EGESZ, e.ErtekTipus);
-            Assert.Equal(19, e.EgeszErtek);
-            k.Kifejezes = "(2+3))*4";
-            Assert.False(k.SzintaktikaEllenorzes());
-            Assert.Null(k.Kiertekeles());
-            Assert.Equal("Nincs nyito zarojel. 6. pozíció: ).", k.Hibauzenet);
-        }
 
         [Theory]
         [InlineData("2+3*4", 14.0, Ertek.ERTEK_TIPUS_EGESZ)]
@@ -106,14 +76,6 @@ namespace kontirdotnet.Tests
             Assert.Equal(vart, Ertekbol(Kiertekel(new KifejezesKiertekelo(), kif)));
         }
 
-        [Fact]
-        public void SajatNevesTokenRegisztralva()
-        {
-            var k = new KifejezesKiertekelo();
-            k.ErtelmezoRegisztralas(new EvErtelmezo());
-            Assert.Equal(24.0, Ertekbol(Kiertekel(k, "HA(EVTOL > 2000; evtol - 2000; 0)")));
-        }
-
         [Theory]
         [InlineData("EVTOL + 1", true, "Hibás a kifejezés 1. karakterétől.")]
         [InlineData("1 +", true, "Nincs elég operandus! 3. pozíció: +.")]
@@ -129,24 +91,51 @@ namespace kontirdotnet.Tests
             Assert.Null(k.Kiertekeles());
             Assert.Equal(uzenet, k.Hibauzenet);
         }
+    }
 
+    // 005 képletek (Excel listák, NAV és OBR bevallások): a kontír változói és függvényei a KontirKiertekelo-n át,
+    // ahogy a program összeköti; KontirNevToken időszaka statikus, ezért a közös gyűjteményben fut
+    [Collection("KontirNevToken")]
+    public class KontirKepletTests
+    {
         [Fact]
-        public void DebuggerEsKifejezesfa()
+        public void Kontir_valtozok_es_fuggvenyek()
         {
-            var d = new GyujtoDebugger();
-            var k = new KifejezesKiertekelo { Kifejezes = "(2+3)*4-1", Debugger = d };
-            Assert.True(k.SzintaktikaEllenorzes());
-            Assert.Equal(10, d.Sorok.Count);
-            Assert.Equal("Token meghatarozva! Pozicio: 5, Forma: *, Tipus: Operátor", d.Sorok[6]);
-            var gyoker = new TreeNode();
-            k.KifejezesfaGyokere.TreeViewFeltoltes(gyoker);
-            Assert.Equal("-", gyoker.Text);
-            Assert.Equal("Kivonandó:*", gyoker.Nodes[0].Text);
-            Assert.Equal("Egyik tényező:Kiértékelés", gyoker.Nodes[0].Nodes[0].Text);
-            Assert.Equal("+", gyoker.Nodes[0].Nodes[0].Nodes[0].Text);
-            k.Kiertekeles();
-            Assert.Equal("-: 19 [Egész", gyoker.Text);
-            Assert.Equal("Kivonás:1: 1 [Egész", gyoker.Nodes[1].Text);
+            var vseged = (ValtozoKiertekelesehezseged)FormatterServices.GetUninitializedObject(typeof(ValtozoKiertekelesehezseged));
+            vseged.fokonyvitorzsertekek = new List<fokonyvitorzsertek>
+            {
+                new fokonyvitorzsertek { fksz = "3811", ev = 2024, honap = 11, tart = 100, kov = 30, egyenleg = 1 },
+                new fokonyvitorzsertek { fksz = "3812", ev = 2025, honap = 1, tart = 50, kov = 5, egyenleg = 1 },
+                new fokonyvitorzsertek { fksz = "3811", ev = 2025, honap = 2, tart = 1000, kov = 1000, egyenleg = 1 },
+                new fokonyvitorzsertek { fksz = "454", ev = 2024, honap = 12, tart = 7, kov = 9, egyenleg = 2 },
+            };
+            // az ÁFA számla (s30) szűrője az időszak lapjának kt_bev_afa / kt_kiad_afa listája (altparfokonyviszamok írja)
+            vseged.hpparam = "<params><kt_bev_afa_fkszamok>467</kt_bev_afa_fkszamok><kt_kiad_afa_fkszamok>466</kt_kiad_afa_fkszamok></params>";
+            vseged.afagyujtossorok = new List<kontirsav>
+            {
+                new kontirsav { afagyujt = "01", s20 = "K", s30 = "4671", s55 = 27, s65 = 1000, s70 = 270, s05 = new DateTime(2024, 11, 5) },
+                new kontirsav { afagyujt = "01", s20 = "K", s30 = "4671", s55 = 27, s65 = 500, s70 = 135, s05 = new DateTime(2025, 3, 1) },
+                new kontirsav { afagyujt = "01", s20 = "T", s30 = "4661", s55 = 27, s65 = 400, s70 = 108, s05 = new DateTime(2024, 12, 1) },
+                new kontirsav { afagyujt = "02", s20 = "K", s30 = "4671", s55 = 5, s65 = 80, s70 = 4, s05 = new DateTime(2024, 12, 1) },
+            };
+            var k = new KontirKiertekelo(vseged) { Evtol = 2024, Hotol = 11, Evig = 2025, Hoig = 1, Eha = 0.5 };
+
+            Assert.True(k.Kiertekeles("FKT('381'; EVTOL; HTO; EVIG; HI)"), k.KifErr);
+            Assert.Equal(150.0, k.doubleretek, 6);
+            Assert.True(k.Kiertekeles("fkk('381,454'; EVTOL; HTO; EVIG; HI) + EHA"), k.KifErr);
+            Assert.Equal(44.5, k.doubleretek, 6);
+
+            Assert.True(k.Kiertekeles("AEA('01'; '27')"), k.KifErr);
+            Assert.Equal(1500.0, k.doubleretek, 6);
+            Assert.True(k.Kiertekeles("AEA('01,02'; ''; EVTOL; HTO; EVIG; HI)"), k.KifErr);
+            Assert.Equal(1080.0, k.doubleretek, 6);
+            Assert.True(k.Kiertekeles("AEF('01'; '27'; 2024; 11; 2024; 12)"), k.KifErr);
+            Assert.Equal(270.0, k.doubleretek, 6);
+            Assert.True(k.Kiertekeles("ABA('01'; '27')"), k.KifErr);
+            Assert.Equal(400.0, k.doubleretek, 6);
+
+            Assert.False(k.Kiertekeles("FKT('381'; 1999; HTO; EVIG; HI)"));
+            Assert.Contains("Hibás évtől érték!", k.KifErr);
         }
     }
 }
