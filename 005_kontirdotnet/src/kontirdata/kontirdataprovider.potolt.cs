@@ -38,8 +38,8 @@ namespace kontirdotnet
             }
             d.pnev = pnev;
             d.srsz = srsz;
-            d.netto = d.devrovnev == "FT" || string.IsNullOrEmpty(d.devrovnev) ? d.s65 ?? 0 : d.devnetto ?? 0;
-            d.brutto = d.devrovnev == "FT" || string.IsNullOrEmpty(d.devrovnev) ? d.s60 ?? 0 : d.devertek ?? 0;
+            d.netto = d.devrovnev == "HUF" || string.IsNullOrEmpty(d.devrovnev) ? d.s65 ?? 0 : d.devnetto ?? 0;
+            d.brutto = d.devrovnev == "HUF" || string.IsNullOrEmpty(d.devrovnev) ? d.s60 ?? 0 : d.devertek ?? 0;
             return d;
         }
 
@@ -106,8 +106,8 @@ namespace kontirdotnet
                     if (p.CanWrite) p.SetValue(d, p.GetValue(b));
                 partner pa = b.partnerid == null ? null : _wkdc.partner.FirstOrDefault(x => x.partnerid == b.partnerid);
                 d.pnev = pa == null ? string.Empty : string.Concat(pa.nev1, " ", pa.nev2).Trim();
-                d.netto = (b.devrovnev == "FT" || string.IsNullOrEmpty(b.devrovnev) ? b.bizonylat_netto : b.deviza_netto) ?? 0;
-                d.brutto = (b.devrovnev == "FT" || string.IsNullOrEmpty(b.devrovnev) ? b.bizonylat_brutto : b.deviza_brutto) ?? 0;
+                d.netto = (b.devrovnev == "HUF" || string.IsNullOrEmpty(b.devrovnev) ? b.bizonylat_netto : b.deviza_netto) ?? 0;
+                d.brutto = (b.devrovnev == "HUF" || string.IsNullOrEmpty(b.devrovnev) ? b.bizonylat_brutto : b.deviza_brutto) ?? 0;
                 lista.Add(d);
             }
             return lista;
@@ -226,7 +226,7 @@ namespace kontirdotnet
         // egy kontírsor eddig felbontott összege: tip 0 munkaszám (m01), 1 kísérő (kh_kod), 2 közvetített (kv_kod); az f_id sor kivételével
         public double EddigFelbontott(kontirdataEntities _wkdc, int kulcs, short tip, int f_id, string devrovnev, bool tools, int kulcstype = 0)
         {
-            bool ft = devrovnev == "FT" || string.IsNullOrEmpty(devrovnev);
+            bool ft = devrovnev == "HUF" || string.IsNullOrEmpty(devrovnev);
             decimal ossz = GetAllFelbontas(_wkdc ?? new kontirdataEntities(ConnString), kulcs, tools, kulcstype)
                 .Where(x => x.f_id != f_id && (tip == 0 ? (x.m01 ?? 0) != 0 : tip == 1 ? (x.kh_kod ?? 0) != 0 : (x.kv_kod ?? 0) != 0))
                 .Sum(x => (ft ? x.f_ertek : x.f_ertekvaluta) ?? 0);
