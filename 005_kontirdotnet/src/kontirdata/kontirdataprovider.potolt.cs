@@ -108,6 +108,7 @@ namespace kontirdotnet
                 d.pnev = pa == null ? string.Empty : string.Concat(pa.nev1, " ", pa.nev2).Trim();
                 d.netto = (b.devrovnev == "HUF" || string.IsNullOrEmpty(b.devrovnev) ? b.bizonylat_netto : b.deviza_netto) ?? 0;
                 d.brutto = (b.devrovnev == "HUF" || string.IsNullOrEmpty(b.devrovnev) ? b.bizonylat_brutto : b.deviza_brutto) ?? 0;
+                d.vannav = _wkdc.navonlineszla.Any(x => x.bizonylatid == b.bizonylatid);
                 lista.Add(d);
             }
             return lista;
