@@ -238,6 +238,7 @@ namespace kontirdotnet
         public void EgykontirsavTorol(kontirdataEntities _wkdc, int kulcs)
         {
             KontirsavTorolFelbontas(_wkdc, kulcs);
+            KontirsavTorolVamhatarozat(_wkdc, kulcs);
             _wkdc.fafaadatok.RemoveRange(_wkdc.fafaadatok.Where(x => x.kulcs == kulcs));
             _wkdc.kontirsav.RemoveRange(_wkdc.kontirsav.Where(x => x.kulcs == kulcs));
         }
@@ -639,6 +640,12 @@ namespace kontirdotnet
                         foreach (fafaadatokr f in _wkdc.fafaadatokr.Where(x => x.kulcs == r.kulcs).ToList())
                         {
                             _wkdc.fafaadatok.Add(new fafaadatok { kulcs = k.kulcs, vtsz = f.vtsz, mennyiseg = f.mennyiseg, osszeg = f.osszeg });
+                        }
+                        apeh_ias ias = GetVamhatarozatrogzitobol(_wkdc, r.kulcs);
+                        if (ias.kulcs != 0)
+                        {
+                            ias.kulcs = k.kulcs;
+                            VamhatarozatrInsertModi(_wkdc, ias);
                         }
                         KontirsavrTorolFAtetelek(_wkdc, r.kulcs);
                         KontirsavrTorolFelbontas(_wkdc, r.kulcs);
