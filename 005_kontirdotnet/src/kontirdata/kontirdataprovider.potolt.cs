@@ -243,7 +243,8 @@ namespace kontirdotnet
             _wkdc.kontirsav.RemoveRange(_wkdc.kontirsav.Where(x => x.kulcs == kulcs));
         }
 
-        // rögzítés alatti sor törlése: datfor 0 a sor (és a rá hivatkozó sorok), különben a bizonylat összes sora a könyvben, majd a bizonylat, ha már semmi sem hivatkozik rá
+        // rögzítés alatti sor törlése: datfor 0 a sor (és a rá hivatkozó sorok), 3 a fiók (könyv, fiók, időszak, pénztár/bank főkönyvi szám) összes sora,
+        // különben a bizonylat összes sora a könyvben; majd a bizonylat(ok), ha már semmi sem hivatkozik rá
         public bool KontirsavrTorol(kontirsavdisplay kadat, short datfor, ref string err)
         {
             kontirdataEntities _wkdc = new kontirdataEntities(ConnString);
@@ -252,17 +253,22 @@ namespace kontirdotnet
             {
                 _wkdc.Database.Connection.Open();
                 transaction = _wkdc.Database.BeginTransaction();
-                List<int> kulcsok = datfor == 0
-                    ? new List<int> { kadat.kulcs }
-                    : _wkdc.kontirsavr.Where(x => x.bizonylatid == kadat.bizonylatid && x.konyvtip == kadat.konyvtip && x.fiokkod == kadat.fiokkod).Select(x => x.kulcs).ToList();
-                foreach (int kulcs in kulcsok)
+                string fsz = kadat.konyvtip == 1 || kadat.konyvtip == 2 ? kadat.s27 : null;
+                List<kontirsavr> sorok = datfor == 0
+                    ? _wkdc.kontirsavr.Where(x => x.kulcs == kadat.kulcs).ToList()
+                    : datfor == 3
+                    ? _wkdc.kontirsavr.Where(x => x.konyvtip == kadat.konyvtip && x.fiokkod == kadat.fiokkod && x.idoszak_azonosito == kadat.idoszak_azonosito
+                        && (string.IsNullOrEmpty(fsz) || x.s25 == fsz || x.s27 == fsz)).ToList()
+                    : _wkdc.kontirsavr.Where(x => x.bizonylatid == kadat.bizonylatid && x.konyvtip == kadat.konyvtip && x.fiokkod == kadat.fiokkod).ToList();
+                foreach (int kulcs in sorok.Select(x => x.kulcs))
                 {
                     KontirsavrTorolHivatkozott(_wkdc, kulcs);
                     KontirsavrTorolHivatkozo(_wkdc, kulcs);
                 }
                 _wkdc.SaveChanges();
-                if (datfor != 0 && !_wkdc.kontirsavr.Any(x => x.bizonylatid == kadat.bizonylatid) && !_wkdc.kontirsav.Any(x => x.bizonylatid == kadat.bizonylatid))
-                    Bizonylattorol(_wkdc, kadat.bizonylatid);
+                foreach (int bizonylatid in datfor == 0 ? new List<int>() : sorok.Select(x => x.bizonylatid).Distinct().ToList())
+                    if (!_wkdc.kontirsavr.Any(x => x.bizonylatid == bizonylatid) && !_wkdc.kontirsav.Any(x => x.bizonylatid == bizonylatid))
+                        Bizonylattorol(_wkdc, bizonylatid);
                 _wkdc.SaveChanges();
                 transaction.Commit();
                 return true;
