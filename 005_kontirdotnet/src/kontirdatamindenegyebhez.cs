@@ -285,7 +285,7 @@ namespace kontirdotnet
                     ujenged = false;
                     err += "Nem beszállítói ill. vevői számla keveredés történt!!" + Environment.NewLine;
                 }
-                if (!String.IsNullOrWhiteSpace(kadat.s30) && (!(kadat.s20 == "HUF") && !(kadat.s20 == "EUR")))
+                if (!String.IsNullOrWhiteSpace(kadat.s30) && (!(kadat.devrovnev == "HUF") && !(kadat.devrovnev == "EUR")))
                 {
                     ujenged = false;
                     err += "Valutás tételen ÁFA számlaszám?? Jelöld ki azt!!" + Environment.NewLine;
