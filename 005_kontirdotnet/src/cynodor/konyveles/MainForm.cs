@@ -39,19 +39,19 @@ private double Eddigkonyvelt(int bizonylatid, string jelleg, string devrovnev)
    if (strproc.Eleme_e(konyvtip, 2)) res += (Devbank_e) ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
    if (strproc.Eleme_e(konyvtip, 3))
    {
-    if (strproc.Vevovagyszallito_e(kd.s25, "SZÁLLÍTÓ", iid, "")) res += (devrovnev != "") ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
-    else res -= (devrovnev != "") ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
+    if (strproc.Vevovagyszallito_e(kd.s25, "SZALLITOKODOK", iid, "")) res += (devrovnev != "HUF") ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
+    else res -= (devrovnev != "HUF") ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
    }
 
    if (strproc.Eleme_e(konyvtip, 4))
    {
-    if (strproc.Vevovagyszallito_e(kd.s27, "VEVO", iid, "")) res += (devrovnev != "") ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
-    else res -= (devrovnev != "") ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
+    if (strproc.Vevovagyszallito_e(kd.s27, "VEVOKODOK", iid, "")) res += (devrovnev != "HUF") ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
+    else res -= (devrovnev != "HUF") ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
    }
 
-   if (strproc.Eleme_e(konyvtip, 7)) res += (devrovnev != "") ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
-   if (strproc.Eleme_e(konyvtip, 5)) res += (devrovnev != "") ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
-   if (strproc.Eleme_e(konyvtip, 6)) res += (devrovnev != "") ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
+   if (strproc.Eleme_e(konyvtip, 7)) res += (devrovnev != "HUF") ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
+   if (strproc.Eleme_e(konyvtip, 5)) res += (devrovnev != "HUF") ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
+   if (strproc.Eleme_e(konyvtip, 6)) res += (devrovnev != "HUF") ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
   }
  }
 
@@ -140,7 +140,7 @@ private void BizonylatfejControlba(bizonylatdisplay adat)
    }
    break;
   default:
-   if (Devrovnev != "") osszeg1.Value = Convert.ToDouble(adat.deviza_brutto);
+   if (Devrovnev != "HUF") osszeg1.Value = Convert.ToDouble(adat.deviza_brutto);
    else osszeg1.Value = Convert.ToDouble(adat.bizonylat_brutto);
    break;
  }
@@ -182,7 +182,7 @@ private void BizonylatfejControlbol(bizonylatdisplay adat)
    }
    break;
   default:
-   if (adat.devrovnev != "") adat.deviza_brutto = Convert.ToDecimal(osszeg1.Value);
+   if (adat.devrovnev != "HUF") adat.deviza_brutto = Convert.ToDecimal(osszeg1.Value);
    else adat.bizonylat_brutto = Convert.ToDecimal(osszeg1.Value);
    break;
  }
@@ -196,6 +196,7 @@ private void S20toCombo(MComboBox combo, string s20)
 {
  if (s20 == "no") combo.combo.SelectedIndex = 0;
  if (s20 == "go") combo.combo.SelectedIndex = 1;
+ combo.S20toCombo(s20);
 }
 
 [MethodImpl(MethodImplOptions.NoInlining)]
@@ -332,6 +333,7 @@ private void KontirsaveControlba(kontirsavdisplay adat, bizonylatdisplay badat)
     case "fordított volt":
      vegyafabais.combo.SelectedIndex = 1;
      break;
+    case "1":
     case "saját hiba":
      vegyafabais.combo.SelectedIndex = 2;
      break;
@@ -372,18 +374,23 @@ private void KontirsaveControlba(kontirsavdisplay adat, bizonylatdisplay badat)
     case "nincs_felhasznalo":
      eszks95.combo.SelectedIndex = 0;
      break;
+    case RECORDTYPE_S95.KiadET:
     case "Altalanos_iroda":
      eszks95.combo.SelectedIndex = 1;
      break;
+    case RECORDTYPE_S95.BevECS:
     case "Termeles":
      eszks95.combo.SelectedIndex = 2;
      break;
+    case RECORDTYPE_S95.KiadECS:
     case "Szolgaltatas":
      eszks95.combo.SelectedIndex = 3;
      break;
+    case RECORDTYPE_S95.KiadFIN:
     case "Kereskedelem":
      eszks95.combo.SelectedIndex = 4;
      break;
+    case RECORDTYPE_S95.BevFIN:
     case "Vagyonkezeles":
      eszks95.combo.SelectedIndex = 5;
      break;

@@ -234,31 +234,31 @@ namespace kontirdotnet.konyveles
                     switch (eszks95.combo.SelectedIndex)
                     {
                         case 0:
-                            adat.s95 = fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(103918);
+                            adat.s95 = RECORDTYPE_S95.BevET;
                             break;
 
                         case 1:
-                            adat.s95 = fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(130018);
+                            adat.s95 = RECORDTYPE_S95.KiadET;
                             break;
 
                         case 2:
-                            adat.s95 = fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(130024);
+                            adat.s95 = RECORDTYPE_S95.BevECS;
                             break;
 
                         case 3:
-                            adat.s95 = fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(130030);
+                            adat.s95 = RECORDTYPE_S95.KiadECS;
                             break;
 
                         case 4:
-                            adat.s95 = fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(150722);
+                            adat.s95 = RECORDTYPE_S95.KiadFIN;
                             break;
 
                         case 5:
-                            adat.s95 = fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(150728);
+                            adat.s95 = RECORDTYPE_S95.BevFIN;
                             break;
 
                         default:
-                            adat.s95 = fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(103918);
+                            adat.s95 = RECORDTYPE_S95.BevET;
                             break;
                     }
                     adat.sorszam = badat.sorszam;
