@@ -872,6 +872,68 @@ CREATE TABLE dbo.kontirsavr (
     CONSTRAINT PK_kontirsavr PRIMARY KEY (kulcs)
 );
 GO
+-- delnaplo: the deleted kontirsav rows, column by column, with the time of deletion (deldat), which the Archív's deletion log
+-- (delnaplo window, Torlesinaplo) lists; the trigger kontirsav_torles writes it wherever kontirsav rows are deleted.
+IF OBJECT_ID(N'dbo.delnaplo', N'U') IS NULL
+CREATE TABLE dbo.delnaplo (
+    idoszak_azonosito smallint NOT NULL,
+    kulcs int NOT NULL,
+    konyvtip smallint NULL,
+    fiokkod smallint NULL,
+    programkod smallint NULL,
+    sorazonosito int NULL,
+    s05 datetime2(7) NULL,
+    s20 nvarchar(max) NULL,
+    s25 nvarchar(max) NULL,
+    s27 nvarchar(max) NULL,
+    s30 nvarchar(max) NULL,
+    s35 nvarchar(max) NULL,
+    s40 nvarchar(max) NULL,
+    s45 nvarchar(max) NULL,
+    s50 nvarchar(max) NULL,
+    s55 decimal(19, 6) NULL,
+    s60 decimal(19, 6) NULL,
+    s65 decimal(19, 6) NULL,
+    s70 decimal(19, 6) NULL,
+    partnerid int NULL,
+    s85 datetime2(7) NULL,
+    s90 nvarchar(max) NULL,
+    s95 nvarchar(max) NULL,
+    devertek decimal(19, 6) NULL,
+    devafa decimal(19, 6) NULL,
+    devnetto decimal(19, 6) NULL,
+    kerekit decimal(19, 6) NULL,
+    afadat datetime2(7) NULL,
+    arfolyam decimal(19, 6) NULL,
+    devarf nvarchar(max) NULL,
+    fdat datetime2(7) NULL,
+    pbiz nvarchar(max) NULL,
+    afabais nvarchar(max) NULL,
+    hivjell nvarchar(max) NULL,
+    valos smallint NULL,
+    kruserid int NULL,
+    sorszam nvarchar(max) NULL,
+    kipontoz smallint NULL,
+    bizonylatid int NOT NULL,
+    vegleges smallint NULL,
+    rogzdat datetime2(7) NULL,
+    bankid int NULL,
+    devrovnev nvarchar(max) NULL,
+    afatipid int NULL,
+    afagyujt nvarchar(max) NULL,
+    kereszt decimal(19, 6) NOT NULL,
+    deldat datetime2(7) NOT NULL
+);
+GO
+IF OBJECT_ID(N'dbo.kontirsav_torles', N'TR') IS NOT NULL DROP TRIGGER dbo.kontirsav_torles;
+GO
+CREATE TRIGGER dbo.kontirsav_torles ON dbo.kontirsav AFTER DELETE
+AS
+BEGIN
+    SET NOCOUNT ON;
+    INSERT INTO dbo.delnaplo SELECT d.*, SYSDATETIME() FROM deleted d;
+END
+GO
 IF OBJECT_ID(N'dbo.bankpartner', N'U') IS NULL
 CREATE TABLE dbo.bankpartner (
     bankpartnerid int IDENTITY(1, 1) NOT NULL,

@@ -23,7 +23,7 @@ namespace kontirdotnet.konyveles
         private void delnaplo_Loaded(object sender, RoutedEventArgs e)
         {
             comboBoxidoszak.ItemsSource = prgvar.idoszakok;
-            comboBoxidoszak.DisplayMemberPath = "idoszak";
+            comboBoxidoszak.DisplayMemberPath = "idoszak_nev";
 
             if ((comboBoxidoszak.ItemsSource as List<idoszakwidthparams>).Count > 0)
             {
@@ -51,48 +51,14 @@ namespace kontirdotnet.konyveles
         {
             short lidoszak = (comboBoxidoszak.SelectedItem as idoszakwidthparams).idoszak_azonosito;
             string mit = String.Empty;
-            mit += "select dn.*,sz.szamlaszam from delnaplo dn" + Environment.NewLine;
-            mit += " join szamlatukor sz on sz.szamlatukorid=dn.szamlatukorid" + Environment.NewLine;
-            mit += " where dn.idoszakid=" + lidoszak + Environment.NewLine;
-            mit += " and dn.bizono is NULL" + Environment.NewLine;
-            mit += " and dn.kontirtabla='ARFOLYAM' and dn.munkaszam is NULL" + Environment.NewLine;
-            mit += "UNION" + Environment.NewLine;
-            mit += "select dn.*,sz.szamlaszam from delnaplo dn" + Environment.NewLine;
-            mit += " join befszaml bf on dn.bizono=bf.befszamlaid" + Environment.NewLine;
-            mit += " join szamlatukor sz on sz.szamlatukorid=dn.szamlatukorid" + Environment.NewLine;
-            mit += " where dn.idoszakid=" + lidoszak + Environment.NewLine;
-            mit += " and bf.befszamlaid=dn.bizono and dn.kontirtabla='BEFIZ'" + Environment.NewLine;
-            mit += " and dn.munkaszam is NULL" + Environment.NewLine;
-            mit += "UNION" + Environment.NewLine;
-            mit += "select dn.*,sz.szamlaszam from delnaplo dn" + Environment.NewLine;
-            mit += " join kincstari_afa kt on kt.kincstari_afaid=dn.bizono" + Environment.NewLine;
-            mit += " join szamlatukor sz on sz.szamlatukorid=dn.szamlatukorid" + Environment.NewLine;
-            mit += " where dn.idoszakid=" + lidoszak + Environment.NewLine;
-            mit += " and kt.kincstari_afaid=dn.bizono and dn.kontirtabla='KINCSTAR'" + Environment.NewLine;
-            mit += " and dn.munkaszam is NULL" + Environment.NewLine;
-            mit += "UNION" + Environment.NewLine;
-            mit += "select dn.*,sz.szamlaszam from delnaplo dn" + Environment.NewLine;
-            mit += " join kimenofiz kf on kf.kimenofizid=dn.bizono" + Environment.NewLine;
-            mit += " join szamlatukor sz on sz.szamlatukorid=dn.szamlatukorid" + Environment.NewLine;
-            mit += " where dn.idoszakid=" + lidoszak + Environment.NewLine;
-            mit += " and kf.kimenofizid=dn.bizono and dn.kontirtabla='KIFIZET'" + Environment.NewLine;
-            mit += " and dn.munkaszam is NULL" + Environment.NewLine;
-            mit += "UNION" + Environment.NewLine;
-            mit += "select dn.*,szk.szamlaszam from delnaplo dn" + Environment.NewLine;
-            mit += " join koltsegkif kk on kk.koltsegkifid=dn.bizono" + Environment.NewLine;
-            mit += " join szamlatukor szk on szk.szamlatukorid=dn.szamlatukorid" + Environment.NewLine;
-            mit += " where dn.idoszakid=" + lidoszak + Environment.NewLine;
-            mit += " and kk.koltsegkifid=dn.bizono" + Environment.NewLine;
-            mit += " and (dn.kontirtabla='KOLTSEG' or dn.kontirtabla='MUNKABER' or dn.kontirtabla='AFAALLAND' or dn.kontirtabla='EUAFAALLAND')" + Environment.NewLine;
-            mit += " and dn.munkaszam is NULL" + Environment.NewLine;
-            mit += "UNION" + Environment.NewLine;
-            mit += "select dn.*,szk.szamlaszam from delnaplo dn" + Environment.NewLine;
-            mit += " join koltsegkif kk on kk.koltsegkifid=dn.bizono" + Environment.NewLine;
-            mit += " join tmunkaszam tm on tm.munkaszam=dn.munkaszam" + Environment.NewLine;
-            mit += " join szamlatukor szk on szk.szamlatukorid=dn.szamlatukorid" + Environment.NewLine;
-            mit += " where dn.idoszakid=" + lidoszak + Environment.NewLine;
-            mit += " and kk.koltsegkifid=dn.bizono and dn.munkaszam=tm.munkaszam" + Environment.NewLine;
-            mit += " and (dn.kontirtabla='MUNKABER' or dn.kontirtabla='AFAALLAND' or dn.kontirtabla='EUAFAALLAND')" + Environment.NewLine;
+            // a törölt végleges sorok (kontir.sql: a kontirsav törlési triggere írja a delnaplo táblába, deldat a törlés ideje) a kontirsavdisplay oszlopaival
+            mit += "SELECT d.*, CASE WHEN d.partnerid > 0 THEN LTRIM(RTRIM(ISNULL(p.nev1, N'') + N' ' + ISNULL(p.nev2, N''))) ELSE d.s50 END AS pnev, p.euadoszam," + Environment.NewLine;
+            mit += " ISNULL(d.s65, 0) AS netto, ISNULL(d.s60, 0) AS brutto, CAST(d.vegleges AS nvarchar(10)) AS veglegesdispl, CAST(d.konyvtip AS nvarchar(10)) AS konyvtipdispl," + Environment.NewLine;
+            mit += " d.bizonylatid AS bizonylatid_new, CAST(0 AS bit) AS fakell, CAST(0 AS smallint) AS srsz, d.s25 AS tart, d.s27 AS kov, d.hivjell AS jelleg," + Environment.NewLine;
+            mit += " CAST(NULL AS nvarchar(10)) AS fvan, 0 AS fc, b.bizonylat_egyedi_azonosito" + Environment.NewLine;
+            mit += " FROM dbo.delnaplo d LEFT OUTER JOIN dbo.partner p ON p.partnerid = d.partnerid LEFT OUTER JOIN dbo.bizonylat b ON b.bizonylatid = d.bizonylatid" + Environment.NewLine;
+            mit += " WHERE d.idoszak_azonosito = " + lidoszak + Environment.NewLine;
+            mit += " ORDER BY d.deldat, d.kulcs" + Environment.NewLine;
 
             using (new StackedCursorOverride(Cursors.Wait))
             {
