@@ -115,7 +115,7 @@ private void BizonylatfejControlba(bizonylatdisplay adat)
  //ha penztar vagy bank
  if (konyvtip == 1 || konyvtip == 2)
  {
-  Devrovnev = strproc.FindStringParam(Hpparam, "devpsz" + Penztar_Bank_Fsz, string.Empty);
+  Devrovnev = strproc.FindStringParam(Hpparam, "dev_raszam_" + Penztar_Bank_Fsz, string.Empty);
  }
  else
  {
@@ -204,7 +204,7 @@ private void KontirsaveControlba(kontirsavdisplay adat, bizonylatdisplay badat)
 {
  if (konyvtip == 1 || konyvtip == 2)
  { 
-  Devrovnev = strproc.FindStringParam(Hpparam, "devpsz" + Penztar_Bank_Fsz, string.Empty);
+  Devrovnev = strproc.FindStringParam(Hpparam, "dev_raszam_" + Penztar_Bank_Fsz, string.Empty);
   if (string.IsNullOrEmpty(Devrovnev)) Devrovnev = adat.devrovnev;
  }
  else
