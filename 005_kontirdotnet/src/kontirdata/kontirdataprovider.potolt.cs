@@ -38,8 +38,8 @@ namespace kontirdotnet
             }
             d.pnev = pnev;
             d.srsz = srsz;
-            d.netto = d.devrovnev == "FT" || string.IsNullOrEmpty(d.devrovnev) ? d.s65 ?? 0 : d.devnetto ?? 0;
-            d.brutto = d.devrovnev == "FT" || string.IsNullOrEmpty(d.devrovnev) ? d.s60 ?? 0 : d.devertek ?? 0;
+            d.netto = d.devrovnev == "HUF" || string.IsNullOrEmpty(d.devrovnev) ? d.s65 ?? 0 : d.devnetto ?? 0;
+            d.brutto = d.devrovnev == "HUF" || string.IsNullOrEmpty(d.devrovnev) ? d.s60 ?? 0 : d.devertek ?? 0;
             return d;
         }
 
@@ -106,8 +106,9 @@ namespace kontirdotnet
                     if (p.CanWrite) p.SetValue(d, p.GetValue(b));
                 partner pa = b.partnerid == null ? null : _wkdc.partner.FirstOrDefault(x => x.partnerid == b.partnerid);
                 d.pnev = pa == null ? string.Empty : string.Concat(pa.nev1, " ", pa.nev2).Trim();
-                d.netto = (b.devrovnev == "FT" || string.IsNullOrEmpty(b.devrovnev) ? b.bizonylat_netto : b.deviza_netto) ?? 0;
-                d.brutto = (b.devrovnev == "FT" || string.IsNullOrEmpty(b.devrovnev) ? b.bizonylat_brutto : b.deviza_brutto) ?? 0;
+                d.netto = (b.devrovnev == "HUF" || string.IsNullOrEmpty(b.devrovnev) ? b.bizonylat_netto : b.deviza_netto) ?? 0;
+                d.brutto = (b.devrovnev == "HUF" || string.IsNullOrEmpty(b.devrovnev) ? b.bizonylat_brutto : b.deviza_brutto) ?? 0;
+                d.vannav = _wkdc.navonlineszla.Any(x => x.bizonylatid == b.bizonylatid);
                 lista.Add(d);
             }
             return lista;
@@ -226,7 +227,7 @@ namespace kontirdotnet
         // egy kontírsor eddig felbontott összege: tip 0 munkaszám (m01), 1 kísérő (kh_kod), 2 közvetített (kv_kod); az f_id sor kivételével
         public double EddigFelbontott(kontirdataEntities _wkdc, int kulcs, short tip, int f_id, string devrovnev, bool tools, int kulcstype = 0)
         {
-            bool ft = devrovnev == "FT" || string.IsNullOrEmpty(devrovnev);
+            bool ft = devrovnev == "HUF" || string.IsNullOrEmpty(devrovnev);
             decimal ossz = GetAllFelbontas(_wkdc ?? new kontirdataEntities(ConnString), kulcs, tools, kulcstype)
                 .Where(x => x.f_id != f_id && (tip == 0 ? (x.m01 ?? 0) != 0 : tip == 1 ? (x.kh_kod ?? 0) != 0 : (x.kv_kod ?? 0) != 0))
                 .Sum(x => (ft ? x.f_ertek : x.f_ertekvaluta) ?? 0);
@@ -237,11 +238,13 @@ namespace kontirdotnet
         public void EgykontirsavTorol(kontirdataEntities _wkdc, int kulcs)
         {
             KontirsavTorolFelbontas(_wkdc, kulcs);
+            KontirsavTorolVamhatarozat(_wkdc, kulcs);
             _wkdc.fafaadatok.RemoveRange(_wkdc.fafaadatok.Where(x => x.kulcs == kulcs));
             _wkdc.kontirsav.RemoveRange(_wkdc.kontirsav.Where(x => x.kulcs == kulcs));
         }
 
-        // rögzítés alatti sor törlése: datfor 0 a sor (és a rá hivatkozó sorok), különben a bizonylat összes sora a könyvben, majd a bizonylat, ha már semmi sem hivatkozik rá
+        // rögzítés alatti sor törlése: datfor 0 a sor (és a rá hivatkozó sorok), 3 a fiók (könyv, fiók, időszak, pénztár/bank főkönyvi szám) összes sora,
+        // különben a bizonylat összes sora a könyvben; majd a bizonylat(ok), ha már semmi sem hivatkozik rá
         public bool KontirsavrTorol(kontirsavdisplay kadat, short datfor, ref string err)
         {
             kontirdataEntities _wkdc = new kontirdataEntities(ConnString);
@@ -250,17 +253,22 @@ namespace kontirdotnet
             {
                 _wkdc.Database.Connection.Open();
                 transaction = _wkdc.Database.BeginTransaction();
-                List<int> kulcsok = datfor == 0
-                    ? new List<int> { kadat.kulcs }
-                    : _wkdc.kontirsavr.Where(x => x.bizonylatid == kadat.bizonylatid && x.konyvtip == kadat.konyvtip && x.fiokkod == kadat.fiokkod).Select(x => x.kulcs).ToList();
-                foreach (int kulcs in kulcsok)
+                string fsz = kadat.konyvtip == 1 || kadat.konyvtip == 2 ? kadat.s27 : null;
+                List<kontirsavr> sorok = datfor == 0
+                    ? _wkdc.kontirsavr.Where(x => x.kulcs == kadat.kulcs).ToList()
+                    : datfor == 3
+                    ? _wkdc.kontirsavr.Where(x => x.konyvtip == kadat.konyvtip && x.fiokkod == kadat.fiokkod && x.idoszak_azonosito == kadat.idoszak_azonosito
+                        && (string.IsNullOrEmpty(fsz) || x.s25 == fsz || x.s27 == fsz)).ToList()
+                    : _wkdc.kontirsavr.Where(x => x.bizonylatid == kadat.bizonylatid && x.konyvtip == kadat.konyvtip && x.fiokkod == kadat.fiokkod).ToList();
+                foreach (int kulcs in sorok.Select(x => x.kulcs))
                 {
                     KontirsavrTorolHivatkozott(_wkdc, kulcs);
                     KontirsavrTorolHivatkozo(_wkdc, kulcs);
                 }
                 _wkdc.SaveChanges();
-                if (datfor != 0 && !_wkdc.kontirsavr.Any(x => x.bizonylatid == kadat.bizonylatid) && !_wkdc.kontirsav.Any(x => x.bizonylatid == kadat.bizonylatid))
-                    Bizonylattorol(_wkdc, kadat.bizonylatid);
+                foreach (int bizonylatid in datfor == 0 ? new List<int>() : sorok.Select(x => x.bizonylatid).Distinct().ToList())
+                    if (!_wkdc.kontirsavr.Any(x => x.bizonylatid == bizonylatid) && !_wkdc.kontirsav.Any(x => x.bizonylatid == bizonylatid))
+                        Bizonylattorol(_wkdc, bizonylatid);
                 _wkdc.SaveChanges();
                 transaction.Commit();
                 return true;
@@ -638,6 +646,12 @@ namespace kontirdotnet
                         foreach (fafaadatokr f in _wkdc.fafaadatokr.Where(x => x.kulcs == r.kulcs).ToList())
                         {
                             _wkdc.fafaadatok.Add(new fafaadatok { kulcs = k.kulcs, vtsz = f.vtsz, mennyiseg = f.mennyiseg, osszeg = f.osszeg });
+                        }
+                        apeh_ias ias = GetVamhatarozatrogzitobol(_wkdc, r.kulcs);
+                        if (ias.kulcs != 0)
+                        {
+                            ias.kulcs = k.kulcs;
+                            VamhatarozatrInsertModi(_wkdc, ias);
                         }
                         KontirsavrTorolFAtetelek(_wkdc, r.kulcs);
                         KontirsavrTorolFelbontas(_wkdc, r.kulcs);
