@@ -169,7 +169,7 @@ namespace kontirdotnet
                         select t).ToList();
             else
             {
-                string f00 = "I"; // főkönyvi (könyvelhető) számla: fokonyvitorzspopup írja
+                string f00 = fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(52822);
                 return (from t in wkdc.szamlatukor
                         where t.idoszak_azonosito == iid && t.f00 == f00
                         orderby t.f01

@@ -51,7 +51,7 @@ namespace fSxStKlmqHyEdGRUYu
             { 52228, "Megnevezés" }, // from use
             { 52688, "{0:### ### ### ##0.##}" },
             { 52742, "yyyy.MM.dd" }, // from use
-            { 52822, "" }, // from use
+            { 52822, "I" }, // f00 of a posting account (fokonyvitorzspopup writes "I"); also afabais choice 0
             { 52978, "0" },
             { 52984, " - " }, // from use
             { 52994, "a_" }, // from use
