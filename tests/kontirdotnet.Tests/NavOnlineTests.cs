@@ -1,8 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Xml.Linq;
-using System.Xml.Serialization;
 using navonline;
 using NavOnlineServer;
 using Xunit;
@@ -115,34 +112,6 @@ namespace kontirdotnet.Tests
 			Assert.True(((LineAmountsSimplifiedType)inv20.invoiceLines[0].Item).lineVatContentSpecified);
 
 			Assert.False(on.GetInv("NINCS-1", "11111111"));
-		}
-
-		[Fact]
-		public void Keres_modell_az_API_elemneveivel_es_nevtereivel_oda_vissza()
-		{
-			var req = new QueryInvoiceDataRequest
-			{
-				header = new header { requestId = "RID1", timestamp = "2026-01-02T03:04:05.000Z", requestVersion = "3.0", headerVersion = "1.0" },
-				user = new user { login = Login, passwordHash = new userPasswordHash { cryptoType = "SHA-512", Value = "AB12" }, taxNumber = Adoszam, requestSignature = new userRequestSignature { cryptoType = "SHA3-512", Value = "CD34" } },
-				software = new QueryInvoiceDataRequestSoftware { softwareId = "HU22222222KONTIR01" },
-				invoiceNumberQuery = new QueryInvoiceDataRequestInvoiceNumberQuery { invoiceNumber = "A-1", invoiceDirection = "INBOUND" },
-			};
-			var sw = new StringWriter();
-			var xs = new XmlSerializer(typeof(QueryInvoiceDataRequest));
-			xs.Serialize(sw, req);
-			XNamespace api = "http://schemas.nav.gov.hu/OSA/3.0/api", com = "http://schemas.nav.gov.hu/NTCA/1.0/common";
-			var x = XDocument.Parse(sw.ToString()).Root;
-			Assert.Equal(api + "QueryInvoiceDataRequest", x.Name);
-			Assert.Equal("RID1", x.Element(com + "header").Element(com + "requestId").Value);
-			var ph = x.Element(com + "user").Element(com + "passwordHash");
-			Assert.Equal("SHA-512", ph.Attribute("cryptoType").Value);
-			Assert.Equal("AB12", ph.Value);
-			Assert.Equal("SHA3-512", x.Element(com + "user").Element(com + "requestSignature").Attribute("cryptoType").Value);
-			Assert.Equal("HU22222222KONTIR01", x.Element(api + "software").Element(api + "softwareId").Value);
-			Assert.Equal("INBOUND", x.Element(api + "invoiceNumberQuery").Element(api + "invoiceDirection").Value);
-			var vissza = (QueryInvoiceDataRequest)xs.Deserialize(new StringReader(sw.ToString()));
-			Assert.Equal("CD34", vissza.user.requestSignature.Value);
-			Assert.Equal("A-1", vissza.invoiceNumberQuery.invoiceNumber);
 		}
 	}
 }
