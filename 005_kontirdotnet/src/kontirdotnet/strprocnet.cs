@@ -133,7 +133,7 @@ namespace kontirdotnet
                 iid = prgvar.Aktidoszak_id;
             }
             idoszakwidthparams dsp = prgvar.idoszakok.Find(x => x.idoszak_azonosito == iid);
-            return strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "nemeu_import_afa_kod" + year.ToString(), ""), szam ?? "");
+            return strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "kt_afa_nemeu_import_" + year.ToString(), ""), szam ?? "");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -145,8 +145,8 @@ namespace kontirdotnet
                 iid = prgvar.Aktidoszak_id;
             }
             idoszakwidthparams dsp = prgvar.idoszakok.Find(x => x.idoszak_azonosito == iid);
-            return strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "fordafaszj_kod" + year.ToString(), ""), szam ?? "") ||
-            strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "fordafaberj_kod" + year.ToString(), ""), szam ?? "");
+            return strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "kt_forditotttermekbeszerzes_gyujto_kodok_" + year.ToString(), ""), szam ?? "") ||
+            strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "kt_forditotttermekertekesites_gyujto_kodok_" + year.ToString(), ""), szam ?? "");
         }
         /// <summary>
         /// forditott Afa vagy eu-s szallitas
@@ -182,38 +182,53 @@ namespace kontirdotnet
                 iid = prgvar.Aktidoszak_id;
             }
             idoszakwidthparams dsp = prgvar.idoszakok.Find(x => x.idoszak_azonosito == iid);
+            // a pénztár és bank főkönyvi számai, ahogy a paraméterlap (altparfokonyviszamok) írja: forint és deviza pénztár, forint és deviza bank
+            string devpenztar = FindStringParam((dsp.hpparam ?? ""), "kt_deviza_fkszamok", ""), devbank = FindStringParam((dsp.hpparam ?? ""), "kt_deviza_bank_fkszamok", "");
+            string penztar = FindStringParam((dsp.hpparam ?? ""), "kt_penz_fkszamok", "") + "," + devpenztar, bank = FindStringParam((dsp.hpparam ?? ""), "kt_bank_fkszamok", "") + "," + devbank;
             bool result = false;
             switch (mirevagykivancsi)
             {
+                case "": // deviza pénztár vagy bank
+                case "<>":
+                    result = strproc.SzamMeglel(devpenztar + "," + devbank, fszam ?? "");
+                    break;
+                case "devizapenztar":
+                case "S":
+                case "1":
+                    result = strproc.SzamMeglel(devpenztar, fszam ?? "");
+                    break;
+                case "devizabank":
+                case "B":
+                case "2":
+                    result = strproc.SzamMeglel(devbank, fszam ?? "");
+                    break;
                 case "penztarban": // penztar
-                    result = strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "pkp_penzkivet_fokoda",""), fszam??"")
-                    || strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "pkp_penzkivet_fokodbe", ""), fszam ?? "");
+                case "STARTPENZTARSZAMLA":
+                    result = strproc.SzamMeglel(penztar, fszam??"");
                     break;
                 case "penztarba":
-                     result = strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "pkp_penzkivet_fokoda", ""), fszam??"");
+                     result = strproc.SzamMeglel(penztar, fszam??"");
                     break;
                 case "penztarbol":
-                    result = strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "pkp_penzkivet_fokodbe", ""), fszam??"");
+                    result = strproc.SzamMeglel(penztar, fszam??"");
                     break;
                 case "bankba":
-                    result = strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "bkp_penzbef_fokoda", ""), fszam??"")
-                    || strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "bkp_penzbef_fokodbe", ""), fszam??"");
+                case "BANKSZAMLA":
+                    result = strproc.SzamMeglel(bank, fszam??"");
                     break;
                 case "bankban":
-                    result = strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "bkp_penzbef_fokoda", ""), fszam??"");
+                    result = strproc.SzamMeglel(bank, fszam??"");
                     break;
                 case "bankbol":
-                    result = strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "bkp_penzbef_fokodbe", ""), fszam??"");
+                    result = strproc.SzamMeglel(bank, fszam??"");
                     break;
                 case "kiadas":
-                    result = strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "bkp_penzbef_fokodbe", ""), fszam??"")
-                    || strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "pkp_penzkivet_fokodbe", ""), fszam??"");
+                    result = strproc.SzamMeglel(bank, fszam??"")
+                    || strproc.SzamMeglel(penztar, fszam??"");
                     break;
                 case "penzeszkoz":
-                    result = strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "pkp_penzkivet_fokoda", ""), fszam??"")
-                    || strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "pkp_penzkivet_fokodbe", ""), fszam??"")
-                    || strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "bkp_penzbef_fokoda", ""), fszam??"")
-                    || strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "bkp_penzbef_fokodbe", ""), fszam??"");
+                    result = strproc.SzamMeglel(penztar, fszam??"")
+                    || strproc.SzamMeglel(bank, fszam??"");
                     break;
                 default: result = strproc.SzamMeglel(hol, fszam??""); break;
             }
@@ -235,53 +250,42 @@ namespace kontirdotnet
                 iid = prgvar.Aktidoszak_id;
             }
             idoszakwidthparams dsp = prgvar.idoszakok.Find(x => x.idoszak_azonosito == iid);
+            // a vevők és szállítók főkönyvi számai, ahogy a paraméterlap (altparfokonyviszamok) írja: belföldi, EU-s, külföldi (és fordított adózású szállító)
+            string euvevo = FindStringParam((dsp.hpparam ?? ""), "kt_eu_vevo_fkszamok", ""), euszall = FindStringParam((dsp.hpparam ?? ""), "kt_eu_szall_fkszamok", "");
+            string kulfvevo = FindStringParam((dsp.hpparam ?? ""), "kt_kulf_vevo_fkszamok", ""), kulfszall = FindStringParam((dsp.hpparam ?? ""), "kt_kulf_szall_fkszamok", "");
+            string vevo = FindStringParam((dsp.hpparam ?? ""), "kt_belf_vevo_fkszamok", "") + "," + euvevo + "," + kulfvevo;
+            string szallito = FindStringParam((dsp.hpparam ?? ""), "kt_belf_szall_fkszamok", "") + "," + euszall + "," + kulfszall + "," + FindStringParam((dsp.hpparam ?? ""), "kt_fa_szall_fkszamok", "");
             bool result = false;
             switch (mirevagykivancsi)
             {
                 case "partner":
-                    result = strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "kontirfbtetelpartnerben_penzkod", ""), fszam??"");
+                case "partnerben":
+                case "egyebbe":
+                case "vevo":
+                case "VEVOKODOK":
+                case "VEVO":
+                case "V":
+                    result = strproc.SzamMeglel(vevo, fszam??"");
                     break;
                 case "partnerbe":
-                    result = strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "kontirfbtetelpartnerben_penzkodbe", ""), fszam??"");
-                    break;
-                case "partnerben":
-                    result = strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "kontirfbtetelpartnerben_szallkod", ""), fszam??"");
-                    break;
                 case "havi":
-                    result = strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "szjeuszamlaszjafaidegenkodok", ""), fszam??"");
-                    break;
-                case "egyebbe":
-                    result = strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "kontirfbparamegyeniratved_kod", ""), fszam??"");
-                    break;
                 case "egyeben":
-                    result = strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "kontirfbparamegyeniratsza_kod", ""), fszam??"");
+                case "szallito":
+                case "SZALLITOKODOK":
+                case "SZÁLLÍTÓ":
+                case "S":
+                    result = strproc.SzamMeglel(szallito, fszam??"");
                     break;
                 case "osszes":
-                    result = strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "kontirfbtetelpartnerben_penzkod", ""), fszam??"")
-                    || strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "kontirfbtetelpartnerben_penzkodbe", ""), fszam??"")
-                    || strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "kontirfbtetelpartnerben_szallkod", ""), fszam??"")
-                    || strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "szjeuszamlaszjafaidegenkodok", ""), fszam??"")
-                    || strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "kontirfbparamegyeniratved_kod", ""), fszam??"")
-                    || strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "kontirfbparamegyeniratsza_kod", ""), fszam??"");
-                    break;
                 case "egyeb":
-                    result = strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "kontirfbtetelpartnerben_szallkod", ""), fszam??"")
-                    || strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "szjeuszamlaszjafaidegenkodok", ""), fszam??"")
-                    || strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "kontirfbparamegyeniratved_kod", ""), fszam??"")
-                    || strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "kontirfbparamegyeniratsza_kod", ""), fszam??"");
+                    result = strproc.SzamMeglel(vevo, fszam??"")
+                    || strproc.SzamMeglel(szallito, fszam??"");
                     break;
-                case "vevo":
-                    result = strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "kontirfbtetelpartnerben_penzkod", ""), fszam??"")
-                    || strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "kontirfbtetelpartnerben_szallkod", ""), fszam??"")
-                    || strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "kontirfbparamegyeniratved_kod", ""), fszam??"");
+                case "kamatvevo": // külföldi (EU-s és EU-n kívüli) vevő vagy szállító
+                    result = strproc.SzamMeglel(euvevo + "," + euszall + "," + kulfvevo + "," + kulfszall, fszam??"");
                     break;
-                case "szallito":
-                    result = strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "kontirfbtetelpartnerben_penzkodbe", ""), fszam??"")
-                    || strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "szjeuszamlaszjafaidegenkodok", ""), fszam??"")
-                    || strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "kontirfbparamegyeniratsza_kod", ""), fszam??"");
-                    break;
-                case "kamatvevo":
-                    result = strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "szjeuszamlaszjafaeukodok", ""), fszam??"");
+                case "": // EU-s vevő vagy szállító
+                    result = strproc.SzamMeglel(euvevo + "," + euszall, fszam??"");
                     break;
                 default: result = strproc.SzamMeglel(hol, fszam??""); break;
             }
@@ -306,6 +310,9 @@ namespace kontirdotnet
             bool result = false;
             switch (mirevagykivancsi)
             {
+                case "AFAKULCSTAB": // a fizetendő és az előzetesen felszámított ÁFA főkönyvi számai (altparfokonyviszamok), mint az AFAszamlaszamok
+                    result = strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "kt_bev_afa_fkszamok", "") + "," + FindStringParam((dsp.hpparam ?? ""), "kt_kiad_afa_fkszamok", ""), fszam ?? "");
+                    break;
                 case "be":
                     result = strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "vevo_azon", ""), fszam??"")
                     || strproc.SzamMeglel(FindStringParam((dsp.hpparam ?? ""), "szallito_azon_bal", ""), fszam??"")
