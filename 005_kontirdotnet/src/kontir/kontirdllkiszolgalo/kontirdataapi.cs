@@ -261,8 +261,8 @@ namespace kontirdotnet
                 sqlszoveg += "SELECT * FROM szamlatukor where idoszak_azonosito = {0} and ";
 
                 idoszakwidthparams iwp = prgvar.idoszakok.Find(r => r.idoszak_azonosito == iid);
-                // a pénztár/bank főkönyvi számai, ahogy a paraméterlap (altparfokonyviszamok) írja és a PenztarBankszamlaszamokHUF olvassa
-                string devnc = penztar ? strproc.FindStringParam(iwp.hpparam, "kt_penz_fkszamok", "") : strproc.FindStringParam(iwp.hpparam, "kt_bank_fkszamok", "");
+                // a pénztár/bank főkönyvi számai, ahogy a paraméterlap (altparfokonyviszamok) írja és a PenztarBankszamlaszamokHUF olvassa, a deviza pénztárak/bankok is (a devizanemük, dev_raszam_, kell)
+                string devnc = penztar ? strproc.FindStringParam(iwp.hpparam, "kt_penz_fkszamok", "") + "," + strproc.FindStringParam(iwp.hpparam, "kt_deviza_fkszamok", "") : strproc.FindStringParam(iwp.hpparam, "kt_bank_fkszamok", "") + "," + strproc.FindStringParam(iwp.hpparam, "kt_deviza_bank_fkszamok", "");
                 sqlszoveg += Fokonyviszamok2like(devnc);
 
                 sqlszoveg += " order by f01 ";
@@ -274,7 +274,7 @@ namespace kontirdotnet
                     b1 = true;
                     if (strproc.Penztarvagybank_e(szamlm.f01, "", iid))
                     {
-                        b1 = (!string.IsNullOrEmpty(strproc.FindStringParam(iwp.hpparam, "pdv_" + szamlm.f01, string.Empty)));
+                        b1 = (!string.IsNullOrEmpty(strproc.FindStringParam(iwp.hpparam, "dev_raszam_" + szamlm.f01, string.Empty)));
                     }
                     if (b1)
                     {
@@ -297,7 +297,8 @@ namespace kontirdotnet
                 sqlszoveg += "SELECT * FROM szamlatukor where idoszak_azonosito = {0} and ";
 
                 idoszakwidthparams iwp = prgvar.idoszakok.Find(r => r.idoszak_azonosito == iid);
-                string devnc = penztar ? (strproc.FindStringParam(iwp.hpparam, "pengyito1r", "")) : (strproc.FindStringParam(iwp.hpparam, "bank_nyito_r1", ""));
+                // a deviza pénztár/bank főkönyvi számai és számlánként a devizanem (dev_raszam_), ahogy a paraméterlap (altparfokonyviszamok) írja, mint a getvalutapenztar
+                string devnc = penztar ? (strproc.FindStringParam(iwp.hpparam, "kt_deviza_fkszamok", "")) : (strproc.FindStringParam(iwp.hpparam, "kt_deviza_bank_fkszamok", ""));
                 sqlszoveg += Fokonyviszamok2like(devnc);
 
 
@@ -310,7 +311,7 @@ namespace kontirdotnet
                     b1 = false;
                     if (strproc.Penztarvagybank_e(szamlm.f01, "", iid))
                     {
-                        b1 = (!string.IsNullOrEmpty(strproc.FindStringParam(iwp.hpparam, "pdv_" + szamlm.f01, string.Empty)));
+                        b1 = (!string.IsNullOrEmpty(strproc.FindStringParam(iwp.hpparam, "dev_raszam_" + szamlm.f01, string.Empty)));
                     }
                     if (b1)
                     {
@@ -330,10 +331,10 @@ namespace kontirdotnet
             using (kontirdataEntities wkdxy = new kontirdataEntities(ConnString))
             {
                 string sqlszoveg = string.Empty;
-                sqlszoveg += "SELECT * FROM szamlatukor ";
+                sqlszoveg += "SELECT * FROM szamlatukor where idoszak_azonosito = {0} and ";
 
                 idoszakwidthparams iwp = prgvar.idoszakok.Find(r => r.idoszak_azonosito == iid);
-                string devnc =  strproc.FindStringParam(iwp.hpparam, "bank_nyito_r1", "");
+                string devnc =  strproc.FindStringParam(iwp.hpparam, "kt_deviza_bank_fkszamok", "");
                 sqlszoveg += Fokonyviszamok2like(devnc);
 
                 sqlszoveg += " order by f01 ";
@@ -345,7 +346,7 @@ namespace kontirdotnet
                     b1 = false;
                     if (strproc.Penztarvagybank_e(szamlm.f01, "<>", iid))
                     {
-                        b1 = (strproc.FindStringParam(iwp.hpparam, "pdv_" + szamlm.f01, string.Empty) == devrovnev);
+                        b1 = (strproc.FindStringParam(iwp.hpparam, "dev_raszam_" + szamlm.f01, string.Empty) == devrovnev);
                     }
                     if (b1)
                     {
