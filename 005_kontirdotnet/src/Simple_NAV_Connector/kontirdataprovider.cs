@@ -173,16 +173,16 @@ namespace kontirdotnet
                       ks.sorazonosito = 0;
                       ks.s05 = Convert.ToDateTime(rvp.biz.bizonylat_datuma);
                       ks.s20 = "2";
-                      ks.s25 = strproc.FindStringParam(param, "s25", "");
+                      ks.s25 = strproc.FindStringParam(param, "ellenszla", "");
                       if (ff.lineVatRate.ItemElementName == navonline30.ItemChoiceType2.vatDomesticReverseCharge)
                       {
                         if (invoice.invoiceHead.invoiceDetail.paymentMethod == (navonline30.PaymentMethodType.CASH))
                         {
-                          if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27te", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
+                          if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "huf_penztar", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
                         }
                         else
                         {
-                          ks.s27 = strproc.FindStringParam(param, "s27tan", "");
+                          ks.s27 = strproc.FindStringParam(param, "belf_ford_sz", "");
                         }
                         ks.s55 = 0;
                         ks.afatipid = 0;
@@ -197,13 +197,13 @@ namespace kontirdotnet
                       {
                         if (invoice.invoiceHead.invoiceDetail.paymentMethod == (navonline30.PaymentMethodType.CASH))
                         {
-                          if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27te", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
+                          if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "huf_penztar", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
                         }
                         else
                         {
-                          if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27ka", ""); else ks.s27 = strproc.FindStringParam(param, "s27kah", "");
+                          if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "belf_forint_sz", ""); else ks.s27 = strproc.FindStringParam(param, "belf_deviza_sz", "");
                         }
-                        ks.s30 = strproc.FindStringParam(param, "s30", "");
+                        ks.s30 = strproc.FindStringParam(param, "normalafa", "");
                         ks.s55 = Convert.ToDecimal(ff.lineVatRate.Item.ToString().Replace(".", ",")) * 100;
                         ks.afatipid = csakervenyes ? afakulcs_afatipidje_csakervenyes(ent, (decimal)ks.s55) : afakulcs_afatipidje(ent, (decimal)ks.s55);
                         ks.s65 = rvp.biz.devrovnev != "HUF" & cs ? 0 : ff.lineNetAmountData.lineNetAmountHUF;
@@ -218,18 +218,18 @@ namespace kontirdotnet
                       {
                         if (invoice.invoiceHead.invoiceDetail.paymentMethod == (navonline30.PaymentMethodType.CASH))
                         {
-                          if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27te", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
+                          if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "huf_penztar", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
                         }
                         else
                         {
-                          if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27ka", ""); else ks.s27 = strproc.FindStringParam(param, "s27kah", "");
+                          if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "belf_forint_sz", ""); else ks.s27 = strproc.FindStringParam(param, "belf_deviza_sz", "");
                         }
-                        ks.s30 = strproc.FindStringParam(param, "s30", "");
+                        ks.s30 = strproc.FindStringParam(param, "normalafa", "");
                         ks.s55 = 0;
-                        if (ff.lineVatRate.ItemElementName == navonline30.ItemChoiceType2.vatExemption) ks.afatipid = strproc.FindIntegerParam(param, "afatipidexen", 0);
-                        if (ff.lineVatRate.ItemElementName == navonline30.ItemChoiceType2.vatOutOfScope) ks.afatipid = strproc.FindIntegerParam(param, "afatipidtaz", 0);
-                        if (ff.lineVatRate.ItemElementName == navonline30.ItemChoiceType2.marginSchemeIndicator) ks.afatipid = strproc.FindIntegerParam(param, "afatipidare", 0);
-                        if (ff.lineVatRate.ItemElementName == navonline30.ItemChoiceType2.vatAmountMismatch || ff.lineVatRate.ItemElementName == navonline30.ItemChoiceType2.noVatCharge) ks.afatipid = strproc.FindIntegerParam(param, "afatipidaab", 0);
+                        if (ff.lineVatRate.ItemElementName == navonline30.ItemChoiceType2.vatExemption) ks.afatipid = strproc.FindIntegerParam(param, "vatExemption", 0);
+                        if (ff.lineVatRate.ItemElementName == navonline30.ItemChoiceType2.vatOutOfScope) ks.afatipid = strproc.FindIntegerParam(param, "vatOutOfScope", 0);
+                        if (ff.lineVatRate.ItemElementName == navonline30.ItemChoiceType2.marginSchemeIndicator) ks.afatipid = strproc.FindIntegerParam(param, "marginSchemeVat", 0);
+                        if (ff.lineVatRate.ItemElementName == navonline30.ItemChoiceType2.vatAmountMismatch || ff.lineVatRate.ItemElementName == navonline30.ItemChoiceType2.noVatCharge) ks.afatipid = strproc.FindIntegerParam(param, "marginSchemeNoVat", 0);
                         ks.s65 = rvp.biz.devrovnev != "HUF" & cs ? 0 : ff.lineNetAmountData.lineNetAmountHUF;
                         ks.s70 = 0;
                         ks.s60 = rvp.biz.devrovnev != "HUF" & cs ? 0 : ff.lineNetAmountData.lineNetAmountHUF;
@@ -301,11 +301,11 @@ namespace kontirdotnet
                         {
                           if (invoice.invoiceHead.invoiceDetail.paymentMethod == (navonline30.PaymentMethodType.CASH))
                           {
-                            if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27te", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
+                            if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "huf_penztar", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
                           }
                           else
                           {
-                            ks.s27 = strproc.FindStringParam(param, "s27tan", "");
+                            ks.s27 = strproc.FindStringParam(param, "belf_ford_sz", "");
                           }
                           ks.s55 = 0;
                           ks.afatipid = 0;
@@ -315,20 +315,20 @@ namespace kontirdotnet
                           if (rvp.biz.devrovnev != "HUF") ks.devertek = item4.vatRateNetData.vatRateNetAmount; else ks.devertek = 0;
                           ks.devnetto = 0;
                           ks.devafa = 0;
-                          ks.s25 = (auto != 0) ? GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 0, strproc.FindStringParam(param, "s25", ""), "") : strproc.FindStringParam(param, "s25", "");
+                          ks.s25 = (auto != 0) ? GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 0, strproc.FindStringParam(param, "ellenszla", ""), "") : strproc.FindStringParam(param, "ellenszla", "");
                           ks.s45 = (auto != 0) ? GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 1, "", ks.s25) : "";
                         }
                         if (item4.vatRate.ItemElementName == navonline30.ItemChoiceType2.vatPercentage)
                         {
                           if (invoice.invoiceHead.invoiceDetail.paymentMethod == (navonline30.PaymentMethodType.CASH))
                           {
-                            if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27te", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
+                            if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "huf_penztar", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
                           }
                           else
                           {
-                            if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27ka", ""); else ks.s27 = strproc.FindStringParam(param, "s27kah", "");
+                            if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "belf_forint_sz", ""); else ks.s27 = strproc.FindStringParam(param, "belf_deviza_sz", "");
                           }
-                          ks.s30 = cashaccountingindicator && !cs ? strproc.FindStringParam(param, "bk", "") : strproc.FindStringParam(param, "s30", "");
+                          ks.s30 = cashaccountingindicator && !cs ? strproc.FindStringParam(param, "penzforgafa", "") : strproc.FindStringParam(param, "normalafa", "");
                           ks.s55 = Convert.ToDecimal(item4.vatRate.Item.ToString().Replace(".", ",")) * 100;
                           ks.afatipid = csakervenyes ? afakulcs_afatipidje_csakervenyes(ent, (decimal)ks.s55) : afakulcs_afatipidje(ent, (decimal)ks.s55);
                           ks.s65 = rvp.biz.devrovnev != "HUF" & cs ? 0 : item4.vatRateNetData.vatRateNetAmountHUF;
@@ -337,7 +337,7 @@ namespace kontirdotnet
                           if (rvp.biz.devrovnev != "HUF") ks.devnetto = item4.vatRateNetData.vatRateNetAmount; else ks.devnetto = 0;
                           if (rvp.biz.devrovnev != "HUF") ks.devafa = item4.vatRateVatData.vatRateVatAmount; else ks.devafa = 0;
                           ks.devertek = ks.devnetto + ks.devafa;
-                          ks.s25 = (auto != 0) ? GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 0, strproc.FindStringParam(param, "s25", ""), "") : strproc.FindStringParam(param, "s25", "");
+                          ks.s25 = (auto != 0) ? GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 0, strproc.FindStringParam(param, "ellenszla", ""), "") : strproc.FindStringParam(param, "ellenszla", "");
                           ks.s45 = (auto != 0) ? GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 1, "", ks.s25) : "";
                           if (invoice.invoiceHead.invoiceDetail.smallBusinessIndicator) ks.afagyujt = "4"; else ks.afagyujt = GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 2, "3", ks.s25);
                         }
@@ -345,25 +345,25 @@ namespace kontirdotnet
                         {
                           if (invoice.invoiceHead.invoiceDetail.paymentMethod == (navonline30.PaymentMethodType.CASH))
                           {
-                            if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27te", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
+                            if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "huf_penztar", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
                           }
                           else
                           {
-                            if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27ka", ""); else ks.s27 = strproc.FindStringParam(param, "s27kah", "");
+                            if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "belf_forint_sz", ""); else ks.s27 = strproc.FindStringParam(param, "belf_deviza_sz", "");
                           }
-                          ks.s30 = strproc.FindStringParam(param, "s30", "");
+                          ks.s30 = strproc.FindStringParam(param, "normalafa", "");
                           ks.s55 = 0;
-                          if (item4.vatRate.ItemElementName == navonline30.ItemChoiceType2.vatExemption) ks.afatipid = strproc.FindIntegerParam(param, "afatipidexen", 0);
-                          if (item4.vatRate.ItemElementName == navonline30.ItemChoiceType2.vatOutOfScope) ks.afatipid = strproc.FindIntegerParam(param, "afatipidtaz", 0);
-                          if (item4.vatRate.ItemElementName == navonline30.ItemChoiceType2.marginSchemeIndicator) ks.afatipid = strproc.FindIntegerParam(param, "afatipidare", 0);
-                          if (item4.vatRate.ItemElementName == navonline30.ItemChoiceType2.vatAmountMismatch || item4.vatRate.ItemElementName == navonline30.ItemChoiceType2.noVatCharge) ks.afatipid = strproc.FindIntegerParam(param, "afatipidaab", 0);
+                          if (item4.vatRate.ItemElementName == navonline30.ItemChoiceType2.vatExemption) ks.afatipid = strproc.FindIntegerParam(param, "vatExemption", 0);
+                          if (item4.vatRate.ItemElementName == navonline30.ItemChoiceType2.vatOutOfScope) ks.afatipid = strproc.FindIntegerParam(param, "vatOutOfScope", 0);
+                          if (item4.vatRate.ItemElementName == navonline30.ItemChoiceType2.marginSchemeIndicator) ks.afatipid = strproc.FindIntegerParam(param, "marginSchemeVat", 0);
+                          if (item4.vatRate.ItemElementName == navonline30.ItemChoiceType2.vatAmountMismatch || item4.vatRate.ItemElementName == navonline30.ItemChoiceType2.noVatCharge) ks.afatipid = strproc.FindIntegerParam(param, "marginSchemeNoVat", 0);
                           ks.s65 = rvp.biz.devrovnev != "HUF" & cs ? 0 : item4.vatRateNetData.vatRateNetAmountHUF;
                           ks.s70 = 0;
                           ks.s60 = rvp.biz.devrovnev != "HUF" & cs ? 0 : item4.vatRateNetData.vatRateNetAmountHUF;
                           if (rvp.biz.devrovnev != "HUF") ks.devertek = item4.vatRateNetData.vatRateNetAmount; else ks.devertek = 0;
                           ks.devafa = 0;
                           ks.devnetto = 0;
-                          ks.s25 = (auto != 0) ? GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 0, strproc.FindStringParam(param, "s25", ""), "") : strproc.FindStringParam(param, "s25", "");
+                          ks.s25 = (auto != 0) ? GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 0, strproc.FindStringParam(param, "ellenszla", ""), "") : strproc.FindStringParam(param, "ellenszla", "");
                           ks.s45 = (auto != 0) ? GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 1, "", ks.s25) : "";
                           if (invoice.invoiceHead.invoiceDetail.smallBusinessIndicator) ks.afagyujt = "4"; else ks.afagyujt = "3";
                         }
@@ -440,15 +440,15 @@ namespace kontirdotnet
                         }
                         else
                         {
-                          ks.s25 = ks60 > 0 ? strproc.FindStringParam(param, "s27ka", "") : strproc.FindStringParam(param, "s25eu", "");
+                          ks.s25 = ks60 > 0 ? strproc.FindStringParam(param, "belf_forint_sz", "") : strproc.FindStringParam(param, "s25eu", "");
                         }
                         if (invoice.invoiceHead.invoiceDetail.paymentMethod == (navonline30.PaymentMethodType.CASH))
                         {
-                          ks.s27 = strproc.FindStringParam(param, "s27te", "");
+                          ks.s27 = strproc.FindStringParam(param, "huf_penztar", "");
                         }
                         else
                         {
-                          ks.s27 = ks60 > 0 ? strproc.FindStringParam(param, "s25ec", "") : strproc.FindStringParam(param, "s27ka", "");
+                          ks.s27 = ks60 > 0 ? strproc.FindStringParam(param, "s25ec", "") : strproc.FindStringParam(param, "belf_forint_sz", "");
                         }
                         ks.s55 = 0;
                         ks.afatipid = 0;
@@ -535,16 +535,16 @@ namespace kontirdotnet
                       ks.sorazonosito = 0;
                       ks.s05 = Convert.ToDateTime(rvp.biz.bizonylat_datuma);
                       ks.s20 = "2";
-                      ks.s25 = strproc.FindStringParam(param, "s25", "");
+                      ks.s25 = strproc.FindStringParam(param, "ellenszla", "");
                       if (invoice.invoiceHead.invoiceDetail.paymentMethod == (navonline30.PaymentMethodType.CASH))
                       {
-                        if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27te", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
+                        if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "huf_penztar", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
                       }
                       else
                       {
-                        if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27ka", ""); else ks.s27 = strproc.FindStringParam(param, "s27kah", "");
+                        if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "belf_forint_sz", ""); else ks.s27 = strproc.FindStringParam(param, "belf_deviza_sz", "");
                       }
-                        ks.s30 = strproc.FindStringParam(param, "s30", "");
+                        ks.s30 = strproc.FindStringParam(param, "normalafa", "");
                       decimal g = ff.lineVatRate.ItemElementName == navonline30.ItemChoiceType2.vatContent ? Convert.ToDecimal(ff.lineVatRate.Item) : 0;
                       ks.s55 = strproc.mker(g / (1 - g) * 100, 0);
                       ks.afatipid = csakervenyes ? afakulcs_afatipidje_csakervenyes(ent, (decimal)ks.s55) : afakulcs_afatipidje(ent, (decimal)ks.s55);
@@ -615,13 +615,13 @@ namespace kontirdotnet
                       ks.s20 = "2";
                       if (invoice.invoiceHead.invoiceDetail.paymentMethod == (navonline30.PaymentMethodType.CASH))
                       {
-                        if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27te", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
+                        if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "huf_penztar", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
                       }
                       else
                       {
-                        if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27ka", ""); else ks.s27 = strproc.FindStringParam(param, "s27kah", "");
+                        if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "belf_forint_sz", ""); else ks.s27 = strproc.FindStringParam(param, "belf_deviza_sz", "");
                       }
-                      ks.s30 = cashaccountingindicator && !cs ? strproc.FindStringParam(param, "bk", "") : strproc.FindStringParam(param, "s30", "");
+                      ks.s30 = cashaccountingindicator && !cs ? strproc.FindStringParam(param, "penzforgafa", "") : strproc.FindStringParam(param, "normalafa", "");
                       decimal ategyala = item4.vatRate.ItemElementName == navonline30.ItemChoiceType2.vatContent ? Convert.ToDecimal(item4.vatRate.Item) : 0;
                       ks.s55 = strproc.mker(ategyala / (1 - ategyala) * 100, 0);
                       ks.afatipid = csakervenyes ? afakulcs_afatipidje_csakervenyes(ent, (decimal)ks.s55) : afakulcs_afatipidje(ent, (decimal)ks.s55);
@@ -632,7 +632,7 @@ namespace kontirdotnet
                       if (rvp.biz.devrovnev != "HUF") ks.devafa = strproc.mker(foccur * ategyala, 2); else ks.devafa = 0;
                       ks.devertek = ks.devnetto + ks.devafa;
                       ks.partnerid = (int?)pt;
-                      ks.s25 = (auto != 0) ? GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 0, strproc.FindStringParam(param, "s25", ""), "") : strproc.FindStringParam(param, "s25", "");
+                      ks.s25 = (auto != 0) ? GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 0, strproc.FindStringParam(param, "ellenszla", ""), "") : strproc.FindStringParam(param, "ellenszla", "");
                       ks.s45 = (auto != 0) ? GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 1, "", ks.s25) : "";
                       if (invoice.invoiceHead.invoiceDetail.smallBusinessIndicator) ks.afagyujt = "4"; else ks.afagyujt = GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 2, "3", ks.s25);
                       ks.s35 = rvp.biz.bizonylat_szama;
@@ -829,16 +829,16 @@ namespace kontirdotnet
                       ks.sorazonosito = 0;
                       ks.s05 = Convert.ToDateTime(rvp.biz.bizonylat_datuma);
                       ks.s20 = "2";
-                      ks.s25 = strproc.FindStringParam(param, "s25", "");
+                      ks.s25 = strproc.FindStringParam(param, "ellenszla", "");
                       if (ff.lineVatRate.ItemElementName == navonline.ItemChoiceType1.vatDomesticReverseCharge)
                       {
                         if (invoice.invoiceHead.invoiceDetail.paymentMethod == navonline.PaymentMethodType.CASH)
                         {
-                          if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27te", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
+                          if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "huf_penztar", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
                         }
                         else
                         {
-                          ks.s27 = strproc.FindStringParam(param, "s27tan", "");
+                          ks.s27 = strproc.FindStringParam(param, "belf_ford_sz", "");
                         }
                         ks.s55 = 0;
                         ks.afatipid = 0;
@@ -853,13 +853,13 @@ namespace kontirdotnet
                       {
                         if (invoice.invoiceHead.invoiceDetail.paymentMethod == navonline.PaymentMethodType.CASH)
                         {
-                          if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27te", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
+                          if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "huf_penztar", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
                         }
                         else
                         {
-                          if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27ka", ""); else ks.s27 = strproc.FindStringParam(param, "s27kah", "");
+                          if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "belf_forint_sz", ""); else ks.s27 = strproc.FindStringParam(param, "belf_deviza_sz", "");
                         }
-                        ks.s30 = strproc.FindStringParam(param, "s30", "");
+                        ks.s30 = strproc.FindStringParam(param, "normalafa", "");
                         ks.s55 = Convert.ToDecimal(ff.lineVatRate.Item.ToString().Replace(".", ",")) * 100;
                         ks.afatipid = csakervenyes ? afakulcs_afatipidje_csakervenyes(ent, (decimal)ks.s55) : afakulcs_afatipidje(ent, (decimal)ks.s55);
                         ks.s65 = rvp.biz.devrovnev != "HUF" & cs ? 0 : ff.lineNetAmountData.lineNetAmountHUF;
@@ -874,18 +874,18 @@ namespace kontirdotnet
                       {
                         if (invoice.invoiceHead.invoiceDetail.paymentMethod == navonline.PaymentMethodType.CASH)
                         {
-                          if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27te", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
+                          if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "huf_penztar", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
                         }
                         else
                         {
-                          if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27ka", ""); else ks.s27 = strproc.FindStringParam(param, "s27kah", "");
+                          if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "belf_forint_sz", ""); else ks.s27 = strproc.FindStringParam(param, "belf_deviza_sz", "");
                         }
-                        ks.s30 = strproc.FindStringParam(param, "s30", "");
+                        ks.s30 = strproc.FindStringParam(param, "normalafa", "");
                         ks.s55 = 0;
-                        if (ff.lineVatRate.ItemElementName == navonline.ItemChoiceType1.vatExemption) ks.afatipid = strproc.FindIntegerParam(param, "afatipidexen", 0);
-                        if (ff.lineVatRate.ItemElementName == navonline.ItemChoiceType1.vatOutOfScope) ks.afatipid = strproc.FindIntegerParam(param, "afatipidtaz", 0);
-                        if (ff.lineVatRate.ItemElementName == navonline.ItemChoiceType1.marginSchemeVat) ks.afatipid = strproc.FindIntegerParam(param, "afatipidare", 0);
-                        if (ff.lineVatRate.ItemElementName == navonline.ItemChoiceType1.marginSchemeNoVat) ks.afatipid = strproc.FindIntegerParam(param, "afatipidaab", 0);
+                        if (ff.lineVatRate.ItemElementName == navonline.ItemChoiceType1.vatExemption) ks.afatipid = strproc.FindIntegerParam(param, "vatExemption", 0);
+                        if (ff.lineVatRate.ItemElementName == navonline.ItemChoiceType1.vatOutOfScope) ks.afatipid = strproc.FindIntegerParam(param, "vatOutOfScope", 0);
+                        if (ff.lineVatRate.ItemElementName == navonline.ItemChoiceType1.marginSchemeVat) ks.afatipid = strproc.FindIntegerParam(param, "marginSchemeVat", 0);
+                        if (ff.lineVatRate.ItemElementName == navonline.ItemChoiceType1.marginSchemeNoVat) ks.afatipid = strproc.FindIntegerParam(param, "marginSchemeNoVat", 0);
                         ks.s65 = rvp.biz.devrovnev != "HUF" & cs ? 0 : ff.lineNetAmountData.lineNetAmountHUF;
                         ks.s70 = 0;
                         ks.s60 = rvp.biz.devrovnev != "HUF" & cs ? 0 : ff.lineNetAmountData.lineNetAmountHUF;
@@ -941,11 +941,11 @@ namespace kontirdotnet
                         {
                           if (invoice.invoiceHead.invoiceDetail.paymentMethod == navonline.PaymentMethodType.CASH)
                           {
-                            if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27te", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
+                            if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "huf_penztar", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
                           }
                           else
                           {
-                            ks.s27 = strproc.FindStringParam(param, "s27tan", "");
+                            ks.s27 = strproc.FindStringParam(param, "belf_ford_sz", "");
                           }
                           ks.s55 = 0;
                           ks.afatipid = 0;
@@ -955,20 +955,20 @@ namespace kontirdotnet
                           if (rvp.biz.devrovnev != "HUF") ks.devertek = item4.vatRateNetData.vatRateNetAmount; else ks.devertek = 0;
                           ks.devnetto = 0;
                           ks.devafa = 0;
-                          ks.s25 = (auto != 0) ? GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 0, strproc.FindStringParam(param, "s25", ""), "") : strproc.FindStringParam(param, "s25", "");
+                          ks.s25 = (auto != 0) ? GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 0, strproc.FindStringParam(param, "ellenszla", ""), "") : strproc.FindStringParam(param, "ellenszla", "");
                           ks.s45 = (auto != 0) ? GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 1, "", ks.s25) : "";
                         }
                         if (item4.vatRate.ItemElementName == navonline.ItemChoiceType1.vatPercentage)
                         {
                           if (invoice.invoiceHead.invoiceDetail.paymentMethod == navonline.PaymentMethodType.CASH)
                           {
-                            if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27te", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
+                            if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "huf_penztar", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
                           }
                           else
                           {
-                            if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27ka", ""); else ks.s27 = strproc.FindStringParam(param, "s27kah", "");
+                            if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "belf_forint_sz", ""); else ks.s27 = strproc.FindStringParam(param, "belf_deviza_sz", "");
                           }
-                          ks.s30 = cashaccountingindicator && !cs ? strproc.FindStringParam(param, "bk", "") : strproc.FindStringParam(param, "s30", "");
+                          ks.s30 = cashaccountingindicator && !cs ? strproc.FindStringParam(param, "penzforgafa", "") : strproc.FindStringParam(param, "normalafa", "");
                           ks.s55 = Convert.ToDecimal(item4.vatRate.Item.ToString().Replace(".", ",")) * 100;
                           ks.afatipid = csakervenyes ? afakulcs_afatipidje_csakervenyes(ent, (decimal)ks.s55) : afakulcs_afatipidje(ent, (decimal)ks.s55);
                           ks.s65 = rvp.biz.devrovnev != "HUF" & cs ? 0 : item4.vatRateNetData.vatRateNetAmountHUF;
@@ -977,7 +977,7 @@ namespace kontirdotnet
                           if (rvp.biz.devrovnev != "HUF") ks.devnetto = item4.vatRateNetData.vatRateNetAmount; else ks.devnetto = 0;
                           if (rvp.biz.devrovnev != "HUF") ks.devafa = item4.vatRateVatData.vatRateVatAmount; else ks.devafa = 0;
                           ks.devertek = ks.devnetto + ks.devafa;
-                          ks.s25 = (auto != 0) ? GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 0, strproc.FindStringParam(param, "s25", ""), "") : strproc.FindStringParam(param, "s25", "");
+                          ks.s25 = (auto != 0) ? GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 0, strproc.FindStringParam(param, "ellenszla", ""), "") : strproc.FindStringParam(param, "ellenszla", "");
                           ks.s45 = (auto != 0) ? GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 1, "", ks.s25) : "";
                           if (invoice.invoiceHead.invoiceDetail.smallBusinessIndicator) ks.afagyujt = "4"; else ks.afagyujt = GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 2, "3", ks.s25);
                         }
@@ -985,25 +985,25 @@ namespace kontirdotnet
                         {
                           if (invoice.invoiceHead.invoiceDetail.paymentMethod == navonline.PaymentMethodType.CASH)
                           {
-                            if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27te", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
+                            if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "huf_penztar", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
                           }
                           else
                           {
-                            if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27ka", ""); else ks.s27 = strproc.FindStringParam(param, "s27kah", "");
+                            if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "belf_forint_sz", ""); else ks.s27 = strproc.FindStringParam(param, "belf_deviza_sz", "");
                           }
-                          ks.s30 = strproc.FindStringParam(param, "s30", "");
+                          ks.s30 = strproc.FindStringParam(param, "normalafa", "");
                           ks.s55 = 0;
-                          if (item4.vatRate.ItemElementName == navonline.ItemChoiceType1.vatExemption) ks.afatipid = strproc.FindIntegerParam(param, "afatipidexen", 0);
-                          if (item4.vatRate.ItemElementName == navonline.ItemChoiceType1.vatOutOfScope) ks.afatipid = strproc.FindIntegerParam(param, "afatipidtaz", 0);
-                          if (item4.vatRate.ItemElementName == navonline.ItemChoiceType1.marginSchemeVat) ks.afatipid = strproc.FindIntegerParam(param, "afatipidare", 0);
-                          if (item4.vatRate.ItemElementName == navonline.ItemChoiceType1.marginSchemeNoVat) ks.afatipid = strproc.FindIntegerParam(param, "afatipidaab", 0);
+                          if (item4.vatRate.ItemElementName == navonline.ItemChoiceType1.vatExemption) ks.afatipid = strproc.FindIntegerParam(param, "vatExemption", 0);
+                          if (item4.vatRate.ItemElementName == navonline.ItemChoiceType1.vatOutOfScope) ks.afatipid = strproc.FindIntegerParam(param, "vatOutOfScope", 0);
+                          if (item4.vatRate.ItemElementName == navonline.ItemChoiceType1.marginSchemeVat) ks.afatipid = strproc.FindIntegerParam(param, "marginSchemeVat", 0);
+                          if (item4.vatRate.ItemElementName == navonline.ItemChoiceType1.marginSchemeNoVat) ks.afatipid = strproc.FindIntegerParam(param, "marginSchemeNoVat", 0);
                           ks.s65 = rvp.biz.devrovnev != "HUF" & cs ? 0 : item4.vatRateNetData.vatRateNetAmountHUF;
                           ks.s70 = 0;
                           ks.s60 = rvp.biz.devrovnev != "HUF" & cs ? 0 : item4.vatRateNetData.vatRateNetAmountHUF;
                           if (rvp.biz.devrovnev != "HUF") ks.devertek = item4.vatRateNetData.vatRateNetAmount; else ks.devertek = 0;
                           ks.devafa = 0;
                           ks.devnetto = 0;
-                          ks.s25 = (auto != 0) ? GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 0, strproc.FindStringParam(param, "s25", ""), "") : strproc.FindStringParam(param, "s25", "");
+                          ks.s25 = (auto != 0) ? GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 0, strproc.FindStringParam(param, "ellenszla", ""), "") : strproc.FindStringParam(param, "ellenszla", "");
                           ks.s45 = (auto != 0) ? GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 1, "", ks.s25) : "";
                           if (invoice.invoiceHead.invoiceDetail.smallBusinessIndicator) ks.afagyujt = "4"; else ks.afagyujt = "3";
                         }
@@ -1064,15 +1064,15 @@ namespace kontirdotnet
                         }
                         else
                         {
-                          ks.s25 = ks60 > 0 ? strproc.FindStringParam(param, "s27ka", "") : strproc.FindStringParam(param, "s25eu", "");
+                          ks.s25 = ks60 > 0 ? strproc.FindStringParam(param, "belf_forint_sz", "") : strproc.FindStringParam(param, "s25eu", "");
                         }
                         if (invoice.invoiceHead.invoiceDetail.paymentMethod == navonline.PaymentMethodType.CASH)
                         {
-                          ks.s27 = strproc.FindStringParam(param, "s27te", "");
+                          ks.s27 = strproc.FindStringParam(param, "huf_penztar", "");
                         }
                         else
                         {
-                          ks.s27 = ks60 > 0 ? strproc.FindStringParam(param, "s25ec", "") : strproc.FindStringParam(param, "s27ka", "");
+                          ks.s27 = ks60 > 0 ? strproc.FindStringParam(param, "s25ec", "") : strproc.FindStringParam(param, "belf_forint_sz", "");
                         }
                         ks.s55 = 0;
                         ks.afatipid = 0;
@@ -1143,16 +1143,16 @@ namespace kontirdotnet
                       ks.sorazonosito = 0;
                       ks.s05 = Convert.ToDateTime(rvp.biz.bizonylat_datuma);
                       ks.s20 = "2";
-                      ks.s25 = strproc.FindStringParam(param, "s25", "");
+                      ks.s25 = strproc.FindStringParam(param, "ellenszla", "");
                       if (invoice.invoiceHead.invoiceDetail.paymentMethod == navonline.PaymentMethodType.CASH)
                       {
-                        if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27te", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
+                        if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "huf_penztar", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
                       }
                       else
                       {
-                        if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27ka", ""); else ks.s27 = strproc.FindStringParam(param, "s27kah", "");
+                        if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "belf_forint_sz", ""); else ks.s27 = strproc.FindStringParam(param, "belf_deviza_sz", "");
                       }
-                        ks.s30 = strproc.FindStringParam(param, "s30", "");
+                        ks.s30 = strproc.FindStringParam(param, "normalafa", "");
                       decimal g = ff.lineVatContentSpecified ? Convert.ToDecimal(ff.lineVatContent.ToString().Replace(".", ",")) : 0;
                       ks.s55 = strproc.mker(g / (1 - g) * 100, 0);
                       ks.afatipid = csakervenyes ? afakulcs_afatipidje_csakervenyes(ent, (decimal)ks.s55) : afakulcs_afatipidje(ent, (decimal)ks.s55);
@@ -1208,13 +1208,13 @@ namespace kontirdotnet
                       ks.s20 = "2";
                       if (invoice.invoiceHead.invoiceDetail.paymentMethod == navonline.PaymentMethodType.CASH)
                       {
-                        if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27te", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
+                        if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "huf_penztar", ""); else ks.s27 = getvalutapenztar(ent, rvp.biz.devrovnev, (DateTime)rvp.biz.bizonylat_datuma);
                       }
                       else
                       {
-                        if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "s27ka", ""); else ks.s27 = strproc.FindStringParam(param, "s27kah", "");
+                        if (rvp.biz.devrovnev == "HUF") ks.s27 = strproc.FindStringParam(param, "belf_forint_sz", ""); else ks.s27 = strproc.FindStringParam(param, "belf_deviza_sz", "");
                       }
-                      ks.s30 = cashaccountingindicator && !cs ? strproc.FindStringParam(param, "bk", "") : strproc.FindStringParam(param, "s30", "");
+                      ks.s30 = cashaccountingindicator && !cs ? strproc.FindStringParam(param, "penzforgafa", "") : strproc.FindStringParam(param, "normalafa", "");
                       decimal ategyala = Convert.ToDecimal(item4.vatContent.ToString().Replace(".", ","));
                       ks.s55 = strproc.mker(ategyala / (1 - ategyala) * 100, 0);
                       ks.afatipid = csakervenyes ? afakulcs_afatipidje_csakervenyes(ent, (decimal)ks.s55) : afakulcs_afatipidje(ent, (decimal)ks.s55);
@@ -1225,7 +1225,7 @@ namespace kontirdotnet
                       if (rvp.biz.devrovnev != "HUF") ks.devafa = strproc.mker(foccur * ategyala, 2); else ks.devafa = 0;
                       ks.devertek = ks.devnetto + ks.devafa;
                       ks.partnerid = (int?)pt;
-                      ks.s25 = (auto != 0) ? GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 0, strproc.FindStringParam(param, "s25", ""), "") : strproc.FindStringParam(param, "s25", "");
+                      ks.s25 = (auto != 0) ? GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 0, strproc.FindStringParam(param, "ellenszla", ""), "") : strproc.FindStringParam(param, "ellenszla", "");
                       ks.s45 = (auto != 0) ? GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 1, "", ks.s25) : "";
                       if (invoice.invoiceHead.invoiceDetail.smallBusinessIndicator) ks.afagyujt = "4"; else ks.afagyujt = GetPrevEllenszla(ent, (decimal)ks.s55, (int)ks.partnerid, 2, "3", ks.s25);
                       ks.s35 = rvp.biz.bizonylat_szama;
