@@ -44,7 +44,8 @@ namespace kontirdotnet
 
                if (kadat.konyvtip != 7)
                 {
-                    if (!(strproc.FindBooleanParam(aktid.hpparam, "SELECT:" + (kadat.s05 ?? DateTime.Today).Year.ToString() + ":" + (kadat.s05 ?? DateTime.Today).Month.ToString(), false)))
+                    // a hónap jelzőjét semmi nem írja (a ':' nem lehet elemnév): alapból nyitott, a dátumot a fenti időszak-ellenőrzés vizsgálja
+                    if (!(strproc.FindBooleanParam(aktid.hpparam, "SELECT:" + (kadat.s05 ?? DateTime.Today).Year.ToString() + ":" + (kadat.s05 ?? DateTime.Today).Month.ToString(), true)))
                     {
                         ujenged = false;
                         err += "A bizonylat másik analitikában nyitott hónapban van!" + Environment.NewLine;
@@ -240,10 +241,11 @@ namespace kontirdotnet
                     }
                 }
 
-                if ((new int[] { 3 }).Contains(kadat.konyvtip.Value) && (!strproc.Vevovagyszallito_e(kadat.s25, "SZALLITOKODOK", idoszak_id) && !strproc.Vevovagyszallito_e(kadat.s27, "SZALLITOKODOK", idoszak_id)))
+                // a vevő könyv (3) során vevő, a szállító könyv (4) során szállító főkönyvi szám kell
+                if ((new int[] { 3 }).Contains(kadat.konyvtip.Value) && (!strproc.Vevovagyszallito_e(kadat.s25, "VEVOKODOK", idoszak_id) && !strproc.Vevovagyszallito_e(kadat.s27, "VEVOKODOK", idoszak_id)))
                 {
                     ujenged = false;
-                    err += "A kimenő számlán nincs beszállító bedrótozva!!" + Environment.NewLine;
+                    err += "A kimenő számlán nincs vevő bedrótozva!!" + Environment.NewLine;
                 }
                 if ((new int[] { 3 }).Contains(kadat.konyvtip.Value) && (!String.IsNullOrEmpty(kadat.s30) && !strproc.AFAfokonyviszam_e(kadat.s30, "AFAKULCSTAB", idoszak_id)))
                 {
@@ -275,10 +277,10 @@ namespace kontirdotnet
                     ujenged = false;
                     err += "Az ÁFA számlaszám nem szerepel az áfakulcs táblázatban!!" + Environment.NewLine;
                 }
-                if ((new int[] { 4 }).Contains(kadat.konyvtip.Value) && (!strproc.Vevovagyszallito_e(kadat.s25, "VEVOKODOK", idoszak_id) && !strproc.Vevovagyszallito_e(kadat.s27, "VEVOKODOK", idoszak_id)))
+                if ((new int[] { 4 }).Contains(kadat.konyvtip.Value) && (!strproc.Vevovagyszallito_e(kadat.s25, "SZALLITOKODOK", idoszak_id) && !strproc.Vevovagyszallito_e(kadat.s27, "SZALLITOKODOK", idoszak_id)))
                 {
                     ujenged = false;
-                    err += "A beszállítói számlán nincs vevőt találtam bedrótozva!!" + Environment.NewLine;
+                    err += "A beszállítói számlán nincs szállítót találtam bedrótozva!!" + Environment.NewLine;
                 }
                 if ((new int[] { 3, 4, 7 }).Contains(kadat.konyvtip.Value) && ((strproc.Vevovagyszallito_e(kadat.s25, "SZALLITOKODOK", idoszak_id) && strproc.Vevovagyszallito_e(kadat.s27, "VEVOKODOK", idoszak_id))  ||  strproc.Vevovagyszallito_e(kadat.s25, "VEVOKODOK", idoszak_id) && strproc.Vevovagyszallito_e(kadat.s27, "SZALLITOKODOK", idoszak_id)))
                 {

@@ -34,7 +34,7 @@ namespace kontirdotnet.konyveles
                                 if (konyvtip == 2 && State == kontirstate.koKontIns) banks05.datum.SelectedDate = banks05.elozodat == DateTime.MinValue ? aal.badat.bizonylat_datuma : banks05.elozodat;
                                 if (konyvtip != 7)
                                 {
-                                        bizonylat_datuma.Warning = !strproc.FindBooleanParam(prgvar.Aktidoszak.hpparam, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(136452) + (bizonylat_datuma.datum.SelectedDate ?? DateTime.Today).Year.ToString() + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(136478) + (bizonylat_datuma.datum.SelectedDate ?? DateTime.Today).Month.ToString(), false);
+                                        bizonylat_datuma.Warning = !strproc.FindBooleanParam(prgvar.Aktidoszak.hpparam, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(136452) + (bizonylat_datuma.datum.SelectedDate ?? DateTime.Today).Year.ToString() + fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(136478) + (bizonylat_datuma.datum.SelectedDate ?? DateTime.Today).Month.ToString(), true);
                                 }
                                 else
                                 {

@@ -39,13 +39,13 @@ private double Eddigkonyvelt(int bizonylatid, string jelleg, string devrovnev)
    if (strproc.Eleme_e(konyvtip, 2)) res += (Devbank_e) ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
    if (strproc.Eleme_e(konyvtip, 3))
    {
-    if (strproc.Vevovagyszallito_e(kd.s25, "SZÁLLÍTÓ", iid, "")) res += (devrovnev != "") ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
+    if (strproc.Vevovagyszallito_e(kd.s25, "VEVO", iid, "")) res += (devrovnev != "") ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
     else res -= (devrovnev != "") ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
    }
 
    if (strproc.Eleme_e(konyvtip, 4))
    {
-    if (strproc.Vevovagyszallito_e(kd.s27, "VEVO", iid, "")) res += (devrovnev != "") ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
+    if (strproc.Vevovagyszallito_e(kd.s27, "SZÁLLÍTÓ", iid, "")) res += (devrovnev != "") ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
     else res -= (devrovnev != "") ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
    }
 
@@ -115,7 +115,7 @@ private void BizonylatfejControlba(bizonylatdisplay adat)
  //ha penztar vagy bank
  if (konyvtip == 1 || konyvtip == 2)
  {
-  Devrovnev = strproc.FindStringParam(Hpparam, "devpsz" + Penztar_Bank_Fsz, string.Empty);
+  Devrovnev = strproc.FindStringParam(Hpparam, "dev_raszam_" + Penztar_Bank_Fsz, string.Empty);
  }
  else
  {
@@ -203,7 +203,7 @@ private void KontirsaveControlba(kontirsavdisplay adat, bizonylatdisplay badat)
 {
  if (konyvtip == 1 || konyvtip == 2)
  { 
-  Devrovnev = strproc.FindStringParam(Hpparam, "devpsz" + Penztar_Bank_Fsz, string.Empty);
+  Devrovnev = strproc.FindStringParam(Hpparam, "dev_raszam_" + Penztar_Bank_Fsz, string.Empty);
   if (string.IsNullOrEmpty(Devrovnev)) Devrovnev = adat.devrovnev;
  }
  else

@@ -51,7 +51,8 @@ namespace kontirdotnet.konyveles
                     iid = prgvar.Aktidoszak_id;
                 }
                 idoszakwidthparams iparams = prgvar.idoszakok.Find(dsp => dsp.idoszak_azonosito == iid);
-                if (!strproc.FindBooleanParam(iparams.hpparam,"UZLETIPARTNERBOL_"+ddat.Year.ToString()+"_"+ddat.Month.ToString(),false))
+                // a hónap jelzőjét semmi nem írja: alapból engedett
+                if (!strproc.FindBooleanParam(iparams.hpparam,"UZLETIPARTNERBOL_"+ddat.Year.ToString()+"_"+ddat.Month.ToString(),true))
                 {
                     System.Windows.MessageBox.Show("Nem töltődhet ujból a partnertörzsben elérhető üzletiparter melloléklet/adatfile");
                     return;
