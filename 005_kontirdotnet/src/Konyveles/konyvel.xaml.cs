@@ -139,7 +139,7 @@ namespace kontirdotnet.konyveles
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void kt_csakervenyes_Checked(object sender, RoutedEventArgs e)
 		{
-			strproc.SetBooleanParam(ref Userparam, "kt_onlyneksziv", kt_csakervenyes.IsChecked.GetValueOrDefault());
+			strproc.SetBooleanParam(ref Userparam, "KT_ONLYVALID", kt_csakervenyes.IsChecked.GetValueOrDefault());
 			dbclient.UserParamModi(prgvar.Aktuseradat.kruserid, Userparam);
 		}
 

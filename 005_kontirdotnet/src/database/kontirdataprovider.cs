@@ -21,9 +21,9 @@ namespace kontirdotnet
                 int iid = kadat.idoszak_azonosito;
                 if (iid == 0) iid = prgvar.Aktidoszak_id;
                 var iret = prgvar.idoszakok.Find(x => x.idoszak_azonosito == iid);
-                bool ki = strproc.FindBooleanParam(iret.hpparam, "KZFEL_K", false);
-                bool kh = strproc.FindBooleanParam(iret.hpparam, "KZFEL_KH", false);
-                bool ksz = strproc.FindBooleanParam(iret.hpparam, "KZFEL_SZ", false);
+                bool ki = strproc.FindBooleanParam(iret.hpparam, "kt_kvkell", false);
+                bool kh = strproc.FindBooleanParam(iret.hpparam, "kt_khkell", false);
+                bool ksz = strproc.FindBooleanParam(iret.hpparam, "kt_mkell", false);
                 bool lteltdev = strproc.FindIntegerParam(iret.hpparam, "LTELTHET", 0) == 0;
 
                 double kerteke = 0;

@@ -20,9 +20,9 @@ namespace kontirdotnet
                 tran = _wkdc.Database.BeginTransaction();
 
                 idoszakwidthparams idszak = GetIdoszak(zdatum);
-                bool mkell = strproc.FindBooleanParam(idszak.hpparam, "mkell", false);
-                bool khkell = strproc.FindBooleanParam(idszak.hpparam, "khkell", false);
-                bool kvkell = strproc.FindBooleanParam(idszak.hpparam, "kvkell", false);
+                bool mkell = strproc.FindBooleanParam(idszak.hpparam, "kt_mkell", false);
+                bool khkell = strproc.FindBooleanParam(idszak.hpparam, "kt_khkell", false);
+                bool kvkell = strproc.FindBooleanParam(idszak.hpparam, "kt_kvkell", false);
 
                 var eitems = _wkdc.eszkoz.Where(k => (aktiv ? k.eszkallapot == 1 : true) && k.eszkecsmod == 0 && k.eszkecskezd <= zdatum);
                 bizonylatid = 0;
@@ -58,7 +58,7 @@ namespace kontirdotnet
 
                             ok &= KontirsavrUjmodi(_wkdc, ksav, 0);
 
-                            ok &= AmortizacioFelbontasadd(_wkdc, eitem, kvkell, khkell, mkell, ksav.kulcs, s11_20, bizonylatid);
+                            ok &= AmortizacioFelbontasadd(_wkdc, eitem, mkell, khkell, kvkell, ksav.kulcs, s11_20, bizonylatid);
                         }
                     }
                 }

@@ -236,9 +236,9 @@ namespace kontirdotnet.konyveles
             felbontas felb = new felbontas();
             felb.Owner = this;
             felb.tools = Tools;
-            felb.kvkell = strproc.FindBooleanParam(Hpparam, "KETSZERESFELBONTODIK_KV", false);
-            felb.khkell = strproc.FindBooleanParam(Hpparam, "KETSZERESFELBONTODIK_KH", false);
-            felb.mkell = strproc.FindBooleanParam(Hpparam, "KETSZERESFELBONTODIK_M", false);
+            felb.kvkell = strproc.FindBooleanParam(Hpparam, "kt_kvkell", false);
+            felb.khkell = strproc.FindBooleanParam(Hpparam, "kt_khkell", false);
+            felb.mkell = strproc.FindBooleanParam(Hpparam, "kt_mkell", false);
             felb.kulcs = kadat.kulcs;
             felb.rogzit = rogzit;
             switch (kadat.konyvtip)
@@ -254,7 +254,7 @@ namespace kontirdotnet.konyveles
                             felb.arfolyam = Convert.ToDouble(kadat.arfolyam);
                             felb.kellszamolni = true;
                         }
-                        felb.devrovnev = strproc.FindStringParam(Hpparam, "CENTRALRAKTARVALNEM" + kadat.s27, string.Empty);
+                        felb.devrovnev = strproc.FindStringParam(Hpparam, "dev_raszam_" + kadat.s27, string.Empty);
                     }
                     else
                     {
@@ -274,7 +274,7 @@ namespace kontirdotnet.konyveles
                             felb.arfolyam = Convert.ToDouble(kadat.arfolyam);
                             felb.kellszamolni = true;
                         }
-                        felb.devrovnev = strproc.FindStringParam(Hpparam, "CENTRALRAKTARVALNEM" + kadat.s27, string.Empty);
+                        felb.devrovnev = strproc.FindStringParam(Hpparam, "dev_raszam_" + kadat.s27, string.Empty);
                     }
                     else
                     {

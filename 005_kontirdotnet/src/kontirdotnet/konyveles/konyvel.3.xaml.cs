@@ -36,10 +36,10 @@ namespace kontirdotnet.konyveles
                     ef.agytext = string.Empty;
                     ef.agy.IsEnabled = false;
                 }
-                ef.bevafatext = strproc.FindStringParam(Hpparam, "EUSZALLITORAJONLAVHATO01", "");
-                ef.kiadafatext = strproc.FindStringParam(Hpparam, "EUSZALLITORAJONLAVHATO02", "");
-                ef.techfsztext = strproc.FindStringParam(Hpparam, "EUSZALLITORAJONLAVHATO03", "");
-                ef.afatipid = strproc.FindIntegerParam(Hpparam, "afatipidafafizeu", 0);
+                ef.bevafatext = strproc.FindStringParam(Hpparam, "kt_eufa", "");
+                ef.kiadafatext = strproc.FindStringParam(Hpparam, "kt_eula", "");
+                ef.techfsztext = strproc.FindStringParam(Hpparam, "kt_eutf", "");
+                ef.afatipid = strproc.FindIntegerParam(Hpparam, "kt_euak", 0);
                 ef.afadat = badat.teljesites_datuma ?? DateTime.Today;
                 ef.ShowDialog();
                 if (ef.DialogResult.HasValue && ef.DialogResult.Value)
@@ -110,10 +110,10 @@ namespace kontirdotnet.konyveles
                     ef.agytext = string.Empty;
                     ef.agy.IsEnabled = false;
                 }
-                ef.bevafatext = strproc.FindStringParam(Hpparam, "EUSZALLITORAJONLAVHATO11", "");
-                ef.kiadafatext = strproc.FindStringParam(Hpparam, "EUSZALLITORAJONLAVHATO21", "");
-                ef.techfsztext = strproc.FindStringParam(Hpparam, "EUSZALLITORAJONLAVHATO31", "");
-                ef.afatipid = strproc.FindIntegerParam(Hpparam, "afatipidafakiallu", 0);
+                ef.bevafatext = strproc.FindStringParam(Hpparam, "kt_eufa", "");
+                ef.kiadafatext = strproc.FindStringParam(Hpparam, "kt_eula", "");
+                ef.techfsztext = strproc.FindStringParam(Hpparam, "kt_eutf", "");
+                ef.afatipid = strproc.FindIntegerParam(Hpparam, "kt_euak", 0);
 
                 ef.afadat = badat.teljesites_datuma ?? DateTime.Today;
                 ef.ShowDialog();

@@ -20,9 +20,9 @@ namespace kontirdotnet.konyveles
 
 
 			Listaparams p = new Listaparams();
-			p.kvkell = strproc.FindBooleanParam(Hpparam, "mbparams_ListaKVKell", false);
-			p.khkell = strproc.FindBooleanParam(Hpparam, "mbparams_ListaKHKell", false);
-			p.mkell = strproc.FindBooleanParam(Hpparam, "mbparams_ListaMKell", false);
+			p.kvkell = strproc.FindBooleanParam(Hpparam, "kt_kvkell", false);
+			p.khkell = strproc.FindBooleanParam(Hpparam, "kt_khkell", false);
+			p.mkell = strproc.FindBooleanParam(Hpparam, "kt_mkell", false);
 			p.fokonyviszamtol = Penztar_Bank_Fsz;
 			p.idoszak_azonosito = iid;
 			p.devpenztare = Devpenztar_e;
@@ -42,9 +42,9 @@ namespace kontirdotnet.konyveles
 
 
 			Listaparams p = new Listaparams();
-			p.kvkell = strproc.FindBooleanParam(Hpparam, "mbparams_ListaKVKell", false);
-			p.khkell = strproc.FindBooleanParam(Hpparam, "mbparams_ListaKHKell", false);
-			p.mkell = strproc.FindBooleanParam(Hpparam, "mbparams_ListaMKell", false);
+			p.kvkell = strproc.FindBooleanParam(Hpparam, "kt_kvkell", false);
+			p.khkell = strproc.FindBooleanParam(Hpparam, "kt_khkell", false);
+			p.mkell = strproc.FindBooleanParam(Hpparam, "kt_mkell", false);
 			p.fokonyviszamtol = Penztar_Bank_Fsz;
 			p.idoszak_azonosito = iid;
 			p.devpenztare = Devpenztar_e;
@@ -79,9 +79,9 @@ namespace kontirdotnet.konyveles
 
 				Listaparams p = new Listaparams();
 				bool nyomtatas = false;
-				p.kvkell = strproc.FindBooleanParam(Hpparam, "mbparams_ListaKVKell", false);
-				p.khkell = strproc.FindBooleanParam(Hpparam, "mbparams_ListaKHKell", false);
-				p.mkell = strproc.FindBooleanParam(Hpparam, "mbparams_ListaMKell", false);
+				p.kvkell = strproc.FindBooleanParam(Hpparam, "kt_kvkell", false);
+				p.khkell = strproc.FindBooleanParam(Hpparam, "kt_khkell", false);
+				p.mkell = strproc.FindBooleanParam(Hpparam, "kt_mkell", false);
 				p.fokonyviszamtol = Penztar_Bank_Fsz;
 				p.idoszak_azonosito = iid;
 				p.devpenztare = Devpenztar_e;

@@ -106,7 +106,7 @@ namespace kontirdotnet.konyveles
         {
             get
             {
-                return strproc.Penztarvagybank_e(Penztar_Bank_Fsz, "eå¤šŸç§š®ä’è‹êº", iid, string.Empty);
+                return strproc.Penztarvagybank_e(Penztar_Bank_Fsz, "devizapenztar", iid, string.Empty);
             }
         }
 
@@ -114,7 +114,7 @@ namespace kontirdotnet.konyveles
         {
             get
             {
-                return strproc.Penztarvagybank_e(Penztar_Bank_Fsz, "é¤šŸä’èŒê°", iid, string.Empty);
+                return strproc.Penztarvagybank_e(Penztar_Bank_Fsz, "devizabank", iid, string.Empty);
             }
         }
 

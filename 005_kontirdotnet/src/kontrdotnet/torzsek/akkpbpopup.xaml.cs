@@ -44,7 +44,7 @@ namespace kontirdotnet.torzsek
             tb_akkpbell.tukor = tukor;
             tb_akkpbafa.tukor = tukor;
             tb_akkpbafa.enabledcontrols.Add(gyujto_kod);
-            tb_akkpbafa.afagyujtokell = strproc.FindBooleanParam(idoszakparam, "AFAGYUJTOKELL", false);
+            tb_akkpbafa.afagyujtokell = strproc.FindBooleanParam(idoszakparam, "kt_afa_gyujto", true);
 
             if (!String.IsNullOrEmpty(akkpbid))
             {

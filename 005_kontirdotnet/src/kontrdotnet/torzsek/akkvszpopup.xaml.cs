@@ -45,7 +45,7 @@ namespace kontirdotnet.torzsek
             tb_akkpbafa.enabledcontrols.Add(gyujto_kod);
 
             String idoszakparam = dbclient.GetIdoszakParam(idoszak_id);
-            tb_akkpbafa.afagyujtokell = strproc.FindBooleanParam(idoszakparam, "AFAGYUJTOKELL", false);
+            tb_akkpbafa.afagyujtokell = strproc.FindBooleanParam(idoszakparam, "kt_afa_gyujto", true);
 
             if (!String.IsNullOrEmpty(akkpbid))
             {

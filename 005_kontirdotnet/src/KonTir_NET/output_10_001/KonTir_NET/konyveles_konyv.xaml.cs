@@ -60,11 +60,11 @@ namespace kontirdotnet.konyveles
 				this.comboBoxidoszak.Visibility = Visibility.Visible;
 			}
 			this.Torzsekfeltolt();
-			this.afagyujtokell = strproc.FindBooleanParam(this.Hpparam, "AFAGYUJTOKELL", false);
+			this.afagyujtokell = strproc.FindBooleanParam(this.Hpparam, "kt_afa_gyujto", true);
 			this.sorszamkell = strproc.FindBooleanParam(this.Hpparam, "KT_HIVSZAMKELL", false);
 			this.defbankid = strproc.FindIntegerParam(this.Hpparam, "KT_DEFBANKID", 1);
 			this.defbankid = Math.Max(this.defbankid, 1);
-			this.felbontaskell = (strproc.FindBooleanParam(this.Hpparam, "APEHMEGJEGYZESKELL", false) || strproc.FindBooleanParam(this.Hpparam, "APEHSORSZAMKELL", false) || strproc.FindBooleanParam(this.Hpparam, "APEHHIVIVSZAMKELL", false));
+			this.felbontaskell = (strproc.FindBooleanParam(this.Hpparam, "kt_mkell", false) || strproc.FindBooleanParam(this.Hpparam, "kt_khkell", false) || strproc.FindBooleanParam(this.Hpparam, "kt_kvkell", false));
 			this.felbontasnetto = (strproc.FindIntegerParam(this.Hpparam, "KT_UTOLAGFELBONT", 0) == 0);
 			this.devkerekit = (strproc.FindBooleanParam(this.Hpparam, "KT_NEMKEREKIT", false) ? (ushort)0 : (ushort)2);
 			this.cbkonyvtip.SelectionChanged += this.cbkonyvtip_SelectionChanged;

@@ -111,7 +111,7 @@ namespace kontirdotnet
                             }
                             newsx.devertek = maramegy;
                             newsx.arfolyam = r.arfolyam;
-                            newsx.devrovnev = strproc.FindStringParam(iadat.hpparam, "kochedd_" + szamla, "");
+                            newsx.devrovnev = strproc.FindStringParam(iadat.hpparam, "dev_raszam_" + szamla, "");
                             result &= KontirsavUjmodi(_wwkdc, newsx, 0);
                         }
                     }
@@ -133,7 +133,7 @@ namespace kontirdotnet
                         newsx.devertek = r.devertek;
                         newsx.arfolyam = r.arfolyam;
                         newsx.devrovnev = strproc.FindStringParam(iadat.hpparam,
-                        "kochedd_" + szamla, "");
+                        "dev_raszam_" + szamla, "");
                         result &= KontirsavUjmodi(_wwkdc, newsx, 0);
                     }
                 }
@@ -150,7 +150,7 @@ namespace kontirdotnet
                     Convert.ToDecimal(strproc.mker(Convert.ToDouble(osszeg / maramegy), (ushort)4));
                 else newsx.arfolyam = 0;
                 newsx.devrovnev = strproc.FindStringParam(iadat.hpparam,
-                "kochedd_" + szamla, "");
+                "dev_raszam_" + szamla, "");
                 result &= KontirsavUjmodi(_wwkdc, newsx, 0);
             }
 
