@@ -253,23 +253,32 @@ namespace kontirdotnet
             // a vevők és szállítók főkönyvi számai, ahogy a paraméterlap (altparfokonyviszamok) írja: belföldi, EU-s, külföldi (és fordított adózású szállító)
             string euvevo = FindStringParam((dsp.hpparam ?? ""), "kt_eu_vevo_fkszamok", ""), euszall = FindStringParam((dsp.hpparam ?? ""), "kt_eu_szall_fkszamok", "");
             string kulfvevo = FindStringParam((dsp.hpparam ?? ""), "kt_kulf_vevo_fkszamok", ""), kulfszall = FindStringParam((dsp.hpparam ?? ""), "kt_kulf_szall_fkszamok", "");
-            string vevo = FindStringParam((dsp.hpparam ?? ""), "kt_belf_vevo_fkszamok", "") + "," + euvevo + "," + kulfvevo;
-            string szallito = FindStringParam((dsp.hpparam ?? ""), "kt_belf_szall_fkszamok", "") + "," + euszall + "," + kulfszall + "," + FindStringParam((dsp.hpparam ?? ""), "kt_fa_szall_fkszamok", "");
+            string belfvevo = FindStringParam((dsp.hpparam ?? ""), "kt_belf_vevo_fkszamok", ""), belfszall = FindStringParam((dsp.hpparam ?? ""), "kt_belf_szall_fkszamok", "");
+            string egyebvevo = euvevo + "," + kulfvevo, egyebszall = euszall + "," + kulfszall + "," + FindStringParam((dsp.hpparam ?? ""), "kt_fa_szall_fkszamok", "");
+            string vevo = belfvevo + "," + egyebvevo, szallito = belfszall + "," + egyebszall;
             bool result = false;
             switch (mirevagykivancsi)
             {
                 case "partner":
+                    result = strproc.SzamMeglel(belfvevo, fszam??"");
+                    break;
+                case "partnerbe":
+                    result = strproc.SzamMeglel(belfszall, fszam??"");
+                    break;
                 case "partnerben":
                 case "egyebbe":
+                    result = strproc.SzamMeglel(egyebvevo, fszam??"");
+                    break;
+                case "havi":
+                case "egyeben":
+                    result = strproc.SzamMeglel(egyebszall, fszam??"");
+                    break;
                 case "vevo":
                 case "VEVOKODOK":
                 case "VEVO":
                 case "V":
                     result = strproc.SzamMeglel(vevo, fszam??"");
                     break;
-                case "partnerbe":
-                case "havi":
-                case "egyeben":
                 case "szallito":
                 case "SZALLITOKODOK":
                 case "SZÁLLÍTÓ":
@@ -277,12 +286,14 @@ namespace kontirdotnet
                     result = strproc.SzamMeglel(szallito, fszam??"");
                     break;
                 case "osszes":
-                case "egyeb":
                     result = strproc.SzamMeglel(vevo, fszam??"")
                     || strproc.SzamMeglel(szallito, fszam??"");
                     break;
+                case "egyeb": // a belföldi vevőkön és szállítókon kívüliek
+                    result = strproc.SzamMeglel(egyebvevo + "," + egyebszall, fszam??"");
+                    break;
                 case "kamatvevo": // külföldi (EU-s és EU-n kívüli) vevő vagy szállító
-                    result = strproc.SzamMeglel(euvevo + "," + euszall + "," + kulfvevo + "," + kulfszall, fszam??"");
+                    result = strproc.SzamMeglel(egyebvevo + "," + euszall + "," + kulfszall, fszam??"");
                     break;
                 case "": // EU-s vevő vagy szállító
                     result = strproc.SzamMeglel(euvevo + "," + euszall, fszam??"");
