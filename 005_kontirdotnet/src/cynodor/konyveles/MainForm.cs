@@ -39,13 +39,13 @@ private double Eddigkonyvelt(int bizonylatid, string jelleg, string devrovnev)
    if (strproc.Eleme_e(konyvtip, 2)) res += (Devbank_e) ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
    if (strproc.Eleme_e(konyvtip, 3))
    {
-    if (strproc.Vevovagyszallito_e(kd.s25, "SZALLITOKODOK", iid, "")) res += (devrovnev != "HUF") ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
+    if (strproc.Vevovagyszallito_e(kd.s25, "VEVOKODOK", iid, "")) res += (devrovnev != "HUF") ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
     else res -= (devrovnev != "HUF") ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
    }
 
    if (strproc.Eleme_e(konyvtip, 4))
    {
-    if (strproc.Vevovagyszallito_e(kd.s27, "VEVOKODOK", iid, "")) res += (devrovnev != "HUF") ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
+    if (strproc.Vevovagyszallito_e(kd.s27, "SZALLITOKODOK", iid, "")) res += (devrovnev != "HUF") ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
     else res -= (devrovnev != "HUF") ? Convert.ToDouble(kd.devertek) : Convert.ToDouble(kd.s60);
    }
 
