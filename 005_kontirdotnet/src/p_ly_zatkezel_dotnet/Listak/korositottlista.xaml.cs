@@ -36,7 +36,7 @@ namespace kontirdotnet.listak
         {
             cb_csop.ItemsSource = dbclient.GetAllPartnercsoport();
             cb_csop.IsEnabled = true;
-            cb_csop.DisplayMemberPath = "pcsoptipnev";
+            cb_csop.DisplayMemberPath = "pcsnev";
             cb_csop.SelectedIndex = (cb_csop.ItemsSource as List<pcsoptip>).Count() > 0 ? 0 : -1;
 
             var adate = dbclient.ElsoKonyvelesidatum(0);
@@ -55,9 +55,9 @@ namespace kontirdotnet.listak
             if (this.idoszak != null)
             {
                 if (cbvevok.SelectedIndex == 0)
-                    fok1 = strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "_Kezdosza", "") + '-' + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "_Vegszama", "") + '-' + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "_Darab", "");
+                    fok1 = strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_belf_vevo_fkszamok", "") + ',' + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_eu_vevo_fkszamok", "") + ',' + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_kulf_vevo_fkszamok", "");
                 if (cbvevok.SelectedIndex == 1)
-                    fok1 = strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "_LKezdosza", "") + '-' + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "_LVegszama", "") + '-' + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "_LDarab", "");
+                    fok1 = strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_belf_szall_fkszamok", "") + ',' + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_eu_szall_fkszamok", "") + ',' + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_kulf_szall_fkszamok", "");
             }
             fokszamtol.Text = fok1;
 

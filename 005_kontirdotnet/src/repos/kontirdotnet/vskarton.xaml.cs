@@ -29,9 +29,9 @@ namespace kontirdotnet.listak {
       {
           String hp = String.Empty;
           if (cbvevok.SelectedIndex == 0) {
-              hp = strproc.FindStringParam(idoszak.hpparam, "SZFVKONYVSZAMJEL", "") + "/" + strproc.FindStringParam(idoszak.hpparam, "BEVSZSZAMJEL", "") + "/" + strproc.FindStringParam(idoszak.hpparam, "SZFBIZ", "");
+              hp = strproc.FindStringParam(idoszak.hpparam, "kt_belf_vevo_fkszamok", "") + "," + strproc.FindStringParam(idoszak.hpparam, "kt_eu_vevo_fkszamok", "") + "," + strproc.FindStringParam(idoszak.hpparam, "kt_kulf_vevo_fkszamok", "");
           } else {
-              hp = strproc.FindStringParam(idoszak.hpparam, "SZFKIMENKONYVSZAMJEL", "") + "/" + strproc.FindStringParam(idoszak.hpparam, "KIMSZSZAMJEL", "") + "/" + strproc.FindStringParam(idoszak.hpparam, "SZFBIZ", "");
+              hp = strproc.FindStringParam(idoszak.hpparam, "kt_belf_szall_fkszamok", "") + "," + strproc.FindStringParam(idoszak.hpparam, "kt_eu_szall_fkszamok", "") + "," + strproc.FindStringParam(idoszak.hpparam, "kt_kulf_szall_fkszamok", "");
           }
 
           fokszamtol.Text = hp;
@@ -51,7 +51,7 @@ namespace kontirdotnet.listak {
         {
             this.cb_csop.ItemsSource = dbclient.GetAllPartnercsoport();
             cb_csop.IsEnabled = true;
-            this.cb_csop.DisplayMemberPath = "pcsopnev";
+            this.cb_csop.DisplayMemberPath = "pcsnev";
             this.cb_csop.SelectedIndex = (((cb_csop.ItemsSource as List<pcsoptip>).Count()) > 0) ? 0 : -1;;
             datumtol.SelectedDate = prgvar.Aktidoszak.idoszak_kezdete;
             datumig.SelectedDate = prgvar.Aktidoszak.idoszak_vege;

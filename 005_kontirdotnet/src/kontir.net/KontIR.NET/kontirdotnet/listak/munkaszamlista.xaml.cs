@@ -42,7 +42,7 @@ namespace kontirdotnet.listak
 
       cb_csop.ItemsSource = dbclient.GetAllPartnercsoport();
       cb_csop.IsEnabled = true;
-      cb_csop.DisplayMemberPath = "pcsdnev";
+      cb_csop.DisplayMemberPath = "pcsnev";
       cb_csop.SelectedIndex = (cb_csop.ItemsSource as List<pcsoptip>).Count() > 0 ? 0 : -1;
 
       datumtol.SelectedDate = prgvar.Aktidoszak.idoszak_kezdete;
