@@ -293,8 +293,8 @@ namespace kontirdotnet
         {       
             int forint = -1;  
             string fszszuro = string.Empty;
-            if (adat.ertekesit == 0) fszszuro = strproc.FindStringParam(vseged.aktidoszak.hpparam, "BV3K_JAVASLAT", "");
-            if (adat.ertekesit == 1) fszszuro = strproc.FindStringParam(vseged.aktidoszak.hpparam, "BV3O_JAVASLAT", "");
+            if (adat.ertekesit == 0) fszszuro = strproc.FindStringParam(vseged.aktidoszak.hpparam, "kt_kiad_afa_fkszamok", "");
+            if (adat.ertekesit == 1) fszszuro = strproc.FindStringParam(vseged.aktidoszak.hpparam, "kt_bev_afa_fkszamok", "");
             List<string> gyujtokodok = adat.gyujtokodok.Split(',').ToList();
             List <kontirsav> kontirsorok = vseged.afagyujtossorok.Where(x => gyujtokodok.IndexOf(x.afagyujt) > -1).ToList();
             kontirsorok = kontirsorok.Where(x => strproc.SzamMeglel(fszszuro, x.s30)).ToList();

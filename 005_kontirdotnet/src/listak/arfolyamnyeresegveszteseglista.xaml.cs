@@ -38,8 +38,8 @@ namespace kontirdotnet.listak
                 iid = _iid;
                 fokszamnyereseg.tukor = tukor;
                 fokszamveszteseg.tukor = tukor;
-                fokszamnyereseg.Text = strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "ARF.TÁRGYÉVI", "00000");
-                fokszamveszteseg.Text = strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "ARF.TÖBBÉVES", "00000");
+                fokszamnyereseg.Text = strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_arf_nyer_fksz", "");
+                fokszamveszteseg.Text = strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_arf_vesz_fksz", "");
             }
         }
 
@@ -62,12 +62,12 @@ namespace kontirdotnet.listak
             par.fiok = (short)(cbfiok.SelectedIndex + 1);
             par.felbontaskell = cbfelbontas.IsChecked ?? false;
             if (par.vevok)
-                par.fokonyviszamtol = strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "A.KÖV.EL.", "") + prgvar.szakadat + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "INT.DEV.G.", "");
+                par.fokonyviszamtol = strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_belf_vevo_fkszamok", "") + prgvar.szakadat + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_eu_vevo_fkszamok", "") + prgvar.szakadat + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_kulf_vevo_fkszamok", "");
             else
-                par.fokonyviszamtol = strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "A.KÖV.KT.", "") + prgvar.szakadat + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "INT.DEV.K.", "");
-            par.felbontasnetto = strproc.FindIntegerParam(prgvar.Aktidoszak.hpparam, "Felbontásban nettó", 0) == 0;
-            par.devkerekit = strproc.FindBooleanParam(prgvar.Aktidoszak.hpparam, "Deviza kerekítés", false) ? (ushort)0 : (ushort)2;
-            par.bankid = strproc.FindIntegerParam(prgvar.Aktidoszak.hpparam, "PÉNZKIV.BANKSZ", 0);
+                par.fokonyviszamtol = strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_belf_szall_fkszamok", "") + prgvar.szakadat + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_eu_szall_fkszamok", "") + prgvar.szakadat + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_kulf_szall_fkszamok", "");
+            par.felbontasnetto = strproc.FindIntegerParam(prgvar.Aktidoszak.hpparam, "kt_alapra", 0) == 0;
+            par.devkerekit = strproc.FindBooleanParam(prgvar.Aktidoszak.hpparam, "kt_dev_kerekit", false) ? (ushort)0 : (ushort)2;
+            par.bankid = strproc.FindIntegerParam(prgvar.Aktidoszak.hpparam, "kt_fifo_bank", 0);
         }
 
         private void btnlista_Click(object sender, RoutedEventArgs e)

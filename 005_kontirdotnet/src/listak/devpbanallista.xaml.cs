@@ -56,7 +56,7 @@ namespace kontirdotnet.listak
             par.datumig = datumig.SelectedDate ?? DateTime.Today;
             par.idoszak_azonosito = this.idoszak.idoszak_azonosito;
             par.fokonyviszamtol = cbbankok.SelectedItem == null ? string.Empty : (cbbankok.SelectedItem as szamlatukor).f01;
-            par.devrovnev = strproc.FindStringParam(this.idoszak.hpparam, "DEVIZABANK_ROVIDNEV_" + par.fokonyviszamtol, "");
+            par.devrovnev = strproc.FindStringParam(this.idoszak.hpparam, "dev_raszam_" + par.fokonyviszamtol, "");
         }
 
         private void btnlista_Click(object sender, RoutedEventArgs e)

@@ -16,13 +16,13 @@ namespace kontirdotnet.listak
     }
 
     /// <summary>
-    /// A vevő főkönyvi számok paraméterneve (egyenlegkozlo: szamlaszamf1..3)
+    /// A vevő főkönyvi számok paraméterneve (az időszak kt_* listái, altparfokonyviszamok: belföldi, EU, külföldi)
     /// </summary>
     public static class h
     {
-        public const string oe16a8e156e9780df4f24e8be11e9b9b7 = "szamlaszamf1";
-        public const string o980395885b1be53fe311f2d183d1130d0 = "szamlaszamf2";
-        public const string ob63e59b9f6b5e2386577d6c9aadec1764 = "szamlaszamf3";
+        public const string oe16a8e156e9780df4f24e8be11e9b9b7 = "kt_belf_vevo_fkszamok";
+        public const string o980395885b1be53fe311f2d183d1130d0 = "kt_eu_vevo_fkszamok";
+        public const string ob63e59b9f6b5e2386577d6c9aadec1764 = "kt_kulf_vevo_fkszamok";
     }
 
     /// <summary>
@@ -52,15 +52,15 @@ namespace kontirdotnet.listak
 
     public static class Kiterjesztesek
     {
-        // a folyoszamlalista paraméternevei (egyenlegkozlo: szamlaszamf1..3 a vevők, szamlaszamk1..3 a szállítók főkönyvi számai)
+        // a folyoszamlalista paraméternevei: a vevők és a szállítók főkönyvi számai (belföldi, EU, külföldi), ahogy altparfokonyviszamok írja
         static readonly Dictionary<string, string> parnevek = new Dictionary<string, string>
         {
-            { "0212070a-43b8-4f05-a065-0fc9b70b286c", "szamlaszamf1" },
-            { "a211f476-0f08-46c7-b7cb-7e198ecfb7dd", "szamlaszamf2" },
-            { "52159bb5-6fcc-418c-8201-f7e961accd1b", "szamlaszamf3" },
-            { "846aeef7-208e-43fa-a313-595d4cb468c8", "szamlaszamk1" },
-            { "5f90f550-1a94-463f-bd8f-908e2f0da320", "szamlaszamk2" },
-            { "60a44196-6bad-439d-b227-5c47ac8ec90c", "szamlaszamk3" }
+            { "0212070a-43b8-4f05-a065-0fc9b70b286c", "kt_belf_vevo_fkszamok" },
+            { "a211f476-0f08-46c7-b7cb-7e198ecfb7dd", "kt_eu_vevo_fkszamok" },
+            { "52159bb5-6fcc-418c-8201-f7e961accd1b", "kt_kulf_vevo_fkszamok" },
+            { "846aeef7-208e-43fa-a313-595d4cb468c8", "kt_belf_szall_fkszamok" },
+            { "5f90f550-1a94-463f-bd8f-908e2f0da320", "kt_eu_szall_fkszamok" },
+            { "60a44196-6bad-439d-b227-5c47ac8ec90c", "kt_kulf_szall_fkszamok" }
         };
 
         public static string FindStringParam(this string hpparam, string nev)

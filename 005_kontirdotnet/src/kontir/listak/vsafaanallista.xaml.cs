@@ -49,10 +49,10 @@ namespace kontirdotnet.listak
 				switch (cbvevok.SelectedIndex)
 				{
 					case 0:
-						old += strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "36", "");
+						old += strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_belf_vevo_fkszamok", "") + "," + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_eu_vevo_fkszamok", "") + "," + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_kulf_vevo_fkszamok", "");
 						break;
 					case 1:
-						old += strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "35", "");
+						old += strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_belf_szall_fkszamok", "") + "," + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_eu_szall_fkszamok", "") + "," + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_kulf_szall_fkszamok", "");
 						break;
 				}
 			}

@@ -45,9 +45,9 @@ namespace kontirdotnet.listak
             if (this.idoszak != null)
             {
                 if (cbvevok.SelectedIndex == 0)
-                    fokszamtol += strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "SZAMLAINDEXTOL", "");
+                    fokszamtol += strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_belf_vevo_fkszamok", "") + "," + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_eu_vevo_fkszamok", "") + "," + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_kulf_vevo_fkszamok", "");
                 if (cbvevok.SelectedIndex == 1)
-                    fokszamtol += strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "BECSOKKINDEXTOL", "");
+                    fokszamtol += strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_belf_szall_fkszamok", "") + "," + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_eu_szall_fkszamok", "") + "," + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_kulf_szall_fkszamok", "");
 
             }
             this.fokszamtol.Text = fokszamtol;
@@ -171,7 +171,7 @@ namespace kontirdotnet.listak
                 figyelmeztetes = dbclient.FolyoszamlalistaVaneNincsSzamolt(figyu);
                 if (!par.vevok && par.szallanal)
                 {
-                    figyu.fokonyviszamtol = strproc.FindStringParam(this.idoszak.hpparam, "SZAMLAINDEXTOL", "") + "," + strproc.FindStringParam(this.idoszak.hpparam, "BECSOKKINDEXTOL", "") + "," + strproc.FindStringParam(this.idoszak.hpparam, "EXPORTVAMINDEXTOL", "");
+                    figyu.fokonyviszamtol = strproc.FindStringParam(this.idoszak.hpparam, "kt_belf_szall_fkszamok", "") + "," + strproc.FindStringParam(this.idoszak.hpparam, "kt_eu_szall_fkszamok", "") + "," + strproc.FindStringParam(this.idoszak.hpparam, "kt_kulf_szall_fkszamok", "");
                       figyu.figyelmeztetess25 = true;
                     figyelmeztetes |= dbclient.FolyoszamlalistaVaneNincsSzamolt(figyu);
                     par.fokonyviszamig = figyu.fokonyviszamtol;

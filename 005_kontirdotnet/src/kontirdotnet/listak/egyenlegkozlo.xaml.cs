@@ -54,8 +54,8 @@ namespace kontirdotnet.listak
             if (idoszak != null)
             {
                 fszamok = string.Empty;
-                if (cbvevok.SelectedIndex == 0) fszamok = fszamok + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "szamlaszamf1", "") + "," + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "szamlaszamf2", "") + "," + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "szamlaszamf3", "");
-                if (cbvevok.SelectedIndex == 1) fszamok = fszamok + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "szamlaszamk1", "") + "," + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "szamlaszamk2", "") + "," + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "szamlaszamk3", "");
+                if (cbvevok.SelectedIndex == 0) fszamok = fszamok + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_belf_vevo_fkszamok", "") + "," + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_eu_vevo_fkszamok", "") + "," + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_kulf_vevo_fkszamok", "");
+                if (cbvevok.SelectedIndex == 1) fszamok = fszamok + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_belf_szall_fkszamok", "") + "," + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_eu_szall_fkszamok", "") + "," + strproc.FindStringParam(prgvar.Aktidoszak.hpparam, "kt_kulf_szall_fkszamok", "");
             }
         }
         private void datumtol_SelectedDateChanged(object sender, SelectionChangedEventArgs e)

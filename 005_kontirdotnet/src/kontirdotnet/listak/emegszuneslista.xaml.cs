@@ -194,7 +194,7 @@ public partial class eselejtlista : UserControl
         lparams.idoszak_azonosito = prgvar.Aktidoszak.idoszak_azonosito;
         lparams.sorrend = (short)cbsorrend.SelectedIndex;
         string fejlec= dbclient.GetCegadatok();
-        lparams.cegnev = strproc.FindStringParam(fejlec, "nev", "");
+        lparams.cegnev = strproc.FindStringParam(fejlec, "cegnev", "");
         lparams.elnok = textboxelnok.Text;
         lparams.tag1= textboxtag1.Text;
         lparams.tag2 = textboxtag2.Text;
