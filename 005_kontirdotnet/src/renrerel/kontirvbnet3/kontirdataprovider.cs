@@ -51,9 +51,10 @@ namespace kontirdotnet
                     select new fokonyvitorzsertek()
 
                     {
-                        f00 = (a.f00 == "020") ? "SZÁMLASZINT" : string.Empty, //ez csak a felt? miatt kell
+                        f00 = (a.f00 == "N") ? "SZÁMLASZINT" : string.Empty, //ez csak a felt? miatt kell (nem könyvelhető, gyűjtő számla)
                         f02 = par.idegen ? a.idegen : a.f02,
                         fksz = a.f01,
+                        egyenleg = a.egyenleg ?? (short)0,
                         tart = 0,
                         kov = 0,
                     }).ToList();
@@ -65,17 +66,22 @@ namespace kontirdotnet
                                 || par.fokonyv_kezdo == "zzzzzz" // ez a tipikus alapérték nem használjuk 
                                 || a.fksz.Substring(0, par.fokonyv_kezdo.Length) == par.fokonyv_kezdo)
                     .ToList();
+                // a képernyő számlaszám tartománya (fokonyviszamtol - fokonyviszamig), amit a fejléc is kiír
+                lista = lista
+                    .Where(a => (string.IsNullOrEmpty(par.fokonyviszamtol) || string.CompareOrdinal(a.fksz, par.fokonyviszamtol) >= 0)
+                                && (string.IsNullOrEmpty(par.fokonyviszamig) || string.CompareOrdinal(a.fksz, par.fokonyviszamig) <= 0))
+                    .ToList();
                 foreach (var item in lista)
                 {
                     if (item.f00 == "SZÁMLASZINT")
                     {
                         item.tart =
                             list1.FindAll((Predicate<fokonyvitorzsertek>)(x => 
-                                string.Compare(x.fksz, item.fksz, StringComparison.Ordinal) <= 0))
+                                string.Compare(x.fksz, 0, item.fksz, 0, item.fksz.Length, StringComparison.Ordinal) == 0))
                                 .Sum(a => a.tart);
                         item.kov =
                             list1.FindAll((Predicate<fokonyvitorzsertek>)(x => 
-                                string.Compare(x.fksz, item.fksz, StringComparison.Ordinal) <= 0))
+                                string.Compare(x.fksz, 0, item.fksz, 0, item.fksz.Length, StringComparison.Ordinal) == 0))
                                 .Sum(a => a.kov);
                     }
                     else
@@ -89,6 +95,7 @@ namespace kontirdotnet
                                 string.Compare(x.fksz, item.fksz, StringComparison.Ordinal) == 0))
                                 .Sum(a => a.kov);
                     }
+                    item.egy = item.egyenleg == 1 ? item.tart - item.kov : item.kov - item.tart;
                 }
                 if (par.nemnulla)
                     lista = lista.Where(x => x.tartegyenleg > 0 || x.kovegyenleg > 0).ToList();
@@ -251,7 +258,7 @@ namespace kontirdotnet
                                 {
                                     foreach (var hor in hosorok)
                                     {
-                                        if (Convert.ToString(item.fksz) == hor.fksz)
+                                        if (Convert.ToString(item.fksz) == hor.fksz && Honapbanvan(par, hor))
                                         {
                                             PDFReport.r[1].fontstyle = 1;
                                             PDFReport.r[1].adat[0] = string.Empty;
@@ -270,7 +277,7 @@ namespace kontirdotnet
                                 {
                                     foreach (var hor in hosorok)
                                     {
-                                        if (Convert.ToString(item.fksz) == hor.fksz)
+                                        if (Convert.ToString(item.fksz) == hor.fksz && Honapbanvan(par, hor))
                                         {
 
                                             csv.Cellamodi(1, string.Empty);
@@ -403,6 +410,13 @@ namespace kontirdotnet
             {
                 return false;
             }
+        }
+
+        // a havi bontás sora a választott dátumok hónapjaiba esik (a nyitás 0. és a zárás 13. hónapja mindig), mint EredmenyListazas
+        private static bool Honapbanvan(Listaparams par, fokonyvitorzsertek hor)
+        {
+            return hor.honap < 1 || hor.honap > 12
+                || (par.datumtol.Year * 100 + par.datumtol.Month <= hor.evhonap && hor.evhonap <= par.datumig.Year * 100 + par.datumig.Month);
         }
 
         #endregion reports
