@@ -82,7 +82,7 @@ namespace kontirdotnet.listak
             fktreszlet.Clear();
 
             List<fokonyvitorzsertek> fktreszletseged;
-            if (akt.f00 == "2")
+            if (akt.f00 == "N")
             {
                 fktreszletseged = fkt.Where(c => string.Compare(c.fksz, 0, akt.f01, 0, akt.f01.Length, true) == 0).ToList();
                 fktreszletseged = (from c in fktreszletseged
@@ -116,7 +116,7 @@ namespace kontirdotnet.listak
         private void fokonyvitorzsreszleteslekerdezese_Loaded(object sender, RoutedEventArgs e)
         {
             comboBoxidoszak.ItemsSource = prgvar.idoszakok;
-            comboBoxidoszak.DisplayMemberPath = "widthstring";
+            comboBoxidoszak.DisplayMemberPath = "idoszak_nev";
 
             if ((comboBoxidoszak.ItemsSource as List<idoszakwidthparams>).Count > 0)
             {
