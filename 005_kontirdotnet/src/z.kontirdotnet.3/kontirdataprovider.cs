@@ -192,8 +192,8 @@ namespace kontirdotnet
                         csv.Cellamodi(5, string.Empty, csvCellState.texString);
                         csv.Cellamodi(6, string.Empty, csvCellState.texString);
                         csv.Cellamodi(7, "Nyitó egyenleg", csvCellState.texString);
-                        csv.Cellamodi(8, string.Format(prgvar.stringdbformat2t, ki.tartozik), csvCellState.texFloat);
-                        csv.Cellamodi(9, string.Format(prgvar.stringdbformat2t, ki.kovetel), csvCellState.texFloat);
+                        csv.Cellamodi(8, string.Format(prgvar.numformat, ki.tartozik), csvCellState.texFloat);
+                        csv.Cellamodi(9, string.Format(prgvar.numformat, ki.kovetel), csvCellState.texFloat);
                         csv.Write(true);
                         KL.RemoveAll(x => x.s05 < par.datumtol);
                         foreach (Kartonclass li in KL)
@@ -206,8 +206,8 @@ namespace kontirdotnet
                             csv.Cellamodi(i++, li.ellenszamla, csvCellState.texString);
                             csv.Cellamodi(i++, li.s35, csvCellState.texString);
                             csv.Cellamodi(i++, li.megnev, csvCellState.texString);
-                            csv.Cellamodi(i++, string.Format(prgvar.stringdbformat2t, li.tartozik), csvCellState.texFloat);
-                            csv.Cellamodi(i++, string.Format(prgvar.stringdbformat2t, li.kovetel), csvCellState.texFloat);
+                            csv.Cellamodi(i++, string.Format(prgvar.numformat, li.tartozik), csvCellState.texFloat);
+                            csv.Cellamodi(i++, string.Format(prgvar.numformat, li.kovetel), csvCellState.texFloat);
                             if (par.megjegyzesis)
                                 csv.Cellamodi(i++, li.s45, csvCellState.texString);
                             if (par.bizkodis)
