@@ -240,8 +240,10 @@ namespace kontirdotnet
                 // 2. Add items by calling the SqlQuery Method
                 ObservableCollection<afaanalclass> observable = new ObservableCollection<afaanalclass>(ob);
                 List<afaanalclass> alsorok = new List<afaanalclass>();
-                if(par.teteltipus == 0) alsorok = observable.GroupBy(z => z.fizmod).Select(g => g.First()).ToList();
-                if(par.teteltipus == 1) alsorok = observable.GroupBy(z => z.konyvtip).Select(g => g.First()).ToList();
+                // a csoport sora a csoport tételeinek összege (a lekérdezés soronként ad)
+                Func<IEnumerable<afaanalclass>, afaanalclass> csoportsor = g => { afaanalclass s = (afaanalclass)strproc.CloneObject(g.First()); s.alap = g.Sum(x => x.alap); s.s70 = g.Sum(x => x.s70); return s; };
+                if(par.teteltipus == 0) alsorok = observable.GroupBy(z => z.fizmod).Select(csoportsor).ToList();
+                if(par.teteltipus == 1) alsorok = observable.GroupBy(z => z.konyvtip).Select(csoportsor).ToList();
                 
                 int jx = alsorok.Count();
 

@@ -146,7 +146,7 @@ namespace kontirdotnet
                 );
                 ObservableCollection<vsafaanalclass> observable = new ObservableCollection<vsafaanalclass>(vDataSource);
 
-                List<vsafaanalclass> alsorok = observable.OrderBy(x => x.valnev).ThenBy(x => x.valap).GroupBy(x => new { x = x.valnev ?? string.Empty, x.valap }).Select(x => x.First()).ToList();
+                List<vsafaanalclass> alsorok = observable.OrderBy(x => x.valnev).ThenBy(x => x.valap).GroupBy(x => new { x = x.valnev ?? string.Empty, x.valap }).Select(g => { vsafaanalclass s = (vsafaanalclass)strproc.CloneObject(g.First()); s.alap = g.Sum(x => x.alap); s.s70 = g.Sum(x => x.s70); return s; }).ToList();
                 int jx = alsorok.Count();
                 vsafaanalclass sumi = new vsafaanalclass { alap = 0, s70 = 0 };
                 if (par.output == 0)
