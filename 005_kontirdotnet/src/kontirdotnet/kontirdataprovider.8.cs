@@ -385,8 +385,9 @@ namespace kontirdotnet
             sqlsor = sqlsor + " and k.s30 <= N'" + sqlszoveg(par.fokonyviszamig) + "'))" + Environment.NewLine;
             if (par.teteltipus > 0)
             {
-                sqlsor = sqlsor + "/*NAPLO_SQL_31*/" + Environment.NewLine;
-                if (par.teteltipus == 2) sqlsor = sqlsor + "/*NAPLO_SQL_32*/" + Environment.NewLine;
+                // 1: tartozik tételek (a tartozik számla a tartományban), 2: követel tételek (a követel számla a tartományban)
+                string oldal = par.teteltipus == 2 ? "k.s27" : "k.s25";
+                sqlsor = sqlsor + " and " + oldal + " >= N'" + sqlszoveg(par.fokonyviszamtol) + "' and " + oldal + " <= N'" + sqlszoveg(par.fokonyviszamig) + "'" + Environment.NewLine;
             }
             sqlsor = sqlsor + " order by k.s05, k.s35, k.kulcs" + Environment.NewLine;
             return sqlsor;
