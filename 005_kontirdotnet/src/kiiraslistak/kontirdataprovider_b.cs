@@ -267,34 +267,8 @@ namespace kontirdotnet
                     if (mi == VN) dist = (from idx1 in sorok select idx1.kv_kod).Distinct().ToList();
                     if (dist != null)
                     {
-                        ProgressDialogResult result = ProgressDialog.ProgressDialog.Execute(System.Windows.Application.Current.MainWindow, "Adatok betöltése...",
-                            (bw, wra) =>
-                            {
-                                bw.ReportProgress(0, null);
-
-                                foreach (var item in dist.Select((_jx, id) => new { id, _jx }))
-                                {
-                                    if (item.id == 0) { sumt = 0; sumk = 0; }
-                                    if (bw.CancellationPending == true)
-                                    {
-                                        wra.Cancel = true;
-                                        break;
-                                    }
-
-                                    double perc = (double)item.id * 100 / dist.Count;
-                                    string sorszamformat;
-                                    if ((dist.Count / 1000) >= 1) sorszamformat = "#######0";
-                                    else sorszamformat = "##0";
-                                    bw.ReportProgress((int)perc, "Sorok & kigürülés megszámlálása... " + item.id.ToString(sorszamformat) + "/" + dist.Count.ToString() + "(" + perc.ToString("##0.00") + "%)");
-
-                                    int id = item.id;
-                                    int wralvw = item._jx;
-                                    if (mi == MN) alsorok = osorok.Where(os => os.m01 == wralvw).ToList();
-                                    if (mi == HN) alsorok = osorok.Where(os => os.kh_kod == wralvw).ToList();
-                                    if (mi == VN) alsorok = osorok.Where(os => os.kv_kod == wralvw).ToList();
-                                    CsvReszletes2AlszintKarton(_wkdc, csv, par, alsorok, ref sumt, ref sumk, 1);
-                                }
-                            }, new ProgressDialogSettings(true, true, false));
+                        // a csoportok sorai szintenként, a lista típusa szerinti bontással (PDF és Excel)
+                        Reszletes2Alszint(DateTime.Today, sorok, sumt, sumk, _wkdc, PDFReport, csv, par, szint, oszik.ToList(), dist, true);
                     }
                 }
 

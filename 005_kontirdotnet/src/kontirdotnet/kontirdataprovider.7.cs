@@ -220,7 +220,7 @@ namespace kontirdotnet
                 PR.r[j].fejlecalavonal = false;
             }
 
-            var sorok = _wkdc.Database.SqlQuery<munkaszamlistaclass>(sql, par.datumtol, par.datumig, par.idoszak_azonosito, f01).ToList();
+            var sorok = _wkdc.Database.SqlQuery<munkaszamlistaclass>(sql, par.datumtol, par.datumig, par.idoszak_azonosito, f01).ToList().FindAll(s => s.t == f01 || s.k == f01);
             var csoportszempontok = par.csoportszempont.display.Split('-');
             var csop = csoportszempontok.Count();
             if (csop == 1)

@@ -34,7 +34,7 @@ namespace kontirdotnet
 		[MethodImpl(MethodImplOptions.NoInlining)]
         private void CsvReszletes(kontirdataEntities _wkdc, csvcreate csv, Listaparams par, string sql, String f01, int oszi)
         {
-            List<munkaszamlistaclass> sorok = _wkdc.Database.SqlQuery<munkaszamlistaclass>(sql, par.datumtol, par.datumig, par.idoszak_azonosito, f01).ToList();
+            List<munkaszamlistaclass> sorok = _wkdc.Database.SqlQuery<munkaszamlistaclass>(sql, par.datumtol, par.datumig, par.idoszak_azonosito, f01).ToList().FindAll(s => s.t == f01 || s.k == f01);
 
             // <csoportosítás szintjei>
             String[] realcsoport = par.csoportszempont.display.Split('-');
@@ -210,7 +210,7 @@ namespace kontirdotnet
                         bw.ReportProgress((100 / jx) * (ix), ix + ". sor/" + jx.ToString() + ". sor");
 
                         // fejlec tecknő kiszűrése
-                        if (atadat.f01.Substring(0, 2) == "90") continue;
+                        if (atadat.f01.StartsWith("90")) continue;
 
                         // nevek kiszedése: tartozik
                         string wsqlt;
@@ -390,6 +390,10 @@ namespace kontirdotnet
                                 if (par.csoportszempont.display != "Főkönyvi szám (forgalmas)")
                                 {
                                     PdfReszletesFejlec(_wkdc, PDFReport, par, atadat.f00, atadat.f01, atadat.f02);
+                                    // a számla bontása a csoportosítási szempont(ok) szerint
+                                    PdfReszletes(_wkdc, PDFReport, par, sql1, atadat.f01);
+                                    sumt = sumt + (atadat.tartozik ?? 0);
+                                    sumk = sumk + (atadat.kovetel ?? 0);
                                 }
                                 else
                                 {
@@ -399,8 +403,6 @@ namespace kontirdotnet
                             }
                             else
                             {
-                                if (atadat.d6 == null) continue;
-
                                 // fejléc CSV file kiírása
                                 csv.Cellamodi(1, atadat.f00, csvCellState.texString);
                                 csv.Cellamodi(2, atadat.f01, csvCellState.texString);
@@ -423,6 +425,15 @@ namespace kontirdotnet
                                         sumt = sumt + (atadat.tartozik ?? 0);
                                         sumk = sumk + (atadat.kovetel ?? 0);
                                     }
+                                }
+                                else
+                                {
+                                    // a számla sora, alatta a bontása a csoportosítási szempont(ok) szerint
+                                    csv.Write(false);
+                                    CsvReszletes(_wkdc, csv, par, sql1, atadat.f01, 6);
+                                    csv.Clear();
+                                    sumt = sumt + (atadat.tartozik ?? 0);
+                                    sumk = sumk + (atadat.kovetel ?? 0);
                                 }
                             }
                         }
@@ -467,25 +478,26 @@ namespace kontirdotnet
                                 }
 
 
-                                wsqlt = wsqlt + " and f00='T' and f01 = @p3";
-                                List<munkaszamlistaclass> r1 = _wkdc.Database.SqlQuery<munkaszamlistaclass>(wsqlt, par.datumtol, par.datumig, par.idoszak_azonosito, atadat.f01).ToList();
+                                // a számla tartozik oldali tételei (a lista szűrőivel lekérdezett sorokból)
+                                List<munkaszamlistaclass> r1 = rows.FindAll(x => x.t == atadat.f01);
                                 if (r1.Count > 0)
                                 {
                                     int sorsz = 1;
                                     foreach (munkaszamlistaclass munkaszamlistaclass in r1)
                                     {
+                                        if (par.output == 0) PdfReszletesSummaSor(_wkdc, "T", PDFReport, atadat.f01, munkaszamlistaclass.bsz, false, munkaszamlistaclass.ertek, 0);
                                         csv.Cellamodi(1, "T", csvCellState.texString);
                                         csv.Cellamodi(2, atadat.f01, csvCellState.texString);
                                         csv.Cellamodi(3, string.Format(prgvar.numformat, munkaszamlistaclass.ertek), csvCellState.texDecimal);
                                         csv.Cellamodi(4, sorsz.ToString(), csvCellState.texInt);
 
-                                        sumt = sumt + (atadat.tartozik ?? 0);
-                                        csv.Write();
+                                        sumt = sumt + (munkaszamlistaclass.ertek ?? 0);
+                                        if (par.output == 1) csv.Write();
                                         sorsz = sorsz + 1;
                                     }
                                 }
                             }
-                            if (atadat.kovetel > 0 && atadat.tartozik != atadat.tartozik) // K
+                            if (atadat.kovetel > 0) // K
                             {
                                 if (atadat.kovetel != atadat.kovetel) // K
                                 {
@@ -520,20 +532,21 @@ namespace kontirdotnet
                                     });
                                 }
 
-                                wsqlt = wsqlt + " and f00='K' and f01 = @p3";
-                                List<munkaszamlistaclass> r1 = _wkdc.Database.SqlQuery<munkaszamlistaclass>(wsqlt, par.datumtol, par.datumig, par.idoszak_azonosito, atadat.f01).ToList();
+                                // a számla követel oldali tételei (a lista szűrőivel lekérdezett sorokból)
+                                List<munkaszamlistaclass> r1 = rows.FindAll(x => x.k == atadat.f01);
                                 if (r1.Count > 0)
                                 {
                                     int sorsz = 1;
                                     foreach (munkaszamlistaclass munkaszamlistaclass in r1)
                                     {
+                                        if (par.output == 0) PdfReszletesSummaSor(_wkdc, "K", PDFReport, atadat.f01, munkaszamlistaclass.bsz, false, 0, munkaszamlistaclass.ertek);
                                         csv.Cellamodi(1, "K", csvCellState.texString);
                                         csv.Cellamodi(2, atadat.f01, csvCellState.texString);
                                         csv.Cellamodi(3, string.Format(prgvar.numformat, munkaszamlistaclass.ertek), csvCellState.texDecimal);
                                         csv.Cellamodi(4, sorsz.ToString(), csvCellState.texInt);
-                                        sumk = sumk + (atadat.kovetel ?? 0);
+                                        sumk = sumk + (munkaszamlistaclass.ertek ?? 0);
 
-                                        csv.Write();
+                                        if (par.output == 1) csv.Write();
                                         sorsz = sorsz + 1;
                                     }
                                 }

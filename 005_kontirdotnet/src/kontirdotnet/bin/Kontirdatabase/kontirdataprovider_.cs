@@ -29,10 +29,11 @@ namespace kontirdotnet
             wkdc = null;
 
             ConnString = prgvar.EFConnectionString;
-            MN = "MENUTREE.XML";
-            HN = "dbase_prop.xml";
-            VN = "Dbase_prop";
-            DL = "datalist_prop";
+            // a munkaszámlista csoportosítási szempontjai (a lap ezekből rakja össze, a lista '-' mentén bontja és a fejlécbe írja)
+            MN = "munkaszám";
+            HN = "költséghely";
+            VN = "költségviselő";
+            DL = " - ";
             z = "; ";
             fiokkod = 0;
             navwarn = string.Empty;

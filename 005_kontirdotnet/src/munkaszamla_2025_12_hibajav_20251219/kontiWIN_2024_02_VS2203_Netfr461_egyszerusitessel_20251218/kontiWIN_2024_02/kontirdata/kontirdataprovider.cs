@@ -180,7 +180,7 @@ namespace kontirdotnet
                 }
 
             };
-
+            dialog.Execute();
 
 
         }
