@@ -24,7 +24,8 @@ namespace kontirdotnet
             imSql40 += string.Format(sor, "k.s25", "k.s27", "k.s60", "cast(0 as decimal(19, 6))", szamla2like38);
             imSql40 += "union all" + Environment.NewLine;
             imSql40 += string.Format(sor, "k.s27", "k.s25", "cast(0 as decimal(19, 6))", "k.s60", szamla2like39);
-            imSql40 += ") v where (@idoszak_azonosito = 0 or exists (select 1 from pcsop pc where pc.partnerid = v.partnerid and pc.pcstipid = @idoszak_azonosito))" + Environment.NewLine;
+            imSql40 += ") v where 1 = 1" + Environment.NewLine;
+            if (par.partnerek == 2) imSql40 += "  and exists (select 1 from pcsop pc where pc.partnerid = v.partnerid and pc.pcstipid = @idoszak_azonosito)" + Environment.NewLine;
             if (par.partnerek == 1) imSql40 += "  and exists (select 1 from kivpartner kp where kp.listakod = @nem and kp.kruserid = @userid and kp.partnerid = v.partnerid)" + Environment.NewLine;
             imSql40 += "order by v.nev, v.fokonyvszam, v.s05" + Environment.NewLine;
             return imSql40;

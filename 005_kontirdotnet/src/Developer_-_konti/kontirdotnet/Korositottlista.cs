@@ -14,7 +14,8 @@ namespace kontirdotnet
     {
         private string KorositottListasqlosszeallit(Listaparams par)
         {
-            string fsz = par.mindenfokonyviszam ? string.Empty : par.fokonyviszamtol;
+            // "Minden főkönyvi szám": a hívó az időszak összes vevő (szállító) számláját adja (a tétel előjele ezek oldalán dől el)
+            string fsz = par.fokonyviszamtol;
             string fok1like = Fokonyviszamok2like(fsz, "k.s25");
             string fok2like = Fokonyviszamok2like(fsz, "k.s27");
             string sql = string.Empty;
@@ -32,7 +33,7 @@ namespace kontirdotnet
             sql += "  from kontirsav k" + Environment.NewLine;
             sql += "  where k.idoszak_azonosito = (select top 1 i.idoszak_azonosito from idoszak i where @datumig1 between i.idoszak_kezdete and i.idoszak_vege)" + Environment.NewLine;
             sql += "    and k.s05 >= @datumtol1 and k.s05 <= @datumig1 and k.partnerid is not null and (" + fok1like + " or " + fok2like + ")" + Environment.NewLine;
-            sql += "    and (@pcsopid2 = 0 or exists (select 1 from pcsop pc where pc.partnerid = k.partnerid and pc.pcstipid = @pcsopid2))" + Environment.NewLine;
+            if (par.partnerek == 2) sql += "    and exists (select 1 from pcsop pc where pc.partnerid = k.partnerid and pc.pcstipid = @pcsopid2)" + Environment.NewLine;
             if (par.partnerek == 1) sql += "    and exists (select 1 from kivpartner kp where kp.listakod = @listakod and kp.kruserid = @cid and kp.partnerid = k.partnerid)" + Environment.NewLine;
             sql += "  group by k.partnerid, k.s40, isnull(nullif(k.devrovnev, ''), 'HUF')" + Environment.NewLine;
             sql += "  having sum(case when " + fok1like + " then 1 else -1 end * k.s60) <> 0) t" + Environment.NewLine;
@@ -58,6 +59,8 @@ namespace kontirdotnet
                 userid = Convert.ToInt32(prgvar.Aktuseradat.kruserid);
                 bool ret = true;
                 string aktidoszako = GetIdoszakParam((int)parx.idoszak_azonosito);
+                if (par.mindenfokonyviszam)
+                    par.fokonyviszamtol = string.Join(",", (par.vevok ? new[] { "kt_belf_vevo_fkszamok", "kt_eu_vevo_fkszamok", "kt_kulf_vevo_fkszamok" } : new[] { "kt_belf_szall_fkszamok", "kt_eu_szall_fkszamok", "kt_kulf_szall_fkszamok" }).Select(x => strproc.FindStringParam(aktidoszako, x, "")));
                 TPDFReport PDFReport = new TPDFReport(strproc.PdfDllPath(), false);
                 int numdec;
                 if (par.output == 0)
