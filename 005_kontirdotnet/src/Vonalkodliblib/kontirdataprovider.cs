@@ -18,10 +18,10 @@ namespace kontirdotnet
 
             string Query = string.Empty;
             // a számlák havi forgalma @eleje és @indulo között; a T003 GettAllFokonyvitorzsertekHavibontasban lekérdezése (kontirsav s25 tartozik, s27 követel, s60, s05;
-            // a nyitás és a zárás tételei, hivjell 'Zárás', a 0. és a 13. hónapba), időszak helyett dátumtartományra, a sor időszakának számlatükrével
+            // a nyitás (hivjell INZ) a 0., a zárás (INT) a 13. hónapba), időszak helyett dátumtartományra, a sor időszakának számlatükrével
             Query += "with t as (select k.idoszak_azonosito, k.s25 as fksz, isnull(k.s60, 0) as tart, cast(0 as decimal(19, 6)) as kov, k.s05, k.hivjell from dbo.kontirsav k where k.s05 >= @eleje and k.s05 <= @indulo and k.s25 <> N''" + Environment.NewLine;
             Query += "union all select k.idoszak_azonosito, k.s27, cast(0 as decimal(19, 6)), isnull(k.s60, 0), k.s05, k.hivjell from dbo.kontirsav k where k.s05 >= @eleje and k.s05 <= @indulo and k.s27 <> N'')," + Environment.NewLine;
-            Query += "h as (select t.idoszak_azonosito, t.fksz, t.tart, t.kov, year(t.s05) as ev, case when t.hivjell = N'Zárás' and t.s05 <= i.idoszak_kezdete then 0 when t.hivjell = N'Zárás' then 13 else month(t.s05) end as honap" + Environment.NewLine;
+            Query += "h as (select t.idoszak_azonosito, t.fksz, t.tart, t.kov, year(t.s05) as ev, case t.hivjell when N'INZ' then 0 when N'INT' then 13 else month(t.s05) end as honap" + Environment.NewLine;
             Query += "from t inner join dbo.idoszak i on i.idoszak_azonosito = t.idoszak_azonosito)" + Environment.NewLine;
             Query += "select h.fksz, sum(h.tart) as tart, sum(h.kov) as kov, case when sz.egyenleg = 1 then sum(h.tart) - sum(h.kov) else sum(h.kov) - sum(h.tart) end as egy," + Environment.NewLine;
             Query += "isnull(sz.egyenleg, cast(0 as smallint)) as egyenleg, h.ev, h.honap, cast(1 as bit) as van, sz.f00, sz.f02" + Environment.NewLine;
