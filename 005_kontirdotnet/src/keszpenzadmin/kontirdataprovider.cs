@@ -61,6 +61,18 @@ namespace kontirdotnet
                PDFReport.r[1].igazitas[3] = 2;
                PDFReport.r[1].igazitas[4] = 2;
             }
+            csvcreate csv = new csvcreate();
+            csv.Listakod = par.listakod;
+            if (par.output == 1)
+            {
+               par.pdffilename = csv.filename;
+               csv.Cellamodi(1, "Dátum", csvCellState.texString);
+               csv.Cellamodi(2, "Nyitó egyenleg", csvCellState.texString);
+               csv.Cellamodi(3, "Bevét", csvCellState.texString);
+               csv.Cellamodi(4, "Kiadás", csvCellState.texString);
+               csv.Cellamodi(5, "Záró egyenleg", csvCellState.texString);
+               csv.Write(true);
+            }
                                     
             string sqlstr = keszpenzListasqlosszeallit(par);
 
@@ -80,9 +92,18 @@ namespace kontirdotnet
             decimal kiad = 0;
             foreach (var sor in grstartegyenleg)
             {
+               if (par.output == 1)
+               {
+                  csv.Cellamodi(1, "Nyitó egyenleg", csvCellState.texString);
+                  csv.Cellamodi(2, sor.kpszkssz);
+                  csv.Write(true);
+               }
+               else
+               {
                PDFReport.r[1].adat[0] = "Nyitó egyenleg";
                PDFReport.r[1].adat[1] = string.Format(prgvar.numformat, sor.kpszkssz);
                PDFReport.TablazatSorRajzol(1, b1);
+               }
                b1 = false;
                startegyenleg = sor.kpszkssz ?? 0;
             }
@@ -96,12 +117,24 @@ namespace kontirdotnet
                
                foreach (var kplistagrsor in gkplistasor)
                {
+                  if (par.output == 1)
+                  {
+                     csv.Cellamodi(1, sx.ToString(prgvar.dateformat), csvCellState.texString);
+                     csv.Cellamodi(2, kplistagrsor.nyitoegyenleg);
+                     csv.Cellamodi(3, kplistagrsor.bevsz);
+                     csv.Cellamodi(4, kplistagrsor.kiadsz);
+                     csv.Cellamodi(5, kplistagrsor.zaroegyenleg);
+                     csv.Write(true);
+                  }
+                  else
+                  {
                   PDFReport.r[1].adat[0] = sx.ToString(prgvar.dateformat);
                   PDFReport.r[1].adat[1] = string.Format(prgvar.numformat, kplistagrsor.nyitoegyenleg);
                   PDFReport.r[1].adat[2] = string.Format(prgvar.numformat, kplistagrsor.bevsz);
                   PDFReport.r[1].adat[3] = string.Format(prgvar.numformat, kplistagrsor.kiadsz);
                   PDFReport.r[1].adat[4] = string.Format(prgvar.numformat, kplistagrsor.zaroegyenleg);
                   PDFReport.TablazatSorRajzol(1, b1);
+                  }
                   b1 = false;                  
                   startegyenleg = kplistagrsor.zaroegyenleg ?? 0;                  
                }               
@@ -135,6 +168,10 @@ namespace kontirdotnet
                PDFReport.pdfSave(ref varStreamPtr);
                par.pdffilename = PDFReport.fname;
 
+            }
+            if (par.output == 1)
+            {
+               csv.Save();
             }
             return result & !bbreak;
          }

@@ -61,7 +61,8 @@ namespace kontirdotnet.listak
             par.datumtol = this.datumtol.SelectedDate ?? DateTime.Today;
             par.datumig = this.datumig.SelectedDate ?? DateTime.Today;
             par.idoszak_azonosito = this.idoszak.idoszak_azonosito;
-            par.fokonyviszamtol = this.fokszamtol.Text + "%" + this.fokszamig.Text;
+            par.fokonyviszamtol = this.fokszamtol.Text;
+            par.fokonyviszamig = this.fokszamig.Text;
         }
 
         private void btnlista_Click(object sender, RoutedEventArgs e)

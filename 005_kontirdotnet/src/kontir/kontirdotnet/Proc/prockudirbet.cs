@@ -247,9 +247,10 @@ namespace kontirdotnet
         {
             string sqls1 = "";
 
-            string fokonyv = Fokonyviszamok2like(par.fokonyviszamtol, "k.s25");
+            // a pénztárszámlák tartománya: fokonyviszamtol - fokonyviszamig (a lap két mezője)
+            string fokonyv = "(k.s25 >= N'" + sqlszoveg(par.fokonyviszamtol) + "' and k.s25 <= N'" + sqlszoveg(par.fokonyviszamig) + "')";
 
-            string fokonyv2 = Fokonyviszamok2like(par.fokonyviszamtol, "k.s27");
+            string fokonyv2 = "(k.s27 >= N'" + sqlszoveg(par.fokonyviszamtol) + "' and k.s27 <= N'" + sqlszoveg(par.fokonyviszamig) + "')";
 
             // naponként a pénztárszámlák bevétele (tartozik), kiadása (követel) és változása; @p0 az időszak kezdete, @p1 a záró nap
             sqls1 += "select cast(k.s05 as date) as datum, k.idoszak_azonosito as konyvelesidoszak_azonosito," + Environment.NewLine;
