@@ -160,6 +160,21 @@ using EgyLib = kontirdotnet;
             public int jx;
             public bool bbreak;
             public ArfolyamKornyezet kornyezet;
+            public csvcreate csv;
+
+            // Excel kimenet: a számla sora és az árfolyam különbözete
+            private void CsvSor(arfifej item, decimal m)
+            {
+                if (par.output != 1) return;
+                csv.Cellamodi(1, item.nev, csvCellState.texString);
+                csv.Cellamodi(2, item.bsz, csvCellState.texString);
+                csv.Cellamodi(3, item.devnev, csvCellState.texString);
+                csv.Cellamodi(4, item.dat);
+                csv.Cellamodi(5, item.dbreloir);
+                csv.Cellamodi(6, item.arf);
+                csv.Cellamodi(7, m);
+                csv.Write(true);
+            }
 
             internal void backgroundworker_arfolyamosszesito(BackgroundWorker bw, DoWorkEventArgs we)
             {
@@ -179,7 +194,8 @@ using EgyLib = kontirdotnet;
                         decimal m = kornyezet.provider.arfolyamnyeresegveszteseglistaSzamolok(kornyezet._wkdc, item, tt, par, false, PDFReport, ref b1);
                         if (m != decimal.Zero)
                         {
-                            kornyezet.provider.arfolyamnyeresegveszteseglistaSzamolok(kornyezet._wkdc, item, tt, par, true, PDFReport, ref b1);
+                            kornyezet.provider.arfolyamnyeresegveszteseglistaSzamolok(kornyezet._wkdc, item, tt, par, par.output == 0, PDFReport, ref b1);
+                            CsvSor(item, m);
                             ksum += Math.Abs(m);
                             if (par.reszletes)
                                 kornyezet.nincshiba = kornyezet.nincshiba & kornyezet.provider.arfolyamnyeresegveszteseglistaTarol(kornyezet._wkdc, item, m, par, fsql);
@@ -187,7 +203,8 @@ using EgyLib = kontirdotnet;
                     }
                     else
                     {
-                        decimal m = kornyezet.provider.arfolyamnyeresegveszteseglistaSzamolok(kornyezet._wkdc, item, tt, par, true, PDFReport, ref b1);
+                        decimal m = kornyezet.provider.arfolyamnyeresegveszteseglistaSzamolok(kornyezet._wkdc, item, tt, par, par.output == 0, PDFReport, ref b1);
+                        CsvSor(item, m);
                         ksum += Math.Abs(m);
                         if (par.reszletes && m != decimal.Zero)
                             kornyezet.nincshiba = kornyezet.nincshiba & kornyezet.provider.arfolyamnyeresegveszteseglistaTarol(kornyezet._wkdc, item, m, par, fsql);

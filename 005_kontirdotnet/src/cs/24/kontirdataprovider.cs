@@ -10,123 +10,67 @@ namespace kontirdotnet
     {
 
       
+        // a lista időszaka: az, amelybe @datumig esik
+        private const string arfidoszak = "(select top 1 ip.idoszak_azonosito from idoszak ip where @datumig between ip.idoszak_kezdete and ip.idoszak_vege)";
+
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string arfolyamnyeresegveszteseglistasqlosszeallit_master(Listaparams par)
         {
-            string like = LikeLiteral(Fokonyviszamok2like(par.fokonyviszamtol, "27%"));
-            string like2 = LikeLiteral(Fokonyviszamok2like(par.fokonyviszamtol, "38%"));
+            // a vevő (szállító) számlákon (fokonyviszamtol) könyvelt devizás számlák (a számla saját sora: s35 = s40, devrovnev nem HUF)
+            // partnerenként és számlánként (s40): kelte, árfolyama, devizanem, devizás és forint összege; dbreloirft a számla hivatkozású
+            // tételek forint egyenlege a partner számláján @elojel szerint (vevőnél tartozik - követel), a korábbi árfolyam könyvelések
+            // (programkod 502, arfolyamnyeresegveszteseglistaTarol) nélkül
+            string t = Fokonyviszamok2like(par.fokonyviszamtol, "k.s25");
+            string k = Fokonyviszamok2like(par.fokonyviszamtol, "k.s27");
             string text = string.Empty;
-            text = text + "DECLARE @NyVeszHuf table (azon int,arf decimal (38,20));" + Environment.NewLine;
-            text = text + "insert into @NyVeszHuf" + Environment.NewLine;
-            text = text + "exec arfolyamnyeresegveszteselist @ceg,@evtol,@evig" + Environment.NewLine;
-            text = text + "Select bf.azon from biz as bf where bf.dat>=@datum1 and bf.dat<=@datum2 and (" + Environment.NewLine;
-            text = text + "    bf.fokszam Like '" + like + "' or" + Environment.NewLine;
-            text = text + "    bf.fokszam Like '" + like2 + "')" + Environment.NewLine;
-            text = text + "    and bf.dev=@devkod and bf.huf=0" + Environment.NewLine;
-            text = text + "UNION" + Environment.NewLine;
-            text = text + "Select bf.azon from biz as bf where bf.dat>=@datum1 and bf.dat<=@datum2 and (" + Environment.NewLine;
-            text = text + "    bf.fokszam Like '" + like + "' or" + Environment.NewLine;
-            text = text + "    bf.fokszam Like '" + like2 + "')" + Environment.NewLine;
-            text = text + "    and bf.dev!=@devkod and bf.huf=0 and not (bf.devkivarfve=0 and bf.afevvardgret=0)" + Environment.NewLine;
-            text = text + "UNION" + Environment.NewLine;
-            text = text + "Select bf.azon from biz as bf where bf.dat>=@datum1 and bf.dat<=@datum2 and (" + Environment.NewLine;
-            text = text + "    (bf.fokszam Like '" + like + "'" + Environment.NewLine;
-            text = text + "    and bf.huf=0) or" + Environment.NewLine;
-            text = text + "    (bf.fokszam Like '" + like2 + "'" + Environment.NewLine;
-            text = text + "    and bf.huf=0)) and bf.megjegyzes like '%; DEVKILOND%'" + Environment.NewLine;
-            text = text + "    and bf.dev!=@devkod" + Environment.NewLine;
-            text = text + "UNION" + Environment.NewLine;
-            text = text + "Select bf.azon from biz as bf where bf.dat>=@datum1 and bf.dat<=@datum2 and (" + Environment.NewLine;
-            text = text + "    bf.fokszam Like '" + like + "' or" + Environment.NewLine;
-            text = text + "    bf.fokszam Like '" + like2 + "')" + Environment.NewLine;
-            text = text + "    and bf.huf!=0 and bf.dev=@devkod" + Environment.NewLine;
-            text = text + "UNION" + Environment.NewLine;
-            text = text + "Select bf.azon from biz as bf where bf.dat>=@datum1 and bf.dat<=@datum2 and (" + Environment.NewLine;
-            text = text + "    bf.fokszam Like '" + like + "' or" + Environment.NewLine;
-            text = text + "    bf.fokszam Like '" + like2 + "')" + Environment.NewLine;
-            text = text + "    and bf.huf!=0 and bf.dev!=@devkod" + Environment.NewLine;
-            text = text + "UNION" + Environment.NewLine;
-            text = text + "Select bf.azon from biz as bf where bf.dat>=@datum1 and bf.dat<=@datum2 and (" + Environment.NewLine;
-            text = text + "    bf.fokszam Like '" + like + "' or" + Environment.NewLine;
-            text = text + "    bf.fokszam Like '" + like2 + "')" + Environment.NewLine;
-            text = text + "    and bf.devkivarfve!=0" + Environment.NewLine;
-            text = text + "UNION" + Environment.NewLine;
-            text = text + "Select bf.azon from biz as bf where bf.dat>=@datum1 and bf.dat<=@datum2 and (" + Environment.NewLine;
-            text = text + "    bf.fokszam Like '" + like + "' or" + Environment.NewLine;
-            text = text + "    bf.fokszam Like '" + like2 + "')" + Environment.NewLine;
-            text = text + "    and bf.afevvardgret!=0" + Environment.NewLine;
-            text = text + "UNION" + Environment.NewLine;
-            text = text + "Select" + Environment.NewLine;
-            text = text + "bf.azon" + Environment.NewLine;
-            text = text + " from" + Environment.NewLine;
-            text = text + "    biz as bf" + Environment.NewLine;
-            text = text + "    inner join cikk_handler as ci on bf.cikk=ci.kod" + Environment.NewLine;
-            text = text + "    inner join arf as af on bf.azon=af.azon and af.datum<=@datum2" + Environment.NewLine;
-            text = text + " where" + Environment.NewLine;
-            text = text + "    ((bf.dat>=@datum1 and bf.dat<=@datum2 and bf.fokszam Like '" + like + "')" + Environment.NewLine;
-            text = text + "    or (bf.dat>=@datum1 and bf.dat<=@datum2 and bf.fokszam Like '" + like2 + "'))" + Environment.NewLine;
-            text = text + "and (bf.huf=0 or bf.dev=@devkod)" + Environment.NewLine;
-            text = text + "and ci.kveszhu!=0" + Environment.NewLine;
-            text = text + "and (af.devert!=bf.arf)" + Environment.NewLine;
-            text = text + "and bf.fokszam is not null" + Environment.NewLine;
-            if (par.csakazok)
-                text = text + "and not (af.devert!=bf.arf and bf.megjegyzes like '%; DEVKILOND%')" + Environment.NewLine;
-            text = text + "except" + Environment.NewLine;
-            text = text + "Select azon from @NyVeszHuf" + Environment.NewLine;
-            if (!par.rendezetlen)
-                text = text + "where arf!=0" + Environment.NewLine;
-            text = text + "order by azon" + Environment.NewLine;
+            text = text + "select i.partnerid, max(p.nev1) as nev, i.s40 as bsz, i.fksz, i.devrovnev as devnev, min(i.s05) as dat, max(i.arfolyam) as arf," + Environment.NewLine;
+            text = text + "  sum(isnull(i.devertek, 0)) as dbreloir," + Environment.NewLine;
+            text = text + "  (select @elojel * isnull(sum(case when " + t + " then k.s60 else 0 end) - sum(case when " + k + " then k.s60 else 0 end), 0)" + Environment.NewLine;
+            text = text + "     from kontirsav k where k.idoszak_azonosito = i.idoszak_azonosito and k.partnerid = i.partnerid and k.s40 = i.s40" + Environment.NewLine;
+            text = text + "       and isnull(k.programkod, 0) <> 502 and k.s05 <= @datumig) as dbreloirft," + Environment.NewLine;
+            text = text + "  sum(isnull(i.s65, 0)) as netto, sum(isnull(i.s60, 0)) as br" + Environment.NewLine;
+            text = text + "from (select k.idoszak_azonosito, k.partnerid, k.s40, case when " + t + " then k.s25 else k.s27 end as fksz, k.devrovnev, k.s05, k.arfolyam, k.devertek, k.s65, k.s60" + Environment.NewLine;
+            text = text + "    from kontirsav k" + Environment.NewLine;
+            text = text + "    where k.idoszak_azonosito = " + arfidoszak + Environment.NewLine;
+            text = text + "      and k.s35 = k.s40 and isnull(k.devrovnev, N'HUF') <> N'HUF' and k.partnerid is not null" + Environment.NewLine;
+            text = text + "      and k.s05 >= @datumtol and k.s05 <= @datumig and (" + t + " or " + k + ")) i" + Environment.NewLine;
+            text = text + "inner join partner p on p.partnerid = i.partnerid" + Environment.NewLine;
+            text = text + "group by i.idoszak_azonosito, i.partnerid, i.s40, i.fksz, i.devrovnev" + Environment.NewLine;
+            text = text + "order by max(p.nev1), i.s40" + Environment.NewLine;
             return text;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string arfolyamnyeresegveszteseglistasqlosszeallit_detail(Listaparams par)
         {
-            string like = LikeLiteral(Fokonyviszamok2like(par.fokonyviszamtol, "27%"));
-            string like2 = LikeLiteral(Fokonyviszamok2like(par.fokonyviszamtol, "38%"));
+            // a számla (@partnerid, @bsz) kiegyenlítő tételei (ft 3: s35 <> s40, a partner számláján, a devizás összeg @vevok szerint: vevőnél
+            // a követel oldal csökkenti a nyitott devizát) és a korábbi árfolyam könyvelései (ft 2: programkod 502, forintban)
+            string t = Fokonyviszamok2like(par.fokonyviszamtol, "k.s25");
+            string k = Fokonyviszamok2like(par.fokonyviszamtol, "k.s27");
+            string hol = "from kontirsav k where k.idoszak_azonosito = " + arfidoszak + " and k.partnerid = @partnerid and k.s40 = @bsz and k.s05 <= @datumig and (" + t + " or " + k + ")";
             string text = string.Empty;
-            text = text + "Select (juttet.kapcsalanyszam+'/'+juttet.kapcsszamla+'-('+Convert(Varchar,Convert(Int,biz.kapcsalany))+').'+Convert(Varchar,biz.kapcsafeltetel)) as iktszam," + Environment.NewLine;
-            text = text + "    biz.dat as dat," + Environment.NewLine;
-            text = text + "    biz.dev as devnev, biz.arf as kifiz, ci.kveszku as deviker, Sum(af.devert*biz.kiegydev) as devvalt" + Environment.NewLine;
-            text = text + "from biz as biz inner join cikk_handler as ci on biz.cikk=ci.kod inner join szkcikk_handler as sz on ci.kod=sz.cikk" + Environment.NewLine;
-            text = text + "    inner join juttet as juttet on juttet.azon=biz.azon and (biz.fokszam Like '" + like + "'" + Environment.NewLine;
-            text = text + "    or biz.fokszam Like '" + like2 + "')" + Environment.NewLine;
-            text = text + "    left outer join arf as af on biz.azon=af.azon and af.datum<=@datum2" + Environment.NewLine;
-            text = text + "where" + Environment.NewLine;
-            text = text + "    biz.dat>=@datum1 and biz.dat<=@datum2" + Environment.NewLine;
-            text = text + "    and (" + Environment.NewLine;
-            text = text + "    biz.fokszam Like '" + like + "' or" + Environment.NewLine;
-            text = text + "    biz.fokszam Like '" + like2 + "')" + Environment.NewLine;
-            text = text + " and biz.azon Not IN (" + Environment.NewLine;
-            text = text + "Select bf.azon" + Environment.NewLine;
-            text = text + " from biz as bf" + Environment.NewLine;
-            text = text + "    inner join cikk_handler as ci2 on bf.cikk=ci2.kod" + Environment.NewLine;
-            text = text + " where ((bf.fokszam Like '" + like + "')" + Environment.NewLine;
-            text = text + "    or (bf.fokszam Like '" + like2 + "'))" + Environment.NewLine;
-            text = text + "    and bf.dat>=@datum1 and bf.dat<=@datum2" + Environment.NewLine;
-            text = text + "    and ci2.kveszhu!=0" + Environment.NewLine;
-            text = text + "    and bf.huf=0" + Environment.NewLine;
-            text = text + "group by bf.azon" + Environment.NewLine;
-            text = text + "having count(*)>0" + Environment.NewLine;
+            text = text + "select 3 as ft, k.s05 as dat, k.arfolyam as arf, @vevok * case when " + k + " then isnull(k.devertek, 0) else -isnull(k.devertek, 0) end as kiegydev, cast(null as decimal(19, 6)) as kiegyhuf" + Environment.NewLine;
+            text = text + hol + Environment.NewLine;
+            text = text + "  and k.s35 <> k.s40 and isnull(k.programkod, 0) <> 502 and isnull(k.hivjell, N'') <> N'INZ'" + Environment.NewLine;
+            text = text + "union all" + Environment.NewLine;
+            text = text + "select 2 as ft, k.s05 as dat, k.arfolyam as arf, cast(null as decimal(19, 6)) as kiegydev, @vevok * case when " + k + " then k.s60 else -k.s60 end as kiegyhuf" + Environment.NewLine;
+            text = text + hol + Environment.NewLine;
+            text = text + "  and k.programkod = 502" + Environment.NewLine;
+            text = text + "order by dat" + Environment.NewLine;
             return text;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string arfolyamnyeresegveszteseglistasqlosszeallit_felbontas()
         {
+            // a számla (@partnerid, @bszam) felbontásai (felbontas_kont a számla soraihoz) munkaszám/költséghely/költségviselő szerint,
+            // arányuk a számla alapjához (@br: nettó vagy bruttó)
             string text = string.Empty;
-            text = text + "        ) and sz.szkcsop=8 and ci.kveszhu!=0" + Environment.NewLine;
-            text = text + "group by juttet.kapcsalanyszam+'/'+juttet.kapcsszamla+'-('+Convert(Varchar,Convert(Int,biz.kapcsalany))+').'+Convert(Varchar,biz.kapcsafeltetel)," + Environment.NewLine;
-            text = text + "     biz.dat, biz.dev," + Environment.NewLine;
-            text = text + "     biz.arf," + Environment.NewLine;
-            text = text + "     ci.kveszku" + Environment.NewLine;
-            text = text + "order by biz.dat" + Environment.NewLine;
+            text = text + "select cast(isnull(sum(f.f_ertek) / nullif(@br, 0), 0) as decimal(19, 6)) as arany, isnull(f.m01, 0) as m01, isnull(f.kh_kod, 0) as kh_kod, isnull(f.kv_kod, 0) as kv_kod" + Environment.NewLine;
+            text = text + "from felbontas_kont f inner join kontirsav k on k.kulcs = f.kulcs" + Environment.NewLine;
+            text = text + "where k.partnerid = @partnerid and k.s40 = @bszam and k.s35 = k.s40" + Environment.NewLine;
+            text = text + "group by isnull(f.m01, 0), isnull(f.kh_kod, 0), isnull(f.kv_kod, 0)" + Environment.NewLine;
             return text;
-        }
-
-        private static string LikeLiteral(string pattern)
-        {
-            return (pattern ?? string.Empty).Replace("'", "''");
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -206,9 +206,18 @@ namespace kontirdotnet
                 {
                     Listakod = allapot.par.listakod
                 };
+                allapot.csv = create;
                 if (allapot.par.output == 1)
                 {
                     allapot.par.pdffilename = create.filename;
+                    short o = 1;
+                    create.Cellamodi(o++, m4bpguG5abU260W8Ln.iAGT7PZUW(0x1ac5e), csvCellState.texString);
+                    create.Cellamodi(o++, m4bpguG5abU260W8Ln.iAGT7PZUW(0xcbe6), csvCellState.texString);
+                    create.Cellamodi(o++, m4bpguG5abU260W8Ln.iAGT7PZUW(0x2b124), csvCellState.texString);
+                    create.Cellamodi(o++, m4bpguG5abU260W8Ln.iAGT7PZUW(0x2f6bc), csvCellState.texString);
+                    create.Cellamodi(o++, m4bpguG5abU260W8Ln.iAGT7PZUW(0x2f6d0), csvCellState.texString);
+                    create.Cellamodi(o++, m4bpguG5abU260W8Ln.iAGT7PZUW(0x2f6e6), csvCellState.texString);
+                    create.Cellamodi(o++, m4bpguG5abU260W8Ln.iAGT7PZUW(0x24ada), csvCellState.texString);
                     create.Write(true);
                 }
                 string sql = this.arfolyamnyeresegveszteseglistasqlosszeallit_master(allapot.par);
