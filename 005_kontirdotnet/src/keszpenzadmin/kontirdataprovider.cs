@@ -427,60 +427,18 @@ namespace kontirdotnet
       [MethodImpl(MethodImplOptions.NoInlining)]
       public string tagikolcsonListasqlosszeallit(Listaparams par)
       {
-         string fokszlike = Fokonyviszamok2like(par.fokonyviszamtol, "0");
-         string fokszlike2 = Fokonyviszamok2like(par.fokonyviszamtol, "1");
+         // a választott számla (@fszam) napi záró egyenlegeinek összege @datumtol-tól @datumig-ig: minden tétel a könyvelése
+         // (vagy @datumtol) napjától @datumig-ig annyi napig áll az egyenlegben; az előjel a számla egyenlege (szamlatukor.egyenleg:
+         // 1 tartozik, különben követel) szerinti; egy eset (estevf), a hívó a napok számával osztja
          string ossz = string.Empty;
-
-         ossz += "select  " + Environment.NewLine;
-         ossz += "ckp.kpforintertek as kpsum," + Environment.NewLine;
-         ossz += "cnk.nkforintertek as nksum," + Environment.NewLine;
-         ossz += "a.tetelcimleiras as tetelcimleiras" + Environment.NewLine;
-         ossz += "from( " + Environment.NewLine;
-         ossz += "select " + Environment.NewLine;
-         ossz += "max(b.blokkszam) as tetelcimsorszam, " + Environment.NewLine;
-         ossz += "max(b.blokknev) as tetelcimleiras, " + Environment.NewLine;
-         ossz += "max(b.tevekenysegkod_kategoria) as tevekenysegkod_kategoria " + Environment.NewLine;
-         ossz += "from blokkok b " + Environment.NewLine;
-         ossz += "left outer join tetelek t on t.tetelsorszam = b.tetelsorszam " + Environment.NewLine;
-         ossz += "where b.abevallastipus = 0 " + Environment.NewLine;
-         ossz += "and (b.blokkszam=7 or b.blokkszam=19) " + Environment.NewLine;
-         ossz += ") a " + Environment.NewLine;
-         ossz += "left outer join ( " + Environment.NewLine;
-         ossz += "  " + Environment.NewLine;
-         ossz += "		select  " + Environment.NewLine;
-         ossz += "  " + Environment.NewLine;
-         ossz += "  		max(e.sorsorszam) as tetelcimsorszam,  " + Environment.NewLine;
-         ossz += "  		max(e.forintertek) as tetelcimforintertek,  " + Environment.NewLine;
-         ossz += "  		bb.tevekenysegkod_kategoria as tevekenysegkod_kategoria " + Environment.NewLine;
-         ossz += "  		from espazonositokgroup e " + Environment.NewLine;
-         ossz += "  		left outer join blokkok bb on bb.blokksorszam=e.blokksorszam " + Environment.NewLine;
-         ossz += "  		left outer join tetelek tt on tt.tetelsorszam=bb.tetelsorszam " + Environment.NewLine;
-         ossz += "  		where " + Environment.NewLine;
-         ossz += "                tt.kp = 1           " + Environment.NewLine;
-         ossz += "  		and tt.teljesites>=@P0  " + Environment.NewLine;
-         ossz += "  		and tt.teljesites<=@P1  " + Environment.NewLine;
-         ossz += "  		and bb.abevallastipus=0   " + Environment.NewLine;
-         ossz += "  		group by e.fazisjel_azonosito, e.sorsorszam,bb.tevekenysegkod_kategoria " + Environment.NewLine;
-         ossz += ") ckp  on ckp.tetelcimsorszam = a.tetelcimsorszam and ckp.tevekenysegkod_kategoria = a.tevekenysegkod_kategoria " + Environment.NewLine;
-         ossz += "left outer join ( " + Environment.NewLine;
-         ossz += "  " + Environment.NewLine;
-         ossz += "		select  " + Environment.NewLine;
-         ossz += "  " + Environment.NewLine;
-         ossz += "  		max(e.sorsorszam) as tetelcimsorszam,  " + Environment.NewLine;
-         ossz += "  		max(e.forintertek) as tetelcimforintertek,  " + Environment.NewLine;
-         ossz += "  		bb.tevekenysegkod_kategoria as tevekenysegkod_kategoria " + Environment.NewLine;
-         ossz += "  		from espazonositokgroup e " + Environment.NewLine;
-         ossz += "  		left outer join blokkok bb on bb.blokksorszam=e.blokksorszam " + Environment.NewLine;
-         ossz += "  		left outer join tetelek tt on tt.tetelsorszam = bb.tetelsorszam " + Environment.NewLine;
-         ossz += "  		where " + Environment.NewLine;
-         ossz += "  		tt.nk = 1 " + Environment.NewLine;
-         ossz += "  		and tt.teljesites>=@P0  " + Environment.NewLine;
-         ossz += "  		and tt.teljesites<=@P1  " + Environment.NewLine;
-         ossz += "        and bb.abevallastipus=0 " + Environment.NewLine;
-         ossz += "  		group by e.fazisjel_azonosito, e.sorsorszam,bb.tevekenysegkod_kategoria " + Environment.NewLine;
-         ossz += "  " + Environment.NewLine;
-         ossz += ") cnk on cnk.tetelcimsorszam = a.tetelcimsorszam and cnk.tevekenysegkod_kategoria = a.tevekenysegkod_kategoria " + Environment.NewLine;
-
+         string tart = "case when k.s25 like @fszam + N'%' then k.s60 else 0 end";
+         string kov = "case when k.s27 like @fszam + N'%' then k.s60 else 0 end";
+         ossz += "select cast(isnull(sum((" + tart + " - " + kov + ")" + Environment.NewLine;
+         ossz += "    * (datediff(day, case when k.s05 < @datumtol then @datumtol else k.s05 end, @datumig) + 1)), 0)" + Environment.NewLine;
+         ossz += "    * case when (select top 1 sz.egyenleg from szamlatukor sz where sz.idoszak_azonosito = @idoszakazonosito and sz.f01 = @fszam) = 1 then 1 else -1 end as decimal(19, 6)) as forgalom," + Environment.NewLine;
+         ossz += "  cast(1 as decimal(19, 6)) as estevf" + Environment.NewLine;
+         ossz += "from kontirsav k" + Environment.NewLine;
+         ossz += "where k.idoszak_azonosito = @idoszakazonosito and k.s05 <= @datumig and (k.s25 like @fszam + N'%' or k.s27 like @fszam + N'%')" + Environment.NewLine;
          return ossz;
       }
 

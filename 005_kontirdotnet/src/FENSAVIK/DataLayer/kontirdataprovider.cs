@@ -74,7 +74,8 @@ namespace kontirdotnet
 
                 bool b1 = true;
                 sorok = context.Database.SqlQuery<tagilistaclass>(msql,
-                    new SqlParameter(48264.ForditasGetString(), lp.datumig), new SqlParameter(213490.ForditasGetString(), lp.idoszak_azonosito), new SqlParameter(213526.ForditasGetString(), lp.fokonyviszamtol)).ToList();
+                    new SqlParameter(48264.ForditasGetString(), lp.datumig), new SqlParameter(213490.ForditasGetString(), lp.idoszak_azonosito), new SqlParameter(213526.ForditasGetString(), lp.fokonyviszamtol ?? string.Empty),
+                    new SqlParameter(48244.ForditasGetString(), lp.datumtol)).ToList();
 
                 var sorskontrol = sorok.GroupBy(o => 1).Select(i => new { atlag = (decimal?)i.Select(j => j.estevf == 0 ? 0 : j.forgalom / j.estevf).Average() }).ToList();
 
@@ -115,6 +116,17 @@ namespace kontirdotnet
                     PDFReport.pdfSave(ref arr);
                     lp.pdffilename = PDFReport.fname;
 
+                }
+                if (lp.output == 1)
+                {
+                    csvcreate csv = new csvcreate();
+                    csv.Listakod = lp.listakod;
+                    lp.pdffilename = csv.filename;
+                    kx = (lp.datumig.DayOfYear - lp.datumtol.DayOfYear + 1);
+                    csv.Cellamodi(1, 213540.ForditasGetString(), csvCellState.texString);
+                    csv.Cellamodi(2, kx != 0 ? elsoatlag / kx : 0);
+                    csv.Write(true);
+                    csv.Save();
                 }
                 return Result && !bbreak;
             }
