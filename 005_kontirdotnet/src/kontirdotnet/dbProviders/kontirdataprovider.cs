@@ -20,43 +20,43 @@ namespace kontirdotnet
         {
             TxtTemplateParser map = new TxtTemplateParser();
             map.AddTag(new TemplateTag("Partner neve", par.cegnev));
-            string szekhely = ((par.telepules ?? "bp6") +
-                               "bp6" +
-                               (par.utca ?? "bp6") +
-                               "bp6" +
-                               (par.kozterjell ?? "bp6") +
-                               "bp6" +
-                               (par.hazszam ?? "bp6") +
-                               "bp6" +
-                               (par.epulet ?? "bp6") +
-                               "bp6" +
-                               (par.lepcsohaz ?? "bp6") +
-                               "bp6" +
-                               (par.emelet ?? "bp6") +
-                               "bp6" +
-                               (par.ajto ?? "bp6")).Trim();
+            string szekhely = ((par.telepules ?? " ") +
+                               " " +
+                               (par.utca ?? " ") +
+                               " " +
+                               (par.kozterjell ?? " ") +
+                               " " +
+                               (par.hazszam ?? " ") +
+                               " " +
+                               (par.epulet ?? " ") +
+                               " " +
+                               (par.lepcsohaz ?? " ") +
+                               " " +
+                               (par.emelet ?? " ") +
+                               " " +
+                               (par.ajto ?? " ")).Trim();
             map.AddTag(new TemplateTag("Partner címe", szekhely));
             map.AddTag(new TemplateTag("Partner cégneve", par.uvnev));
             map.AddTag(new TemplateTag("Partner város", par.telepules));
             map.AddTag(new TemplateTag("Jelentés dátuma",
-                par.kelt.ToString("kFMeOM4GYtn2lwVh")));
+                par.kelt.ToString("yyyy.MM.dd")));
             map.AddTag(new TemplateTag("Viszony dátuma",
-                par.viszonydat.ToString("kFMeOM4GYtn2lwVh")));
-            map.AddTag(new TemplateTag("Viszonyelfelszólító neve", (par.ados.nev1 + "bp6" + par.ados.nev2).Trim()));
+                par.viszonydat.ToString("yyyy.MM.dd")));
+            map.AddTag(new TemplateTag("Viszonyelfelszólító neve", (par.ados.nev1 + " " + par.ados.nev2).Trim()));
             map.AddTag(new TemplateTag("Viszonyelfelszólító város", par.ados.telepules));
-            szekhely = ((par.ados.utca ?? "bp6") +
-                        "bp6" +
-                        (par.ados.kozterjell ?? "bp6") +
-                        "bp6" +
-                        (par.ados.hazszam ?? "bp6") +
-                        "bp6" +
-                        (par.ados.epulet ?? "bp6") +
-                        "bp6" +
-                        (par.ados.lepcsohaz ?? "bp6") +
-                        "bp6" +
-                        (par.ados.emelet ?? "bp6") +
-                        "bp6" +
-                        (par.ados.ajto ?? "bp6")).Trim();
+            szekhely = ((par.ados.utca ?? " ") +
+                        " " +
+                        (par.ados.kozterjell ?? " ") +
+                        " " +
+                        (par.ados.hazszam ?? " ") +
+                        " " +
+                        (par.ados.epulet ?? " ") +
+                        " " +
+                        (par.ados.lepcsohaz ?? " ") +
+                        " " +
+                        (par.ados.emelet ?? " ") +
+                        " " +
+                        (par.ados.ajto ?? " ")).Trim();
             map.AddTag(new TemplateTag("Viszonyelfelszólító cím", szekhely));
             map.AddTag(new TemplateTag("Viszonyelfelszólító irsz", par.ados.irsz));
             map.AddTag(new TemplateTag("Viszonyelfelszólító email", par.email));
@@ -73,12 +73,12 @@ namespace kontirdotnet
         private string PlaceholderTetelsorKiertekel(string tmplstring, FelszolitoTetelSeged par)
         {
             TxtTemplateParser map = new TxtTemplateParser();
-            map.AddTag(new TemplateTag("Biz kelt", Convert.ToDateTime(par.bizkelt).ToString("kFMeOM4GYtn2lwVh")));
+            map.AddTag(new TemplateTag("Biz kelt", Convert.ToDateTime(par.bizkelt).ToString("yyyy.MM.dd")));
             map.AddTag(new TemplateTag("Biz szám", par.bszamstr));
 
             map.AddTag(new TemplateTag("Fiz hat dátuma",
-                Convert.ToDateTime(par.fizhat).ToString("kFMeOM4GYtn2lwVh")));
-            map.AddTag(new TemplateTag("Számla bruttó összege", string.Format("4t10QSFsrbbMdiEs3", par.osszeg)));
+                Convert.ToDateTime(par.fizhat).ToString("yyyy.MM.dd")));
+            map.AddTag(new TemplateTag("Számla bruttó összege", string.Format("{0:N2}", par.osszeg)));
             map.AddTag(new TemplateTag("Bizonylat devrov név", par.devrovnev));
             return map.ParseTemplateString(tmplstring);
         }
@@ -93,7 +93,7 @@ namespace kontirdotnet
         private string PlaceholderTetelsorKiertekelOsszesito(string tmplstring, FelszolitoTetelSeged par)
         {
             TxtTemplateParser map = new TxtTemplateParser();
-            map.AddTag(new TemplateTag("Számla bruttó összege", string.Format("4t10QSFsrbbMdiEs3", par.osszeg)));
+            map.AddTag(new TemplateTag("Számla bruttó összege", string.Format("{0:N2}", par.osszeg)));
             map.AddTag(new TemplateTag("Bizonylat devrov név", par.devrovnev));
             return map.ParseTemplateString(tmplstring);
         }
@@ -123,20 +123,22 @@ namespace kontirdotnet
 
                 string resultstring = GetCegadatok(dbContext);
 
-                par.cegnev = strproc.FindStringParam(resultstring, "bnfaVPvPSZ0lVhBp", "");
-                par.orszag = strproc.FindStringParam(resultstring, "bmQDwVDsV6XLtjaf", "");
-                par.irsz = strproc.FindStringParam(resultstring, "bDvB3PA9ZsQd6CFT", "");
-                par.telepules = strproc.FindStringParam(resultstring, "bnfaO3rPSYPUWj9O", "");
-                par.utca = strproc.FindStringParam(resultstring, "bmQDwVDsRNDXnnwn", "");
-                par.kozterjell = strproc.FindStringParam(resultstring, "bnfaR3rSc47XxiFC", "");
-                par.hazszam = strproc.FindStringParam(resultstring, "bcB2QktM4rF1jqIQ", "");
-                par.epulet = strproc.FindStringParam(resultstring, "b1wvJPHBDBC9yA9v", "");
-                par.lepcsohaz = strproc.FindStringParam(resultstring, "bmQowVDsSdjXtraf", "");
-                par.emelet = strproc.FindStringParam(resultstring, "bnfaVVPMzULXeXWH", "");
-                par.ajto = strproc.FindStringParam(resultstring, "b8VkTAkZT8PFUVp6", "");
+                par.cegnev = strproc.FindStringParam(resultstring, "cegnev", "");
+                par.orszag = strproc.FindStringParam(resultstring, "szekhelyorszag", "");
+                par.irsz = strproc.FindStringParam(resultstring, "szekhelyirszam", "");
+                par.telepules = strproc.FindStringParam(resultstring, "szekhelytelepules", "");
+                par.utca = strproc.FindStringParam(resultstring, "szekhelykozternev", "");
+                par.kozterjell = strproc.FindStringParam(resultstring, "szekhelykozterjelleg", "");
+                par.hazszam = strproc.FindStringParam(resultstring, "szekhelyhazszam", "");
+                par.epulet = strproc.FindStringParam(resultstring, "szekhelyepulet", "");
+                par.lepcsohaz = strproc.FindStringParam(resultstring, "szekhelylepcsohaz", "");
+                par.emelet = strproc.FindStringParam(resultstring, "szekhelyemelet", "");
+                par.ajto = strproc.FindStringParam(resultstring, "szekhelyajto", "");
                 par.kelt = DateTime.Today;
-                par.uvnev = strproc.FindStringParam(resultstring, "b3xQZnyURGrzCdHe", "");
-                par.email = strproc.FindStringParam(resultstring, "bIDaPiB1zEzQKrRG", "");
+                par.uvnev = strproc.FindStringParam(resultstring, "uvnev", "");
+                par.email = strproc.FindStringParam(resultstring, "email", "");
+                // a sablon (template/*.ktm) elemei: tabla (szelesseg="..%") sor-okkal (tipus="tetel": a tételek, "osszesito": devizanemenként),
+                // a sor cella-i (szelesseg, a cella egy szöveg vagy html elem, [címke] helyőrzőkkel), ujsor, vonal; a cégadatok a cégadatok lapjáról
 
                 foreach (FelszolitoTetelSeged adatok in par.adatok)
                 {
@@ -163,7 +165,7 @@ namespace kontirdotnet
                         dok.biztipid = 0;
                         dok.bszam = 0;
                         dok.dokguid = par.gid;
-                        dok.doknev = par.tip==0?"bIDaPiggljn9nUSg" + adatok.bszamstr:"bDvkQVmZT0ylc8UF" + adatok.bszamstr;
+                        dok.doknev = par.tip==0?"Fizetési felszólítás " + adatok.bszamstr:"Egyenlegközlő " + adatok.bszamstr;
                         dok.partnerid = par.ados.partnerid;
                         dok.dokid = DokumentumMuv(dbContext, dok, 0);
                         l &= dok.dokid > 0;
@@ -206,32 +208,32 @@ namespace kontirdotnet
                 IEnumerable<XElement> elemek = from elem in xRoot.Elements() select elem;
                 foreach (XElement xElement in elemek)
                 {
-                    if (xElement.Name.ToString().ToLower() == "1nfaOqvPSY0eVkBB")
+                    if (xElement.Name.ToString().ToLower() == "tabla")
                     {
-                        if (xElement.Attribute("PFO8XP7efc4MxMMC") != null)
+                        if (xElement.Attribute("szelesseg") != null)
                         {
-                            double tablaszelesseg = Convert.ToDouble(xElement.Attribute("PFO8XP7efc4MxMMC").Value.ToString().Replace("MEAjiW6MR8Z0uB2o", string.Empty));
+                            double tablaszelesseg = Convert.ToDouble(xElement.Attribute("szelesseg").Value.ToString().Replace("%", string.Empty));
                             riport.r[1].tablaszelesseg = tablaszelesseg;
                         }
 
-                        IEnumerable<XElement> sorok = from sor in xElement.Elements("qXw3TnVb8KzR1mLd") select sor;
+                        IEnumerable<XElement> sorok = from sor in xElement.Elements("sor") select sor;
                         foreach (XElement sor in sorok)
                         {
-                            if (sor.Attribute("Hs7YpE2cJv9UaNfo") != null)
+                            if (sor.Attribute("tipus") != null)
                             {
-                                if (sor.Attribute("Hs7YpE2cJv9UaNfo").Value == "bmQowVDsV6XXtraf")
+                                if (sor.Attribute("tipus").Value == "tetel")
                                 {
                                     for (int i = 0; i < 20; i++) riport.r[1].adat[i] = string.Empty;
-                                    IEnumerable<XElement> cellak = from cella in sor.Elements("Zr5kWm1BtQx8GdLe") select cella;
+                                    IEnumerable<XElement> cellak = from cella in sor.Elements("cella") select cella;
                                     riport.r[1].oszlopokszama = cellak.ToList().Count();
                                     foreach (FelszolitoTetelSeged tetel in par.adatok)
                                     {
                                         int oszlop = 0;
                                         foreach (XElement cella in cellak)
                                         {
-                                            if (cella.Attribute("PFO8XP7efc4MxMMC") != null)
+                                            if (cella.Attribute("szelesseg") != null)
                                             {
-                                                double szelesseg = Convert.ToDouble(cella.Attribute("PFO8XP7efc4MxMMC").Value.ToString().Replace("MEAjiW6MR8Z0uB2o", string.Empty));
+                                                double szelesseg = Convert.ToDouble(cella.Attribute("szelesseg").Value.ToString().Replace("%", string.Empty));
                                                 riport.r[1].szelesseg[oszlop] = szelesseg;
                                             }
                                             if (cella.FirstNode != null)
@@ -242,10 +244,10 @@ namespace kontirdotnet
                                     }
                                 }
 
-                                if (sor.Attribute("Hs7YpE2cJv9UaNfo").Value == "FYfeP8MOOSIL2C2G")
+                                if (sor.Attribute("tipus").Value == "osszesito")
                                 {
                                     for (int i = 0; i < 20; i++) riport.r[1].adat[i] = string.Empty;
-                                    IEnumerable<XElement> cellak = from cella in sor.Elements("Zr5kWm1BtQx8GdLe") select cella;
+                                    IEnumerable<XElement> cellak = from cella in sor.Elements("cella") select cella;
                                     riport.r[1].oszlopokszama = cellak.ToList().Count();
                                     List<FelszolitoTetelSeged> osszesitett = par.adatok
                                         .GroupBy(x => new { x.devrovnev })
@@ -260,9 +262,9 @@ namespace kontirdotnet
                                         int oszlop = 0;
                                         foreach (XElement cella in cellak)
                                         {
-                                            if (cella.Attribute("PFO8XP7efc4MxMMC") != null)
+                                            if (cella.Attribute("szelesseg") != null)
                                             {
-                                                double szelesseg = Convert.ToDouble(cella.Attribute("PFO8XP7efc4MxMMC").Value.ToString().Replace("MEAjiW6MR8Z0uB2o", string.Empty));
+                                                double szelesseg = Convert.ToDouble(cella.Attribute("szelesseg").Value.ToString().Replace("%", string.Empty));
                                                 riport.r[1].szelesseg[oszlop] = szelesseg;
                                             }
                                             if (cella.FirstNode != null)
@@ -275,14 +277,14 @@ namespace kontirdotnet
                             }
                             else
                             {
-                                IEnumerable<XElement> cellak = from cella in sor.Elements("Zr5kWm1BtQx8GdLe") select cella;
+                                IEnumerable<XElement> cellak = from cella in sor.Elements("cella") select cella;
                                 riport.r[1].oszlopokszama = cellak.ToList().Count();
                                 int oszlop = 0;
                                 foreach (XElement cella in cellak)
                                 {
-                                    if (cella.Attribute("PFO8XP7efc4MxMMC") != null)
+                                    if (cella.Attribute("szelesseg") != null)
                                     {
-                                        double szelesseg = Convert.ToDouble(cella.Attribute("PFO8XP7efc4MxMMC").Value.ToString().Replace("MEAjiW6MR8Z0uB2o", string.Empty));
+                                        double szelesseg = Convert.ToDouble(cella.Attribute("szelesseg").Value.ToString().Replace("%", string.Empty));
                                         riport.r[1].szelesseg[oszlop] = szelesseg;
                                     }
                                     if (cella.FirstNode != null)
@@ -294,16 +296,16 @@ namespace kontirdotnet
                         }
                     }
 
-                    if (xElement.Name.ToString().ToLower() == "Ne4PuV7sAj2ChYio")
+                    if (xElement.Name.ToString().ToLower() == "ujsor")
                     {
                         riport.Soremeles(5);
                     }
 
-                    if (xElement.Name.ToString().ToLower() == "Gt9LbR3xMq6ZwKep")
+                    if (xElement.Name.ToString().ToLower() == "vonal")
                     {
                         double vonalszelesseg = 100;
-                        if (xElement.Attribute("PFO8XP7efc4MxMMC") != null)
-                            vonalszelesseg = Convert.ToDouble(xElement.Attribute("PFO8XP7efc4MxMMC").Value.ToString().Replace("MEAjiW6MR8Z0uB2o", string.Empty));
+                        if (xElement.Attribute("szelesseg") != null)
+                            vonalszelesseg = Convert.ToDouble(xElement.Attribute("szelesseg").Value.ToString().Replace("%", string.Empty));
                         riport.VonalrajzolLevel(0, vonalszelesseg);
                     }
                 }
