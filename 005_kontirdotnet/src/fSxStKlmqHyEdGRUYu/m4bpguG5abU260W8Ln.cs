@@ -116,7 +116,9 @@ namespace fSxStKlmqHyEdGRUYu
             { 104792, "UTF-8" }, // from use
             { 104828, "1.0" }, // from use
             { 108992, "*.ktm" }, // from use: twin GetAllSablon(short) in KontirDataProvider.2.cs
+            { 109662, "Partner" }, // T014 arfolyamnyeresegveszteseglista header over item.nev; length not given by the spacing
             { 111454, "partnerid" }, // from use
+            { 112622, "tipus" }, // GetAllSablon(string): the template's type attribute, as the shipped template/*.ktm write it
             { 120044, "egy" }, // from use
             { 125398, "User ID=" }, // from use
             { 125418, ";Database=" }, // from use
@@ -150,6 +152,7 @@ namespace fSxStKlmqHyEdGRUYu
             { 149828, "type=\"text/xsl\" href=\"vtszkonyveles.xsl\"" }, // from use
             { 149832, "Eszköz" }, // from use
             { 149976, "A fájl nem írható!" }, // from use
+            { 150234, "Árf.különb." }, // T014 header over the gain/loss amount (spacing: 11)
             { 150538, "Eszközök átvétele..." }, // from use
             { 150582, "" }, // from use
             { 150720, "Megszakítva!" }, // from use
@@ -161,11 +164,21 @@ namespace fSxStKlmqHyEdGRUYu
             { 171804, "from kontirsav" }, // eszközlisták (kontir.sql)
             { 173746, ", megszunes.megszunesnev" }, // eszközlisták (kontir.sql)
             { 176382, "Dátumig" }, // from use
+            { 176420, "Deviza" }, // T014 header over item.devnev; length not given by the spacing
             { 179954, "order by " }, // eszközlisták (kontir.sql)
             { 182926, "kontirsav.s25" }, // from use (13 characters to 182956; Tartozassql likes it on the debit column)
             { 182956, "kontirsav.s27" }, // from use
             { 194168, "bszam" }, // from use
             { 194182, "br" }, // from use
+            { 194190, "Számlák" }, // T014 group header over the invoice date/amount/rate (spacing: 7)
+            { 194208, "Kiegyenlítés" }, // T014 group header over the settlement date/amount/rate (spacing: 12)
+            { 194236, "Szl.kelt" }, // T014 header over item.dat (spacing: 8)
+            { 194256, "Szl.össz." }, // T014 header over item.dbreloir (spacing: 9)
+            { 194278, "Szl.árfoly." }, // T014 header over item.arf (spacing: 11)
+            { 194304, "Fiz.kelt" }, // T014 header over the settlement date (spacing: 8)
+            { 194324, "Fiz.össz." }, // T014 header over the settled amount kiegydev (spacing: 9)
+            { 194346, "Fiz.árfoly." }, // T014 header over the settlement rate (spacing: 11)
+            { 194372, "N/V" }, // T014 header over Nyereség/Veszteség; length not given by the spacing
             { 203296, "'130024,18;', '130030,18;'," }, // eszközlisták (kontir.sql)
             { 204622, "Dátumtól" }, // from use
             { 207226, "Deviza bevétel" }, // from use
@@ -173,6 +186,13 @@ namespace fSxStKlmqHyEdGRUYu
             { 207274, "Forint bevétel" }, // from use
             { 207306, "idoszakazon" }, // from use
             { 208008, "Nyitó" }, // from use
+            { 213398, "Könyvelés dátum" }, // T0203 header (spacing: 15)
+            { 213432, "Növekedés" }, // T0203 header (spacing: 9)
+            { 213454, "Csökkenés" }, // T0203 header (spacing: 9)
+            { 213476, "Napok" }, // T0203 header (spacing: 5)
+            { 213490, "idoszakazonosito" }, // T0203 SQL parameter (tagikolcsonListasqlosszeallit; spacing: 16)
+            { 213526, "fszam" }, // T0203 SQL parameter (tagikolcsonListasqlosszeallit; spacing: 5)
+            { 213540, "Átlagos napi egyenleg a választott időszakra (Ft): " }, // T0203 average line (spacing: 51)
             { 213646, "title" }, // from use: twin GetAllSablon(short) in KontirDataProvider.2.cs
             { 217638, "napok" }, // from use: Getallfizfelsz(fszamok, napok, napontul)
             { 217662, "napontul" }, // from use: Getallfizfelsz(fszamok, napok, napontul)
