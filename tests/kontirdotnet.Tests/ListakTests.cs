@@ -1,20 +1,81 @@
 using System;
-using kontirdotnet.listak;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Text.RegularExpressions;
+using Microsoft.SqlServer.TransactSql.ScriptDom;
 using Xunit;
 
 namespace kontirdotnet.Tests
 {
-    // 005 Listák (listaktree)
+    // 005 Listák (listaktree): the SQL the list providers build, and their rules that run without the database
     public class ListakTests
     {
-        // korosított lista: a sor összesen = nem lejárt + a lejárt sávok (a lekérdezés "lejart" oszlopa a sávok összege, nem adódik újra hozzá)
-        [Fact]
-        public void Korositott_lista_osszesen_a_savokbol_es_a_nem_lejartbol()
+        static kontirdataprovider Provider() => (kontirdataprovider)FormatterServices.GetUninitializedObject(typeof(kontirdataprovider));
+
+        static string Sema()
         {
-            var sor = new korosítottlista { nondum = 100m, lejart = 60m, lejart30 = 10m, lejart60 = 20m, lejart90 = 30m };
-            Assert.Equal(160m, sor.osszesen);
-            var tetel = new korosítottlista { nemlejart = 5m, lejart180 = 7m, lejartreg = 1m };
-            Assert.Equal(13m, tetel.osszesen);
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "005_kontirdotnet", "database", "kontir.sql"))) dir = Path.GetDirectoryName(dir);
+            return File.ReadAllText(Path.Combine(dir, "005_kontirdotnet", "database", "kontir.sql"));
+        }
+
+        class Nevek : TSqlFragmentVisitor
+        {
+            public List<NamedTableReference> Tablak = new List<NamedTableReference>();
+            public List<ColumnReferenceExpression> Oszlopok = new List<ColumnReferenceExpression>();
+            public override void Visit(NamedTableReference n) { Tablak.Add(n); }
+            public override void Visit(ColumnReferenceExpression n) { Oszlopok.Add(n); }
+        }
+
+        // every list SQL parses as T-SQL and each table and alias.column it names is one kontir.sql creates
+        [Fact]
+        public void Listak_SQL_szovegei_a_kontir_sql_tablait_es_oszlopait_nevezik()
+        {
+            var tablak = new Dictionary<string, HashSet<string>>(StringComparer.OrdinalIgnoreCase);
+            foreach (Match m in Regex.Matches(Sema().Replace("\r\n", "\n"), @"CREATE TABLE dbo\.(\w+) \((.*?)\n\);", RegexOptions.Singleline))
+                tablak[m.Groups[1].Value] = new HashSet<string>(Regex.Matches(m.Groups[2].Value, @"^\s+(\w+)\s", RegexOptions.Multiline).Cast<Match>().Select(x => x.Groups[1].Value), StringComparer.OrdinalIgnoreCase);
+
+            var p = Provider();
+            var par = new Listaparams { fokonyviszamtol = "311,312", fokonyviszamig = "3819", vevok = true, partnerek = 2, pcsopid = 3, teteltipus = 1, tipus = 1 };
+            var korositott = typeof(kontirdataprovider).GetMethod("KorositottListasqlosszeallit", BindingFlags.NonPublic | BindingFlags.Instance);
+            var sqlek = new Dictionary<string, string>
+            {
+                { "T004 karton", p.KartonlistaDetailsql(par, "311") },
+                { "T009 ÁFA analitika", p.afaanalListasqlosszeallit(par) },
+                { "T009 szállításban összesítés", p.afaanalListaSzallanalfosqlosszeallit(par) },
+                { "T013 VS ÁFA analitika", p.vsafaanallistasqlosszeallit(par) },
+                { "T014 számlák", p.arfolyamnyeresegveszteseglistasqlosszeallit_master(par) },
+                { "T014 kiegyenlítések", p.arfolyamnyeresegveszteseglistasqlosszeallit_detail(par) },
+                { "T014 felbontás", p.arfolyamnyeresegveszteseglistasqlosszeallit_felbontas() },
+                { "T015 VS karton", p.vskartonListasqlosszeallit(par) },
+                { "T019 korosított", (string)korositott.Invoke(p, new object[] { par }) },
+                { "T0201 készpénz", p.keszpenzListasqlosszeallit(par) },
+                { "T0203 tagi kölcsön", p.tagikolcsonListasqlosszeallit(par) },
+                { "T021 deviza bank", p.devpbanalListasqlosszeallit(par) },
+            };
+            var hibak = new List<string>();
+            foreach (var sql in sqlek)
+            {
+                TSqlFragment fa = new TSql160Parser(true).Parse(new StringReader(sql.Value), out IList<ParseError> hibalista);
+                hibak.AddRange(hibalista.Select(h => sql.Key + ": " + h.Message));
+                if (hibalista.Count > 0) continue;
+                var n = new Nevek();
+                fa.Accept(n);
+                var alias = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                foreach (var t in n.Tablak)
+                {
+                    string tn = t.SchemaObject.BaseIdentifier.Value;
+                    if (!tablak.ContainsKey(tn)) hibak.Add(sql.Key + ": no table " + tn);
+                    alias[t.Alias?.Value ?? tn] = tn;
+                }
+                foreach (var ids in n.Oszlopok.Select(c => c.MultiPartIdentifier?.Identifiers).Where(i => i != null && i.Count >= 2))
+                    if (alias.TryGetValue(ids[ids.Count - 2].Value, out string tn) && tablak.TryGetValue(tn, out var oszlopok) && !oszlopok.Contains(ids[ids.Count - 1].Value))
+                        hibak.Add(sql.Key + ": no column " + tn + "." + ids[ids.Count - 1].Value);
+            }
+            Assert.Empty(hibak);
         }
     }
 }
