@@ -77,5 +77,46 @@ namespace kontirdotnet.Tests
             }
             Assert.Empty(hibak);
         }
+
+        // T015 VS karton, T019 korosított lista: the partner group filters only when "Partnercsoport" is chosen (partnerek 2)
+        [Fact]
+        public void Partnercsoport_csak_a_partnercsoport_valasztasnal_szur()
+        {
+            var p = Provider();
+            var korositott = typeof(kontirdataprovider).GetMethod("KorositottListasqlosszeallit", BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (short partnerek in new short[] { 0, 1, 2 })
+            {
+                var par = new Listaparams { fokonyviszamtol = "311", vevok = true, partnerek = partnerek, pcsopid = 3 };
+                Assert.Equal(partnerek == 2, p.vskartonListasqlosszeallit(par).Contains("pcsop"));
+                Assert.Equal(partnerek == 2, ((string)korositott.Invoke(p, new object[] { par })).Contains("pcsop"));
+            }
+        }
+
+        // T011 Könyvelési napló: "Tartozik tételek" keep the rows whose debit account, "Követel tételek" whose credit account is in the range
+        [Fact]
+        public void Naplo_tartozik_es_kovetel_tetelei_a_szamla_oldala_szerint()
+        {
+            var p = Provider();
+            var par = new Listaparams { fokonyviszamtol = "311", fokonyviszamig = "3819", nyitois = true, zarois = true };
+            string osszes = p.NaploListasqlosszeallit(par);
+            par.teteltipus = 1;
+            string tartozik = p.NaploListasqlosszeallit(par);
+            par.teteltipus = 2;
+            string kovetel = p.NaploListasqlosszeallit(par);
+            Assert.DoesNotContain("and k.s25 >= N'311' and k.s25 <= N'3819'", osszes);
+            Assert.Contains("and k.s25 >= N'311' and k.s25 <= N'3819'", tartozik);
+            Assert.Contains("and k.s27 >= N'311' and k.s27 <= N'3819'", kovetel);
+            Assert.DoesNotContain("/*", tartozik + kovetel);
+        }
+
+        // T0201 Készpénz lista: the cash accounts are the range of the two fields
+        [Fact]
+        public void Keszpenz_lista_a_szamlatartomany_tetelei()
+        {
+            string sql = Provider().keszpenzListasqlosszeallit(new Listaparams { fokonyviszamtol = "3811", fokonyviszamig = "3819" });
+            Assert.Contains("(k.s25 >= N'3811' and k.s25 <= N'3819')", sql);
+            Assert.Contains("(k.s27 >= N'3811' and k.s27 <= N'3819')", sql);
+            Assert.DoesNotContain("like", sql);
+        }
     }
 }
