@@ -26,8 +26,10 @@ namespace kontirdotnet.Tests
         {
             public List<NamedTableReference> Tablak = new List<NamedTableReference>();
             public List<ColumnReferenceExpression> Oszlopok = new List<ColumnReferenceExpression>();
+            public HashSet<string> Cte = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             public override void Visit(NamedTableReference n) { Tablak.Add(n); }
             public override void Visit(ColumnReferenceExpression n) { Oszlopok.Add(n); }
+            public override void Visit(CommonTableExpression n) { Cte.Add(n.ExpressionName.Value); }
         }
 
         // every list SQL parses as T-SQL and each table and alias.column it names is one kontir.sql creates
@@ -44,6 +46,14 @@ namespace kontirdotnet.Tests
             var sqlek = new Dictionary<string, string>
             {
                 { "T004 karton", p.KartonlistaDetailsql(par, "311") },
+                { "T005 folyószámla", p.Folyolistasqlmaster(par) },
+                { "T005 folyószámla tételei", p.Folyolistasqldetail(par) },
+                { "T009 szállítói analitika", p.afaanalListaSzallanalalsqlosszeallit(par) },
+                { "T0101 nyilvántartási napló", p.EszknylmasterListasqlosszeallit(par) },
+                { "T0101 mozgások", p.EszknyldetailListasqlosszeallit(par) },
+                { "T0103 leltár napló", p.EszkozleltariListasqlosszeallit(par) },
+                { "T0104 selejtezési napló", p.EszkozselejtListasqlosszeallit(par) },
+                { "T011 napló", p.NaploListasqlosszeallit(par) },
                 { "T009 ÁFA analitika", p.afaanalListasqlosszeallit(par) },
                 { "T009 szállításban összesítés", p.afaanalListaSzallanalfosqlosszeallit(par) },
                 { "T013 VS ÁFA analitika", p.vsafaanallistasqlosszeallit(par) },
@@ -68,6 +78,7 @@ namespace kontirdotnet.Tests
                 foreach (var t in n.Tablak)
                 {
                     string tn = t.SchemaObject.BaseIdentifier.Value;
+                    if (n.Cte.Contains(tn)) continue;
                     if (!tablak.ContainsKey(tn)) hibak.Add(sql.Key + ": no table " + tn);
                     alias[t.Alias?.Value ?? tn] = tn;
                 }
