@@ -79,7 +79,7 @@ namespace kontirdotnet.listak
             sorok = dbclient.Getallfizfelsz(fszamok, Convert.ToInt32(napok.Value), Convert.ToInt32(napontul.Value));
             if (akt != null && minta != null)
             {
-                if (MessageBox.Show("fizfelsz.xaml_q0", "fizfelsz.xaml_c0",
+                if (MessageBox.Show("Biztos létrehozod a kiválaszott ügyfeleknek a felszólítást ?", "Üzenet",
                     MessageBoxButton.OKCancel) == MessageBoxResult.OK)
                 {
                     tpar.listakod = 118;
@@ -100,7 +100,7 @@ namespace kontirdotnet.listak
                     }
                     else
                     {
-                        MessageBox.Show("fizfelsz.xaml_c1");
+                        MessageBox.Show("Nem lehetett listát készíteni!\r\nNincs kiválasztva ügyfelek vagy nincs listázásra érdemes tétel!");
                     }
                 }
             }
@@ -114,7 +114,7 @@ namespace kontirdotnet.listak
             }
             else
             {
-                MessageBox.Show("fizfelsz.xaml_e0");
+                MessageBox.Show("Nem lehetett listát készíteni!");
             }
         }
 
