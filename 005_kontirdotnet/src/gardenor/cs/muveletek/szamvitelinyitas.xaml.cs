@@ -162,6 +162,8 @@ namespace kontirdotnet.muveletek
 
         private void btnzardel_Click(object sender, System.Windows.RoutedEventArgs e)
         {
+            idoszakwidthparams selidoszak = comboBoxidoszak.SelectedItem as idoszakwidthparams;
+            if (selidoszak != null) nyadat.idoszak_azonosito = selidoszak.idoszak_azonosito;
             if (!dbclient.Vanmarnyitas(nyadat.idoszak_azonosito))
             {
                 System.Windows.MessageBox.Show("Az időszakra nem volt nyitás rögzítve!");
