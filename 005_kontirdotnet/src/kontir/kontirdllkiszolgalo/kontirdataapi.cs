@@ -211,7 +211,7 @@ namespace kontirdotnet
                         }
                         if (par.output == 1)
                         {
-                            csvcreate csv1 = new csvcreate();
+                            csvcreate csv1 = csv; // a sorok a fejléc munkafüzetébe, amelyet a csv.Save() ment
                             Int16 j1 = 1;
                             csv1.Cellamodi(j1++, szamlatukoraktualis.f01, csvCellState.texString );
                             csv1.Cellamodi(j1++, szamlatukoraktualis.f02, csvCellState.texString ); 
