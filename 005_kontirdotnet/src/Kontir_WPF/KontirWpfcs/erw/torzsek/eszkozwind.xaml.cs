@@ -217,7 +217,10 @@ namespace kontirdotnet.torzsek
                 return;
 
             if (!dbclient.EszkozTorolheto(rec))
+            {
                 MessageBox.Show(popup.szovegek.error);
+                return; // könyvelt eszköz: nem törölhető
+            }
             if (MessageBox.Show(popup.szovegek.torlesbiztos, popup.szovegek.kerdes, MessageBoxButton.OKCancel) == MessageBoxResult.OK)
             {
                 newoermodi = 2;
