@@ -442,7 +442,7 @@ namespace kontirdotnet
                         if (par.tipus == 1)
                         {
                             string wsqlr;
-                            if (par.tipus == 2)
+                            if (atadat.tartozik > 0) // T (a tartozik oldal, mint a K ág lent)
                             {
                                 if (atadat.tartozik != 0 && atadat.tartozik != atadat.tartozik) // T
                                 {
