@@ -85,7 +85,7 @@ namespace kontirdotnet
                     _wkdc.SaveChanges();
                     _wkdc.kexfej.Attach(kj);
 
-                    kj.kexfejkod = "EXCELLISTA#" + kj.kexfejid.ToString();
+                    kj.kexfejkod = "exc" + kj.kexfejid.ToString(); // a saját folyamat kódja, ahogy az excellista lap olvassa
 
                     foreach (var ks in from kx in _wkdc.kexsor where kx.kexfejid == akt.kexfejid select kx)
                     {
@@ -145,7 +145,7 @@ namespace kontirdotnet
                     _wkdc.kexfej.Add(nadat);
                     _wkdc.SaveChanges();
                     _wkdc.kexfej.Attach(nadat);
-                    nadat.kexfejkod = "EXCELLISTA#" + nadat.kexfejid.ToString();
+                    nadat.kexfejkod = "exc" + nadat.kexfejid.ToString(); // a saját folyamat kódja, ahogy az excellista lap olvassa
                     _wkdc.SaveChanges();
                     return true;
                 }
