@@ -51,6 +51,8 @@ namespace kontirdotnet.Tests
                 { "T009 szállítói analitika", p.afaanalListaSzallanalalsqlosszeallit(par) },
                 { "T0101 nyilvántartási napló", p.EszknylmasterListasqlosszeallit(par) },
                 { "T0101 mozgások", p.EszknyldetailListasqlosszeallit(par) },
+                { "T0101 mozgások (terven felüli)", p.Eszknyldetail2Listasqlosszeallit(par) },
+                { "T0102 megszűnési napló", p.EszkozmegszuntListasqlosszeallit(par) },
                 { "T0103 leltár napló", p.EszkozleltariListasqlosszeallit(par) },
                 { "T0104 selejtezési napló", p.EszkozselejtListasqlosszeallit(par) },
                 { "T011 napló", p.NaploListasqlosszeallit(par) },
