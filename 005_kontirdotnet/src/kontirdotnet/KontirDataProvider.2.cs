@@ -179,7 +179,8 @@ namespace kontirdotnet
                 {
                     System.Xml.Linq.XElement p = System.Xml.Linq.XElement.Load(file);
 
-                    if (p.Attribute("title") != null)
+                    // a sablon típusa (tipus) szerint, mint a GetAllSablon(string): a levélsablonok (egyenlegközlő, felszólítás) nem időszaknyitók
+                    if (p.Attribute("title") != null && (p.Attribute("tipus") == null || p.Attribute("tipus").Value == tipus.ToString()))
                     {
                         retval.Add(new sablon() { displnev = p.Attribute("title").Value, filenev = file });
                     }
