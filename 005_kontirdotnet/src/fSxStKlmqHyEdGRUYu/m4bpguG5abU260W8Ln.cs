@@ -145,6 +145,8 @@ namespace fSxStKlmqHyEdGRUYu
             { 134454, "ellsz" }, // from use
             { 136452, "SELECT:" },
             { 136478, ":" },
+            { 136644, "STARTPENZTARSZAMLA" }, // twin: EgySorCheck (kontirdatamindenegyebhez.cs) asks the cash book's (1) s27 so; the load file (Betoltom) as well
+            { 136740, "BANKSZAMLA" }, // twin: EgySorCheck asks the bank book's (2) s27 so
             { 137526, "osszes" }, // from use
             { 145736, "fokonyviszamtol" }, // from use
             { 148200, "kt_forditotttermekbeszerzes_gyujto_kodok_" }, // altparafagyujto writes control name + "_" + year; 41 letters by the spacing

@@ -190,6 +190,9 @@ namespace kontirdotnet
             {
                 case "": // deviza pénztár vagy bank
                 case "<>":
+                case "P": // a forintosítás (programkod 500) vizsgálata: a bizonylat deviza pénzeszköze (BizonylatTorles, kontirdataprovider.3)
+                case "#ALLCA#":
+                case "w": // a nyitás deviza pénztára/bankja (NyitFifo)
                     result = strproc.SzamMeglel(devpenztar + "," + devbank, fszam ?? "");
                     break;
                 case "devizapenztar":
@@ -275,12 +278,14 @@ namespace kontirdotnet
                     break;
                 case "vevo":
                 case "VEVOKODOK":
+                case "8": // a 65M lista: vevő könyv (3) vevői sora (ValtozoKiertekelesehezseged)
                 case "VEVO":
                 case "V":
                     result = strproc.SzamMeglel(vevo, fszam??"");
                     break;
                 case "szallito":
                 case "SZALLITOKODOK":
+                case "815": // a 65M lista: szállító könyv (4) szállítói sora
                 case "SZÁLLÍTÓ":
                 case "S":
                     result = strproc.SzamMeglel(szallito, fszam??"");

@@ -17,8 +17,9 @@ namespace kontirdotnet
         public string fvan { get; set; } = default;
         public int fc { get; set; } = default;
         public string bizonylat_egyedi_azonosito { get; set; } = default;
-        // 002 Fioklista: a Penztarvagybank_e kérdése (mirevagykivancsi) a sor számlájára; a klón nem tölti (mező: az SqlQuery nem vár rá oszlopot)
-        public string penztaradat;
+        // 002 Fioklista: a Penztarvagybank_e kérdése (mirevagykivancsi) a sor számlájára; a klón nem tölti (mező: az SqlQuery nem vár rá oszlopot):
+        // a bank könyv (2) devizás oszlopaihoz a deviza bank kérdése
+        public string penztaradat = "devizabank";
         public void Alapraallit()
         {
         }
