@@ -294,7 +294,8 @@ namespace TextBox
                     }
                     break;
                 default:
-                    e.Handled = !(_ertekkeszlet.Contains(e.Key.ToString()));
+                    // a billentyű karaktere (D1, NumPad1: "1", OemComma: ","), nem a neve: a megengedett karakterek közt azt keresi
+                    e.Handled = !(_ertekkeszlet.Contains(e.Key >= Key.D0 && e.Key <= Key.D9 ? (e.Key - Key.D0).ToString() : e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9 ? (e.Key - Key.NumPad0).ToString() : e.Key == Key.OemComma ? "," : e.Key == Key.OemPeriod || e.Key == Key.Decimal ? "." : e.Key.ToString()));
                     break;
             }
 
