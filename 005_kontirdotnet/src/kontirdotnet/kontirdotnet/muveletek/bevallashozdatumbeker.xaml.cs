@@ -47,7 +47,7 @@ namespace kontirdotnet.muveletek
             nyomtnev.Text = nynev;
             String s = strproc.Teljesutvonal(par.Munkaallomas_Paramread("bevallutvonal", System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + "\\avm\\"));
             String cegadat = dbclient.GetCegadatok();
-            fnev.Text = s + strproc.MakeValidFileName(nynev + "/" + strproc.FindStringParam(cegadat, "adoazon", "") + "/" + (datumtol.SelectedDate??DateTime.Today).Month.ToString().strzero(2)) + ".xml";
+            fnev.Text = s + strproc.MakeValidFileName(nynev + "/" + strproc.FindStringParam(cegadat, "adoszam", "") + "/" + (datumtol.SelectedDate??DateTime.Today).Month.ToString().strzero(2)) + ".xml";
         }
 
         private void Window_Closed(object sender, EventArgs e)
