@@ -101,7 +101,7 @@ namespace kontirdotnet
                 
                 
                 
-                if (((new int[] { 1 }).Contains(kadat.konyvtip.Value) && strproc.FindBooleanParam(aktid.hpparam, "PENZTARIRATTERVEZOKONTO", false) && String.IsNullOrEmpty(kadat.pbiz)))
+                if (((new int[] { 1 }).Contains(kadat.konyvtip.Value) && strproc.FindBooleanParam(aktid.hpparam, "kt_pbszamkell", false) && String.IsNullOrEmpty(kadat.pbiz)))
                 {
                     ujenged = false;
                     err += "A váróbanevezett pénztárbizonylatoknál valamelyik VB sorszám kötelező!!" + Environment.NewLine;
