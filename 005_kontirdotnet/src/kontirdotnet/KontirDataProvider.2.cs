@@ -179,8 +179,8 @@ namespace kontirdotnet
                 {
                     System.Xml.Linq.XElement p = System.Xml.Linq.XElement.Load(file);
 
-                    // a sablon tipus attribútuma szerint, ahogy a GetAllSablon(string) iker: az időszak sablonjai közé nem kerülnek a levélsablonok (template/*.ktm)
-                    if (p.Attribute("title") != null && p.Attribute("tipus") != null && p.Attribute("tipus").Value == tipus.ToString())
+                    // a sablon típusa (tipus) szerint, mint a GetAllSablon(string): a levélsablonok (egyenlegközlő, felszólítás) nem időszaknyitók
+                    if (p.Attribute("title") != null && (p.Attribute("tipus") == null || p.Attribute("tipus").Value == tipus.ToString()))
                     {
                         retval.Add(new sablon() { displnev = p.Attribute("title").Value, filenev = file });
                     }
