@@ -110,10 +110,10 @@ namespace kontirdotnet.konyveles
                     ef.agytext = string.Empty;
                     ef.agy.IsEnabled = false;
                 }
-                ef.bevafatext = strproc.FindStringParam(Hpparam, "kt_eufa", "");
-                ef.kiadafatext = strproc.FindStringParam(Hpparam, "kt_eula", "");
-                ef.techfsztext = strproc.FindStringParam(Hpparam, "kt_eutf", "");
-                ef.afatipid = strproc.FindIntegerParam(Hpparam, "kt_euak", 0);
+                ef.bevafatext = strproc.FindStringParam(Hpparam, "kt_fafa", "");
+                ef.kiadafatext = strproc.FindStringParam(Hpparam, "kt_fala", "");
+                ef.techfsztext = strproc.FindStringParam(Hpparam, "kt_fatf", "");
+                ef.afatipid = strproc.FindIntegerParam(Hpparam, "kt_faak", 0);
 
                 ef.afadat = badat.teljesites_datuma ?? DateTime.Today;
                 ef.ShowDialog();
