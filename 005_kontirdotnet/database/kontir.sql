@@ -169,6 +169,11 @@ CREATE TABLE dbo.bank (
     CONSTRAINT PK_bank PRIMARY KEY (bankid)
 );
 GO
+-- bank 1 is the MNB: the rates page (arfolyamok) shows its rate download for bankid 1, which writes the rates under bankid 1,
+-- and a booking row takes the period's KT_DEFBANKID (1) as its bank, which EgySorCheck looks up; used, so the page does not delete it.
+IF NOT EXISTS (SELECT 1 FROM dbo.bank)
+    INSERT INTO dbo.bank (rnev, banknev, hasznalt) VALUES (N'MNB', N'Magyar Nemzeti Bank', 1);
+GO
 IF OBJECT_ID(N'dbo.bizonylat', N'U') IS NULL
 CREATE TABLE dbo.bizonylat (
     bizonylatid int IDENTITY(1, 1) NOT NULL,
