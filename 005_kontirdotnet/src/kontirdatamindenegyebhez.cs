@@ -121,7 +121,8 @@ namespace kontirdotnet
                     ujenged = false;
                     err += "Nem adtál meg vevő áfa kódot!!" + Environment.NewLine;
                 }
-                if (((new int[] { 1 }).Contains(kadat.konyvtip.Value)) && strproc.Penztarvagybank_e(kadat.s27, "STARTPENZTARSZAMLA", idoszak_id))
+                // a végleges sorokhoz mért sorrend csak a még nem végleges sorra áll (a végleges sor, Archív módosítás, hibakeresés, maga is köztük van)
+                if (((new int[] { 1 }).Contains(kadat.konyvtip.Value)) && kadat.vegleges != 1 && strproc.Penztarvagybank_e(kadat.s27, "STARTPENZTARSZAMLA", idoszak_id))
                 {
                     DateTime maxsegedidoCS = Convert.ToDateTime(ctx.kontirsav.Where(x => ((x.idoszak_azonosito == kadat.idoszak_azonosito) && (x.s27 == kadat.s27) && (x.programkod != 500))).Select(x => x.s05).Max());
                     if (maxsegedidoCS >= kadat.s05)
@@ -130,7 +131,7 @@ namespace kontirdotnet
                         err += "A bizonylat dátuma korábbi mint a legutóbbi!!" + Environment.NewLine;
                     }
                 }
-                if (((new int[] { 2 }).Contains(kadat.konyvtip.Value)) && strproc.Penztarvagybank_e(kadat.s27, "BANKSZAMLA", idoszak_id))
+                if (((new int[] { 2 }).Contains(kadat.konyvtip.Value)) && kadat.vegleges != 1 && strproc.Penztarvagybank_e(kadat.s27, "BANKSZAMLA", idoszak_id))
                 {
                     DateTime maxsegedidoB = Convert.ToDateTime(ctx.kontirsav.Where(x => ((x.idoszak_azonosito == kadat.idoszak_azonosito) && (x.s27 == kadat.s27) && (x.programkod != 500))).Select(x => x.s05).Max());
                     if (maxsegedidoB >= kadat.s05)

@@ -23,6 +23,7 @@ namespace kontirdotnet.konyveles
                 adat.valos = ureskontirsav.valos;
                 adat.programkod = ureskontirsav.programkod;
                 adat.sorazonosito = ureskontirsav.sorazonosito;
+                adat.vegleges = ureskontirsav.vegleges; // az Archívban módosított végleges sor végleges marad
                 adat.rogzdat = DateTime.Now;
             }
             else
