@@ -75,6 +75,7 @@ namespace kontirdotnet
                     {
                         dc.SaveChanges();
                         Bizonylattorol(dc,hz104);
+                        dc.SaveChanges(); // a sorok nélkül maradt bizonylat törlése (a Bizonylattorol csak kijelöli)
                         transaction.Commit();
                     }
                     else
@@ -199,20 +200,34 @@ namespace kontirdotnet
             return Adat;
         }
 
+        // a hivatkozás választó (HivTextBox) listája: a partner nyitott számlái a vevő/szállító főkönyvi számán (fsz), hivatkozásonként (s40):
+        // a vevő, szállító, nyitó könyv (3, 4, 7) sorai, kevesebb a többi könyv ugyanarra a hivatkozásra rögzített sorai; végleges és rögzítés alatti sorok (kontir.sql)
         public List<HivDisplay> GetAllHivbizonylat(int partnerid, string fsz, bool vevok, bool valos)
         {
-            const string strsql = @"SELECT k.kulcs, k.bizonylatszam, k.partner, k.s40, k.ki_nev, k.program_bizszam, 
-k.valoses, k.mozgasnev, k.sorazonosito,isnull((select sum(isnull(k1.s34,0)) from  kontirsav k1 inner join bizonylat b on b.kulcs = k1.bizonylatid where k1.sorazonosito = k.kulcs and (b.torolt is null or b.torolt = 0)),0)
-as achizkifiz, k.keses, k.torzsbelikod, k.torzsbelinev,k.doksorsz,(select konyvtip from bizonylat where kulcs = k.bizonylatid) as konyvtip, (select Cim from Partner where Kulcs = k.partner) as partnercim 
-from kontirsav k where k.s40 is not null and k.s40 > '2000-01-01' and k.partner = @p0 
-and (k.valoses = @p1 or k.valoses is null) and k.vevok = @p2 and k.konyvtip = 4 
-and k.programkod <> 0 and k.programkod <> 3 and k.torolt = 0 and (k.osszeg - k.nyomtatottsor) <> 0 
-and ((ki_nev is null) or (ki_nev <> 5 and ki_nev < 7) or (ki_nev = 5 and s34 <> 0)) 
-and (k.bizonylatszam like '%' + @p3 + '%' or k.program_bizszam like '%' + @p3 + '%' or k.doksorsz like '%' + @p3 + '%' or k.torzsbelikod like '%' + @p3 + '%'  or k.partner like '%' + @p3 + '%' or k.mozgasnev like '%' + @p3 + '%' or k.ki_nev like '%' + @p3 + '%') order by k.s40";
-            var qhiv =
-                wkdc.Database.SqlQuery<HivDisplay>(strsql, 
-                    new SqlParameter("@p0", partnerid), new SqlParameter("@p1", Convert.ToInt16(valos)), new SqlParameter("@p2", (vevok?1:-1)), new SqlParameter("@p3", fsz));
-            return qhiv.ToList();
+            short v = (short)(valos ? 1 : 0);
+            using (kontirdataEntities ctx = new kontirdataEntities(ConnString))
+            {
+                var sorok = ctx.kontirsav.Where(k => k.partnerid == partnerid && (k.s25 == fsz || k.s27 == fsz) && k.s40 != null && k.s40 != "" && (k.valos == null || k.valos == v))
+                    .Select(k => new { k.konyvtip, k.s40, k.s05, k.devrovnev, k.s60, k.devertek }).ToList()
+                    .Concat(ctx.kontirsavr.Where(k => k.partnerid == partnerid && (k.s25 == fsz || k.s27 == fsz) && k.s40 != null && k.s40 != "" && (k.valos == null || k.valos == v))
+                    .Select(k => new { k.konyvtip, k.s40, k.s05, k.devrovnev, k.s60, k.devertek }).ToList());
+                return sorok.GroupBy(k => k.s40.Trim().ToUpper())
+                    .Where(g => g.Any(k => k.konyvtip == 3 || k.konyvtip == 4 || k.konyvtip == 7))
+                    .Select(g =>
+                    {
+                        var szla = g.Where(k => k.konyvtip == 3 || k.konyvtip == 4 || k.konyvtip == 7).ToList();
+                        var fiz = g.Where(k => !(k.konyvtip == 3 || k.konyvtip == 4 || k.konyvtip == 7)).ToList();
+                        return new HivDisplay
+                        {
+                            bsz = szla[0].s40.Trim(),
+                            dat = szla.Min(k => k.s05) ?? DateTime.Today,
+                            devrovnev = szla[0].devrovnev,
+                            br = szla.Sum(k => k.s60 ?? 0) - fiz.Sum(k => k.s60 ?? 0),
+                            dbr = szla.Sum(k => k.devertek ?? 0) - fiz.Sum(k => k.devertek ?? 0)
+                        };
+                    })
+                    .Where(h => h.br != 0 || h.dbr != 0).OrderBy(h => h.dat).ThenBy(h => h.bsz).ToList();
+            }
         }
 
         public List<HivDisplay> GetAllHivbizonylatS40hez(int partnerid, string fsz, bool vevok, bool valos)
