@@ -147,7 +147,8 @@ namespace kontirdotnet
         public void PBEgyenlegszamol(PBEgyenleg egyi, int iid, string fsz)
         {
             // a pénztár, bank főkönyvi számla véglegesített sorai: T befizetés, jóváírás, K kifizetés, terhelés (s20); devizás számlán a devizaérték
-            bool huf = egyi.Dev == "HUF";
+            // (a forint pénztárnak, banknak nincs dev_raszam_ beállítása: üres Dev is forint)
+            bool huf = string.IsNullOrEmpty(egyi.Dev) || egyi.Dev == "HUF";
             var sorok = wkdc.kontirsav.Where(k => k.idoszak_azonosito == iid && (k.s25 == fsz || k.s27 == fsz))
                 .Select(k => new { k.s20, ertek = huf ? (decimal?)k.s60 : (decimal?)k.devertek }).ToList();
             egyi.T = sorok.Where(k => k.s20 == "T").Sum(k => k.ertek ?? 0);
@@ -156,7 +157,7 @@ namespace kontirdotnet
         public void PBEgyenlegszamol_rogzitobol(PBEgyenleg egyi, int iid, string fsz)
         {
             // hozzá a felhasználó rögzítés alatti (kontirsavr) sorai
-            bool huf = egyi.Dev == "HUF";
+            bool huf = string.IsNullOrEmpty(egyi.Dev) || egyi.Dev == "HUF";
             int user = prgvar.Aktuseradat.kruserid;
             var sorok = wkdc.kontirsavr.Where(k => k.idoszak_azonosito == iid && k.kruserid == user && (k.s25 == fsz || k.s27 == fsz))
                 .Select(k => new { k.s20, ertek = huf ? (decimal?)k.s60 : (decimal?)k.devertek }).ToList();
