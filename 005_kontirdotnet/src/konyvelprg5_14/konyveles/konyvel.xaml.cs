@@ -43,6 +43,7 @@ namespace kontirdotnet.konyveles
             btnfinis.Visibility = prgvar.BooleanToVisibility(!Tools);
             dpbprint.Visibility = prgvar.BooleanToVisibility(!Tools);
             btndeltools.Visibility = prgvar.BooleanToVisibility(Tools);
+            dpbdel.Visibility = prgvar.BooleanToVisibility(!Tools); // a Törlés menü a rögzítés alatti (kontirsavr) sorokat törli; az Archív végleges sorait a btndeltools
             btndelnaplo.Visibility = prgvar.BooleanToVisibility(Tools);
             btnhibakereses.Visibility = prgvar.BooleanToVisibility(Tools);
             btnkivezetés.Visibility = prgvar.BooleanToVisibility(strproc.Eleme_e((int)konyvtip, 6) && fiok < 6 && !Tools);
