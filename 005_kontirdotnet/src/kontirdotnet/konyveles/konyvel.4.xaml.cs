@@ -283,7 +283,7 @@ namespace kontirdotnet.konyveles
 			{
 				var x = (cbpenztarak.ItemsSource as List<szamlatukor>).Find(delegate (szamlatukor sz)
 				{
-					return sz.f01 == akt.s25;
+					return sz.f01 == akt.s27 || sz.f01 == akt.s25; // a pénztár sor pénztár főkönyvi száma az s27 (KontirsaveControlbol)
 				});
 				if (x != null) cbpenztarak.SelectedItem = x;
 			}
