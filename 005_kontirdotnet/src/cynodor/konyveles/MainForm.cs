@@ -352,6 +352,7 @@ private void KontirsaveControlba(kontirsavdisplay adat, bizonylatdisplay badat)
    switch (adat.hivjell)
    {
     case "MECS-Hiv.lezárás":
+    case "BE": // a KontirsaveControlbol 0. választása (iAGT7PZUW(128036))
      vegyhivjell.combo.SelectedIndex = 0;
      break;
     case "Napi lista":
