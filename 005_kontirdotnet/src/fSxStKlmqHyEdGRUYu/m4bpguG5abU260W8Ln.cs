@@ -57,11 +57,11 @@ namespace fSxStKlmqHyEdGRUYu
             { 52994, "a_" }, // from use
             { 53008, "b_" }, // from use
             { 53024, "c_" }, // from use
-            { 55124, "EVTOL" }, // from use
-            { 55138, "EVIG" }, // from use
+            { 55124, "EVTOL" }, // formula name, year from: length from the spacing (README)
+            { 55138, "EVIG" }, // formula name, year to: length from the spacing (README)
             { 55150, "HTO" }, // formula name, month from: length from the spacing (README)
             { 55160, "HI" }, // formula name, month to: length from the spacing (README)
-            { 55168, "EHA" }, // from use
+            { 55168, "EHA" }, // formula name, the Eha value: length from the spacing (README)
             { 55178, "A számlaszám nem szöveges" }, // from use
             { 55232, "A kezdő év nem egész szám!" }, // from use
             { 55290, "Hibás évtől érték!" }, // from use
