@@ -204,12 +204,12 @@ namespace kontirdotnet
                     ujenged = false;
                     err += "nem volt partneradat beállítva un nem ÁFA mozgás sorhoz!!!" + Environment.NewLine;
                 }
-                if (((new int[] { 1 }).Contains(kadat.konyvtip.Value)) && strproc.Penztarvagybank_e(kadat.s27, "STARTPENZTARSZAMLA", idoszak_id) && kadat.s20 == "EUR" && kadat.programkod != 501  &&   kadat.arfolyam == 0)
+                if (((new int[] { 1 }).Contains(kadat.konyvtip.Value)) && strproc.Penztarvagybank_e(kadat.s27, "STARTPENZTARSZAMLA", idoszak_id) && kadat.devrovnev == "EUR" && kadat.programkod != 501  &&   kadat.arfolyam == 0)
                 {
                     ujenged = false;
                     err += "Az árfolyamérték null!" + Environment.NewLine;
                 }
-                if (((new int[] { 2 }).Contains(kadat.konyvtip.Value)) && strproc.Penztarvagybank_e(kadat.s27, "BANKSZAMLA", idoszak_id) && kadat.s20 == "EUR" && kadat.arfolyam == 0)
+                if (((new int[] { 2 }).Contains(kadat.konyvtip.Value)) && strproc.Penztarvagybank_e(kadat.s27, "BANKSZAMLA", idoszak_id) && kadat.devrovnev == "EUR" && kadat.arfolyam == 0)
                 {
                     ujenged = false;
                     err += "Az árfolyamérték null!" + Environment.NewLine;
@@ -253,22 +253,22 @@ namespace kontirdotnet
                     ujenged = false;
                     err += "Az ÁFA számlaszám nem szerepel az áfakulcs táblázatban!!" + Environment.NewLine;
                 }
-                if ((new int[] { 3, 7 }).Contains(kadat.konyvtip.Value) && strproc.Vevovagyszallito_e(kadat.s25, "SZALLITOKODOK", idoszak_id) && kadat.s20 == "HUF" && (!String.IsNullOrEmpty(kadat.s30)))
+                if ((new int[] { 3, 7 }).Contains(kadat.konyvtip.Value) && strproc.Vevovagyszallito_e(kadat.s25, "SZALLITOKODOK", idoszak_id) && kadat.devrovnev == "HUF" && (!String.IsNullOrEmpty(kadat.s30)))
                 {
                     ujenged = false;
                     err += "HUF esetén a kimenő számla fordított áfa nem lehet!!" + Environment.NewLine;
                 }
-                if ((new int[] { 3, 7 }).Contains(kadat.konyvtip.Value) && strproc.Vevovagyszallito_e(kadat.s27, "SZALLITOKODOK", idoszak_id) && kadat.s20 == "EUR" && (!String.IsNullOrEmpty(kadat.s30)))
+                if ((new int[] { 3, 7 }).Contains(kadat.konyvtip.Value) && strproc.Vevovagyszallito_e(kadat.s27, "SZALLITOKODOK", idoszak_id) && kadat.devrovnev == "EUR" && (!String.IsNullOrEmpty(kadat.s30)))
                 {
                     ujenged = false;
                     err += "HUF esetén a szállító főkönyvi száma nem lehet szerepeltetve!!" + Environment.NewLine;
                 }
-                if ((new int[] { 4, 7 }).Contains(kadat.konyvtip.Value) && strproc.Vevovagyszallito_e(kadat.s25, "VEVOKODOK", idoszak_id) && kadat.s20 == "HUF" && (!String.IsNullOrEmpty(kadat.s30)))
+                if ((new int[] { 4, 7 }).Contains(kadat.konyvtip.Value) && strproc.Vevovagyszallito_e(kadat.s25, "VEVOKODOK", idoszak_id) && kadat.devrovnev == "HUF" && (!String.IsNullOrEmpty(kadat.s30)))
                 {
                     ujenged = false;
                     err += "HUF esetén a vevő főkönyvi száma nem lehet szerepeltetve!!" + Environment.NewLine;
                 }
-                if ((new int[] { 4, 7 }).Contains(kadat.konyvtip.Value) && strproc.Vevovagyszallito_e(kadat.s27, "VEVOKODOK", idoszak_id) && kadat.s20 == "EUR" && (!String.IsNullOrEmpty(kadat.s30)))
+                if ((new int[] { 4, 7 }).Contains(kadat.konyvtip.Value) && strproc.Vevovagyszallito_e(kadat.s27, "VEVOKODOK", idoszak_id) && kadat.devrovnev == "EUR" && (!String.IsNullOrEmpty(kadat.s30)))
                 {
                     ujenged = false;
                     err += "HUF esetén a vevő főkönyvi száma nem lehet szerepeltetve!!" + Environment.NewLine;

@@ -283,6 +283,7 @@ namespace kontirdotnet
                     itemx.sorszam = a.sorszam;
                     itemx.s05 = a.bizonylat_datuma;
                     itemx.s35 = a.bizonylat_szama;
+                    itemx.s40 = a.bizonylat_szama;
                     itemx.partnerid = a.partnerid.GetValueOrDefault();
                     if (!String.IsNullOrEmpty(itemx.s30)) itemx.afadat = a.teljesites_datuma; // √ÅFA-teljes√≠t√©s
                     itemx.s85 = a.esedekesseg_kelte; // esed√©kess√©g
@@ -295,7 +296,7 @@ namespace kontirdotnet
                     itemx.s35 = a.bizonylat_szama;
                     itemx.partnerid = a.partnerid.GetValueOrDefault();
                     if (!String.IsNullOrEmpty(itemx.s30)) itemx.afadat = a.teljesites_datuma; // √ÅFA-TELJ√çT√âS
-                    if (itemx.hivjell=="129") itemx.s85 = a.esedekesseg_kelte; // esed√©kess√©g
+                    if (itemx.hivjell=="BE") itemx.s85 = a.esedekesseg_kelte; // esed√©kess√©g
                 }
                 if (itemx.konyvtip == 6)
                 {
@@ -345,7 +346,7 @@ namespace kontirdotnet
                     itemx.s35 = a.bizonylat_szama;
                     itemx.partnerid = a.partnerid.GetValueOrDefault();
                     if (!String.IsNullOrEmpty(itemx.s30)) itemx.afadat = a.teljesites_datuma; // √ÅFA-TELJ√çT√âS
-                    if (itemx.hivjell == "129") itemx.s85 = a.esedekesseg_kelte; // esed√©kess√©g
+                    if (itemx.hivjell == "BE") itemx.s85 = a.esedekesseg_kelte; // esed√©kess√©g
                 }
                 if (itemx.konyvtip == 6)
                 {
