@@ -37,7 +37,7 @@ namespace kontirdotnet.nyitowindows
 
         void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            textBoxdir.Text = mp.Munkaallomas_Paramread("kontir_backup_path") + deffile + ".bak";
+            textBoxdir.Text = mp.Munkaallomas_Paramread("kontir_backup_path", mp.Munkaallomas_Paramread("SAVEMAPPA") + @"\") + deffile + ".bak";
             ServerConnection sc = new ServerConnection(prgvar.Cegnyitasbolcegadat.Sqlserver);
             sc.LoginSecure = true;
             if (prgvar.Cegnyitasbolcegadat.IntegratedSecurity == false)
@@ -469,9 +469,9 @@ namespace kontirdotnet.nyitowindows
                 stsql += @" set @MagyarSzotar = @MagyarSzotar + 'TimeZone,' + 'Időzóna' + ';';" + System.Environment.NewLine;
                 stsql += @" set @MagyarSzotar = @MagyarSzotar + 'Type,' + 'Típus' + ';';" + System.Environment.NewLine;
                 stsql += @" set @MagyarSzotar = @MagyarSzotar + 'UserName,' + 'Felhasználónév' + ';';" + System.Environment.NewLine;
-                // the fields of a backup header as SQL Server records them (msdb.dbo.backupset), with the Hungarian names of @MagyarSzotar (Kod,Atnevezes;...)
-                stsql += @" with Honnan(Kod, Atnevezes) as (select left(t.v, charindex(',', t.v + ',') - 1), substring(t.v, charindex(',', t.v + ',') + 1, 200) FROM (select cast('<M>' + replace(IIF(@MagyarSzotar = '', '!', @MagyarSzotar), ';', '</M><M>') + '</M>' as xml) as SV) as x CROSS APPLY x.SV.nodes('/M') AS split(a) CROSS APPLY (select split.a.value('.', 'NVARCHAR(200)') as v) as t WHERE t.v != '')";
-                stsql += @" Select c.column_id as 'Pozíció', isnull(h.Atnevezes, '') as 'Adatmező', ';' + c.name + ';' as Ker from msdb.sys.columns c outer apply (select top 1 Atnevezes from Honnan where Kod = replace(c.name, '_', '') collate database_default) h where c.object_id = object_id('msdb.dbo.backupset') ORDER BY c.column_id" + System.Environment.NewLine;
+                // the fields of a backup header (the columns of RESTORE HEADERONLY that buttondirr_Click shows) as @MagyarSzotar names them (Kod,Atnevezes;...), each once in the dictionary's order
+                stsql += @" with Honnan(Pozicio, Kod, Atnevezes) as (select row_number() over (order by (select null)), left(t.v, charindex(',', t.v) - 1), substring(t.v, charindex(',', t.v) + 1, 200) FROM (select cast('<M>' + replace(IIF(@MagyarSzotar = '', '!', @MagyarSzotar), ';', '</M><M>') + '</M>' as xml) as SV) as x CROSS APPLY x.SV.nodes('/M') AS split(a) CROSS APPLY (select split.a.value('.', 'NVARCHAR(200)') as v) as t WHERE charindex(',', t.v) > 0)";
+                stsql += @" Select row_number() over (order by min(Pozicio)) as 'Pozíció', min(Atnevezes) as 'Adatmező', ';' + Kod + ';' as Ker from Honnan group by Kod ORDER BY 1" + System.Environment.NewLine;
                 DataTable dt = new DataTable();
                 using (System.Data.SqlClient.SqlDataAdapter da = new System.Data.SqlClient.SqlDataAdapter(stsql, prgvar.ConnectionString))
                     da.Fill(dt);
