@@ -55,19 +55,21 @@ namespace kontirdotnet.Tests
             Assert.False(new banklibcommon().statocamsber(Fajl("rossz.stat", cp852, ":60F:C240101HUF1000,00", ":61:C/A/B/240105/otszaz")));
 
             // Oberbank: a :61: C jelölése jóváírás, D terhelés; a tételek fordított sorrendben; hibás dátumú tétel értéknapja a mai nap; egyenleget a konverter nem visz át
+            // funds code (R) nélküli tétel: az összeg első számjegye megmarad
             c = new banklibcommon();
             Assert.True(c.statocamober(Fajl("ober.sta", Encoding.ASCII,
-                ":20:STARTUMS", ":25:10918001/00000012345678", ":28C:00012/001", ":60F:C240101HUF1000,00",
+                ":20:STARTUMS", ":25:10918001/00000012345678", ":28C:00012/001", ":60F:C240101HUF1000,00", ":61:2401040104C300,00NTRF", ":86:Befizetes",
                 ":61:2401050105CR500,00NTRFNONREF", ":86:Jovairas", "/ORDP/ACME KFT", "/BENM/11773016-11111111", "/EREF/SZLA-12",
                 ":61:2401060106DR200,50NTRFNONREF", ":86:Terheles", "/ORDP/BETA BT",
                 ":61:2413991399DR1,00NTRF", ":86:rossz datum",
                 ":62F:C240131HUF1298,50")));
             s = c.cam.BkToCstmrStmt.Stmt.Single();
-            Assert.Equal(new object[] { "10918001/00000012345678", "00012/001", "HUF", 500m, 201.5m },
+            Assert.Equal(new object[] { "10918001/00000012345678", "00012/001", "HUF", 800m, 201.5m },
                 new object[] { s.Acct.Id.Item, s.Id, s.Acct.Ccy, s.TxsSummry.TtlCdtNtries.Sum, s.TxsSummry.TtlDbtNtries.Sum });
             Assert.Equal(new object[] { 1m, CreditDebitCode.DBIT, DateTime.Today }, Tetel(s.Ntry[0]).Take(3).ToArray());
             Assert.Equal(new object[] { 200.5m, CreditDebitCode.DBIT, new DateTime(2024, 1, 6), "BETA BT" }, Tetel(s.Ntry[1]).Take(4).ToArray());
             Assert.Equal(new object[] { 500m, CreditDebitCode.CRDT, new DateTime(2024, 1, 5), "ACME KFT", "11773016-11111111", "SZLA-12" }, Tetel(s.Ntry[2]));
+            Assert.Equal(new object[] { 300m, CreditDebitCode.CRDT, new DateTime(2024, 1, 4) }, Tetel(s.Ntry[3]).Take(3).ToArray());
         }
     }
 }

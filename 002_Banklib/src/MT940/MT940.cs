@@ -155,7 +155,7 @@ namespace kontirdotnetplugin.mt940.Obmeto
         {
             var cVal = CultureInfo.GetCultureInfoByIetfLanguageTag("hu-HU");
 
-            Match m = Regex.Match(input, @"(\d{6})(\d{4})?(R?[DC])(.?)(\d+,\d+)([^\/]*)(.+)?");
+            Match m = Regex.Match(input, @"(\d{6})(\d{4})?(R?[DC])(\D?)(\d+,\d+)([^\/]*)(.+)?");
             c.credit_debit = m.Groups[3].Value;
 
             var datum = m.Groups[1].Value;

@@ -58,7 +58,7 @@ namespace banklib {
 					Item.Acct = new CashAccount20();
 					Item.Acct.Id = new AccountIdentification4Choice();
 					Item.Acct.Id.Item = csv.ReadCell("G2");
-					Item.Acct.Ccy = csv.ReadCell("A5");
+					Item.Acct.Ccy = csv.ReadCell(2, 8);
 					List<CashBalance3> Cblist = new List<CashBalance3>();
 					// Initial balance
 					CashBalance3 CashBalance = new CashBalance3();
@@ -67,7 +67,7 @@ namespace banklib {
 					CashBalance.Tp.CdOrPrtry.Item = BalanceType12Code.XPCD;
 					CashBalance.Tp.CdOrPrtry.Item = BalanceType12Code.OPBD;
 					CashBalance.Amt = new ActiveOrHistoricCurrencyAndAmount();
-					CashBalance.Amt.Ccy = csv.ReadCell("A5");
+					CashBalance.Amt.Ccy = csv.ReadCell(2, 8);
 					CashBalance.Amt.Value = 0;
 					CashBalance.Dt = new DateAndDateTimeChoice();
 					CashBalance.Dt.Item = mint;
@@ -80,7 +80,7 @@ namespace banklib {
 					CashBalance.Tp.CdOrPrtry.Item = BalanceType12Code.XPCD;
 					CashBalance.Tp.CdOrPrtry.Item = BalanceType12Code.CLBD;
 					CashBalance.Amt = new ActiveOrHistoricCurrencyAndAmount();
-					CashBalance.Amt.Ccy = csv.ReadCell("A5");
+					CashBalance.Amt.Ccy = csv.ReadCell(2, 8);
 					CashBalance.Amt.Value = 0;
 					CashBalance.Dt = new DateAndDateTimeChoice();
 					CashBalance.Dt.Item = mind;
@@ -207,7 +207,7 @@ namespace banklib {
 					Item.Acct = new CashAccount20();
 					Item.Acct.Id = new AccountIdentification4Choice();
 					Item.Acct.Id.Item = csv.ReadCell("E2");
-					Item.Acct.Ccy = csv.ReadCell("B11");
+					Item.Acct.Ccy = csv.ReadCell(2, 4);
 					List<CashBalance3> Cblist = new List<CashBalance3>();
 					// Initial balance
 					CashBalance3 CashBalance = new CashBalance3();
@@ -216,7 +216,7 @@ namespace banklib {
 					CashBalance.Tp.CdOrPrtry.Item = BalanceType12Code.XPCD;
 					CashBalance.Tp.CdOrPrtry.Item = BalanceType12Code.OPBD;
 					CashBalance.Amt = new ActiveOrHistoricCurrencyAndAmount();
-					CashBalance.Amt.Ccy = csv.ReadCell("B11");
+					CashBalance.Amt.Ccy = csv.ReadCell(2, 4);
 					CashBalance.Amt.Value = 0;
 					CashBalance.Dt = new DateAndDateTimeChoice();
 					CashBalance.Dt.Item = mint;
@@ -229,7 +229,7 @@ namespace banklib {
 					CashBalance.Tp.CdOrPrtry.Item = BalanceType12Code.XPCD;
 					CashBalance.Tp.CdOrPrtry.Item = BalanceType12Code.CLBD;
 					CashBalance.Amt = new ActiveOrHistoricCurrencyAndAmount();
-					CashBalance.Amt.Ccy = csv.ReadCell("B11");
+					CashBalance.Amt.Ccy = csv.ReadCell(2, 4);
 					CashBalance.Amt.Value = 0;
 					CashBalance.Dt = new DateAndDateTimeChoice();
 					CashBalance.Dt.Item = mind;
