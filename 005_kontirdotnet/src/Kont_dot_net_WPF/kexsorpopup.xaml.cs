@@ -113,7 +113,7 @@ namespace kontirdotnet
                     ValtozoKiertekelesehezseged idoszak = new ValtozoKiertekelesehezseged(wkdc, new idoszakwidthparams());
                     KontirKiertekelo ki = new KontirKiertekelo(idoszak);
 
-                    if (!ki.Szintaktikaiellenorzes(original))
+                    if (!ki.Szintaktikaiellenorzes(idoszak.dbclient.kt_valtozokcsere(original, idoszak.hpparam, idoszak.cegparam, wkdc, idoszak)))
                     {
                         MessageBox.Show(original + "   Hiba a képlet kiértékelésénél, hiba oka:   " + ki.KifErr);
                         ret = false;

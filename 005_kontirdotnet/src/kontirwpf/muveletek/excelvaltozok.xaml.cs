@@ -33,6 +33,8 @@ namespace kontirdotnet.muveletek
         private void excelvaltozok_Loaded(object sender, RoutedEventArgs e)
         {
 
+            fogrid.Children.RemoveRange(2, fogrid.Children.Count - 2);
+            fogrid.RowDefinitions.RemoveRange(1, fogrid.RowDefinitions.Count - 1);
             var devizalista = dbclient.GetApeh_apvmodihoz(true);
 
             int nsor = 1;

@@ -46,6 +46,7 @@ namespace kontirdotnet
 
                 var observable = new ObservableCollection<kexsor>(from kx in _wkdc.kexsor where kx.kexfejid == par.kfej.kexfejid select kx);
                 int jx = observable.Count();
+                foreach (kexsor ks in observable) ks.range_keplet = kt_valtozokcsere(ks.range_keplet ?? string.Empty, vseged.hpparam, vseged.cegparam, _wkdc, vseged);
 
                 ProgressDialogResult result = ProgressDialog.ProgressDialog.Execute(Application.Current.MainWindow, "Munkafüzetek kiértékelése...",
                                                   (bw, we) =>
