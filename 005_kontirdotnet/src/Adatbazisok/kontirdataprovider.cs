@@ -249,16 +249,16 @@ namespace kontirdotnet
             {
                 if (item.valt_mezobol == 0)
                 {
-                    retvaltozo = retvaltozo.Replace("&" + item.valt_nev, strproc.FindStringParam(cegparam, item.valt_nev, string.Empty));
+                    retvaltozo = retvaltozo.Replace("[" + item.valt_nev, strproc.FindStringParam(cegparam, item.valt_nev, string.Empty));
                 }
                 if (item.valt_mezobol == 1 && !string.IsNullOrWhiteSpace(item.valt_mezo) && !string.IsNullOrWhiteSpace(item.valt_tabla))
                 {
                     if (item.valt_tabla.ToLower() == "ceg")
-                        retvaltozo = retvaltozo.Replace("&" + item.valt_nev, strproc.FindStringParam(cegparam, item.valt_mezo.ToLower(), string.Empty));
+                        retvaltozo = retvaltozo.Replace("[" + item.valt_nev, strproc.FindStringParam(cegparam, item.valt_mezo.ToLower(), string.Empty));
                 }
                 if (item.valt_mezobol == 100)
                 {
-                    retvaltozo = retvaltozo.Replace("&" + item.valt_nev, item.valt_mezo);
+                    retvaltozo = retvaltozo.Replace("[" + item.valt_nev, item.valt_mezo);
                 }
             }
             return retvaltozo;

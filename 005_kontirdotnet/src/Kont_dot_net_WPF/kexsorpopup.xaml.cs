@@ -138,7 +138,7 @@ namespace kontirdotnet
             {
                 var x = dgItemsv.SelectedItem as apeh_apv;
                 if (x == null) return;
-                range_keplet.SelectedText = "&" + x.valt_nev;
+                range_keplet.SelectedText = "[" + x.valt_nev;
             }
             if (tabControl1.SelectedIndex == 1)
             {
