@@ -71,6 +71,8 @@ namespace kontirdotnet
                     {
                         var service_element_names = from feldolgozando in nyomtipek.Elements("NyomtatvanySzerkezetDoc")
                                                     select feldolgozando;
+                        // egy nyomtatvány cellánként egy rekord: a nyomtatványt (és celláit) fájlonként egyszer
+                        var betoltott = new System.Collections.Generic.HashSet<string>();
 
 
 
@@ -88,7 +90,7 @@ namespace kontirdotnet
                                 mezoertek = StringExtensions.MindStringCsere(mezoertek, ((char)13).ToString(), " ");
                                 strproc.SetProperty(NyomtatvanySzerkezetReszDoc, mezonev, mezoertek);
                             }
-                            if (!string.IsNullOrWhiteSpace(NyomtatvanySzerkezetReszDoc.nyomtip_azon))
+                            if (!string.IsNullOrWhiteSpace(NyomtatvanySzerkezetReszDoc.nyomtip_azon) && betoltott.Add(NyomtatvanySzerkezetReszDoc.nyomtip_azon))
                             {
                                 NyomtatvanySzerkezetReszDoc.nyomtip_friss = nyomtip_friss;
                             apeh_nyt bwapehnyt = Egyapeh_nytadatkiolvas(wkdc, NyomtatvanySzerkezetReszDoc.nyomtip_azon);

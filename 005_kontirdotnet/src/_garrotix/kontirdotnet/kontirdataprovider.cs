@@ -94,8 +94,6 @@ namespace kontirdotnet
                                     {
                                         string value = element1.Attribute("nev").Value;
                                         string str8 = element1.Value;
-                                        str8 = StringExtensions.MindStringCsere(str8, "'", "''");
-                                        str8 = StringExtensions.MindStringCsere(str8, "''", "'");
                                         if (value == "szamlaszam" || value == "tetelossz")
                                         {
                                             str5 = string.Concat(str5, "[", value.Replace("]", "]]"), "],");
@@ -138,8 +136,6 @@ namespace kontirdotnet
                                     {
                                         string value1 = element2.Attribute("nev").Value;
                                         string str12 = element2.Value;
-                                        str12 = StringExtensions.MindStringCsere(str12, "'", "''");
-                                        str12 = StringExtensions.MindStringCsere(str12, "''", "'");
                                         str9 = string.Concat(str9, "[", value1.Replace("]", "]]"), "],");
                                         if (!string.IsNullOrEmpty(str12))
                                         {

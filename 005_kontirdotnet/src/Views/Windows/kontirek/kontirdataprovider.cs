@@ -76,22 +76,22 @@ namespace kontirdotnet
                             {
                                 if (vevoertesit)
                                 {
-                                    if (s.s20 == "D")
+                                    if (s.s20 == "T")
                                     {
                                         attodar += usd ? (s.devertek ?? default(decimal)) : (s.s60 ?? default(decimal));
                                     }
-                                    if (s.s20 == "C")
+                                    if (s.s20 == "K")
                                     {
                                         attodar -= usd ? (s.devertek ?? default(decimal)) : (s.s60 ?? default(decimal));
                                     }
                                 }
                                 else
                                 {
-                                    if (s.s20 == "D")
+                                    if (s.s20 == "T")
                                     {
                                         attodar -= usd ? (s.devertek ?? default(decimal)) : (s.s60 ?? default(decimal));
                                     }
-                                    if (s.s20 == "C")
+                                    if (s.s20 == "K")
                                     {
                                         attodar += usd ? (s.devertek ?? default(decimal)) : (s.s60 ?? default(decimal));
                                     }
@@ -107,8 +107,8 @@ namespace kontirdotnet
                     // tartozás amit levon
                     oszt = devfttodar + attodar;
                     // Szabadkezes rendezés miatt helyes az irány, ezt az esetleges előjel terheli
-                    if (vevoertesit && item.s20 == "D") ertek = (-1) * ertek;
-                    if (!vevoertesit && item.s20 == "C") ertek = (-1) * ertek;
+                    if (vevoertesit && item.s20 == "T") ertek = (-1) * ertek;
+                    if (!vevoertesit && item.s20 == "K") ertek = (-1) * ertek;
                     // a rendezéséhez szükséges számitás a maradek
                     maradek = ertek;
                     // Előrejegyzéseknél lehet olyan hogy 0 lesz az eredmény, annyi számít
@@ -133,7 +133,7 @@ namespace kontirdotnet
                         if (strproc.Eleme_e(s.konyvtip.GetValueOrDefault(), new int[] { 3, 4, 7 }) && s.s70 != 0 && strproc.SzamMeglel(par.fokonyviszamtol, s.s30))
                         {
                             string s1, s2, gyujt;
-                            if (s.s20 == "D")
+                            if (s.s20 == "T")
                             {
                                 s1 = par.fokonyviszamig + ((s.s30.Length > par.fokonyviszamig.Length) ? s.s30.Substring(par.fokonyviszamig.Length) : String.Empty);
                                 s2 = s.s30;
