@@ -114,7 +114,7 @@ namespace kontirdotnet
                     PDFReport.r[1].adat[6] = Convert.ToDateTime(row.dat).ToString("yyyy.MM.dd");
                     PDFReport.r[1].adat[7] = String.Format(prgvar.numformat, row.kiegydev);
                     PDFReport.r[1].adat[8] = String.Format(prgvar.numformat4, row.arf);
-                    PDFReport.r[1].adat[9] = par.vevok ? nyereforint > 0 ? "Nyereség" : "Veszteség" : nyereforint > 0 ? "Veszteség" : "Nyereség";
+                    PDFReport.r[1].adat[9] = !par.vevok ? nyereforint > 0 ? "Nyereség" : "Veszteség" : nyereforint > 0 ? "Veszteség" : "Nyereség";
                     PDFReport.r[1].adat[10] = String.Format(prgvar.numformat, Math.Abs(nyereforint));
 
                     PDFReport.TablazatSorRajzol(1, b1); b1 = false;
@@ -140,7 +140,7 @@ namespace kontirdotnet
                     PDFReport.r[1].adat[6] = Convert.ToDateTime(par.datumig).ToString("yyyy.MM.dd");
                     PDFReport.r[1].adat[7] = String.Format(prgvar.numformat, osszeskiegyenlitendo);
                     PDFReport.r[1].adat[8] = String.Format(prgvar.numformat4, arf.devertk);
-                    PDFReport.r[1].adat[9] = par.vevok ? rendeletlenreg > 0 ? "Nyereség" : "Veszteség" : rendeletlenreg > 0 ? "Veszteség" : "Nyereség";
+                    PDFReport.r[1].adat[9] = !par.vevok ? rendeletlenreg > 0 ? "Nyereség" : "Veszteség" : rendeletlenreg > 0 ? "Veszteség" : "Nyereség";
                     PDFReport.r[1].adat[10] = String.Format(prgvar.numformat, Math.Abs(rendeletlenreg));
 
                     PDFReport.TablazatSorRajzol(1, b1); b1 = false;
@@ -171,7 +171,7 @@ namespace kontirdotnet
                 if (print)
                 {
                     PDFReport.r[1].adat[6] = Convert.ToDateTime(row.dat).ToString("yyyy.MM.dd");
-                    PDFReport.r[1].adat[9] = par.vevok ? row.kiegyhuf > 0 ? "Nyereség" : "Veszteség" : row.kiegyhuf > 0 ? "Veszteség" : "Nyereség";
+                    PDFReport.r[1].adat[9] = !par.vevok ? row.kiegyhuf > 0 ? "Nyereség" : "Veszteség" : row.kiegyhuf > 0 ? "Veszteség" : "Nyereség";
                     PDFReport.r[1].adat[10] = String.Format(prgvar.numformat, Math.Abs(row.kiegyhuf.GetValueOrDefault()));
 
                     PDFReport.TablazatSorRajzol(1, b1); b1 = false;
@@ -194,7 +194,7 @@ namespace kontirdotnet
             if (nyereseg != 0 & print)
             {
                 PDFReport.r[3].adat[7] = "Árfolyamveszteség/ árfolyamnyereség";
-                PDFReport.r[3].adat[8] = par.vevok ? nyereseg > 0 ? "Nyereség" : "Veszteség" : nyereseg > 0 ? "Veszteség" : "Nyereség";
+                PDFReport.r[3].adat[8] = !par.vevok ? nyereseg > 0 ? "Nyereség" : "Veszteség" : nyereseg > 0 ? "Veszteség" : "Nyereség";
                 PDFReport.r[3].adat[9] = String.Format(prgvar.numformat, Math.Abs(nyereseg));
 
                 PDFReport.TablazatSorRajzol(3);
