@@ -163,6 +163,7 @@ namespace fSxStKlmqHyEdGRUYu
             { 150234, "Árf.különb." }, // T014 header over the gain/loss amount (spacing: 11)
             { 150538, "Eszközök átvétele..." }, // from use
             { 150582, "" }, // from use
+            { 150586, "Huf" }, // T021 header, named by its width comment (spacing: at most 65)
             { 150720, "Megszakítva!" }, // from use
             { 150740, "0.1" }, // from use
             { 157642, "/" }, // from use
@@ -189,6 +190,7 @@ namespace fSxStKlmqHyEdGRUYu
             { 194372, "N/V" }, // T014 header over Nyereség/Veszteség; length not given by the spacing
             { 203296, "'130024,18;', '130030,18;'," }, // eszközlisták (kontir.sql)
             { 204622, "Dátumtól" }, // from use
+            { 207182, "Bizsz." }, // T021 header, named by its width comment (spacing: at most 20)
             { 207226, "Deviza bevétel" }, // from use
             { 207258, "Kiadás" }, // from use
             { 207274, "Forint bevétel" }, // from use
