@@ -12,8 +12,7 @@ namespace kontirdotnet
         {
             string s = "select m.fbontnev as mnev, kh.fbontnev as khnev, kv.fbontnev as kvnev, m.fbontleiras as mleiras, kh.fbontleiras as khleiras, kv.fbontleiras as kvleiras,"
                 + " isnull(f.m01, 0) as m01, isnull(f.kh_kod, 0) as kh_kod, isnull(f.kv_kod, 0) as kv_kod, isnull(k.konyvtip, cast(0 as smallint)) as konyvtip, k.s05, k.s25 as t, k.s27 as k,"
-                + " k.s45, k.s50, isnull(k.partnerid, 0) as partnerid, k.s35 as bsz, f.f_ertek as ertek, k.sorszam, k.afadat, sz.f00, sz.f01, sz.f02, cast(null as nvarchar(10)) as afaeu,"
-                + " k.s60 as forintfokonyv, k.devertek as deviza" + Environment.NewLine;
+                + " k.s45, k.s50, isnull(k.partnerid, 0) as partnerid, k.s35 as bsz, f.f_ertek as ertek, k.sorszam, k.afadat, sz.f00, sz.f01, sz.f02" + Environment.NewLine;
             s += "from dbo.kontirsav k inner join dbo.felbontas_kont f on f.kulcs = k.kulcs left outer join dbo.felbonttipkhp m on m.fbonttip = 0 and m.felbonttipid = f.m01"
                 + " left outer join dbo.felbonttipkhp kh on kh.fbonttip = 1 and kh.felbonttipid = f.kh_kod left outer join dbo.felbonttipkhp kv on kv.fbonttip = 2 and kv.felbonttipid = f.kv_kod"
                 + " left outer join dbo.szamlatukor sz on sz.idoszak_azonosito = k.idoszak_azonosito and sz.f01 = k.s25" + Environment.NewLine;

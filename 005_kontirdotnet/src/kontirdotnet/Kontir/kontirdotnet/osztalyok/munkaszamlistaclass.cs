@@ -28,19 +28,9 @@ namespace kontirdotnet
         public String f00 { get; set; }
         public String f01 { get; set; }
         public String f02 { get; set; }
-        // a részletes bontás (Reszletes2Alszint) összegei és szűrői
-        public String afaeu { get; set; }
-        public decimal? forintfokonyv { get; set; }
-        public decimal? deviza { get; set; }
-        public munkaszamlistafokonyv fokonyv { get; set; } = new munkaszamlistafokonyv();
 
 
 
 
-    }
-
-    public class munkaszamlistafokonyv
-    {
-        public bool tettonemzetközi { get; set; }
     }
 }

@@ -53,10 +53,10 @@ namespace kontirdotnet
                         PDFReport.r[k].adat[2] = leiras?.Substring(0, Math.Min(30, leiras.Length)) ?? string.Empty;
                         if (strproc.Eleme_e(par.tipus, 2, 3))
                         {
-                            if (par.tipus == 2 || par.tipus == 3)
+                            if (par.tipus == 2)
                             {
-                                t = alsorok.Where(c => c.fokonyv.tettonemzetközi && !c.afaeu.EndsWith("KF15")).Sum(m => m.forintfokonyv) ?? 0;
-                                kk = alsorok.Where(c => c.fokonyv.tettonemzetközi && !c.afaeu.EndsWith("KF15")).Sum(m => m.deviza) ?? 0;
+                                t = alsorok.Where(c => c.k != null && string.Compare(par.fokonyviszamtol, c.t) <= 0 && string.Compare(c.t, par.fokonyviszamig) <= 0).Sum(m => m.ertek) ?? 0;
+                                kk = alsorok.Where(c => c.t != null && string.Compare(par.fokonyviszamtol, c.k) <= 0 && string.Compare(c.k, par.fokonyviszamig) <= 0).Sum(m => m.ertek) ?? 0;
                             }
                             else
                             {
@@ -121,10 +121,10 @@ namespace kontirdotnet
                         csv.Cellamodi(celloszlop++, leiras?.Substring(0, Math.Min(30, leiras.Length)) ?? string.Empty, csvCellState.texString);
                         if (strproc.Eleme_e(par.tipus, 2, 3))
                         {
-                            if (par.tipus == 2 || par.tipus == 3)
+                            if (par.tipus == 2)
                             {
-                                t = alsorok.Where(c => c.fokonyv.tettonemzetközi).Sum(m => m.forintfokonyv) ?? 0;
-                                kk = alsorok.Where(c => c.fokonyv.tettonemzetközi).Sum(m => m.deviza) ?? 0;
+                                t = alsorok.Where(c => c.k != null && string.Compare(par.fokonyviszamtol, c.t) <= 0 && string.Compare(c.t, par.fokonyviszamig) <= 0).Sum(m => m.ertek) ?? 0;
+                                kk = alsorok.Where(c => c.t != null && string.Compare(par.fokonyviszamtol, c.k) <= 0 && string.Compare(c.k, par.fokonyviszamig) <= 0).Sum(m => m.ertek) ?? 0;
                             }
                             else
                             {
