@@ -139,12 +139,10 @@ public partial class kontirdataprovider
 
                             /*bruttó összeg*/
                             XmlElement osszegElem = doc.CreateElement("BRUTTO");
-                            var si = from a in _wkdc.imelemertekek
-                                     where (a.sorazonosito == tetelek1.elem_sorazonosito) && (a.idoszak == idoszak)
-                                     orderby a.ossz1 descending
-                                     select a.ossz1;
-                            if (si.FirstOrDefault() != null)
-                                bruttoosszegcount += (double) (si.FirstOrDefault());
+                            // az OBR változók lapja az elem értékét az imelemek.elem_value-ba írja
+                            double si;
+                            if (double.TryParse(tetelek1.elem_value, out si))
+                                bruttoosszegcount += si;
                             else
                                 bruttoosszegcount = 0;
 

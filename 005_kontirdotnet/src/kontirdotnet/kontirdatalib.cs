@@ -168,12 +168,12 @@ namespace kontirdotnet
 
                         foreach (string s in fldname)
                         {
-                            strfields = strfields + ", p." + s + "";
+                            strfields = strfields + s + ",";
                         }
                         strfields = strfields.Substring(0, strfields.Length - 1);
                         ObjectQuery<System.Data.Common.DbDataRecord> qq = null;
 
-                        qq = new ObjectQuery<System.Data.Common.DbDataRecord>("SELECT " + strfields + " FROM " + _str + " p ", ctx);
+                        qq = new ObjectQuery<System.Data.Common.DbDataRecord>("SELECT " + strfields + " FROM " + _str + " AS p ", ctx);
 
                         foreach (System.Data.Common.DbDataRecord rdr in qq)
                         {

@@ -202,7 +202,7 @@ namespace kontirdotnet.muveletek
             {
                 bool retstat = true;
                 string sz = string.Empty;
-                string[] colnames = new string[] { "caption", "path", "type", "obrtiltas" };
+                string[] colnames = new string[] { "imkombinacio", "imbevallas", "imkepletek", "imelemek" };
                 using (new StackedCursorOverride(Cursors.Wait))
                 {
                     retstat = dbclient.OBRParam2Xml(colnames, dlg.FileName, "obrnet_param", ref sz);

@@ -402,7 +402,7 @@ namespace kontirdotnet
         }
         public void alap65mlistfeltoltese(string bev)
         {
-            string afavpsz = strproc.FindStringParam(hpparam, "IFPARAM:B4010-BEV:B4010-FSZSZURO", "") + "," + strproc.FindStringParam(hpparam, "IFPARAM:B4010-BEV:B4020-FSZSZURO", "");
+            string afavpsz = strproc.FindStringParam(hpparam, "kt_kiad_afa_fkszamok", "") + "," + strproc.FindStringParam(hpparam, "IFPARAM:B4010-BEV:B4020-FSZSZURO", "");
             if (bev=="65M4")
             {
                 afavpsz = strproc.FindStringParam(hpparam, "IFPARAM:B4010-BEV:B4020-FSZSZURO", "");
