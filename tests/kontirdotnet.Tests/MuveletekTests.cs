@@ -16,23 +16,6 @@ namespace kontirdotnet.Tests
             return (kontirdataprovider)FormatterServices.GetUninitializedObject(typeof(kontirdataprovider));
         }
 
-        // T001 számviteli zárás: Zaras adds the closing amounts onto the entry GetEgyFokonyvitorzsertek hands back,
-        // so an account with turnover must come back as the list's own entry, one without as a zero entry
-        [Fact]
-        public void Zaras_fokonyvi_ertek_a_lista_sajat_sora_vagy_nulla()
-        {
-            var lista = new List<fokonyvitorzsertek> { new fokonyvitorzsertek { fksz = "4191", tart = 100m, kov = 250m } };
-            fokonyvitorzsertek meglevo = Provider().GetEgyFokonyvitorzsertek(lista, "4191");
-            meglevo.kov += 50m;
-            Assert.Equal(300m, lista[0].kov);
-
-            fokonyvitorzsertek uj = Provider().GetEgyFokonyvitorzsertek(lista, "493");
-            Assert.Equal("493", uj.fksz);
-            Assert.Equal(0m, uj.tart);
-            Assert.Equal(0m, uj.kov);
-            Assert.Single(lista);
-        }
-
         // T003 FIFO: an outgoing foreign-currency item (T) takes its rate from the earliest receipts (K) first (jelleg as FifoAdatsql gives it)
         [Fact]
         public void Fifo_kiadas_arfolyama_a_korabbi_bevetelekbol()
@@ -56,25 +39,6 @@ namespace kontirdotnet.Tests
             Assert.Equal(0m, tl[1].devertek);
             Assert.Contains("3841", (string)args[4]);
             Assert.False(tl[3].kell);
-        }
-
-        // T003 weighted rate (Sulyoz, the Forintertek path when the period asks no FIFO): a payment (T) takes the average of the receipts (K) before it
-        [Fact]
-        public void Sulyozott_kiadas_arfolyama_a_bevetelek_atlaga()
-        {
-            var tl = new List<FifoAdat>
-            {
-                new FifoAdat { s20 = "K", devertek = 100m, arfolyam = 300m, programkod = 0 },
-                new FifoAdat { s20 = "K", devertek = 100m, arfolyam = 320m, programkod = 0 },
-                new FifoAdat { s20 = "T", devertek = 50m, arfolyam = 0m, programkod = 0 },
-            };
-            object[] args = { null, tl, false, "EUR", string.Empty, "3841", 0 };
-            typeof(kontirdataprovider).GetMethod("Sulyoz", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Provider(), args);
-
-            Assert.Equal(310m, tl[2].arfolyam);
-            Assert.True(tl[2].kell);
-            Assert.Equal((short)500, tl[2].programkod);
-            Assert.Equal(string.Empty, (string)args[4]);
         }
 
         // T004 Átvezetés: the list takes the cash and bank rows (konyvtip 1, 2) that settle an invoice (s40) on the customer

@@ -9,20 +9,20 @@ namespace kontirdotnet.Tests
         [Fact]
         public void Parameterlap_a_lapok_mentese_utan_visszaolvashato()
         {
-            // altparfokonyviszamok / altparvezerlo: load, set, save, load again
+            // altparfokonyviszamok / altparvezerlo: load, set, save, load again, under the names the pages write
             string hpparam = "<params></params>";
             strproc.SetStringParam(ref hpparam, "kt_fa_szall_fkszamok", "454");
             strproc.SetStringParam(ref hpparam, "kt_fafa", "466");
             strproc.SetIntegerParam(ref hpparam, "kt_faak", 27);
-            strproc.SetBooleanParam(ref hpparam, "kerosiadovezerles12", true);
+            strproc.SetBooleanParam(ref hpparam, "kerosiadovezerles2024_12", true);
             strproc.SetStringParam(ref hpparam, "kt_fafa", "467");
 
             Assert.Equal("454", strproc.FindStringParam(hpparam, "kt_fa_szall_fkszamok", ""));
             Assert.Equal("467", strproc.FindStringParam(hpparam, "kt_fafa", ""));
             Assert.Single(Regex.Matches(hpparam, "<kt_fafa>"));
             Assert.Equal(27, strproc.FindIntegerParam(hpparam, "kt_faak", 0));
-            Assert.True(strproc.FindBooleanParam(hpparam, "kerosiadovezerles12", false));
-            Assert.False(strproc.FindBooleanParam(hpparam, "kerosiadovezerles13", false));
+            Assert.True(strproc.FindBooleanParam(hpparam, "kerosiadovezerles2024_12", false));
+            Assert.False(strproc.FindBooleanParam(hpparam, "kerosiadovezerles2025_1", false));
             Assert.Equal("", strproc.FindStringParam(hpparam, "kt_fala", ""));
         }
 
