@@ -136,7 +136,7 @@ namespace kontirdotnet.muveletek
                         var dbitem = kontirDB.imelemek.FirstOrDefault(x => x.elem_nev == item.Name);
                         if (dbitem != null)
                         {
-                            dbitem.elem_value = String.Format("{0:" + dbitem.elem_formatum + "}", item.Value);
+                            dbitem.elem_value = String.Format("{0:" + dbitem.elem_formatum.Replace("D", "#") + "}", item.Value);
                             kontirDB.Entry(dbitem).State = EntityState.Modified;
                             kontirDB.SaveChanges();
 
