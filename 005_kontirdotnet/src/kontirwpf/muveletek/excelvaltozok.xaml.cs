@@ -34,7 +34,8 @@ namespace kontirdotnet.muveletek
         {
 
             fogrid.Children.RemoveRange(2, fogrid.Children.Count - 2);
-            fogrid.RowDefinitions.RemoveRange(1, fogrid.RowDefinitions.Count - 1);
+            if (fogrid.RowDefinitions.Count > 1)
+                fogrid.RowDefinitions.RemoveRange(1, fogrid.RowDefinitions.Count - 1);
             var devizalista = dbclient.GetApeh_apvmodihoz(true);
 
             int nsor = 1;
