@@ -158,9 +158,8 @@ namespace kontirdotnet
           {
             if (par.tipus == 2)
             {
-              var fokonyviszam = new { t_fokonyv_kiemelt = new[] { par.fokonyviszamtol.SafeSubstring(0, 3), par.fokonyviszamig.SafeSubstring(0, 3) } };
-              k1 = filtered.Where(x => x.t.Substring(0, Math.Min(3, x.t.Length)) == fokonyviszam.t_fokonyv_kiemelt[0]).Sum(x => x.ertek) ?? 0;
-              k2 = filtered.Where(x => x.t.Substring(0, Math.Min(3, x.t.Length)) == fokonyviszam.t_fokonyv_kiemelt[1]).Sum(x => x.ertek) ?? 0;
+              k1 = filtered.Where(x => x.k != null && string.Compare(par.fokonyviszamtol, x.t) <= 0 && string.Compare(x.t, par.fokonyviszamig) <= 0).Sum(x => x.ertek) ?? 0;
+              k2 = filtered.Where(x => x.t != null && string.Compare(par.fokonyviszamtol, x.k) <= 0 && string.Compare(x.k, par.fokonyviszamig) <= 0).Sum(x => x.ertek) ?? 0;
             }
             else
             { 
