@@ -133,7 +133,7 @@ namespace kontirdotnet
                         if (strproc.Eleme_e(s.konyvtip.GetValueOrDefault(), new int[] { 3, 4, 7 }) && s.s70 != 0 && strproc.SzamMeglel(par.fokonyviszamtol, s.s30))
                         {
                             string s1, s2, gyujt;
-                            if (s.s20 == "T")
+                            if (!vevoertesit)
                             {
                                 s1 = par.fokonyviszamig + ((s.s30.Length > par.fokonyviszamig.Length) ? s.s30.Substring(par.fokonyviszamig.Length) : String.Empty);
                                 s2 = s.s30;
