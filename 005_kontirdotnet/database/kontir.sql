@@ -770,7 +770,7 @@ CREATE TABLE dbo.imelemek (
     elem_sorazonosito nvarchar(max) NULL,
     elem_kiir_nullas2jegy nvarchar(max) NULL,
     elem_kiir_senullas2jegy nvarchar(max) NULL,
-    CONSTRAINT PK_imelemek PRIMARY KEY (elem_nev, elem_verzio)
+    CONSTRAINT PK_imelemek PRIMARY KEY (elem_nev)
 );
 GO
 IF OBJECT_ID(N'dbo.imelemertekek', N'U') IS NULL

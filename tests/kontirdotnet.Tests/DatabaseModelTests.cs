@@ -55,6 +55,15 @@ namespace kontirdotnet.Tests
         }
 
         [Fact]
+        public void Obr_parameter_import_keeps_one_element_row_a_name_whose_version_it_may_change()
+        {
+            // ObrnetBetolt finds an element by elem_nev alone and raises its elem_verzio: EF refuses a change to a key member
+            MetadataWorkspace ws = Modell();
+            foreach (DataSpace ter in new[] { DataSpace.CSpace, DataSpace.SSpace })
+                Assert.Equal(new[] { "elem_nev" }, ws.GetItems<EntityType>(ter).Single(t => t.Name == "imelemek").KeyMembers.Select(k => k.Name));
+        }
+
+        [Fact]
         public void Company_script_decodes_as_the_program_reads_it_and_creates_the_storage_side()
         {
             string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Accessdbs", "kontir.xls");
