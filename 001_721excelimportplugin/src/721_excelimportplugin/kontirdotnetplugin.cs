@@ -148,7 +148,18 @@ namespace kontirdotnetplugin
                 IsEnabled = false;
                 bool lehethivni = true;
                 Workbook wb = new Workbook();
-                wb.LoadFromFile(ofile.FileName, (ExcelVersion)6);
+                try
+                {
+                    wb.LoadFromFile(ofile.FileName, (ExcelVersion)6);
+                }
+                catch
+                {
+                    wb.Dispose();
+                    Mouse.OverrideCursor = null;
+                    IsEnabled = true;
+                    MessageBox.Show("Az Excel fájl feldolgozása közben hiba lépett fel");
+                    return;
+                }
                 Worksheet sh = wb.Worksheets[0];
                 CellRange wcell = sh.Range[2, 1];
                 DateTime lastdatum = DateTime.Today;
@@ -181,7 +192,7 @@ namespace kontirdotnetplugin
                                 match = rx.Match(xcell.Text);
                                 if (match.Success)
                                 {
-                                    lastdatum = Convert.ToDateTime(match.Value);
+                                    lastdatum = new DateTime(Convert.ToInt32(match.Value.Substring(0, 4)), Convert.ToInt32(match.Groups[2].Value), Convert.ToInt32(match.Groups[1].Value));
                                 }
                             }
                         }
@@ -214,7 +225,7 @@ namespace kontirdotnetplugin
                             listaelem.s60 = Convert.ToDecimal(icellf.Value2);
                             listaelem.s35 = Convert.ToString(i);
                             CellRange icelld = sh.Range[i, 1];
-                            listaelem.s50 = icelld.Value2.ToString();
+                            listaelem.s50 = Convert.ToString(icelld.Value2);
                             var kontolasm = ctx.kontirsav.Where(atom => atom.s35 == adat.s40 && atom.konyvtip == 3).ToList();
                             if (kontolasm.Count > 0)
                             {
@@ -289,8 +300,6 @@ namespace kontirdotnetplugin
                                     item.bizonylatid = boka.bizonylatid;
                                     ctx.kontirsavr.Add(item);
                                 }
-                                wcell.Text = ("FELDOLGOZVA: ") + DateTime.Today.ToString("yyyy.MM.dd");
-                                wb.SaveToFile(ofile.FileName);
 
                             }
                             else
@@ -302,6 +311,12 @@ namespace kontirdotnetplugin
                         {
                             ctx.SaveChanges();
                             transaction.Commit();
+                            transaction = null;
+                            if (Sorok.Count > 0)
+                            {
+                                wcell.Text = ("FELDOLGOZVA: ") + DateTime.Today.ToString("yyyy.MM.dd");
+                                wb.SaveToFile(ofile.FileName);
+                            }
                         }
                     }
                     catch
