@@ -459,6 +459,8 @@ namespace banklib
                     XmlTextWriter xmlt = new XmlTextWriter(tempfi, Encoding.UTF8);
                     if (readere)
                     {
+                        xmlr.Close();
+                        xmlr = XmlReader.Create(filename);
                         bool xx = xmlr.Read();
                         xct.Transform(xmlr, xslArg, xmlt, null);
                     }
