@@ -173,8 +173,9 @@ namespace kontirdotnetplugin.mt940.Obmeto
 
             c.amount = decimal.Parse(val, cVal);
 
-            if (c.credit_debit == "D") terheles += c.amount; else jovairas += c.amount;
-            c.amount *= c.credit_debit == "D" ? -1 : 1;
+            bool debit = c.credit_debit == "D" || c.credit_debit == "RC";
+            if (debit) terheles += c.amount; else jovairas += c.amount;
+            c.amount *= debit ? -1 : 1;
         }
     }
 }
