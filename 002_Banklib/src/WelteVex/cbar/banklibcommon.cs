@@ -508,6 +508,7 @@ namespace banklib
                   pr.r[2].adat[6] = string.Format(prgvar.numformat, ks.s60);
                   if (ks.afadat.GetHashCode() != 0)
                     pr.r[2].adat[7] = Convert.ToDateTime(ks.afadat).ToString("yyyy.MM.dd");
+                  else pr.r[2].adat[7] = string.Empty;
                   pr.r[2].adat[8] = ks.afagyujt;
                   break;
                 case 6:
