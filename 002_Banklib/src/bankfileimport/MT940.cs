@@ -132,14 +132,15 @@ namespace kontirdotnetplugin.mt940.Cibkiv
         private void Elemkitolt(string input, navxmlimport.cibfsagkiv c)
         {
             CultureInfo culture = CultureInfo.GetCultureInfoByIetfLanguageTag("hu");
-            Match result = Regex.Match(input, @"(?'date'\d{6})((?'dead'\d{4}))?(?'credit_debit'C|D)?(?'fundscode'[A-Z]?)(?'amount'[\d,]+)(?'type'[A-Z][A-Za-z0-9]{3})?(?'reference'.*)");
+            Match result = Regex.Match(input, @"(?'date'\d{6})((?'dead'\d{4}))?(?'credit_debit'RC|RD|C|D)?(?'fundscode'[A-Z]?)(?'amount'[\d,]+)(?'type'[A-Z][A-Za-z0-9]{3})?(?'reference'.*)");
             c.credit_debit = result.Groups["credit_debit"].Value;
             string date = result.Groups["date"].Value;
             c.erteknap = DateTime.ParseExact(date, "yyMMdd", CultureInfo.InvariantCulture);
             string amount = result.Groups["amount"].Value;
             c.amount = Decimal.Parse(amount, culture);
-            if (c.credit_debit == "D") terheles += c.amount; else jovairas += c.amount;
-            c.amount *= (c.credit_debit == "D") ? -1 : 1;
+            bool debit = c.credit_debit == "D" || c.credit_debit == "RC";
+            if (debit) terheles += c.amount; else jovairas += c.amount;
+            c.amount *= debit ? -1 : 1;
         }
 
     }
