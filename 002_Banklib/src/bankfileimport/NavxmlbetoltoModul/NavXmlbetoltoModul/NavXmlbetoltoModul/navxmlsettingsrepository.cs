@@ -152,7 +152,9 @@ namespace navxmlimport
         }
         public List<navxmlsettingsXparamsAdd> GetparamsByName(string name)
         { 
-            return xmlsettings.xparams.FirstOrDefault(x => x.name == name).add.ToList();
+            var xparams = xmlsettings.xparams.FirstOrDefault(x => x.name == name);
+            if (xparams == null || xparams.add == null) return new List<navxmlsettingsXparamsAdd>();
+            return xparams.add.ToList();
         }
         public string Getvalue(string name, string Key, string DefValue)
         {
