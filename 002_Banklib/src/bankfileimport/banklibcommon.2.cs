@@ -50,6 +50,7 @@ namespace banklib
 
                 var sorted = partnerfols.Where(item => item.nev != null && item.bszamstr != null).OrderBy(p => p.esedat).OrderByDescending(p => p.osszeg).ToList();
                 decimal adatErtek = adat.ertek ?? 0;
+                var hozzaadott = new List<kivonattetelkontiroz>();
 
                 foreach (var item in sorted)
                 {
@@ -90,6 +91,7 @@ namespace banklib
                             }
                             adatErtek -= Math.Min(adatErtek, item.osszeg ?? 0);
                             ent.kivonattetelkontiroz.Add(k);
+                            hozzaadott.Add(k);
                         }
                     }
                     #endregion
@@ -102,6 +104,10 @@ namespace banklib
                     ent.Entry(kv).State = EntityState.Modified;
                     ent.SaveChanges();
                     createdkivonattetelkontiroz = true;
+                }
+                else
+                {
+                    ent.kivonattetelkontiroz.RemoveRange(hozzaadott);
                 }
             }
 
@@ -254,6 +260,7 @@ namespace banklib
                         if (fifo)
                         {
                             decimal adatErtek = adat.ertek ?? default(decimal);
+                            var hozzaadott = new List<kivonattetelkontiroz>();
                             foreach (var item in orderedmypartnerek)
                             {
                                 if (adatErtek > 0)
@@ -289,6 +296,7 @@ namespace banklib
                                     }
                                     adatErtek -= Math.Min(adatErtek, item.osszeg ?? 0);
                                     ent.kivonattetelkontiroz.Add(k);
+                                    hozzaadott.Add(k);
                                 }
                             }
                             if (adatErtek == 0)
@@ -300,6 +308,10 @@ namespace banklib
                                 ent.SaveChanges();
                                 createdkivonattetelkontiroz = true;
                             }
+                            else
+                            {
+                                ent.kivonattetelkontiroz.RemoveRange(hozzaadott);
+                            }
                         }
                         #endregion
 
@@ -307,6 +319,7 @@ namespace banklib
                         if (createdkivonattetelkontiroz == false)
                         {
                             decimal adatErtek = adat.ertek ?? default(decimal);
+                            var hozzaadott = new List<kivonattetelkontiroz>();
 
                             foreach (var item in orderedmypartnerek)
                             {
@@ -345,6 +358,7 @@ namespace banklib
                                         }
                                         adatErtek -= Math.Min(adatErtek, item.osszeg ?? 0);
                                         ent.kivonattetelkontiroz.Add(k);
+                                        hozzaadott.Add(k);
                                     }
                                 }
                             }
@@ -356,6 +370,10 @@ namespace banklib
                                 ent.Entry(kv).State = EntityState.Modified;
                                 ent.SaveChanges();
                                 createdkivonattetelkontiroz = true;
+                            }
+                            else
+                            {
+                                ent.kivonattetelkontiroz.RemoveRange(hozzaadott);
                             }
                         }
                         #endregion
@@ -429,7 +447,7 @@ namespace banklib
                             {
                                 foreach (var tetel in folyoTetelSegedsList.Where(a => a.partnerid == item.partnerid))
                                 {
-                                    nevszerinti.Add(tetel);
+                                    if (!nevszerinti.Any(a => a.id == tetel.id)) nevszerinti.Add(tetel);
                                 }
                             }
                         }
