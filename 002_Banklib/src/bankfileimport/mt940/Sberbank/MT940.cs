@@ -30,6 +30,7 @@ namespace kontirdotnetplugin.mt940.Sberbank
             jovairas = 0;
 
             bool afterBalance = false;
+            using (f)
             while ((s = f.ReadLine()) != null)
             {
                 if (s.StartsWith(":"))
