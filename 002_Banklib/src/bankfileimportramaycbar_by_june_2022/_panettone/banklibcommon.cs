@@ -428,7 +428,7 @@ namespace banklib
 				strmb.Tp.CdOrPrtry.Item = BalanceType12Code.OPBD;
 				strmb.Amt = new ActiveOrHistoricCurrencyAndAmount();
 				strmb.Amt.Ccy = s0[7];
-				strmb.Amt.Value = Convert.ToDecimal(s0[5]);
+				strmb.Amt.Value = Convert.ToDecimal(s0[5], System.Globalization.CultureInfo.InvariantCulture);
 				strmb.Dt = new DateAndDateTimeChoice();
 				strmb.Dt.Item = (minDate);
 				strmb.CdtDbtInd = CreditDebitCode.CRDT;
@@ -441,7 +441,7 @@ namespace banklib
 				strme.Tp.CdOrPrtry.Item = BalanceType12Code.CLBD;
 				strme.Amt = new ActiveOrHistoricCurrencyAndAmount();
 				strme.Amt.Ccy = s0[7];
-				strme.Amt.Value = Convert.ToDecimal(s00[2]);
+				strme.Amt.Value = Convert.ToDecimal(s00[2], System.Globalization.CultureInfo.InvariantCulture);
 				strme.Dt = new DateAndDateTimeChoice();
 				strme.Dt.Item = (maxDate);
 				strme.CdtDbtInd = CreditDebitCode.CRDT;
