@@ -33,8 +33,8 @@ namespace banklib
 				ast.LglSeqNb = "1";
 				ast.CreDtTm = vDate;
 				ast.FrToDt = new DateTimePeriodDetails();
-				ast.FrToDt.FrDtTm = Convert.ToDateTime(zDate).ToString();
-				ast.FrToDt.ToDtTm = vDate;
+				ast.FrToDt.FrDtTm = Convert.ToDateTime(vDate).ToString();
+				ast.FrToDt.ToDtTm = zDate;
 				ast.Acct = new CashAccount20();
 				ast.Acct.Id = new AccountIdentification4Choice();
 				ast.Acct.Id.Item = ad.authorisation;
@@ -49,7 +49,7 @@ namespace banklib
 				cb.Amt.Ccy = ast.Acct.Ccy;
 				cb.Amt.Value = ad.openingBalance.amount;
 				cb.Dt = new DateAndDateTimeChoice();
-				cb.Dt.Item = zDate;
+				cb.Dt.Item = vDate;
 				cb.CdtDbtInd = CreditDebitCode.CRDT;
 				camcb.Add(cb);
 				CashBalance3 cb1 = new CashBalance3();
@@ -61,7 +61,7 @@ namespace banklib
 				cb1.Amt.Ccy = ast.Acct.Ccy;
 				cb1.Amt.Value = ad.closingBalance.amount;
 				cb1.Dt = new DateAndDateTimeChoice();
-				cb1.Dt.Item = vDate;
+				cb1.Dt.Item = zDate;
 				cb1.CdtDbtInd = CreditDebitCode.CRDT;
 				camcb.Add(cb1);
 				ast.Bal = camcb.ToArray();
@@ -271,7 +271,7 @@ namespace banklib
 				csvcreate cc = new csvcreate(filename);
 				Camnew();
 				string accountnumber = cc.oSheetname;
-				string accountpattern = "Fx\\('(\\d+)'";
+				string accountpattern = "Fx\\('(?<pattern>\\d+)'";
 				string value = cc.ReadCellFormula(2, 4);
 				System.Text.RegularExpressions.Match regexmatch = System.Text.RegularExpressions.Regex.Match(value, accountpattern);
 				var hnamok = regexmatch.Groups["pattern"].Value;
@@ -287,7 +287,7 @@ namespace banklib
 				for (int ki = 3; ki <= cc.maxsor; ki++)
 				{
 					string erteknap1 = cc.ReadCell(ki, 1).Trim();
-					if (string.IsNullOrWhiteSpace(erteknap1)) maxsor = ki - 1;
+					if (string.IsNullOrWhiteSpace(erteknap1)) { maxsor = ki - 1; break; }
 				}
 				cc.maxsor = maxsor;
 				System.DateTime maxdate = System.DateTime.MinValue;

@@ -64,7 +64,7 @@ namespace kontirdotnet.Tests
                 ":62F:C240131HUF1299,50")));
             var s = Kivonat(c);
             Assert.Equal("3/1", s.Id);
-            Egyenleg(s, "10700024-12345678-51100005", "HUF", 1000m, new DateTime(2024, 1, 31), 1299.5m, new DateTime(2024, 1, 1), 500m, 200.5m);
+            Egyenleg(s, "10700024-12345678-51100005", "HUF", 1000m, new DateTime(2024, 1, 1), 1299.5m, new DateTime(2024, 1, 31), 500m, 200.5m);
             Tetel(s.Ntry[0], 500m, CreditDebitCode.CRDT, new DateTime(2024, 1, 5), "ACME KFT", "HU1234", "SZLA-12");
             Tetel(s.Ntry[1], 200.5m, CreditDebitCode.DBIT, new DateTime(2024, 1, 6), "BETA BT", "11773016", "dij");
 
