@@ -1602,7 +1602,10 @@ namespace kontirdotnetplugin
                         s.s60 = strproc.mker(((decimal)s.devertek * devarf.devertk), pontossag);
                         s.arfolyam = devarf.devertk;
                     }
-                    s.kereszt = strproc.mker(((decimal)bankkiegy.Value / (decimal)s.devertek), 8);
+                    if (s.devertek != 0)
+                    {
+                        s.kereszt = strproc.mker(((decimal)bankkiegy.Value / (decimal)s.devertek), 8);
+                    }
                     if (s.s20 == "SZÁMLA")
                     {
                         s.s60 = 0;
