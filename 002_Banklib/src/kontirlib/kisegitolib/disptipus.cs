@@ -23,14 +23,14 @@ namespace banklib
   }
   public class kivonatteteldisplay : kivonattetel
   {
-    public decimal? ertekd { get { int l = creditdebit.GetValueOrDefault() != 0 ? 1 : -1; return (decimal)l * ertek; }set { ertekd = value; } }
+    public decimal? ertekd { get { int l = creditdebit.GetValueOrDefault() != 0 ? 1 : -1; return (decimal)l * ertek; }set { } }
   }
   public class kivonattetelkontirozdisplay : kivonattetelkontiroz
   {
     public string pnev { get; set; }
     public decimal? ertek {
       get { return devizanem==prgvar.Penznemhaza ? s60 : kontirdotnet.strproc.mker(devertek * kereszt, kontirdotnet.strproc.FindBooleanParam(prgvar.Aktidoszak.hpparam, "KT_NEMKEREKIT", false) ? (ushort)0 : (ushort)2); } 
-      set { ertek = value; }
+      set { }
     }
     public decimal? erteks { get; set; }
   }
