@@ -91,7 +91,7 @@ namespace kontirdotnet.Tests
                 ":62F:C240131HUF1299,50")));
             s = Kivonat(c);
             Assert.Equal(new[] { "CIB10700024-12345678-51100005", "3/1" }, new[] { c.cam.BkToCstmrStmt.GrpHdr.MsgId, s.Id });
-            Egyenleg(s, "10700024-12345678-51100005", "HUF", -1000m, new DateTime(2024, 1, 31), 1299.5m, new DateTime(2024, 1, 1), 500m, 200.5m);
+            Egyenleg(s, "10700024-12345678-51100005", "HUF", -1000m, new DateTime(2024, 1, 1), 1299.5m, new DateTime(2024, 1, 31), 500m, 200.5m);
             Assert.Equal(new object[] { 500m, CreditDebitCode.CRDT, new DateTime(2024, 1, 5), "NTRF", 200.5m, CreditDebitCode.DBIT, new DateTime(2024, 1, 6), "NCHG" },
                 new object[] { s.Ntry[0].Amt.Value, s.Ntry[0].CdtDbtInd, s.Ntry[0].BookgDt.Item, s.Ntry[0].BkTxCd.Domn.Cd,
                     s.Ntry[1].Amt.Value, s.Ntry[1].CdtDbtInd, s.Ntry[1].BookgDt.Item, s.Ntry[1].BkTxCd.Domn.Cd });

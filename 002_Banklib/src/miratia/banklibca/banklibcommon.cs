@@ -62,7 +62,7 @@ namespace banklib
                     b.Amt.Value = m.openingBalance.amount;
                     b.Dt = new DateAndDateTimeChoice();
 
-                    b.Dt.Item = dt2;
+                    b.Dt.Item = dt;
 
                     b.CdtDbtInd = CreditDebitCode.CRDT;
 
@@ -80,7 +80,7 @@ namespace banklib
                     c.Amt.Value = m.closingBalance.amount;
                     c.Dt = new DateAndDateTimeChoice();
 
-                    c.Dt.Item = dt;
+                    c.Dt.Item = dt2;
 
                     c.CdtDbtInd = CreditDebitCode.CRDT;
 
@@ -455,7 +455,7 @@ namespace banklib
                     b.Amt.Value = m.openingBalance.amount;
                     b.Dt = new DateAndDateTimeChoice();
 
-                    b.Dt.Item = dt2;
+                    b.Dt.Item = dt;
 
                     b.CdtDbtInd = CreditDebitCode.CRDT;
                     balances.Add(b);
@@ -472,7 +472,7 @@ namespace banklib
                     c.Amt.Value = m.closingBalance.amount;
                     c.Dt = new DateAndDateTimeChoice();
 
-                    c.Dt.Item = dt;
+                    c.Dt.Item = dt2;
 
                     c.CdtDbtInd = CreditDebitCode.CRDT;
                   
