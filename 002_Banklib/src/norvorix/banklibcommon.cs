@@ -105,6 +105,7 @@ namespace banklib
             try
             {
                 using (kontirdataEntities dbk = new kontirdataEntities(ConnString))
+                using (var tran = dbk.Database.BeginTransaction())
                 {
                     bizonylat actualbizonylat = new bizonylat();
                     actualbizonylat.bizonylatid = 0;
@@ -165,12 +166,14 @@ namespace banklib
                         kivfej.statusz = 1;
                     }
                     dbk.SaveChanges();
+                    tran.Commit();
 
                 }
                 return true;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                err += ex.Message + Environment.NewLine;
                 return false;
             }
         }
