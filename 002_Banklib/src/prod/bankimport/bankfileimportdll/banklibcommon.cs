@@ -92,7 +92,7 @@ namespace banklib
 
                         if (myparampartner.dnem != prgvar.Penznemhaza && akt.devrovnev != myparampartner.dnem)
                         {
-                            dbclient.GetAktualisArfolyam(cntx, Aktidoszak, myparampartner.dnem, myadat.erteknap ?? DateTime.Today, ref mydevize);
+                            dbclient.GetAktualisArfolyam(cntx, Aktidoszak, akt.devrovnev, myadat.erteknap ?? DateTime.Today, ref mydevize);
                             mydata.devertek = akt.osszeg; //valuta összege
 
                             mydata.s60 = (myadat.creditdebit == 0 ? 0 : strproc.mker(mydata.devertek * mydevize.devertk, arDecimal)); // forint összege
