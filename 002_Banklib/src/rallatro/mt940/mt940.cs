@@ -87,7 +87,7 @@ namespace kontirdotnetplugin.mt940.MKB
                             if (elem != null)
                                 kivonat.ls.Add(elem);
 
-                            zart = true;
+                            zart = elem != null;
                             kivonat.closingBalance = new Currency(rest);
                             break;
                         
