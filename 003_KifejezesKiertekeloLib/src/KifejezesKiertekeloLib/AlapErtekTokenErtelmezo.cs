@@ -82,7 +82,7 @@ namespace KifejezesKiertekeloLib
                 return null;
             else
                 Kezdopozicio++;
-            return new ErtekToken(LezaroJel + Tartalom + LezaroJel, Kezdopozicioerolszol, Ertek.UjSzovegErtek(Tartalom));
+            return new ErtekToken(LezaroJel + Tartalom + LezaroJel, Kezdopozicioerolszol, Ertek.UjSzovegErtek(Tartalom.Replace(new string(LezaroJel, 2), LezaroJel.ToString())));
         }
 
         public int Prioritas { get { return 10; } }
