@@ -5,7 +5,7 @@ namespace KifejezesKiertekeloLib
      public abstract class NevAlapuTokenErtelmezo : ITokenErtelmezo
      {
 
-         private static string m_MagyarBetuk = "áéíóöőüúüÁÉÍÖŐÜÚÜ";
+         private static string m_MagyarBetuk = "áéíóöőüúűÁÉÍÓÖŐÜÚŰ";
 
          abstract public Token NevErtekeles(string Nev, int Kezdopozicio);
 
