@@ -306,7 +306,7 @@ namespace kontirdotnet
             {
                if (item.van)
                {
-                  _wkdc.Database.ExecuteSqlCommand(q, item.f01, prgvar.Aktidoszak_id, zdatum);
+                  _wkdc.Database.ExecuteSqlCommand(q, item.f01, iid, zdatum);
                }
             }
             if (string.IsNullOrEmpty(err))
