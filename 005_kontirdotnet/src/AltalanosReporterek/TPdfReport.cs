@@ -580,7 +580,7 @@ namespace kontirdotnet {
         Ujoldal();
         FontSelect(mf);
         la = Pos;
-        if(Se.fejlecujoldalon) {
+        if(Se.fejlecujoldalon || f) {
           g = Se.balmargo + balm;
           for(i = 0 ; i < Se.oszlopokszama ; i++) {
             Se.sz[i] = Se.tsz * Se.szelesseg[i] / 100;
@@ -650,12 +650,13 @@ namespace kontirdotnet {
         if(i < Se.oszlopokszama) Se.sz[i] = Se.sz[i] - 0.50f;
         @as = Se.adat[i];
         ah = Math.Max(PDF.GetHTMLTextHeight(Se.sz[i],@as),ah);
+        if(f) mm = Math.Max(PDF.GetHTMLTextHeight(Se.sz[i],Se.fejlecadat[i]),mm);
       }
       if(la - ah - mm < alsom + 2) {
         Ujoldal();
         FontSelect(mf);
         la = Pos;
-        if(Se.fejlecujoldalon) {
+        if(Se.fejlecujoldalon || f) {
           g = Se.balmargo + balm;
           for(i = 0 ; i < Se.oszlopokszama ; i++) {
             Se.sz[i] = Se.tsz * Se.szelesseg[i] / 100;
@@ -704,10 +705,10 @@ namespace kontirdotnet {
       double la = Pos;
       la = la + PDF.GetTextHeight() - (PDF.GetTextBound(2) / 3.5);
       if(la > PDF.PageHeight() - felsom) la = PDF.PageHeight() - felsom + 8;
-      double aa = PDF.GetTextWidth(urltext);
       mf.Font_meret = fontsize;
       mf.Font_stilus = fontstyle;
       FontSelect(mf);
+      double aa = PDF.GetTextWidth(urltext);
       PDF.SetTextColor(0,0,255);
       PDF.DrawWrappedText(balm + bal,la - PDF.GetWrappedTextHeight(aa,urltext),aa,urltext);
       FontSelect(mf);
