@@ -222,6 +222,7 @@ namespace kontirdotnet
                     catch
                     {
                         //sikertelen fájlmásolás a kiválasztott mappába
+                        MessageBox.Show("Nem sikerült a fájlt a dokumentum mappába másolni!");
                     }
                 }
 
@@ -242,6 +243,9 @@ namespace kontirdotnet
                     catch
                     {
                         //sikertelen scenner mentés
+                        stream.Close();
+                        File.Delete(destFile);
+                        MessageBox.Show("Nem sikerült menteni a szkennelt dokumentumot!");
                     }
 
                     stream.Close();
