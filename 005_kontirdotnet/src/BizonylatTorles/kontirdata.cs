@@ -20,7 +20,7 @@ namespace kontirdotnet
                     IQueryable<kontirsav> zaros = kontirdb.kontirsav.Where(e => e.sorazonosito == kadat.kulcs);
                     foreach (kontirsav zaro in zaros)
                     {
-                        if (strproc.Eleme_e(Convert.ToInt32(zaro.programkod), new int[] { 501, 503, 504, 600, 601, 602, 603, 604, 605, 606, 607, 608, 609, 610, 700 })) hiba++;
+                        if (strproc.Eleme_e(Convert.ToInt32(zaro.programkod), new int[] { 501, 502, 503, 504, 600, 601, 602, 603, 604, 605, 606, 607, 608, 609, 610, 700 })) hiba++;
                     }
                 }
                 else
