@@ -57,7 +57,7 @@ namespace TextBox
                 _bank = value;
                 if (banktipcombo.Items.Count == 0) GetAllBanktip();
                 BankKeres();
-                DevrovnevChanged(false);
+                DevrovnevChanged(true);
                 f02xText();
             }
         }
