@@ -197,8 +197,9 @@ namespace kontirdotnet
 				}
 				return sikeres && !qt.bbreak;
 			}
-			catch
+			catch (Exception ex)
 			{
+				MessageBox.Show(Application.Current.MainWindow, ex.Message);
 			}
 			return false;
 		}
