@@ -13,7 +13,7 @@ namespace kontirdotnet
             _wkdc.Database.ExecuteSqlCommand(string.Format("delete from partneradatok from partneradatok left join partner on partneradatok.partnerkod = partner.id where mikor < '2021.11.01' and partner.id is null"));
             _wkdc.Database.ExecuteSqlCommand(string.Format("delete from partner where mikor < '2021.11.01'"));
             string feldstr = String.Format("update partner set allapot=@allapot, telepules=@telepules, iranyitoszam=@iranyitoszam, cim=@cim, adoszam=@adoszam, telefon=@telefon, kapcsolattarto=@kapcsolattarto, cegforma=@cegforma, cegnev=@cegnev, bankszamla=@bankszamla, webcim=@webcim, email=@email, csoport=@csoport, loaddatum=@loaddatum,userid=@userid,iban=@iban,swift=@swift,fizhat=@fizhat where id=@tablaid");
-            string selstr = "select tablaid,allapot,telepules,iranyitoszam,cim,adoszam,telefon,kapcsolattarto,cegforma,cegnev,bankszamla,webcim,email,csoport,iban,swift,fizhat from cegadatok";
+            string selstr = "select tablaid,allapot,telepules,iranyitoszam,cim,adoszam,telefon,kapcsolattarto,cegforma,cegnev,bankszamla,webcim,email,csoport,rovidnev,orszag,kozossegiadoszam,csoportazonosito,fax,mobil,megjegyzes,szamlazasi_irszam,szamlazasi_telepules,szamlazasi_cim,levelezesi_irszam,levelezesi_telepules,levelezesi_cim,loaddatum,iban,swift,bankneve,fizmod,fizhatarido,penznem,nyelv,kedvezmeny,fizhat,kertispegtipus,iparkamaraszam,cegjegyzek,tulajdonosok from cegadatok";
             FbCommand fbc = new FbCommand(selstr, fbkontir);
             FbDataReader dr = fbc.ExecuteReader();
             while (dr.Read())
@@ -73,7 +73,7 @@ namespace kontirdotnet
         {
             _wkdc.Database.ExecuteSqlCommand(string.Format("delete from bankszamlak where userid > 0"));
             string feldstr = String.Format("insert into bankszamlak (tablaid,bankazonosito,bankszamlaszam,devizanem,valutanem,szamlatulajdonos,nyitasidatum,ovbak,kerhe,loaddatum,userid) values (@tablaid,@bankazonosito,@bankszamlaszam,@devizanem,@valutanem,@szamlatulajdonos,@nyitasidatum,@ovbak,@kerhe,@loaddatum,@userid)");
-            string selstr = "select tablaid,bankazonosito,szamlaszam,devizanem,valutanem,szamlatulajdonos,nyitasidatum,ovbak,kerhe from bankszamla";
+            string selstr = "select tablaid,bankazonosito,szamlaszam,devizanem,valutanem,szamlatulajdonos,nyitasidatum,ovbak,kerhe,iban from bankszamla";
             FbCommand fbc = new FbCommand(selstr, fbkontir);
             FbDataReader dr = fbc.ExecuteReader();
             while (dr.Read())
@@ -85,6 +85,12 @@ namespace kontirdotnet
                     , new SqlParameter("devizanem", dr.IsDBNull(dr.GetOrdinal("devizanem")) ? (object)DBNull.Value : dr["devizanem"].ToString())
                     , new SqlParameter("valutanem", dr.IsDBNull(dr.GetOrdinal("valutanem")) ? (object)DBNull.Value : dr["valutanem"].ToString())
                     , new SqlParameter("szamlatulajdonos", dr.IsDBNull(dr.GetOrdinal("szamlatulajdonos")) ? (object)DBNull.Value : dr["szamlatulajdonos"].ToString())
+                    , new SqlParameter("bankszamlaszam", dr.IsDBNull(dr.GetOrdinal("szamlaszam")) ? (object)DBNull.Value : dr["szamlaszam"].ToString())
+                    , new SqlParameter("nyitasidatum", dr.IsDBNull(dr.GetOrdinal("nyitasidatum")) ? (object)DBNull.Value : dr["nyitasidatum"])
+                    , new SqlParameter("ovbak", dr.IsDBNull(dr.GetOrdinal("ovbak")) ? (object)DBNull.Value : dr["ovbak"])
+                    , new SqlParameter("kerhe", dr.IsDBNull(dr.GetOrdinal("kerhe")) ? (object)DBNull.Value : dr["kerhe"])
+                    , new SqlParameter("loaddatum", DateTime.Now)
+                    , new SqlParameter("userid", prgvar.Aktuseradat.kruserid.ToString())
                     , new SqlParameter("iban", dr.IsDBNull(dr.GetOrdinal("iban")) ? (object)DBNull.Value : dr["iban"].ToString())
                     );
             }
