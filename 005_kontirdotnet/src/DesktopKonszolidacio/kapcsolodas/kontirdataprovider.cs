@@ -50,9 +50,6 @@ namespace kontirdotnet
 				}
 
 
-				_wkdc.Database.ExecuteSqlCommand("truncate table tmpw_bizonylat2;");
-
-
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -101,8 +98,6 @@ namespace kontirdotnet
 
 						);
 				}
-
-				_wkdc.Database.ExecuteSqlCommand("truncate table tmpw_kexfej;");
 
 			}
 
