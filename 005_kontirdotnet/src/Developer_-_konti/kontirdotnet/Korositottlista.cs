@@ -178,6 +178,7 @@ namespace kontirdotnet
                 sossz.lejart90 = 0;
                 sossz.lejartreg = 0;
                 sossz.nemlejart = 0;
+                sossz.lejart = 0;
                 row = 1;
                 BackgroundWorker worker = null;
                 var result = ProgressDialog.ProgressDialog.Execute(Application.Current.MainWindow, "Műveletvégzés", (bw, we) =>
@@ -203,17 +204,18 @@ namespace kontirdotnet
                         sossz.lejart360 = sossz.lejart360 + item.lejart360;
                         sossz.lejartreg = sossz.lejartreg + item.lejartreg;
                         sossz.nemlejart = sossz.nemlejart + item.nondum;
+                        sossz.lejart = sossz.lejart + item.lejart;
                         if (par.output == 0)
                         {
                             PDFReport.r[1].fontstyle = 0;
                             PDFReport.r[1].adat[1] = item.nev;
-                            PDFReport.r[1].adat[2] = item.nondum != 0 ? string.Format(prgvar.numformat, item.nondum) : string.Empty;
-                            PDFReport.r[1].adat[3] = item.lejart30 != 0 ? string.Format(prgvar.numformat, item.lejart30) : string.Empty;
-                            PDFReport.r[1].adat[4] = item.lejart60 != 0 ? string.Format(prgvar.numformat, item.lejart60) : string.Empty;
-                            PDFReport.r[1].adat[5] = item.lejart90 != 0 ? string.Format(prgvar.numformat, item.lejart90) : string.Empty;
-                            PDFReport.r[1].adat[6] = item.lejart180 != 0 ? string.Format(prgvar.numformat, item.lejart180) : string.Empty;
-                            PDFReport.r[1].adat[7] = item.lejart360 != 0 ? string.Format(prgvar.numformat, item.lejart360) : string.Empty;
-                            PDFReport.r[1].adat[8] = item.lejartreg != 0 ? string.Format(prgvar.numformat, item.lejartreg) : string.Empty;
+                            PDFReport.r[1].adat[2] = item.lejart != 0 ? string.Format(prgvar.numformat, item.lejart) : string.Empty;
+                            PDFReport.r[1].adat[3] = item.nondum != 0 ? string.Format(prgvar.numformat, item.nondum) : string.Empty;
+                            PDFReport.r[1].adat[4] = item.lejart30 != 0 ? string.Format(prgvar.numformat, item.lejart30) : string.Empty;
+                            PDFReport.r[1].adat[5] = item.lejart60 != 0 ? string.Format(prgvar.numformat, item.lejart60) : string.Empty;
+                            PDFReport.r[1].adat[6] = item.lejart90 != 0 ? string.Format(prgvar.numformat, item.lejart90) : string.Empty;
+                            PDFReport.r[1].adat[7] = item.lejart180 != 0 ? string.Format(prgvar.numformat, item.lejart180) : string.Empty;
+                            PDFReport.r[1].adat[8] = item.lejart360 != 0 ? string.Format(prgvar.numformat, item.lejart360) : string.Empty;
                             PDFReport.r[1].adat[9] = item.osszesen != 0 ? string.Format(prgvar.numformat, item.osszesen) : string.Empty;
                             PDFReport.TablazatSorRajzol(1, b1);
                         }
@@ -233,13 +235,13 @@ namespace kontirdotnet
                     PDFReport.Vonalrajzol(0, 100);
                     PDFReport.r[1].fontstyle = 2;
                     PDFReport.r[1].adat[1] = string.Empty;
-                    PDFReport.r[1].adat[2] = sossz.nemlejart != 0 ? string.Format(prgvar.numformat, sossz.nemlejart) : string.Empty;
-                    PDFReport.r[1].adat[3] = sossz.lejart30 != 0 ? string.Format(prgvar.numformat, sossz.lejart30) : string.Empty;
-                    PDFReport.r[1].adat[4] = sossz.lejart60 != 0 ? string.Format(prgvar.numformat, sossz.lejart60) : string.Empty;
-                    PDFReport.r[1].adat[5] = sossz.lejart90 != 0 ? string.Format(prgvar.numformat, sossz.lejart90) : string.Empty;
-                    PDFReport.r[1].adat[6] = sossz.lejart180 != 0 ? string.Format(prgvar.numformat, sossz.lejart180) : string.Empty;
-                    PDFReport.r[1].adat[7] = sossz.lejart360 != 0 ? string.Format(prgvar.numformat, sossz.lejart360) : string.Empty;
-                    PDFReport.r[1].adat[8] = sossz.lejartreg != 0 ? string.Format(prgvar.numformat, sossz.lejartreg) : string.Empty;
+                    PDFReport.r[1].adat[2] = sossz.lejart != 0 ? string.Format(prgvar.numformat, sossz.lejart) : string.Empty;
+                    PDFReport.r[1].adat[3] = sossz.nemlejart != 0 ? string.Format(prgvar.numformat, sossz.nemlejart) : string.Empty;
+                    PDFReport.r[1].adat[4] = sossz.lejart30 != 0 ? string.Format(prgvar.numformat, sossz.lejart30) : string.Empty;
+                    PDFReport.r[1].adat[5] = sossz.lejart60 != 0 ? string.Format(prgvar.numformat, sossz.lejart60) : string.Empty;
+                    PDFReport.r[1].adat[6] = sossz.lejart90 != 0 ? string.Format(prgvar.numformat, sossz.lejart90) : string.Empty;
+                    PDFReport.r[1].adat[7] = sossz.lejart180 != 0 ? string.Format(prgvar.numformat, sossz.lejart180) : string.Empty;
+                    PDFReport.r[1].adat[8] = sossz.lejart360 != 0 ? string.Format(prgvar.numformat, sossz.lejart360) : string.Empty;
                     PDFReport.r[1].adat[9] = sossz.osszesen != 0 ? string.Format(prgvar.numformat, sossz.osszesen) : string.Empty;
                     PDFReport.TablazatSorRajzol(1, b1);
                     PDFReport.Veglegesit();
