@@ -79,7 +79,7 @@ namespace kontirdotnet
 
                 var sorskontrol = sorok.GroupBy(o => 1).Select(i => new { atlag = (decimal?)i.Select(j => j.estevf == 0 ? 0 : j.forgalom / j.estevf).Average() }).ToList();
 
-                elsoatlag = sorskontrol.FirstOrDefault().atlag ?? 0;
+                elsoatlag = sorskontrol.Select(s => s.atlag).FirstOrDefault() ?? 0;
 
                 jx = 0;
                 for (DateTime date = lp.datumtol; date <= lp.datumig; date += TimeSpan.FromDays(1.0))
@@ -101,7 +101,7 @@ namespace kontirdotnet
                 if (lp.output == 0)
                 {
                     PDFReport.Vonalrajzol(0, 100);
-                    kx = (lp.datumig.DayOfYear - lp.datumtol.DayOfYear + 1);
+                    kx = jx;
                     PDFReport.r[1].oszlopokszama = 1;
                     PDFReport.r[1].szelesseg[0] = 100;
                     PDFReport.r[1].fontstyle = 2;
@@ -122,7 +122,7 @@ namespace kontirdotnet
                     csvcreate csv = new csvcreate();
                     csv.Listakod = lp.listakod;
                     lp.pdffilename = csv.filename;
-                    kx = (lp.datumig.DayOfYear - lp.datumtol.DayOfYear + 1);
+                    kx = jx;
                     csv.Cellamodi(1, 213540.ForditasGetString(), csvCellState.texString);
                     csv.Cellamodi(2, kx != 0 ? elsoatlag / kx : 0);
                     csv.Write(true);
