@@ -531,12 +531,14 @@ namespace kontirdotnet
                         if (ProgressDialog.ProgressDialog.ReportWithCancellationCheck(bw, we, (int)(100 * item / jx), "{0}% feldolgozva. ({1} / {2})", item, jx)) break;
                     }
                 }, new ProgressDialog.ProgressDialogSettings(true, false, false));
+                if (res.Error != null) throw res.Error;
 
                 csv.Save();
                 prgvar.CsvView(csv.filename);
             }
-            catch 
+            catch (Exception ex)
             {
+                System.Windows.MessageBox.Show(Application.Current.MainWindow, ex.Message, "Exportálás", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
