@@ -304,13 +304,10 @@ namespace kontirdotnet
                     if(jx>0){
                         ProgressDialogResult res = ProgressDialog.ProgressDialog.Execute(Application.Current.MainWindow, KIFEJEZ(0x24216), (bw, ee) =>
                         {
-                            Dispatcher.CurrentDispatcher.BeginInvoke(new Action(() =>
+                            Application.Current.Dispatcher.Invoke(new Action(() =>
                             {
                                 vanujpartner = UjpartnerokkeresAdoszammal(_wkdc, ujpartnerek, bw);
                             }));
-                            while (bw.CancellationPending == false)
-                            {
-                            }
                         },
                         new ProgressDialogSettings(true, true, false));
                     }
@@ -327,7 +324,7 @@ namespace kontirdotnet
                     jx = ujpartnerek.Count();
                     ProgressDialogResult res2 = ProgressDialog.ProgressDialog.Execute(Application.Current.MainWindow, KIFEJEZ(0x2423E), (bw, ee) =>
                     {
-                        Dispatcher.CurrentDispatcher.BeginInvoke(new Action(() =>
+                        Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
                             for (int i = 0; i < jx; i++)
                             {
@@ -357,7 +354,7 @@ namespace kontirdotnet
                     ProgressDialogResult res3 = ProgressDialog.ProgressDialog.Execute(Application.Current.MainWindow,
                     KIFEJEZ(0x24266), (bw, ee) =>
                     {
-                        Dispatcher.CurrentDispatcher.BeginInvoke(new Action(() =>
+                        Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
                             int j = 0;
                             foreach (var bl in blista.bizonylatok)
@@ -394,9 +391,6 @@ namespace kontirdotnet
                                 j++;
                             }
                         }));
-                        while (bw.CancellationPending == false)
-                        {
-                        }
                     },
                     new ProgressDialogSettings(true, false, false));
                     err += perr;
@@ -416,6 +410,7 @@ namespace kontirdotnet
             {
                 err += ex.Message + Environment.NewLine + (ex.InnerException != null ? ex.InnerException.Message : string.Empty);
                 ret = false;
+                Mouse.OverrideCursor = null;
                 if (tran != null)
                     tran.Rollback();
             }
