@@ -33,7 +33,7 @@ namespace kontirdotnet.konyveles
             comboBoxakkeszkoztipus.DisplayMemberPath = "koddispl";
             if ((comboBoxakkeszkoztipus.ItemsSource as List<akkeszkozdisplay>).Count > 0) comboBoxakkeszkoztipus.SelectedIndex = 0;
             eszk.tukor = dbclient.GetAllEszkozminKivezetheto();
-            datum.SelectedDate = DateTime.Today.AddDays(-1 * DateTime.Today.Day).AddMonths(1); ;
+            datum.SelectedDate = DateTime.Today.AddDays(1 - DateTime.Today.Day).AddMonths(1).AddDays(-1); ;
             comboBoxakkeszkoztipus.Focus();
         }
 
