@@ -46,6 +46,9 @@ namespace kontirdotnet
                 if (invoice.invoiceHead.invoiceDetail.paymentMethod == (navonline30.PaymentMethodType.CASH) && !cashis)
                   return true;
 
+                navonlineszla nszla2 = ent.navonlineszla.FirstOrDefault(w => w.transactionid == trid && w.invoicenumber == bszam);
+                if (nszla2 != null)
+                  return true;
                 int pt = Navonlinepartner30(ent, on.InvoiceData30);
                 if (pt == 0)
                   return true;
@@ -1274,7 +1277,7 @@ namespace kontirdotnet
       catch (Exception e)
       {
         err = e.Message + " " + bszam + Environment.NewLine;
-        string TempFile = Path.GetTempPath() + (trid + bszam).AllTrim() + ".xml";
+        string TempFile = Path.GetTempPath() + string.Join("_", (trid + bszam).AllTrim().Split(Path.GetInvalidFileNameChars())) + ".xml";
         File.WriteAllText(TempFile, on.Invoicexml);
         return false;
       }
