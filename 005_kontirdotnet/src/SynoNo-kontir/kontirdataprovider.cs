@@ -158,8 +158,8 @@ namespace kontirdotnet
           {
             if (par.tipus == 2)
             {
-              k1 = filtered.Where(x => x.k != null && string.Compare(par.fokonyviszamtol, x.t) <= 0 && string.Compare(x.t, par.fokonyviszamig) <= 0).Sum(x => x.ertek) ?? 0;
-              k2 = filtered.Where(x => x.t != null && string.Compare(par.fokonyviszamtol, x.k) <= 0 && string.Compare(x.k, par.fokonyviszamig) <= 0).Sum(x => x.ertek) ?? 0;
+              k1 = filtered.Where(x => x.k != null && string.Compare(par.fokonyviszamtol, x.t.SafeSubstring(0, par.fokonyviszamtol.Length)) <= 0 && string.Compare(x.t.SafeSubstring(0, par.fokonyviszamig.Length), par.fokonyviszamig) <= 0).Sum(x => x.ertek) ?? 0;
+              k2 = filtered.Where(x => x.t != null && string.Compare(par.fokonyviszamtol, x.k.SafeSubstring(0, par.fokonyviszamtol.Length)) <= 0 && string.Compare(x.k.SafeSubstring(0, par.fokonyviszamig.Length), par.fokonyviszamig) <= 0).Sum(x => x.ertek) ?? 0;
             }
             else
             { 
