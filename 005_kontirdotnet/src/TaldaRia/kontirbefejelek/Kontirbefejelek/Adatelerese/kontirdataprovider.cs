@@ -230,7 +230,7 @@ namespace kontirdotnet
             sqlstr += "LEFT OUTER JOIN kt_fokonyvi_torzsert_thk_ktsegv fo_ut ON fo_ut.fokonyvitorzsertek_id = btk.id  ";
 
             sqlstr += "WHERE  ";
-            sqlstr += "NOT EXISTS (SELECT * FROM kontirtemplate kt where kt.fokonyvitorzsertek_id = @id) ";
+            sqlstr += "btk.id = @id AND NOT EXISTS (SELECT * FROM kontirtemplate kt where kt.fokonyvitorzsertek_id = @id) ";
 
             System.Data.Entity.Infrastructure.DbRawSqlQuery<fokonyvitorzsertek> basesgn = wwkdc.Database.SqlQuery<fokonyvitorzsertek>(sqlstr, new object[] { 
     new System.Data.SqlClient.SqlParameter("@id", iid)});
