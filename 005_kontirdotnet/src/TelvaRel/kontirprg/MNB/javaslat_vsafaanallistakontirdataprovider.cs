@@ -121,7 +121,7 @@ namespace kontirdotnet
                     csv.Cellamodi(i++, "", csvCellState.texString);
                     csv.Cellamodi(i++, "Dátum", csvCellState.texString);
                     csv.Cellamodi(i++, "Matrica", csvCellState.texString);
-                    csv.Cellamodi(i++, "Szállító", csvCellState.texString);
+                    csv.Cellamodi(i++, "Számla", csvCellState.texString);
                     csv.Cellamodi(i++, "Érték", csvCellState.texString);
                     csv.Cellamodi(i++, "Előjel", csvCellState.texString);
                     csv.Cellamodi(i++, "Szállító", csvCellState.texString);
@@ -165,8 +165,8 @@ namespace kontirdotnet
                             }
                             else
                             {
-                                PDFReport.r[1].fontstyle = 0;
-                                PDFReport.r[1].adat[0] = sor.afano;
+                                PDFReport.r[1].fontstyle = 2;
+                                PDFReport.r[1].adat[0] = sor.valnev + (sor.valap == 1 ? " (Áfabevallásban lévő számlák)" : string.Empty);
                             }
                             PDFReport.r[1].adat[1] = string.Format(prgvar.numformat, sor.alap);
                             PDFReport.r[1].adat[2] = string.Format(prgvar.numformat, sor.s70);
