@@ -456,7 +456,7 @@ namespace TextBox
         {
             Boolean retval = true;
             if (Mask == "0")
-                _ertekkeszlet = "012346789";
+                _ertekkeszlet = "0123456789";
             else _ertekkeszlet = "qwertyuioplkjhgfdsazxcvbnm01234";
 
             string Keszlet = _ertekkeszlet;
