@@ -195,7 +195,7 @@ namespace TextBox
 				_ertekkeszlet = "0123456789.";
 			else
 				_ertekkeszlet = "0123456789,";
-			szamlatukor findttukor = (cdatagrid.ItemsSource as List<szamlatukor>).Find(dsp => dsp.f01 == LastSzamlaszam);
+			szamlatukor findttukor = (tukor != null) ? (cdatagrid.ItemsSource as List<szamlatukor>).Find(dsp => dsp.f01 == LastSzamlaszam) : null;
 			if (findttukor != null)
 			{
 				cdatagrid.SelectedItem = findttukor;
