@@ -95,7 +95,7 @@ namespace kontirdotnet.muveletek
                         itt.keplettip = 1;
                         itt.oszlopazonosito = act.oszlopazonosito;
                         itt.sorazonosito = act.sorazonosito;
-                        itt.oszlopszam = (short)i;
+                        itt.oszlopszam = (short)(cex + i);
                         itt.keplet = "0";
                         entities.imkepletek.Add(itt);
                     }
