@@ -247,7 +247,7 @@ namespace kontirdotnet
                             fieldnames = fieldnames + "\"" + tf.name + "\",";
                         }
                         fieldnames = fieldnames.Substring(0, fieldnames.Length - 1);
-                        string ssql = @"select " + fieldnames + " from \"" + ss + "\"" + @" where idoszak_azonosito=:id" + (nincstilalom.Contains<string>(ss) ? string.Empty : @" and isnull(iscantmodify,0)=0");
+                        string ssql = @"select " + fieldnames + " from \"" + ss + "\"" + @" where idoszak_azonosito=@id" + (nincstilalom.Contains<string>(ss) ? string.Empty : @" and isnull(iscantmodify,0)=0");
                         var objq =  new ObjectQuery<System.Data.Common.DbDataRecord>(ssql, objcont);
                         objq.Parameters.Add(new ObjectParameter("id", id));
 
@@ -263,7 +263,7 @@ namespace kontirdotnet
 
                                 if (fieldlist.Where(u => u.name == fnev).FirstOrDefault().strtype == "numeric")
                                     fvalue = fvalue.Replace( ',', '.');
-                                if (fieldlist.Where(u => u.name == fnev).FirstOrDefault().strtype == "datetime")
+                                if (fieldlist.Where(u => u.name == fnev).FirstOrDefault().strtype == "datetime" && fvalue != string.Empty)
                                     fvalue = Convert.ToDateTime(fvalue).ToString("yyyy'-'MM'-'dd");
                                 XmlNode attrib = xmlDoc.CreateElement("Mezo");
                                 XmlAttribute xtattrib = xmlDoc.CreateAttribute("mezonev");
