@@ -47,7 +47,7 @@ namespace kontirdotnet
         public static bool ContainsAnyAnd(this String str, params String[] values)
         {
             bool result = true;
-            if ((str != null) || (values.Length > 0))
+            if ((str != null) && (values.Length > 0))
                 foreach (String s in values)
                     if (!string.IsNullOrEmpty(s))
                         result &= str.Contains(s);
@@ -166,6 +166,8 @@ namespace kontirdotnet
         }
         public static string MindStringCsere(this string S, string mit, string mire)
         {
+            if (!string.IsNullOrEmpty(mit) && !string.IsNullOrEmpty(mire) && mire.Contains(mit))
+                return S.Replace(mit, mire);
             while (!string.IsNullOrEmpty(mit) && S.IndexOf(mit) >= 0)
                 S = S.Replace(mit, mire);
 
