@@ -85,7 +85,7 @@ namespace kontirdotnet
 
             var grstartegyenleg = kplistasor
             .Where(x => x.datum < par.datumtol)
-            .GroupBy(x => x.konyvelesidoszak_azonosito)
+            .GroupBy(x => 1)
             .Select(x => new { kpszkssz = x.Sum(y => y.kp) });
             decimal startegyenleg = 0;
             decimal bev = 0;
@@ -201,7 +201,7 @@ namespace kontirdotnet
          ossz += "  	b.blokknev as tetelcimleiras, " + Environment.NewLine;
          ossz += "  	sum(b.blokkosszeg) as eplosszeg, " + Environment.NewLine;
          ossz += "  	b.tetelsorszam as tetelsorszam, " + Environment.NewLine;
-         ossz += "  	b.tevekenysegkod_kategoria as tevekenysegkod_kategoria, " + Environment.NewLine;
+         ossz += "  	b.tevekenysegkod_kategoria as tevekenysegkod_kategoria " + Environment.NewLine;
          ossz += "  	from blokkok b " + Environment.NewLine;
          ossz += "  	left outer join tetelek t on t.tetelsorszam = b.tetelsorszam " + Environment.NewLine;
          ossz += "  	where b.abevallastipus = 0 " + Environment.NewLine;
@@ -328,7 +328,7 @@ namespace kontirdotnet
             bool b2 = true;
             var sqlParameters = new SqlParameter[] { new SqlParameter("@P0", par.datumtol),new SqlParameter("@P1", par.datumig) };
             List<kplista15class> kplistasor = adatab.Database.SqlQuery<kplista15class>(sqlstr, sqlParameters).ToList();
-            var alsorok = kplistasor.OrderBy(x => x.tetelcimleiras).Select(x => new  { tetelcimsorszam = x.tetelcimsorszam, tetelcimleiras  = x.tetelcimleiras, kpfi = x.kpforintertek , nkfi =x.nkforintertek}).Distinct();
+            var alsorok = kplistasor.OrderBy(x => x.tetelcimleiras).Select(x => new  { tetelcimsorszam = x.tetelcimsorszam, tetelcimleiras  = x.tetelcimleiras, kpfi = x.kpforintertek , nkfi =x.nkforintertek}).GroupBy(x => x.tetelcimsorszam).Select(x => x.First());
             int jx = alsorok.Count();
             kontirdotnet.ProgressDialog.ProgressDialogResult result2 = ProgressDialog.ProgressDialog.Execute(System.Windows.Application.Current.MainWindow, "KP pénztárjelentés feldolgozása.", (bw, we) =>
             {
