@@ -21,6 +21,8 @@ namespace kontirdotnet
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void kontirsavimport(kontirdataEntities _wkdc, FirebirdSql.Data.FirebirdClient.FbConnection fbkontir)
         {
+            using (var tx = _wkdc.Database.BeginTransaction())
+            {
             _wkdc.Database.ExecuteSqlCommand((@"TRUNCATE TABLE [dbo].[TARGYLEIRAS]
 
 "), new object[]{});
@@ -169,6 +171,9 @@ new SqlParameter("@TLTUSZTPERC", (ffr.IsDBNull(ffr.GetOrdinal("TLTUSZTPERC"))?DB
 new SqlParameter("@TLJAVSZB", (ffr.IsDBNull(ffr.GetOrdinal("TLJAVSZB"))?DBNull.Value:(object)ffr["TLJAVSZB"].ToString()))
 });
 						}
+						ffr.Close();
+						tx.Commit();
+            }
 						_wkdc.Database.ExecuteSqlCommand((@"
 USE [master]
 EXEC SP_RENAMEDB 'ERPCUSTOMTRANSIT', 'ERPCUSTOMTRANSIT_czont'
