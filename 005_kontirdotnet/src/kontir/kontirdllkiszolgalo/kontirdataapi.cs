@@ -72,6 +72,16 @@ namespace kontirdotnet
             }
             catch
             {
+                foreach (var entry in wkdc.ChangeTracker.Entries().Where(e => e.State != System.Data.Entity.EntityState.Unchanged).ToList())
+                {
+                    if (entry.State == System.Data.Entity.EntityState.Added)
+                        entry.State = System.Data.Entity.EntityState.Detached;
+                    else
+                    {
+                        entry.CurrentValues.SetValues(entry.OriginalValues);
+                        entry.State = System.Data.Entity.EntityState.Unchanged;
+                    }
+                }
                 return false;
             }
         }
