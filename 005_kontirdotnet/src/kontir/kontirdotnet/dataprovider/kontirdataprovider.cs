@@ -82,7 +82,9 @@ namespace kontirdotnet {
                     cg.server = ini.IniReadValue(szekcio, "FTPSite");
                     cg.username = "anonymous";
                     cg.srsz = (short)i;
-                    cg.protokoll = protokollok[Convert.ToInt16(ini.IniReadValue(szekcio, "Protocol"))];
+                    short pr;
+                    if (short.TryParse(ini.IniReadValue(szekcio, "Protocol"), out pr) && pr >= 0 && pr < protokollok.Length)
+                        cg.protokoll = protokollok[pr];
                     cegek.Add(cg);
                 }
             }
@@ -156,6 +158,7 @@ namespace kontirdotnet {
 
                 _wkdc.SaveChanges();
 
+                _wkdc.Database.ExecuteSqlCommand(@"update SZLAMLA set fixpartit = 'N' where isnull(fixszamlakiegalt,'N') = 'N'  and partnerid not in (select partnerid from parnerauditlista)");
 
                 tr.Commit();
                 return true;
@@ -169,8 +172,6 @@ namespace kontirdotnet {
             }
             finally
             {
-                _wkdc.Database.ExecuteSqlCommand(@"update SZLAMLA set fixpartit = 'N' where isnull(fixszamlakiegalt,'N') = 'N'  and partnerid not in (select partnerid from partnerauditlista)");
-
                 if (_wkdc.Database.Connection.State == ConnectionState.Open)
                     _wkdc.Database.Connection.Close();
             }
