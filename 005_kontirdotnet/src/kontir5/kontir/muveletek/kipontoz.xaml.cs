@@ -234,6 +234,7 @@ namespace kontirdotnet.muveletek
 								{
 									kontirdataEntities ctx = new kontirdataEntities(dbclient.ConnString);
 									System.Data.Entity.DbContextTransaction transaction = null;
+									bool rogzitve = false;
 									try
 									{
 
@@ -348,6 +349,7 @@ namespace kontirdotnet.muveletek
 
 										ctx.SaveChanges();
 										transaction.Commit();
+										rogzitve = true;
 									}
 									catch (Exception)
 									{
@@ -360,12 +362,15 @@ namespace kontirdotnet.muveletek
 										if (ctx.Database.Connection.State == System.Data.ConnectionState.Open)
 											ctx.Database.Connection.Close();
 
-										MessageBox.Show("Adatok rögzítve.");
-										string ks = dbclient.GetListaParam(133);
-										strproc.SetStringParam(ref ks, "SZBANK", (cbbankok.SelectedItem as szamlatukor).f01);
-										dbclient.SetListaParam(133, ks);
+										if (rogzitve)
+										{
+											MessageBox.Show("Adatok rögzítve.");
+											string ks = dbclient.GetListaParam(133);
+											strproc.SetStringParam(ref ks, "SZBANK", (cbbankok.SelectedItem as szamlatukor).f01);
+											dbclient.SetListaParam(133, ks);
 
-										btnQurey_Click(null, null);
+											btnQurey_Click(null, null);
+										}
 									}
 								}
 							}
