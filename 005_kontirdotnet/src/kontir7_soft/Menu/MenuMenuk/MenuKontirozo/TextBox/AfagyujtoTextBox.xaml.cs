@@ -176,7 +176,7 @@ namespace TextBox
                 _ertekkeszlet = prgvar.szamok;
             else _ertekkeszlet = prgvar.betuszamok;
             btnPopupK.Visibility = prgvar.BooleanToVisibility(_ertekkeszlet == prgvar.betuszamok);
-            var result = (cdatagrid.ItemsSource as List<apeh_agy>).Find(dsp => dsp.gyujto_kod == LastGyujtoKod);
+            var result = (cdatagrid.ItemsSource as List<apeh_agy>)?.Find(dsp => dsp.gyujto_kod == LastGyujtoKod);
             if (result != null)
             {
                 cdatagrid.SelectedItem = result;
