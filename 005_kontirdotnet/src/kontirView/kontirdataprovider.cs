@@ -307,6 +307,24 @@ namespace kontirdotnet
             {
                 if (jx > 0 && !bbreak)
                 {
+                    foreach (var osszlista in (bpart ? new[] { mindossz } : new[] { partszerint, mindossz }))
+                    {
+                        PDFReport.Vonalrajzol(0, 100);
+                        for (x = 0; x < PDFReport.r[2].oszlopokszama; x++) PDFReport.r[2].adat[x] = string.Empty;
+                        PDFReport.r[2].fontstyle = 2;
+                        PDFReport.r[2].adat[4] = TPDFReport.StringtoAlign(prgvar.sor("Jelentés nyelve/Összesen/osszesen"));
+                        foreach (var itemp in osszlista.lista)
+                        {
+                            PDFReport.r[2].adat[(par.devizamegjelenjen ? 9 : 10)] = itemp.devrovnev;
+                            PDFReport.r[2].adat[8] = string.Format(prgvar.numformat, itemp.sumeloir);
+                            PDFReport.r[2].adat[12] = string.Format(prgvar.numformat, itemp.sumkiegy);
+                            PDFReport.r[2].adat[14] = string.Format(prgvar.numformat, itemp.sumegyenleg);
+                            PDFReport.TablazatSorRajzol(2, false);
+                        }
+                        PDFReport.r[2].fontstyle = 0;
+                        PDFReport.Soremeles(2);
+                    }
+                    PDFReport.Vonalrajzol(0, 100);
                     PDFReport.OsszeAllit2(100);
                     PDFReport.r[0].adat[1] = prgvar.sor("Jelentés nyelve/Állandó rész/Folyószámlakart") + prgvar.uresstr + PDFReport.r[0].adat[1];
 
