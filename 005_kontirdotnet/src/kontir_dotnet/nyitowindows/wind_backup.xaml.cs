@@ -151,8 +151,8 @@ namespace kontirdotnet.nyitowindows
                         string exmessage = string.Empty;
                         exmessage += ex.Message + Environment.NewLine;
                         Exception exer = ex.InnerException;
-                        exmessage += ex.InnerException.Message + Environment.NewLine;
-                        while (exer.InnerException != null)
+                        if (exer != null) exmessage += exer.Message + Environment.NewLine;
+                        while (exer != null && exer.InnerException != null)
                         {
                             exmessage += exer.InnerException.Message + Environment.NewLine;
                             exer = exer.InnerException;
@@ -252,7 +252,7 @@ namespace kontirdotnet.nyitowindows
                     string exmessage = string.Empty;
                     exmessage += ex.Message + Environment.NewLine;
                     Exception exer = ex.InnerException;
-                    while (exer.InnerException != null)
+                    while (exer != null && exer.InnerException != null)
                     {
                         exmessage += exer.InnerException.Message + Environment.NewLine;
                         exer = exer.InnerException;
@@ -349,8 +349,8 @@ namespace kontirdotnet.nyitowindows
                             string exmessage = string.Empty;
                             exmessage += ex.Message + Environment.NewLine;
                             Exception exer = ex.InnerException;
-                            exmessage += ex.InnerException.Message + Environment.NewLine;
-                            while (exer.InnerException != null)
+                            if (exer != null) exmessage += exer.Message + Environment.NewLine;
+                            while (exer != null && exer.InnerException != null)
                             {
                                 exmessage += exer.InnerException.Message + Environment.NewLine;
                                 exer = exer.InnerException;
