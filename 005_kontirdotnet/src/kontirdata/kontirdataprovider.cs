@@ -51,7 +51,7 @@ namespace kontirdotnet
                     {
                         if (st[0] == "Data Source") cg.sqlserver = st[1];
                         if (st[0] == "Initial Catalog") cg.catalog = st[1];
-                        if (st[0] == "User Id") cg.userid = st[1];
+                        if (st[0] == "User Id" || st[0] == "User ID") cg.userid = st[1];
                         if (st[0] == "Password") cg.paswword = st[1];
                         if (st[0] == "Integrated Security")
                         {
@@ -531,7 +531,7 @@ namespace kontirdotnet
 
                         if (nodeList != null)
                         {
-                            foreach (XmlNode nx in nodeList)
+                            foreach (XmlNode nx in nodeList.Cast<XmlNode>().ToList())
                             {
                                 no.RemoveChild(nx);
                             }
