@@ -116,7 +116,7 @@ namespace kontirdotnet
                     ujenged = false;
                     err += "Nem adtál meg vevő áfa kódot!!" + Environment.NewLine;
                 }
-                if (((new int[] { 1, 2 }).Contains(kadat.konyvtip.Value)) && strproc.Vevovagyszallito_e(kadat.s25, "VEVOKODOK", idoszak_id) && !String.IsNullOrEmpty(kadat.s30))
+                if (((new int[] { 1, 2 }).Contains(kadat.konyvtip.Value)) && strproc.Vevovagyszallito_e(kadat.s25, "VEVOKODOK", idoszak_id) && !String.IsNullOrEmpty(kadat.s30) && String.IsNullOrEmpty(kadat.s40))
                 {
                     ujenged = false;
                     err += "Nem adtál meg vevő áfa kódot!!" + Environment.NewLine;
@@ -124,7 +124,7 @@ namespace kontirdotnet
                 // a végleges sorokhoz mért sorrend csak a még nem végleges sorra áll (a végleges sor, Archív módosítás, hibakeresés, maga is köztük van)
                 if (((new int[] { 1 }).Contains(kadat.konyvtip.Value)) && kadat.vegleges != 1 && strproc.Penztarvagybank_e(kadat.s27, "STARTPENZTARSZAMLA", idoszak_id))
                 {
-                    DateTime maxsegedidoCS = Convert.ToDateTime(ctx.kontirsav.Where(x => ((x.idoszak_azonosito == kadat.idoszak_azonosito) && (x.s27 == kadat.s27) && (x.programkod != 500))).Select(x => x.s05).Max());
+                    DateTime maxsegedidoCS = Convert.ToDateTime(ctx.kontirsav.Where(x => ((x.idoszak_azonosito == idoszak_id) && (x.s27 == kadat.s27) && (x.programkod != 500))).Select(x => x.s05).Max());
                     if (maxsegedidoCS >= kadat.s05)
                     {
                         ujenged = false;
@@ -133,7 +133,7 @@ namespace kontirdotnet
                 }
                 if (((new int[] { 2 }).Contains(kadat.konyvtip.Value)) && kadat.vegleges != 1 && strproc.Penztarvagybank_e(kadat.s27, "BANKSZAMLA", idoszak_id))
                 {
-                    DateTime maxsegedidoB = Convert.ToDateTime(ctx.kontirsav.Where(x => ((x.idoszak_azonosito == kadat.idoszak_azonosito) && (x.s27 == kadat.s27) && (x.programkod != 500))).Select(x => x.s05).Max());
+                    DateTime maxsegedidoB = Convert.ToDateTime(ctx.kontirsav.Where(x => ((x.idoszak_azonosito == idoszak_id) && (x.s27 == kadat.s27) && (x.programkod != 500))).Select(x => x.s05).Max());
                     if (maxsegedidoB >= kadat.s05)
                     {
                         ujenged = false;
