@@ -124,11 +124,11 @@ namespace kontirdotnet
 											return;
 										}
 										itemakkpb = i;
-										bool oktagok = false;
+										bool oktagok = true;
 
 										for (int k = 0; k < par.oszlopok.OszlopparamColl.Count; k++) {
-											if (!(par.oszlopok.OszlopparamColl[k].filtering.isOn == 1)) {
-												oktagok = true;
+											if (par.oszlopok.OszlopparamColl[k].filtering.isOn == 1) {
+												oktagok = false;
 												break;
 											}
 										}
@@ -323,7 +323,7 @@ namespace kontirdotnet
 													}
 												}
 											}
-										} catch { }
+										} catch { bbreak = true; }
 
 									}
 
