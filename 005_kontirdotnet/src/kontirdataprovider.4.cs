@@ -475,7 +475,7 @@ namespace kontirdotnet
                                         PrP.r[2].adat[4] = (sa.pnev + "-" + sa.s50).Trim();
                                         PrP.r[2].adat[5] = sa.s45;
                                         PrP.r[2].adat[6] = string.Format(prgvar.numformat, sa.s60);
-                                        if (sa.afadat.GetHashCode() != 0) PrP.r[2].adat[7] = Convert.ToDateTime(sa.afadat).ToString("yyyy.MM.dd");
+                                        if (sa.afadat.GetHashCode() != 0) PrP.r[2].adat[7] = Convert.ToDateTime(sa.afadat).ToString("yyyy.MM.dd"); else PrP.r[2].adat[7] = string.Empty;
                                         PrP.r[2].adat[8] = sa.afagyujt;
                                         break;
                                     }
