@@ -72,6 +72,7 @@ namespace kontirdotnet
                                     break;
                                 case "ev":
                                     _currentrow = new ObjectQuery<DbDataRecord>("SELECT " + _score + " from " + s + " WHERE IDOSZAK = @par1", _ocdc);
+                                    _currentrow.Parameters.Add(new ObjectParameter("par1", vfejlecazon));
                                     break;
                                 default:
                                     _currentrow = new ObjectQuery<DbDataRecord>("SELECT " + _score + " from " + s + " WHERE EV = @par1", _ocdc);
