@@ -110,8 +110,8 @@ namespace kontirdotnet
                         PDFReport.r[1].adat[9] = string.Format(prgvar.numformat, c.elszecs);
                         PDFReport.TablazatSorRajzol(1, b1);
                         b1 = false;
-                        sumi.brutto = sumi.brutto + c.brutto;
-                        sumi.elszecs = sumi.elszecs + c.elszecs;
+                        sumi.brutto = sumi.brutto.GetValueOrDefault() + c.brutto.GetValueOrDefault();
+                        sumi.elszecs = sumi.elszecs.GetValueOrDefault() + c.elszecs.GetValueOrDefault();
                     }
                     if (par.output == 1)
                     {
@@ -162,8 +162,8 @@ namespace kontirdotnet
                     PDFReport.r[1].adat[5] = c.megszunesnev;
                     PDFReport.TablazatSorRajzol(1, b1);
                     b1 = false;
-                    sumi.brutto = sumi.brutto + c.brutto;
-                    sumi.elszecs = sumi.elszecs + c.elszecs;
+                    sumi.brutto = sumi.brutto.GetValueOrDefault() + c.brutto.GetValueOrDefault();
+                    sumi.elszecs = sumi.elszecs.GetValueOrDefault() + c.elszecs.GetValueOrDefault();
                     a++;
                     if (kontirdotnet.ProgressDialog.ProgressDialog.ReportWithCancellationCheck(bw, we, Convert.ToInt32(100 * a / jx), HaladasUzenet, new object[] { a, jx }))
                     {
