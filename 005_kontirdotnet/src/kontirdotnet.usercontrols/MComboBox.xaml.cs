@@ -9,7 +9,15 @@ namespace kontirdotnet.usercontrols
     public partial class MComboBox : UserControl
     {
         public static readonly DependencyProperty ReadOnlyProperty =
-            DependencyProperty.Register("IsReadOnly", typeof(bool), typeof(MComboBox), new PropertyMetadata(false));
+            DependencyProperty.Register("IsReadOnly", typeof(bool), typeof(MComboBox), new PropertyMetadata(false, OnReadOnlyChanged));
+
+        private static void OnReadOnlyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var self = (MComboBox)d;
+            bool value = (bool)e.NewValue;
+            self.combo.IsReadOnly = value;
+            self.combo.IsHitTestVisible = !value;
+        }
 
         public MComboBox()
         {
