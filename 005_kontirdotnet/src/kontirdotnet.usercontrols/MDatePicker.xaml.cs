@@ -10,7 +10,15 @@ namespace kontirdotnet.usercontrols
     public partial class MDatePicker : UserControl
     {
         public static readonly DependencyProperty ReadOnlyProperty =
-            DependencyProperty.Register("IsReadOnly", typeof(bool), typeof(MDatePicker), new PropertyMetadata(false));
+            DependencyProperty.Register("IsReadOnly", typeof(bool), typeof(MDatePicker), new PropertyMetadata(false, OnReadOnlyChanged));
+
+        private static void OnReadOnlyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var picker = (MDatePicker)d;
+            bool value = (bool)e.NewValue;
+            picker.datum.IsHitTestVisible = !value;
+            picker.datum.Focusable = !value;
+        }
 
         public MDatePicker()
         {
