@@ -148,8 +148,10 @@ namespace TextBox
             }
 
             _textbox.Text = string.Format("{0:" + Mask + "}", val);
+            bool changed = Value != val;
             Value = val;
             elozoadat = val;
+            if (changed) _textbox_ValueChanging();
         }
 
         private void _textbox_PreviewTextInput(object sender, TextCompositionEventArgs e)
