@@ -278,6 +278,8 @@ namespace kontirdotnet
                         }
                     }
                 }
+                foreach (XElement e in eltT.DescendantsAndSelf().ToList())
+                    e.Name = XNamespace.Get("http://schemas.nav.gov.hu/OSA/1.0/api") + e.Name.LocalName;
                 eltT.Save(filename1);
             }
 
@@ -316,6 +318,8 @@ namespace kontirdotnet
 
                     }
                 }
+                foreach (XElement e in eltK.DescendantsAndSelf().ToList())
+                    e.Name = XNamespace.Get("http://schemas.nav.gov.hu/OSA/1.0/api") + e.Name.LocalName;
                 eltK.Save(filename1);
             }
         }
