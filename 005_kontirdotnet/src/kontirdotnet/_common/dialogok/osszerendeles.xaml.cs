@@ -199,6 +199,7 @@ namespace kontirdotnet
                             break;
                         }
                 }
+                if (actValue < 0) actValue = 0;
                 dgItems.SelectedIndex = actValue;
                 dgItems.SelectedItem = (dgItems.ItemsSource as List<PartnerDisplay>)[actValue];
                 dgItems.UpdateLayout();
@@ -226,6 +227,7 @@ namespace kontirdotnet
                     saveHivDisplay = dbclient.GetAllBizonylatOsszerendeleshez(p.partnerid,string.Empty);
                     cdatagrid.ItemsSource = saveHivDisplay;
                     if (saveHivDisplay.Count() > 0) cdatagrid.SelectedIndex = 0;
+                    else kdatagrid.ItemsSource = null;
                 }
             }
         }
@@ -292,7 +294,7 @@ namespace kontirdotnet
             HivDisplay hivd = cdatagrid.SelectedItem as HivDisplay;
             HivDisplay kapcsolodo = kdatagrid.SelectedItem as HivDisplay;
             
-            if (kapcsolodo == null)    return;
+            if (kapcsolodo == null || hivd == null || p == null)    return;
 
             if (MessageBox.Show("Valóban törli a kapcsolatot?", prgvar.programnev, MessageBoxButton.OKCancel) == MessageBoxResult.OK)
             {
