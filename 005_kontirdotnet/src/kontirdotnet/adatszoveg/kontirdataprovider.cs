@@ -252,7 +252,7 @@ namespace kontirdotnet
                             var adatok = EdiValues(item);
                             System.Xml.XmlNode adatoksub = doc.CreateElement("DATA");
 
-                            if (lastitem != null && xmLtags != null)
+                            if (lastitem != null && (xmLtags != null || nodeval == "U_NAV"))
                             {
                                 if (nodeval != "U_NAV")
                                 {
