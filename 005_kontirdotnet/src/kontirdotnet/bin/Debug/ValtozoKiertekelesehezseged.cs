@@ -437,15 +437,15 @@ namespace kontirdotnet
             sqlstr += Environment.NewLine;
             sqlstr += @"insert into #kft";
             sqlstr += Environment.NewLine;
-            sqlstr += @"select S30, 0, s65 as tartozik, 0 as kovetelni from kontirsav";
+            sqlstr += @"select partnerid, 0, s65 as tartozik, 0 as kovetelni from kontirsav";
             sqlstr += Environment.NewLine;
-            sqlstr += @"where s25 like '8NA%' and s35 between @datumtol and @datumig";
+            sqlstr += @"where s25 like '8NA%' and s05 between @datumtol and @datumig";
             sqlstr += Environment.NewLine;
             sqlstr += @"union all";
             sqlstr += Environment.NewLine;
-            sqlstr += @"select S30, 0, 0 as tartozik, s65 as kovetelni from kontirsav";
+            sqlstr += @"select partnerid, 0, 0 as tartozik, s65 as kovetelni from kontirsav";
             sqlstr += Environment.NewLine;
-            sqlstr += @"where s27 like '8NA%' and s35 between @datumtol and @datumig;";
+            sqlstr += @"where s27 like '8NA%' and s05 between @datumtol and @datumig;";
             sqlstr += Environment.NewLine;
             sqlstr += @"insert into #csop1";
             sqlstr += Environment.NewLine;
@@ -489,16 +489,16 @@ namespace kontirdotnet
             sqlstr += Environment.NewLine;
             sqlstr += @"update a set fragyszuros=isnull(b.s70,0) from #csop4 a,kontirsav b,#tombpid c";
             sqlstr += Environment.NewLine;
-            sqlstr += @"where a.partnerid=b.partnerid and afagyujt=c.afagyujt and b.partnerid=c.partnerid and ";
+            sqlstr += @"where a.partnerid=b.partnerid and b.afagyujt=c.afagyujt and b.partnerid=c.partnerid and ";
             sqlstr += Environment.NewLine;
-            sqlstr += @"s35 between @datumtol and @datumig and b.s70>0";
+            sqlstr += @"b.s05 between @datumtol and @datumig and b.s70>0";
             sqlstr += Environment.NewLine;
 
-            sqlstr += @"select PartnerId, SUM(tartozik) as Tartozik, SUM(Kovetelni) as Kovetelni, SUM(fragyszuros) as FAGySzurKov, min(dt) as kezdodat from #csop4";
+            sqlstr += @"select PartnerId, MAX(tartozik) as Tartozik, MAX(Kovetelni) as Kovetelni, MAX(fragyszuros) as FAGySzurKov, min(dt) as kezdodat from #csop4";
             sqlstr += Environment.NewLine;
             sqlstr += @"group by PartnerId";
             sqlstr += Environment.NewLine;
-            sqlstr += @"having min(skt)<>7 and sum(fragyszuros)<@osszeghatar";
+            sqlstr += @"having min(skt)<>7 and max(fragyszuros)<@osszeghatar";
             sqlstr += Environment.NewLine;
 
             alap65mlist = _wkdc.Database.SqlQuery<bevallas65Mbeszerzes>(sqlstr,
@@ -531,15 +531,15 @@ namespace kontirdotnet
             sqlstr += Environment.NewLine;
             sqlstr += @"insert into #kft";
             sqlstr += Environment.NewLine;
-            sqlstr += @"select S30, 0, s65 as tartozik, 0 as kovetelni from kontirsav";
+            sqlstr += @"select partnerid, 0, s65 as tartozik, 0 as kovetelni from kontirsav";
             sqlstr += Environment.NewLine;
-            sqlstr += @"where s25 like '8NA%' and s35 between @datumtol and @datumig";
+            sqlstr += @"where s25 like '8NA%' and s05 between @datumtol and @datumig";
             sqlstr += Environment.NewLine;
             sqlstr += @"union all";
             sqlstr += Environment.NewLine;
-            sqlstr += @"select S30, 0, 0 as tartozik, s65 as kovetelni from kontirsav";
+            sqlstr += @"select partnerid, 0, 0 as tartozik, s65 as kovetelni from kontirsav";
             sqlstr += Environment.NewLine;
-            sqlstr += @"where s27 like '8NA%' and s35 between @datumtol and @datumig;";
+            sqlstr += @"where s27 like '8NA%' and s05 between @datumtol and @datumig;";
             sqlstr += Environment.NewLine;
             sqlstr += @"insert into #csop1";
             sqlstr += Environment.NewLine;
@@ -583,15 +583,15 @@ namespace kontirdotnet
             sqlstr += Environment.NewLine;
             sqlstr += @"update a set fragyszuros=isnull(b.s70,0) from #csop4 a,kontirsav b,#tombpid c";
             sqlstr += Environment.NewLine;
-            sqlstr += @"where a.partnerid=b.partnerid and afagyujt=c.afagyujt and b.partnerid=c.partnerid and ";
+            sqlstr += @"where a.partnerid=b.partnerid and b.afagyujt=c.afagyujt and b.partnerid=c.partnerid and ";
             sqlstr += Environment.NewLine;
-            sqlstr += @"s35 between @datumtol and @datumig and b.s70>0";
+            sqlstr += @"b.s05 between @datumtol and @datumig and b.s70>0";
             sqlstr += Environment.NewLine;
-            sqlstr += @"select PartnerId, SUM(tartozik) as Tartozik, SUM(Kovetelni) as Kovetelni, SUM(fragyszuros) as FAGySzurKov from #csop4";
+            sqlstr += @"select PartnerId, MAX(tartozik) as Tartozik, MAX(Kovetelni) as Kovetelni, MAX(fragyszuros) as FAGySzurKov from #csop4";
             sqlstr += Environment.NewLine;
             sqlstr += @"group by PartnerId";
             sqlstr += Environment.NewLine;
-            sqlstr += @"having min(skt)<>7 and sum(fragyszuros)<@osszeghatar";
+            sqlstr += @"having min(skt)<>7 and max(fragyszuros)<@osszeghatar";
             sqlstr += Environment.NewLine;
 
             alap65mlistk = _wkdc.Database.SqlQuery<bevallas65MbeszerzesK>(sqlstr,
