@@ -58,8 +58,9 @@ namespace kontirdotnet
         {
             var wkdc = _wkdc ?? this.wkdc;
             var sqlstr = String.Empty;
-            sqlstr = "select distinct {0} from tolawkrow where {0}<>'{1}'";
-            return wkdc.Database.SqlQuery<string>(sqlstr, attr, kiveve).ToList();
+            var oszlop = "[" + attr.Replace("]", "]]") + "]";
+            sqlstr = "select distinct " + oszlop + " from tolawkrow where " + oszlop + "<>{0}";
+            return wkdc.Database.SqlQuery<string>(sqlstr, kiveve).ToList();
         }
 
         private bool TableExist(kontirdataEntities _wkdc, string tablename)
