@@ -112,7 +112,7 @@ namespace kontirdotnet
             data = new List<celldata>();
             maxsor = 0;
             maxcol = 0;
-            this.csv = false;
+            this.csv = csv;
             row = 1;
             betolt = false;
             filename = prgvar.ExcelDir + "Excel0.xls";
@@ -138,7 +138,7 @@ namespace kontirdotnet
                 }
                 catch
                 {
-                    csv = true;
+                    this.csv = true;
                 }
             }
         }
@@ -147,7 +147,7 @@ namespace kontirdotnet
             data = new List<celldata>();
             maxsor = 0;
             maxcol = 0;
-            this.csv = false;
+            this.csv = csv;
             this.row = 1;
             betolt = false;
             filename = prgvar.ExcelDir + "Excel0.xls";
@@ -173,7 +173,7 @@ namespace kontirdotnet
                 }
                 catch
                 {
-                    csv = true;
+                    this.csv = true;
                 }
             }
         }
@@ -393,7 +393,7 @@ namespace kontirdotnet
         {
             var cl = oSheet.Range[row, col];
 
-            return cl.Value2.ToString();
+            return Convert.ToString(cl.Value2);
         }
 
         public string ReadCellText(int row, int col)
@@ -414,7 +414,7 @@ namespace kontirdotnet
         {
             var cl = oSheet.Range[r];
 
-            return cl.Value2.ToString();
+            return Convert.ToString(cl.Value2);
         }
 
         public void WriteCell(int row, int col, string data, csvCellState state)
