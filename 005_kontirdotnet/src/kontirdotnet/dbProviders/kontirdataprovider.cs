@@ -277,6 +277,7 @@ namespace kontirdotnet
                             }
                             else
                             {
+                                for (int i = 0; i < 20; i++) riport.r[1].adat[i] = string.Empty;
                                 IEnumerable<XElement> cellak = from cella in sor.Elements("cella") select cella;
                                 riport.r[1].oszlopokszama = cellak.ToList().Count();
                                 int oszlop = 0;
