@@ -476,7 +476,9 @@ namespace TextBox
                  this.dbclient.GetAllPartnerDisplayKontirozashoz(1, 0, 0, this.tukor);
                 this.cdatagrid.ItemsSource = null;
                 this.cdatagrid.ItemsSource = this.tukor;
-                PartnerDisplay dsp = (this.cdatagrid.ItemsSource as List<PartnerDisplay>).Find(dsp2 => dsp2.partnerid == this.LastPartner);
+                PartnerDisplay dsp = this.tukor != null
+                    ? (this.cdatagrid.ItemsSource as List<PartnerDisplay>).Find(dsp2 => dsp2.partnerid == this.LastPartner)
+                    : null;
                 if (dsp != null)
                 {
                     this.cdatagrid.SelectedItem = dsp;
