@@ -251,7 +251,7 @@ namespace kontirdotnet
 
                     var dee = from de in root.Elements("Table") where de.Attribute("Nev").Value == "imkombinacio" select de;
 
-                    if (dee != null)
+                    if (dee.Any())
                     {
                         kd.imkombinacio.RemoveRange(kd.imkombinacio);
                         var rce = from sp in dee.Elements("Record") select sp;
@@ -272,7 +272,7 @@ namespace kontirdotnet
 
                     dee = from de in root.Elements("Table") where de.Attribute("Nev").Value == "imbevallas" select de;
 
-                    if (dee != null)
+                    if (dee.Any())
                     {
                         kd.imbevallas.RemoveRange(kd.imbevallas);
                         var rce = from sp in dee.Elements("Record") select sp;
@@ -293,7 +293,7 @@ namespace kontirdotnet
 
                     dee = from de in root.Elements("Table") where de.Attribute("Nev").Value == "imkepletek" select de;
 
-                    if (dee != null)
+                    if (dee.Any())
                     {
                         kd.imkepletek.RemoveRange(kd.imkepletek);
                         var rce = from sp in dee.Elements("Record") select sp;
