@@ -52,9 +52,11 @@ namespace kontirdotnet
                                                   (bw, we) =>
                                                   {
                                                       Print_ListaLista_churn(bw, observable, (short)(par.listakod), par.datumtol, par.datumig, false, (string)(par.ftip1), (string)(par.ftip2), (string)(par.ftip3), exc, vseged, kiertekelo, par);
+                                                      we.Cancel = bw.CancellationPending;
                                                   },
                                                  new ProgressDialogSettings(true, true, false));
-                exc.Saveas();
+                bb = result.Cancelled || result.Error != null;
+                if (!bb) exc.Saveas();
 
                 return bt && !bb; // lista sikeresen legenerálva-e
             }
