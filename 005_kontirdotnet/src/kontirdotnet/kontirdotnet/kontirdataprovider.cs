@@ -201,25 +201,24 @@ namespace kontirdotnet
                     csv.Cellamodi(i++, "Kozpont", csvCellState.texString);
                     csv.Cellamodi(i++, "Partner", csvCellState.texString);
                     csv.Cellamodi(i++, "", csvCellState.texString);
-                    csv.Cellamodi(i++, "Dátum", csvCellState.texString);
+                    csv.Cellamodi(i++, "Megnevezés", csvCellState.texString);
                     csv.Cellamodi(i++, "Tipus", csvCellState.texString);
                     csv.Cellamodi(i++, "Elszám", csvCellState.texString);
 
-                    if (par.sorszamis) csv.Cellamodi(i++, "Bizonylatszám", csvCellState.texString);
-                    if (par.bizkodis) csv.Cellamodi(i++, "Bizonylatkód", csvCellState.texString);
+                    if (par.sorszamis) csv.Cellamodi(9, "Bizonylatszám", csvCellState.texString);
+                    if (par.bizkodis) csv.Cellamodi(10, "Bizonylatkód", csvCellState.texString);
 
-                    csv.Cellamodi(i++, "Partner", csvCellState.texString);
-                    csv.Cellamodi(i++, "Belföldi ÁFA", csvCellState.texString);
-                    if (par.megjegyzesis) csv.Cellamodi(i++, "Megjegyzés", csvCellState.texString);
-                    csv.Cellamodi(i++, "Megnevezés", csvCellState.texString);
-                    csv.Cellamodi(i++, "Érték", csvCellState.texString);
-                    csv.Cellamodi(i++, "Körlevél", csvCellState.texString);
-                    csv.Cellamodi(i++, "ÁFA", csvCellState.texString);
-                    csv.Cellamodi(i++, "Azonosító", csvCellState.texString);
-                    csv.Cellamodi(i++, "Kelt", csvCellState.texString);
-                    csv.Cellamodi(i++, "Telj.kelt", csvCellState.texString);
-                    csv.Cellamodi(i++, "Esedékesség", csvCellState.texString);
-                    csv.Cellamodi(i++, "Bruttó", csvCellState.texString);
+                    csv.Cellamodi(11, "Azonosító", csvCellState.texString);
+                    csv.Cellamodi(12, "Belföldi ÁFA", csvCellState.texString);
+                    if (par.megjegyzesis) csv.Cellamodi(13, "Megjegyzés", csvCellState.texString);
+                    csv.Cellamodi(14, "Dátum", csvCellState.texString);
+                    csv.Cellamodi(15, "Kelt", csvCellState.texString);
+                    csv.Cellamodi(16, "Telj.kelt", csvCellState.texString);
+                    csv.Cellamodi(17, "Esedékesség", csvCellState.texString);
+                    csv.Cellamodi(18, "Érték", csvCellState.texString);
+                    csv.Cellamodi(19, "Körlevél", csvCellState.texString);
+                    csv.Cellamodi(20, "ÁFA", csvCellState.texString);
+                    csv.Cellamodi(21, "Bruttó", csvCellState.texString);
 
                     csv.Write(true);
                 }
@@ -360,7 +359,7 @@ namespace kontirdotnet
                         alsorok = observable.OrderBy(a => a.elojel).GroupBy(z => new
                         {
                             elojel = z.elojel
-                        }).Select(g => g.First()).ToList();
+                        }).Select(csoportsor).ToList();
 
                         foreach (afaanalclass naobj in alsorok)
                         {
