@@ -43,7 +43,7 @@ namespace kontirdotnet.muveletek
         {
             datumtol.SelectedDate = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-1);
             datumig.SelectedDate = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddDays(-1);
-            if (nynev.Substring(Math.Min(nynev.Length,2)).ToUpper() == "XA") nynev = nynev.Substring(0, 4);
+            if (nynev.Substring(Math.Min(nynev.Length,4)).ToUpper() == "XA") nynev = nynev.Substring(0, 4);
             nyomtnev.Text = nynev;
             String s = strproc.Teljesutvonal(par.Munkaallomas_Paramread("bevallutvonal", System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + "\\avm\\"));
             String cegadat = dbclient.GetCegadatok();
