@@ -237,7 +237,7 @@ namespace kontirdotnet.konyveles
                                                 this.bankarfolyam.Devdat = aal.kadat.s05 ?? DateTime.Today;
                                                 if ((State != kontirstate.koKontModi && ((aal.kadat.arfolyam == 0) || sender == banks05) && kf != fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(104692)) && aal.kadat.s05 != null)
                                                 {
-                                                        dbclient.GetAktualisArfolyam(dbclient.wkdc, bankarfolyam.Bank, aal.kadat.devrovnev, bankarfolyam.Devdat, ref bankarf);
+                                                        dbclient.GetAktualisArfolyam(dbclient.wkdc, bankarfolyam.Bank, kf, bankarfolyam.Devdat, ref bankarf);
                                                         aal.kadat.arfolyam = aal.kadat.devarf == fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(7160) ? bankarf.devertk : (aal.kadat.devarf == fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(7368) ? bankarf.deverte : bankarf.devertv);
                                                 }
 
