@@ -92,7 +92,7 @@ namespace kontirdotnet.konyveles
                     }
                 }
             }
-            if ((kadat.konyvtip == 4) && (strproc.Vevovagyszallito_e(kadat.s25, "", iid, "") || strproc.Vevovagyszallito_e(kadat.s27, "", iid, "")))
+            if ((kadat.konyvtip == 3) && (strproc.Vevovagyszallito_e(kadat.s25, "", iid, "") || strproc.Vevovagyszallito_e(kadat.s27, "", iid, "")))
             {
                 //fa megallapitasa kell
                 euandfa ef = new euandfa();
