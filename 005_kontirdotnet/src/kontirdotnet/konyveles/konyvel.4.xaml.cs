@@ -328,6 +328,8 @@ namespace kontirdotnet.konyveles
 			}
 
 
+			cbkonyvtip.SelectionChanged += cbkonyvtip_SelectionChanged;
+			cbfiok.SelectionChanged += cbkonyvtip_SelectionChanged;
 			cbpenztarak.SelectionChanged += cbkonyvtip_SelectionChanged;
 			cbbankok.SelectionChanged += cbkonyvtip_SelectionChanged;
 		}
