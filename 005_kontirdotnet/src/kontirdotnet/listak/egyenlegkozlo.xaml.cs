@@ -188,8 +188,8 @@ namespace kontirdotnet.listak
                     if (tpar.adatok.Count() > 0)
                     {
                         System.Windows.Input.Mouse.OverrideCursor = Cursors.Wait;
-                        dbclient.TemplateFeldolgoz(ref tpar);
-                        pdfsorok.Add(tpar.pdffilename);
+                        if (dbclient.TemplateFeldolgoz(ref tpar)) pdfsorok.Add(tpar.pdffilename);
+                        else MessageBox.Show("Nem lehetett listát készíteni!\r\n" + item.nev);
                         System.Windows.Input.Mouse.OverrideCursor = null;
                     }
 
