@@ -31,7 +31,7 @@ namespace kontirdotnet.muveletek
         private void btntova_Click(object sender, RoutedEventArgs e)
         {
             DateTime nettime = prgvar.GetNetworkTime();
-            DateTime hatar = new DateTime(nettime.Year - 9, 12, 31);
+            DateTime hatar = nettime == DateTime.MinValue ? DateTime.MinValue : new DateTime(nettime.Year - 9, 12, 31);
             idoszakwidthparams item = comboBoxidoszak.SelectedItem as idoszakwidthparams;
             if (nettime == DateTime.MinValue || item == null || item.idoszak_vege == null || item.idoszak_vege > hatar)
             {
