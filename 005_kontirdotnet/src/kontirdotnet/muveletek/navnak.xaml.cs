@@ -202,7 +202,7 @@ namespace kontirdotnet.muveletek
             if (akt == null)
                 return;
 
-            if (akt.nyomtip_azon.Substring(2).ToUpper() == "ÁNYK")
+            if (akt.nyomtip_azon.Substring(4).ToUpper() == "ÁNYK")
                 MessageBox.Show("NAV nyomtatvány(" + akt.nyomtip_azon +
                     ") feladására nem alkalmas, mivel nem előzetesen kitöltött nyomtatvány, a " + akt.nyomtip_azon.Substring(0, 4) +
                         " nyomtatvány előzetesen kitöltött változatának (pl.:XA...) felhasználásával lehet XML-KÖNYVELÉS feladást végezni!");
