@@ -56,7 +56,9 @@ namespace kontirdotnet.muveletek
 
         private void btnzar_Click(object sender, RoutedEventArgs e)
         {
-            zadat.idoszak_azonosito = (comboBoxidoszak.SelectedItem as idoszakwidthparams).idoszak_azonosito;
+            idoszakwidthparams selidoszak = comboBoxidoszak.SelectedItem as idoszakwidthparams;
+            if (selidoszak == null) return;
+            zadat.idoszak_azonosito = selidoszak.idoszak_azonosito;
             zadat.zmasz = zmasz.Text.Trim();
             zadat.aesz = aesz.Text.Trim();
             zadat.mesz = mesz.Text.Trim();
