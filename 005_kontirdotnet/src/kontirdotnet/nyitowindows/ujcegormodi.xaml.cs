@@ -49,7 +49,11 @@ namespace kontirdotnet.nyitowindows
 
         private void CmbServerDatabases_DropDownOpened(object sender, EventArgs e)
         {
-            string cs = "Data Source=" + CmbServerName.Text + (radioButton1.IsChecked == true ? ";integrated security = SSPI" : ";User ID=" + textBoxnev.Text + ";Password=" + textBoxpass.Password);
+            SqlConnectionStringBuilder csb = new SqlConnectionStringBuilder();
+            csb.DataSource = CmbServerName.Text ?? string.Empty;
+            if (radioButton1.IsChecked == true) csb.IntegratedSecurity = true;
+            else { csb.UserID = textBoxnev.Text; csb.Password = textBoxpass.Password; }
+            string cs = csb.ConnectionString;
             List<string> dbs = new List<string>();
             Mouse.OverrideCursor = Cursors.Wait;
             try
