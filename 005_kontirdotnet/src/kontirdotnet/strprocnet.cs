@@ -47,7 +47,7 @@ namespace kontirdotnet
             return String.Join("#", new List<int>(intArray).ConvertAll(i => i.ToString()).ToArray());
         }
         
-        public const string T = "\09";
+        public const string T = "\t";
         public const string NSP = "inft:";
         public const string OSZLOPOSSZEL = "OSZLOPOSSZEL";
         public const string LISTKERSZALLIT = "LISTKERSZALLIT";
@@ -645,7 +645,7 @@ namespace kontirdotnet
             if (utolsoszam != "")
             {
 
-                string m2 = String.Format("{0}", (Convert.ToSingle(utolsoszam) + 1));
+                string m2 = String.Format("{0}", (Convert.ToDecimal(utolsoszam) + 1));
                 if (utolsoszam.Length > m2.Length)
                     utolsoszam = utolsoszam.replicate("0", utolsoszam.Length - m2.Length) + m2;
                 else
@@ -879,7 +879,7 @@ namespace kontirdotnet
         {
             try
             {
-                FileStream fs = File.Open(fname, FileMode.OpenOrCreate, FileAccess.Write);
+                FileStream fs = File.Open(fname, FileMode.Create, FileAccess.Write);
                 StreamWriter sw = new StreamWriter(fs,System.Text.Encoding.GetEncoding(1250));
                 string data = Base64Decode(content);
                 sw.Write(data);
@@ -1029,9 +1029,9 @@ namespace kontirdotnet
             s = s.Replace("update", "");
             if (like)
             {
+                s = s.Replace("[", "[[]");
                 s = s.Replace("%", "[%]");
                 s = s.Replace("_", "[_]");
-                s = s.Replace("[", "[[]");
             }
 
             return s;
@@ -1255,6 +1255,12 @@ namespace kontirdotnet
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void ControlsReadOnly(bool en, Grid _Grid)
         {
+            ControlsReadOnly(en, (Panel)_Grid);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void ControlsReadOnly(bool en, Panel _Grid)
+        {
             foreach (UIElement child in _Grid.Children)
             {
                 if (child.GetType() == typeof(System.Windows.Controls.TextBox))
@@ -1304,7 +1310,7 @@ namespace kontirdotnet
                 if (child.GetType() == typeof(Grid))
                     ControlsReadOnly(en, child as Grid);
                 if (child.GetType() == typeof(System.Windows.Controls.StackPanel))
-                    ControlsReadOnly(en, child as Grid);
+                    ControlsReadOnly(en, child as Panel);
             }
         }
 
