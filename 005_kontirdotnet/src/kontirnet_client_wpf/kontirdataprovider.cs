@@ -20,7 +20,13 @@ namespace kontirdotnet
         {
             int i = oszie;
 
-            CsvReszletesFejlec(csv, oszie, "Időszak;Könyvtári szám;Azonosító;Terhelendő számlaszám;Jóváírandó számlaszám;Bizonylat szám;Bizonylat dátum;Tranzakció szám;Teljesítés dátum;Bizonylat összeg;Tartozik;Követel;Egyenleg;Kontírozó/es;Könyvviteli bizonylattípus;Azonosító kód;Partner neve;ÁFA adat;Meló-Cash azonosító;Bizonylat sorszáma");
+            csv.WriteCell(1, i++, "Főkönyvi számlaszám", csvCellState.texString);
+            csv.WriteCell(1, i++, "Megnevezés", csvCellState.texString);
+            csv.WriteCell(1, i++, "Tartozik", csvCellState.texString);
+            csv.WriteCell(1, i++, "Követel", csvCellState.texString);
+            csv.WriteCell(1, i++, "Tartozik egyenleg", csvCellState.texString);
+            csv.WriteCell(1, i++, "Követel egyenleg", csvCellState.texString);
+            i = oszie;
 
             List<Kartonclass> kartons = new List<Kartonclass>();
             foreach (var item in sorok)
