@@ -159,7 +159,7 @@ namespace kontirdotnet
                     PDFReport.r[1].fontstyle = (int)FontStyle.Italic;
 
                     var eszkozmozgast = _wkdc.Database.SqlQuery<eszkoznylapdetail>(sql2,
-                        new SqlParameter("@nyitobrutto", item.eszknyitobrutto),
+                        new SqlParameter("@nyitobrutto", (object)item.eszknyitobrutto ?? DBNull.Value),
                         new SqlParameter("@datum1", item.eszkecskezd),
                         new SqlParameter("@eszk", item.eszkkod),
                         new SqlParameter("@datum2", par.datumig)).ToList();
@@ -226,7 +226,7 @@ namespace kontirdotnet
                     reNyitObec = 0;
 
                     var eszkozkezdet = _wkdc.Database.SqlQuery<eszkoznylapdetail>(sql3,
-                        new SqlParameter("@nyitobrutto", item.eszknyitobrutto),
+                        new SqlParameter("@nyitobrutto", (object)item.eszknyitobrutto ?? DBNull.Value),
                         new SqlParameter("@datum1", item.eszkecskezd),
                         new SqlParameter("@eszk", item.eszkkod),
                         new SqlParameter("@datum2", par.datumig)).ToList();
