@@ -290,8 +290,11 @@ namespace kontirdotnet
                             }
                         }
                     }
-                    wdc.SaveChanges();
-                    dbt.Commit();
+                    if (string.IsNullOrWhiteSpace(err))
+                    {
+                        wdc.SaveChanges();
+                        dbt.Commit();
+                    }
                 }
                 return string.IsNullOrWhiteSpace(err);
 
