@@ -57,7 +57,7 @@ namespace TextBox
             set
             {
                 var val = value;
-                SetValue(TextProperty, val);
+                SetCurrentValue(TextProperty, val);
                 if (Mask == "NUM")
                 {
                     _ertekkeszlet = "0123456789abcdefghijklmnopqrstuvwxyxABCDEFGHIJKLMNOPQRSTUVWXYZ-,()/";
@@ -100,7 +100,14 @@ namespace TextBox
 
         public static readonly DependencyProperty TextProperty =
             DependencyProperty.Register("Text", typeof(string), typeof(vtsztextbox),
-            new PropertyMetadata(""));
+            new PropertyMetadata("", new PropertyChangedCallback(TextPropertyChanged)));
+
+        private static void TextPropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
+        {
+            vtsztextbox box = (vtsztextbox)sender;
+            string uj = (string)e.NewValue;
+            if (box._textbox.Text != uj) box.Text = uj;
+        }
 
         public bool IsReadOnly
         {
@@ -169,7 +176,7 @@ namespace TextBox
             else
                 _ertekkeszlet = "0123456789-,";
             btnPopupK.Visibility = prgvar.BooleanToVisibility(_ertekkeszlet == "0123456789-,");
-            fafavamtarifa dsp = (this.cdatagrid.ItemsSource as List<fafavamtarifa>).Find(x => x.vtsz == LastVTSZ);
+            fafavamtarifa dsp = tukor == null ? null : tukor.Find(x => x.vtsz == LastVTSZ);
             if (dsp != null)
             {
                 this.cdatagrid.SelectedItem = dsp;
@@ -285,7 +292,7 @@ namespace TextBox
                     break;
 
                 default:
-                    e.Handled = !_ertekkeszlet.Contains(e.Key.ToString());
+                    e.Handled = !_ertekkeszlet.Contains(KeyToText(e.Key));
                     break;
             }
             if (e.Key == Key.V && (Keyboard.Modifiers & ModifierKeys.Control) == ModifierKeys.Control)
@@ -321,9 +328,18 @@ namespace TextBox
                         }
             }
         }
+        private static string KeyToText(Key key)
+        {
+            if (key >= Key.D0 && key <= Key.D9) return ((char)('0' + (key - Key.D0))).ToString();
+            if (key >= Key.NumPad0 && key <= Key.NumPad9) return ((char)('0' + (key - Key.NumPad0))).ToString();
+            if (key == Key.OemMinus || key == Key.Subtract) return "-";
+            if (key == Key.OemComma) return ",";
+            return key.ToString();
+        }
         //a beírt szöveg alapján kiválasztja a listában a megfelelő sort
         private void _textbox_TextChanged(object sender, TextChangedEventArgs e)
         {
+            SetCurrentValue(TextProperty, _textbox.Text);
             if (Mask == "NUM")
                 _ertekkeszlet = "0123456789abcdefghijklmnopqrstuvwxyxABCDEFGHIJKLMNOPQRSTUVWXYZ-,()/";
             else
