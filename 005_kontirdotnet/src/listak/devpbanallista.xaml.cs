@@ -30,7 +30,7 @@ namespace kontirdotnet.listak
         void datumtol_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
         {
             this.idoszak = dbclient.GetIdoszak(datumtol.SelectedDate ?? DateTime.Today);
-            TukorTolt(prgvar.Aktidoszak.idoszak_azonosito);
+            TukorTolt(this.idoszak.idoszak_azonosito);
         }
         private void TukorTolt(short _iid)
         {
