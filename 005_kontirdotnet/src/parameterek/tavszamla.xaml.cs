@@ -144,7 +144,8 @@ namespace kontirdotnet.parameterek
             IEnumerable<ComboBox> atipol = BizonylatokGrid.Children.OfType<ComboBox>();
             foreach (ComboBox c in atipol)
             {
-                strproc.SetIntegerParam(ref param, c.Name, (c.SelectedItem as afatip).afatipid);
+                if (c.SelectedItem is afatip)
+                    strproc.SetIntegerParam(ref param, c.Name, (c.SelectedItem as afatip).afatipid);
             }
             IEnumerable<CheckBox> chk = BizonylatokGrid.Children.OfType<CheckBox>();
             foreach (CheckBox cb in chk)
