@@ -90,10 +90,6 @@ namespace kontirdotnet
           a.par.pdffilename = a.csv.filename;
           short k = 1;
           a.csv.Cellamodi(k++, "Számlatükör szám", csvCellState.texString);
-          a.csv.Cellamodi(k++, "Számlatükör lejárat dátum", csvCellState.texString);
-          a.csv.Cellamodi(k++, "Szla", csvCellState.texString);
-          a.csv.Cellamodi(k++, "Partner", csvCellState.texString);
-          a.csv.Cellamodi(k++, "Számlatükör szám", csvCellState.texString);
           a.csv.Cellamodi(k++, "Szla", csvCellState.texString);
           a.csv.Cellamodi(k++, "Partner", csvCellState.texString);
           a.csv.Cellamodi(k++, "Tartomány kezdete", csvCellState.texString);
