@@ -29,7 +29,7 @@ namespace kontirdotnet
                 sql1 = "update idoszak set hpparam= '" + id.ToString() + "', hasznalt_ho = 0  where idoszak_azonosito =" + eid.ToString();
                 _wkdc.Database.ExecuteSqlCommand(sql1);
 
-                sql1 = "update idoszak set hpparam= '" + id.ToString() + "', hasznalt_ho = 1, idoszak_nev = 'Új periódus' where idoszak_azonosito =" + eid.ToString();
+                sql1 = "update idoszak set hpparam= '" + id.ToString() + "', hasznalt_ho = 1, idoszak_nev = 'Új periódus' where idoszak_azonosito =" + id.ToString();
                 _wkdc.Database.ExecuteSqlCommand(sql1);
 
 
@@ -71,9 +71,9 @@ namespace kontirdotnet
                         if (TableExist(_wkdc, tablename))
                         {
                             if (tablename != "multikontir")
-                                aa = "update " + tablename + " set ";
+                                aa = "insert into " + tablename + " (";
                             else
-                                aa = "$";
+                                aa = "update " + tablename + " set ";
 
                             var mezoi = (from del in (q1.Elements("record"))
                                          select del).Select(xlm => xlm);
@@ -99,7 +99,7 @@ namespace kontirdotnet
 
                                     if ((param == "xmldata")|| (param == "roqq"))
                                     {
-                                        mezoertekek = mezoertekek + "'" + del.FirstNode.ToString() + "',";
+                                        mezoertekek = mezoertekek + "'" + del.FirstNode.ToString().Replace("'", "''") + "',";
 
                                     }
                                     else if (param=="hpparam")
@@ -116,9 +116,9 @@ namespace kontirdotnet
                                 mezoertekek = mezoertekek.Substring(0, mezoertekek.Length - 1);
 
                                 if (tablename != "multikontir")
-                                    source = aa + mezonevek + " where azon =" + mezoertekek + ")";
+                                    source = aa + mezonevek + ") values (" + mezoertekek + ")";
                                 else
-                                    source = aa + "$" + mezoertekek + " where idoszak = " + id.ToString();
+                                    source = aa + mezonevek + " = " + mezoertekek + " where idoszak = " + id.ToString();
                                 _wkdc.Database.ExecuteSqlCommand(source);
                             }
                         }
