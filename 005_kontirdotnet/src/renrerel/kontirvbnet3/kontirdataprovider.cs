@@ -64,7 +64,7 @@ namespace kontirdotnet
                 lista = lista
                     .Where(a => string.IsNullOrWhiteSpace(par.fokonyv_kezdo)
                                 || par.fokonyv_kezdo == "zzzzzz" // ez a tipikus alapérték nem használjuk 
-                                || a.fksz.Substring(0, par.fokonyv_kezdo.Length) == par.fokonyv_kezdo)
+                                || a.fksz.StartsWith(par.fokonyv_kezdo, StringComparison.Ordinal))
                     .ToList();
                 // a képernyő számlaszám tartománya (fokonyviszamtol - fokonyviszamig), amit a fejléc is kiír
                 lista = lista
