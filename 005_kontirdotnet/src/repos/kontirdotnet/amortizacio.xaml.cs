@@ -23,7 +23,7 @@ namespace kontirdotnet.konyveles
 
         private void amortizacio_Loaded(object sender, RoutedEventArgs e)
         {
-            datum.SelectedDate = DateTime.Today.AddDays(-1 * DateTime.Today.Day).AddMonths(1);
+            datum.SelectedDate = DateTime.Today.AddDays(1 - DateTime.Today.Day).AddMonths(1).AddDays(-1);
             this.datum.Focus();
 
         }
