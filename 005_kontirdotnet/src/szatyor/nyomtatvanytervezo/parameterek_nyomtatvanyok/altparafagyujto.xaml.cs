@@ -68,11 +68,13 @@ namespace kontirdotnet.parameterek
             {
                 if (hpparam != hpparam_save)
                 {
-                    if (MessageBox.Show(Application.Current.MainWindow, "A megváltoztatott adatok a mentés nélkül elvesznek! Elnavigál?", "Kérdés", MessageBoxButton.OKCancel) == MessageBoxResult.OK)
-                        if (!dbclient.SaveParam(this.idoszak_azonosito, hpparam))
-                            MessageBox.Show("Nem sikerült elmenteni!");
-                        else
-                            hpparam_save = hpparam;
+                    if (MessageBox.Show(Application.Current.MainWindow, "A megváltoztatott adatok a mentés nélkül elvesznek! Elnavigál?", "Kérdés", MessageBoxButton.OKCancel) != MessageBoxResult.OK)
+                    {
+                        comboBoxidoszak.SelectionChanged -= comboBoxidoszak_SelectionChanged;
+                        comboBoxidoszak.SelectedItem = prgvar.idoszakok.Find(dsp => dsp.idoszak_azonosito == this.idoszak_azonosito);
+                        comboBoxidoszak.SelectionChanged += comboBoxidoszak_SelectionChanged;
+                        return;
+                    }
                 }
             }
              
