@@ -149,7 +149,7 @@ namespace kontirdotnet
 				var all = alls.ToList();
 
 				var n2 = all
-					.Where(a => finds.All(at => (a.nev1.ToUpper() + " " + a.nev2.ToUpper()).Contains(at)))
+					.Where(a => finds.All(at => (a.nev1.ToUpper() + " " + (a.nev2 ?? string.Empty).ToUpper()).Contains(at)))
 						.Take(take)
 					.OrderBy(a => a.nev1)
 					.ToList();
