@@ -266,7 +266,18 @@ namespace kontirdotnetplugin
                 bool sikeres = true;
                 //EXCEL megnyitása
                 Spire.Xls.Workbook excelApp = new Spire.Xls.Workbook();
-                excelApp.LoadFromFile(ofd.FileName);
+                try
+                {
+                    excelApp.LoadFromFile(ofd.FileName);
+                }
+                catch (Exception ex)
+                {
+                    excelApp.Dispose();
+                    Mouse.OverrideCursor = null;
+                    this.IsEnabled=true;
+                    MessageBox.Show("Hiba a fájl megnyitása közben: " + Environment.NewLine + ex.Message);
+                    return;
+                }
                 Spire.Xls.Worksheet workSheet = excelApp.Worksheets[0];
                 Spire.Xls.CellRange oRng;
                 oRng = workSheet.Range[2,1];
@@ -399,8 +410,6 @@ namespace kontirdotnetplugin
                                     k.bizonylatid = b0.bizonylatid;
                                     contextfolyo.kontirsavr.Add(k);
                                 }
-                                oRng.Text = "Kiemelve:"+DateTime.Today.ToString("yyyyMMdd");
-                                excelApp.SaveToFile (ofd.FileName);
                             }
                             else
                             {
@@ -411,6 +420,12 @@ namespace kontirdotnetplugin
                         {
                             contextfolyo.SaveChanges();
                             transaction.Commit();
+                            transaction = null;
+                            if (Sorok.Count > 0)
+                            {
+                                oRng.Text = "Kiemelve:"+DateTime.Today.ToString("yyyyMMdd");
+                                excelApp.SaveToFile (ofd.FileName);
+                            }
                         }
                     }
                     catch (Exception ex)
