@@ -40,8 +40,8 @@ namespace banklib
                     
                     ag.CreDtTm = dt;
                     ag.FrToDt = new DateTimePeriodDetails();
-                    ag.FrToDt.FrDtTm = Convert.ToDateTime(dt2).ToString();
-                    ag.FrToDt.ToDtTm = dt;
+                    ag.FrToDt.FrDtTm = Convert.ToDateTime(dt).ToString();
+                    ag.FrToDt.ToDtTm = dt2;
 
                     ag.Acct = new CashAccount20();
 
@@ -433,8 +433,8 @@ namespace banklib
                     
                     ag.CreDtTm = dt;
                     ag.FrToDt = new DateTimePeriodDetails();
-                    ag.FrToDt.FrDtTm = Convert.ToDateTime(dt2).ToString();
-                    ag.FrToDt.ToDtTm = dt;
+                    ag.FrToDt.FrDtTm = Convert.ToDateTime(dt).ToString();
+                    ag.FrToDt.ToDtTm = dt2;
 
                     ag.Acct = new CashAccount20();
 
