@@ -64,7 +64,7 @@ namespace navxmlimport
                     jelleg = 6;
                     jellegstr = "⁄tiköltsÈg visszatÈrÌtÈs kupon Eln. MNB Éfa nÈlk√ºl";
                 }
-                if (str.ToUpper().Contains("Gyorswebes ⁄tiköltsÈg kupon - TÈrÌtÈs - Eln√∂v.: Nemzeti CsalÈd-"
+                if (str.ToUpper().Contains("Gyorswebes ⁄tiköltsÈg kupon - TÈrÌtÈs - Eln√∂v."
                     .ToUpper()))
                 {
                     jelleg = 7;
@@ -81,9 +81,10 @@ namespace navxmlimport
                     jellegstr = "FOLYTATÕLAGOS SZOLG. TARTOZ¡S (SZð) SZƒTK–TELE»TETT";
                 }
 
-                if (str.ToUpper().Contains("Ért√©knap: ".ToUpper()))
+                if (str.ToUpper().EndsWith("Ért√©knap".ToUpper()))
                 {
-                    string ssb = str.Replace("Ért√©knap: ", string.Empty).AllTrim();
+                    int ei = Array.IndexOf(strs, str) + 1;
+                    string ssb = ei < strs.Length ? strs[ei].AllTrim() : string.Empty;
                     if (DateTime.TryParse(ssb, out var d))
                     {
                         erteknap = d.Date;
@@ -93,9 +94,10 @@ namespace navxmlimport
                         erteknap = DateTime.Today;
                     }
                 }
-                if (str.ToUpper().Contains("K÷ZLEM…NY: ".ToUpper()))
+                if (str.ToUpper().EndsWith("K÷ZLEM…NY".ToUpper()))
                 {
-                    kozlemeny = str.Replace("K÷ZLEM…NY: ", string.Empty).Trim();
+                    int ki = Array.IndexOf(strs, str) + 1;
+                    if (ki < strs.Length) kozlemeny = strs[ki].Trim();
                 }
             }
             // 2. bankszÁm aztan ev nev sorba
