@@ -30,6 +30,7 @@ namespace kontirdotnetplugin.mt940.MKB
             bool mtag = false;
             bool zart = false;
 
+            using (sr)
             while((line = sr.ReadLine()) != null)
             {
                 if (line == ":20:OPERATIVE") // lista kezdete
