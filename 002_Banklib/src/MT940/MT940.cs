@@ -57,6 +57,7 @@ namespace kontirdotnetplugin.mt940.Obmeto
             terheles = 0;
             jovairas = 0;
 
+            using (sr)
             while ((rowin = sr.ReadLine()) != null)
             {
                 //special tag
