@@ -326,7 +326,7 @@ namespace kontirdotnetplugin
                             sav0.s60 = Convert.ToDecimal(et.Value2);
                             sav0.s35 = sor.ToString();
                             Spire.Xls.CellRange at3 = workSheet.Range[sor, 1];
-                            sav0.s50 = at3.Value2.ToString();
+                            sav0.s50 = Convert.ToString(at3.Value2);
                             string selstr = string.Empty;
                             selstr += "select	k.* from partner p, bankpartner bk, kontirsav k" + System.Environment.NewLine;
                             selstr += "where	k.partnerid=bk.partnerid and k.devertek=@ertek and bk.bankszam=@bank" + System.Environment.NewLine;
