@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -67,6 +68,11 @@ namespace kontirdotnet.Tests
             Egyenleg(s, "10700024-12345678-51100005", "HUF", 1000m, new DateTime(2024, 1, 1), 1299.5m, new DateTime(2024, 1, 31), 500m, 200.5m);
             Tetel(s.Ntry[0], 500m, CreditDebitCode.CRDT, new DateTime(2024, 1, 5), "ACME KFT", "HU1234", "SZLA-12");
             Tetel(s.Ntry[1], 200.5m, CreditDebitCode.DBIT, new DateTime(2024, 1, 6), "BETA BT", "11773016", "dij");
+            // visszavont jóváírás (RC): terhelés
+            c = new banklibcommon();
+            Assert.True(c.statocamcibkiv(Fajl("cibrc.sta", ":25:1", ":60F:C240101HUF1000,00", ":61:2401070107RC100,00NTRF", ":62F:C240131HUF900,00")));
+            s = Kivonat(c);
+            Assert.Equal(new object[] { 100m, CreditDebitCode.DBIT, 0m, 100m }, new object[] { s.Ntry[0].Amt.Value, s.Ntry[0].CdtDbtInd, s.TxsSummry.TtlCdtNtries.Sum, s.TxsSummry.TtlDbtNtries.Sum });
 
             // MKB PCBankár: 852-es kódlap
             c = new banklibcommon();
@@ -74,7 +80,7 @@ namespace kontirdotnet.Tests
                 ":20:OPERATIVE", ":GMC01:10300002-10111111-49020011 HU", ":28C:00005", ":60F:D240101HUF1000.00",
                 ":61:2401050105CK500.00NTRF", "11773016-11111111\\ÁRVÍZTŰRŐ KFT", ":86:Átutalás", "SZLA-12",
                 ":61:2401060106DK200.50NTRF", "11600006-22222222\\BETA BT", ":86:Kartyadij", "DIJ",
-                ":62F:C240131HUF1299.50"), 11));
+                ":62F:C240131HUF1299.50", "-"), 11));
             s = Kivonat(c);
             Assert.Equal("00005", s.Id);
             Egyenleg(s, "10300002-10111111-49020011", "HUF", -1000m, new DateTime(2024, 1, 1), 1299.5m, new DateTime(2024, 1, 31), 500m, 200.5m);
@@ -122,6 +128,17 @@ namespace kontirdotnet.Tests
             Tetel(s.Ntry[0], 500m, CreditDebitCode.CRDT, new DateTime(2024, 1, 5), "PARTNER OOO", "40702810990001", "fizetesszla, 12");
             Tetel(s.Ntry[1], 200m, CreditDebitCode.DBIT, new DateTime(2024, 1, 6), "BANK OOO", "40702810880002", "jutalek");
             Assert.Equal("elso jovairas", s.Ntry[0].NtryDtls[0].TxDtls[0].AddtlTxInf);
+            // magyar gépen is: a tizedespontos egyenleg nem a gép kultúrájával olvasódik
+            var kultura = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("hu-HU");
+            try
+            {
+                c = new banklibcommon();
+                Assert.True(c.citistatocam(Fajl("citi2.csv", "STA1,4081,ACME OOO,01-02-2024,K-78,1000.50,x,RUB", "STA3,x,1300.25")));
+                s = Kivonat(c);
+                Assert.Equal(new[] { 1000.5m, 1300.25m }, new[] { s.Bal[0].Amt.Value, s.Bal[1].Amt.Value });
+            }
+            finally { CultureInfo.CurrentCulture = kultura; }
         }
 
         [Fact]
