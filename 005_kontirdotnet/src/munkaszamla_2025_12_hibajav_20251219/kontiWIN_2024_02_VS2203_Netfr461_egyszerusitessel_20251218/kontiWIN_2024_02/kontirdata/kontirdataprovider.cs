@@ -55,8 +55,8 @@ namespace kontirdotnet
                         {
                             if (par.tipus == 2)
                             {
-                                t = alsorok.Where(c => c.k != null && string.Compare(par.fokonyviszamtol, c.t) <= 0 && string.Compare(c.t, par.fokonyviszamig) <= 0).Sum(m => m.ertek) ?? 0;
-                                kk = alsorok.Where(c => c.t != null && string.Compare(par.fokonyviszamtol, c.k) <= 0 && string.Compare(c.k, par.fokonyviszamig) <= 0).Sum(m => m.ertek) ?? 0;
+                                t = alsorok.Where(c => c.k != null && string.Compare(par.fokonyviszamtol, c.t.SafeSubstring(0, par.fokonyviszamtol.Length)) <= 0 && string.Compare(c.t.SafeSubstring(0, par.fokonyviszamig.Length), par.fokonyviszamig) <= 0).Sum(m => m.ertek) ?? 0;
+                                kk = alsorok.Where(c => c.t != null && string.Compare(par.fokonyviszamtol, c.k.SafeSubstring(0, par.fokonyviszamtol.Length)) <= 0 && string.Compare(c.k.SafeSubstring(0, par.fokonyviszamig.Length), par.fokonyviszamig) <= 0).Sum(m => m.ertek) ?? 0;
                             }
                             else
                             {
@@ -123,8 +123,8 @@ namespace kontirdotnet
                         {
                             if (par.tipus == 2)
                             {
-                                t = alsorok.Where(c => c.k != null && string.Compare(par.fokonyviszamtol, c.t) <= 0 && string.Compare(c.t, par.fokonyviszamig) <= 0).Sum(m => m.ertek) ?? 0;
-                                kk = alsorok.Where(c => c.t != null && string.Compare(par.fokonyviszamtol, c.k) <= 0 && string.Compare(c.k, par.fokonyviszamig) <= 0).Sum(m => m.ertek) ?? 0;
+                                t = alsorok.Where(c => c.k != null && string.Compare(par.fokonyviszamtol, c.t.SafeSubstring(0, par.fokonyviszamtol.Length)) <= 0 && string.Compare(c.t.SafeSubstring(0, par.fokonyviszamig.Length), par.fokonyviszamig) <= 0).Sum(m => m.ertek) ?? 0;
+                                kk = alsorok.Where(c => c.t != null && string.Compare(par.fokonyviszamtol, c.k.SafeSubstring(0, par.fokonyviszamtol.Length)) <= 0 && string.Compare(c.k.SafeSubstring(0, par.fokonyviszamig.Length), par.fokonyviszamig) <= 0).Sum(m => m.ertek) ?? 0;
                             }
                             else
                             {
