@@ -31,7 +31,7 @@ namespace kontirdotnet
 
             foreach (munkaszamlistaclass item in sorok)
             {
-                if (string.Compare(par.fokonyviszamtol, item.t) <= 0 && string.Compare(item.t, par.fokonyviszamig) <= 0)
+                if (string.Compare(par.fokonyviszamtol, item.t.SafeSubstring(0, par.fokonyviszamtol.Length)) <= 0 && string.Compare(item.t.SafeSubstring(0, par.fokonyviszamig.Length), par.fokonyviszamig) <= 0)
                 {
                     //tartozik rögzitese
                     Kartonclass kartf = szf.Find(cwc => cwc.szamla == item.t);
@@ -45,7 +45,7 @@ namespace kontirdotnet
                     }
                     kartf.tartozik += item.ertek;
                 }
-                if (string.Compare(par.fokonyviszamtol, item.k) <= 0 && string.Compare(item.k, par.fokonyviszamig) <= 0)
+                if (string.Compare(par.fokonyviszamtol, item.k.SafeSubstring(0, par.fokonyviszamtol.Length)) <= 0 && string.Compare(item.k.SafeSubstring(0, par.fokonyviszamig.Length), par.fokonyviszamig) <= 0)
                 {
                     Kartonclass kartf = szf.Find(cwd => cwd.szamla == item.k);
                     if (kartf == null)
