@@ -193,7 +193,7 @@ namespace TextBox
             if (Mask == "0")
                 _ertekkeszlet = "012346789";
             else  _ertekkeszlet = "qwertyuioplkjhgfdsazxcvbnm01234";
-            kontirdotnet.felbonttipkhp actfelbonttipkhp = (cdatagrid.ItemsSource as List<felbonttipkhp>).Find(dsp => dsp.felbonttipid == LastMunkaszam);
+            kontirdotnet.felbonttipkhp actfelbonttipkhp = (tukor != null) ? (cdatagrid.ItemsSource as List<felbonttipkhp>).Find(dsp => dsp.felbonttipid == LastMunkaszam) : null;
             if (actfelbonttipkhp != null)
             {
                 cdatagrid.SelectedItem = actfelbonttipkhp;
