@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace kontirdotnet.Tests
@@ -56,6 +57,16 @@ namespace kontirdotnet.Tests
             Assert.False(strproc.SzamMeglel("38,454", "455"));
             Assert.False(strproc.SzamMeglel("38,454", ""));
             Assert.Equal("AB", strproc.GetStandardExcelColumnName(28));
+        }
+
+        // MindStringCsere replaces until none is left; a replacement that holds the searched text is replaced once
+        [Fact]
+        public void MindStringCsere_a_keresettet_tartalmazo_csereszoveggel_is_vegez()
+        {
+            Assert.Equal("a b", "a    b".MindStringCsere("  ", " "));
+            var csere = Task.Run(() => "a\nb".MindStringCsere("\n", "\r\n"));
+            Assert.True(csere.Wait(5000));
+            Assert.Equal("a\r\nb", csere.Result);
         }
     }
 }
