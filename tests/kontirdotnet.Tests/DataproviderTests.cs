@@ -18,5 +18,16 @@ namespace kontirdotnet.Tests
             tetel.formula = "nincsilyen + 1";
             Assert.Equal("nincsilyen + 1", strproc.GetFormulaVariableString(tetel, null, provider.FormulaCallBack, null));
         }
+
+        // kontirdata/kontirdataprovider.cs, company modify: the connection string read back (SQL login) is written again unchanged
+        [Fact]
+        public void Ceg_connection_string_sql_loginnal_visszaolvashato()
+        {
+            var provider = (kontirdataprovider)FormatterServices.GetUninitializedObject(typeof(kontirdataprovider));
+            var ceg = new CegadatokXmlbol { sqlserver = "srv", catalog = "kontir", userid = "konyvelo", paswword = "titok", IntegratedSecurity = false };
+            var vissza = new CegadatokXmlbol { connectionString = provider.ConnStringCreate(ceg) };
+            provider.Connectionstringszetszed(ref vissza);
+            Assert.Equal(provider.ConnStringCreate(ceg), provider.ConnStringCreate(vissza));
+        }
     }
 }

@@ -37,5 +37,18 @@ namespace kontirdotnet.Tests
             string lap = "<params><kt_faak>abc</kt_faak></params>";
             Assert.Equal(5, strproc.FindIntegerParam(lap, "kt_faak", 5));
         }
+
+        // Import (migral): the old Kontír's company list lists a local company whose section has no Protocol
+        [Fact]
+        public void Regi_ceglista_protokoll_nelkuli_ceggel_betoltheto()
+        {
+            string ini = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(ini, "[Section01]\r\nName=Beta Kft\r\nLocalFile=C:\\KONTIR\\BETA.FDB\r\n[Section02]\r\nName=Alfa Bt\r\nFTPSite=ftp.alfa.hu\r\nProtocol=1\r\n");
+            var provider = (kontirdataprovider)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(kontirdataprovider));
+            var cegek = provider.GetAllKontirfbcegek(ini);
+            System.IO.File.Delete(ini);
+            Assert.Equal(new[] { "Alfa Bt", "Beta Kft" }, cegek.ConvertAll(c => c.cegnev));
+            Assert.Equal("ftp", cegek[0].protokoll);
+        }
     }
 }
