@@ -469,6 +469,7 @@ namespace kontirdotnet.nyitowindows
 
                 }
 
+                if (ind < 0) ind = 0;
                 dataGrid1.SelectedIndex = ind;
                 dataGrid1.SelectedItem = (dataGrid1.ItemsSource as List<cegadat>)[ind];
                 dataGrid1.UpdateLayout();
