@@ -49,11 +49,8 @@ namespace kontirdotnet
                             }
                             if (par.output == 1)
                             {
-                                // a CSV fejléc utolsó 9 oszlopa a PDF 1-9. oszlopa; az első négyét (Számlatükör lejárat dátum, ...) semmi nem adja
-                                for (int i = 1; i <= 4; i++)
-                                    csv.Cellamodi(i, string.Empty, csvCellState.texString);
                                 for (int i = 0; i < t.Columns.Count; i++)
-                                    csv.Cellamodi(i + 5, row[i].ToString(), csvCellState.texString);
+                                    csv.Cellamodi(i + 1, row[i].ToString(), csvCellState.texString);
                                 csv.Write(true);
                             }
                         }
