@@ -34,7 +34,7 @@ namespace kontirdotnet.listak
         void datumtol_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
         {
             this.idoszak = dbclient.GetIdoszak(this.datumtol.SelectedDate ?? DateTime.Today);
-            TukorTolt(prgvar.Aktidoszak.idoszak_azonosito);
+            TukorTolt(this.idoszak.idoszak_azonosito);
         }
 
         private void TukorTolt(short _iid)
