@@ -35,7 +35,7 @@ namespace kontirdotnet.listak
 		{
 
 			idoszak = dbclient.GetIdoszak(datumtol.SelectedDate ?? DateTime.Today);
-			TukorTolt(prgvar.Aktidoszak.idoszak_azonosito);
+			TukorTolt(idoszak.idoszak_azonosito);
 		}
 	
 		private void TukorTolt(Int16 _iid)
