@@ -64,7 +64,7 @@ namespace kontirdotnet.listak
 		{
 
 			idoszak = dbclient.GetIdoszak(datumtol.SelectedDate ?? DateTime.Today);
-			TukorTolt(prgvar.Aktidoszak.idoszak_azonosito);
+			TukorTolt(idoszak.idoszak_azonosito);
 			cbvevok_SelectionChanged(null, null);
 
 		}
