@@ -31,7 +31,7 @@ namespace kontirdotnet
             List<Kartonclass> kartons = new List<Kartonclass>();
             foreach (var item in sorok)
             {
-                if (String.Compare(par.fokonyviszamtol, item.t) <= 0 && String.Compare(item.t, par.fokonyviszamig) <= 0)
+                if (String.Compare(par.fokonyviszamtol, item.t.SafeSubstring(0, par.fokonyviszamtol.Length)) <= 0 && String.Compare(item.t.SafeSubstring(0, par.fokonyviszamig.Length), par.fokonyviszamig) <= 0)
                 {
                     Kartonclass elozo = kartons.Find(d => d.szamla == item.t);
                     if (elozo == null)
@@ -45,7 +45,7 @@ namespace kontirdotnet
                     elozo.tartozik += item.ertek;
                 }
 
-                if (String.Compare(par.fokonyviszamtol, item.k) <= 0 && String.Compare(item.k, par.fokonyviszamig) <= 0)
+                if (String.Compare(par.fokonyviszamtol, item.k.SafeSubstring(0, par.fokonyviszamtol.Length)) <= 0 && String.Compare(item.k.SafeSubstring(0, par.fokonyviszamig.Length), par.fokonyviszamig) <= 0)
                 {
                     Kartonclass elozo = kartons.Find(d => d.szamla == item.k);
                     if (elozo == null)
