@@ -51,6 +51,7 @@ namespace kontirdotnet.Tests
         {
             Assert.Equal("SZ-0100", strproc.IncrementBizAzon("SZ-0099"));
             Assert.Equal("SZ-A", strproc.IncrementBizAzon("SZ-A"));
+            Assert.Equal("SZ-123456790", strproc.IncrementBizAzon("SZ-123456789"));
             Assert.Equal("0100/A", strproc.IncrementBizAzon("0099/A", true));
             Assert.Equal("A/010", strproc.IncrementBizAzon("A/009", false));
             Assert.True(strproc.SzamMeglel("38,454", "4541"));
