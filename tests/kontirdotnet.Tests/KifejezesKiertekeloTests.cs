@@ -56,6 +56,7 @@ namespace kontirdotnet.Tests
         [InlineData("'ab' + \"cd\"", "abcd")]
         [InlineData("'abc' < 'abd'", true)]
         [InlineData("'a' = \"b\"", false)]
+        [InlineData("'O''Neil' + \"\"\"x\"\"\"", "O'Neil\"x\"")]
         public void Szovegek(string kif, object vart)
         {
             Assert.Equal(vart, Ertekbol(Kiertekel(new KifejezesKiertekelo(), kif)));
