@@ -56,5 +56,41 @@ namespace kontirdotnet.Tests
             }
             finally { File.Delete(fname); }
         }
+
+        [Fact]
+        public void Header_of_a_table_starting_at_the_page_bottom_goes_onto_the_new_page()
+        {
+            var fname = Path.Combine(Path.GetTempPath(), "kontir_pdfreport_" + System.Guid.NewGuid().ToString("N") + ".pdf");
+            var R = new TPDFReport("DebenuPDFLibraryDLL1014.dll", false);
+            R.fname = fname;
+            R.Oldaltipus = 0;
+            R.Fonttipus = 1;
+            R.FoFejlecPrint();
+            var s = R.r[1];
+            s.oszlopokszama = 2;
+            s.fejlecujoldalon = false;
+            s.fejlecadat[0] = "Kód"; s.szelesseg[0] = 30;
+            s.fejlecadat[1] = "Megnevezés"; s.szelesseg[1] = 70;
+            // no room left on page 1: the first row (with its header, fejlecujoldalon false) starts page 2
+            R.Alsomargo = R.PDF.PageHeight() - R.Felsomargo;
+            R.Celloszlopmodi(0, "A1");
+            R.Celloszlopmodi(1, "Első sor");
+            R.Kiir(true);
+            R.Veglegesit();
+            R.kellsave = true;
+            var b = new byte[1];
+            try
+            {
+                Assert.True(R.pdfSave(ref b));
+                using (var d = UglyToad.PdfPig.PdfDocument.Open(fname))
+                {
+                    Assert.Equal(2, d.NumberOfPages);
+                    var p2 = string.Join(" ", d.GetPage(2).GetWords().Select(w => w.Text));
+                    Assert.Contains("Kód Megnevezés", p2);
+                    Assert.Contains("A1 Első sor", p2);
+                }
+            }
+            finally { File.Delete(fname); }
+        }
     }
 }
