@@ -800,8 +800,8 @@ namespace kontirdotnet
                     {
                         if (par.tipus == 2)
                         {
-                            tartozik = sr.Where(x => x.k != null && string.Compare(par.fokonyviszamtol, x.t) <= 0 && string.Compare(x.t, par.fokonyviszamig) <= 0).Sum(x => x.ertek) ?? 0;
-                            kovetel = sr.Where(x => x.t != null && string.Compare(par.fokonyviszamtol, x.k) <= 0 && string.Compare(x.k, par.fokonyviszamig) <= 0).Sum(x => x.ertek) ?? 0;
+                            tartozik = sr.Where(x => x.k != null && string.Compare(par.fokonyviszamtol, x.t.SafeSubstring(0, par.fokonyviszamtol.Length)) <= 0 && string.Compare(x.t.SafeSubstring(0, par.fokonyviszamig.Length), par.fokonyviszamig) <= 0).Sum(x => x.ertek) ?? 0;
+                            kovetel = sr.Where(x => x.t != null && string.Compare(par.fokonyviszamtol, x.k.SafeSubstring(0, par.fokonyviszamtol.Length)) <= 0 && string.Compare(x.k.SafeSubstring(0, par.fokonyviszamig.Length), par.fokonyviszamig) <= 0).Sum(x => x.ertek) ?? 0;
                         }
                         else
                         {
