@@ -4,7 +4,7 @@ namespace kontirdotnet
 {
     public partial class prgvar
     {
-        // A listák fejléceinek szövegei kulcs szerint (kontirdataprovider.6.cs, áfa-átvezetés lista); a szövegek a kulcsok nevéből.
+        // A listák fejléceinek szövegei kulcs szerint (kontirdataprovider.AfaAtvezetLista.cs, áfa-átvezetés lista); a szövegek a kulcsok nevéből.
         public static Dictionary<string, string> StringManager = new Dictionary<string, string>
         {
             { "GLOBAL_KONYVELESI_OSSZEGE", "Könyvelési összeg" },

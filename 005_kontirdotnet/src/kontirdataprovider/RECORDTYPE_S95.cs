@@ -1,6 +1,6 @@
 namespace kontirdotnet
 {
-    // Az eszköz-tételek kontirsav.s95 kódjai (AmortizacioLinearis). Az értékek a kontirdataprovider.3.cs tételszámlálásából
+    // Az eszköz-tételek kontirsav.s95 kódjai (AmortizacioLinearis). Az értékek a kontirdataprovider.AmortizacioKivezetes.cs tételszámlálásából
     // (tip 0: bruttó érték, 1: écs, 2: terv feletti, 3: könyv szerinti érték) valók, ugyanazzal az előjellel, ahogy a
     // könyv szerinti érték (tip 3) és az AmortizacioLinearis 'bev' összege veszi őket.
     // A ...pl változatoknak sehol nincs kódja: olyan jelet kapnak, amely egy tételen sem fordul elő.

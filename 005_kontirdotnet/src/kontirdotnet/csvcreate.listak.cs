@@ -4,7 +4,7 @@ namespace kontirdotnet
 {
     public partial class csvcreate
     {
-        // Cellamodi a cella típusával: a listák (javaslat_vsafaanallista, kontirdataprovider.8.cs) szám- és dátumértéket is így írnak.
+        // Cellamodi a cella típusával: a listák (javaslat_vsafaanallista, kontirdataprovider.Hatterlistak.cs) szám- és dátumértéket is így írnak.
         public void Cellamodi(int x, Decimal? dadat, csvCellState st)
         {
             Cellamodi(x, dadat);

@@ -3,7 +3,7 @@ using System.Windows;
 
 namespace kontirdotnet
 {
-    // a vs. karton (kontirdataprovider.8.cs) szövegei
+    // a vs. karton (kontirdataprovider.VskartonNaplo.cs) szövegei
     public static class strv
     {
         public const string ts101 = ", ";          // az SQL IN-lista elválasztója (a végéről 2 karaktert vág le)

@@ -190,7 +190,7 @@ namespace kontirdotnet
             {
                 case "": // deviza pénztár vagy bank
                 case "<>":
-                case "P": // a forintosítás (programkod 500) vizsgálata: a bizonylat deviza pénzeszköze (BizonylatTorles, kontirdataprovider.3)
+                case "P": // a forintosítás (programkod 500) vizsgálata: a bizonylat deviza pénzeszköze (BizonylatTorles, kontirdataprovider.Bizonylatmodositas)
                 case "#ALLCA#":
                 case "w": // a nyitás deviza pénztára/bankja (NyitFifo)
                     result = strproc.SzamMeglel(devpenztar + "," + devbank, fszam ?? "");

@@ -186,7 +186,7 @@ namespace kontirdotnet
 
                 bool b1 = true;
                 var lista = Reszletesfokonyvikivonathozlista(par);
-                List<fokonyvitorzsertek> hosorok = null; // a havi bontás sorai (mint src/kontirdataprovider.8.cs)
+                List<fokonyvitorzsertek> hosorok = null; // a havi bontás sorai (mint kontirdataprovider.Hatterlistak.cs)
                 if (par.reszletes) hosorok = GettAllFokonyvitorzsertekHavibontasban(em1, par.idoszak_azonosito);
 
                 ObservableCollection<fokonyvitorzsertek> observable = new ObservableCollection<fokonyvitorzsertek>(lista);
