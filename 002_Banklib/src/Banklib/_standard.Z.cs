@@ -1,7 +1,7 @@
 namespace _standard
 {
 	/// <summary>
-	/// The string table behind chc(id) of banklibcommon.2.cs (wisetocam, cibtocam), recovered from the twins of its code
+	/// The string table behind chc(id) of banklibcommon.WiseCib.cs (wisetocam, cibtocam), recovered from the twins of its code
 	/// </summary>
 	public static class Z
 	{
