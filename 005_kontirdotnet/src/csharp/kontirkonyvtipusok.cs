@@ -14,7 +14,7 @@ namespace kontirdotnet
         foglalas = -3
     }
 
-    // A forint devizakódja (kontirsav.devrovnev), ahogy a könyvelés írja (konyvel.3.xaml.cs: devrovnev = "HUF").
+    // A forint devizakódja (kontirsav.devrovnev), ahogy a könyvelés írja (konyvel.Kontirozas.cs: devrovnev = "HUF").
     public static class devkod
     {
         public const string ft = "HUF";
