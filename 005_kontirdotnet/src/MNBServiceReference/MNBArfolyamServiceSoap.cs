@@ -1,6 +1,6 @@
 namespace kontirdotnet.MNBServiceReference {
     // The service contract and the message types of the MNB exchange-rate service reference
-    // (the client is in Reference.2.cs, the request/response bodies in Reference.cs).
+    // (the client is in MNBArfolyamServiceSoapClient.cs, the request/response bodies in Reference.cs).
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.ServiceModel.ServiceContractAttribute(Namespace="http://www.mnb.hu/webservices/", ConfigurationName="MNBServiceReference.MNBArfolyamServiceSoap")]
