@@ -133,7 +133,7 @@ namespace kontirdotnet
                      select
                       new
                       {
-                          Column1 = (DateTime?)xx.Max(p => p.s05)
+                          Column1 = xx.Max(p => p.s05)
                       };
             foreach (var v in rr)
             {

@@ -62,7 +62,7 @@ namespace kontirdotnet
                             _score = _score.Substring(1);
                             ObjectQuery<DbDataRecord> _currentrow = null;
                             idoszakwidthparams idszak = GetIdoszak(new DateTime(2000 + ev, 1, 1));
-                            short vfejlecazon = (short)idszak.idoszak_azonosito;
+                            short vfejlecazon = idszak.idoszak_azonosito;
                             switch (s)
                             {
                                 case "negyedev":

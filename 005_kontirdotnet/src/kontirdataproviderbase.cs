@@ -161,25 +161,25 @@ namespace kontirdotnet
                 {
                     parx.pdffilename = csv.filename;
                     short j = 1;
-                    csv.Cellamodi((short)(j++), "Dok.gyökér", csvCellState.texString);
-                    csv.Cellamodi((short)(j++), "Split azon", csvCellState.texString);
-                    csv.Cellamodi((short)(j++), "Dok.szám", csvCellState.texString);
+                    csv.Cellamodi(j++, "Dok.gyökér", csvCellState.texString);
+                    csv.Cellamodi(j++, "Split azon", csvCellState.texString);
+                    csv.Cellamodi(j++, "Dok.szám", csvCellState.texString);
                     if (parx.sorszamis)
-                        csv.Cellamodi((short)(j++), "Dok.szám", csvCellState.texString);
+                        csv.Cellamodi(j++, "Dok.szám", csvCellState.texString);
                     if (parx.bizkodis)
-                        csv.Cellamodi((short)(j++), "Vizsgálat szám", csvCellState.texString);
-                    csv.Cellamodi((short)(j++), "Bizonylat dátuma", csvCellState.texString);
-                    csv.Cellamodi((short)(j++), "Teljesítés dátuma", csvCellState.texString);
-                    csv.Cellamodi((short)(j++), "Főkönyv", csvCellState.texString);
-                    csv.Cellamodi((short)(j++), "Deviza", csvCellState.texString);
-                    csv.Cellamodi((short)(j++), "Telj.k", csvCellState.texString);
-                    csv.Cellamodi((short)(j++), "Számla bizonylat dátuma", csvCellState.texString);
-                    csv.Cellamodi((short)(j++), "Fiz.h", csvCellState.texString);
-                    csv.Cellamodi((short)(j++), "Bizonylat kód", csvCellState.texString);
-                    csv.Cellamodi((short)(j++), "Szöveg", csvCellState.texString);
-                    csv.Cellamodi((short)(j++), "Jelfej", csvCellState.texString);
-                    csv.Cellamodi((short)(j++), "Szla ese dátuma", csvCellState.texString);
-                    csv.Cellamodi((short)(j++), "Sz fiz", csvCellState.texString);
+                        csv.Cellamodi(j++, "Vizsgálat szám", csvCellState.texString);
+                    csv.Cellamodi(j++, "Bizonylat dátuma", csvCellState.texString);
+                    csv.Cellamodi(j++, "Teljesítés dátuma", csvCellState.texString);
+                    csv.Cellamodi(j++, "Főkönyv", csvCellState.texString);
+                    csv.Cellamodi(j++, "Deviza", csvCellState.texString);
+                    csv.Cellamodi(j++, "Telj.k", csvCellState.texString);
+                    csv.Cellamodi(j++, "Számla bizonylat dátuma", csvCellState.texString);
+                    csv.Cellamodi(j++, "Fiz.h", csvCellState.texString);
+                    csv.Cellamodi(j++, "Bizonylat kód", csvCellState.texString);
+                    csv.Cellamodi(j++, "Szöveg", csvCellState.texString);
+                    csv.Cellamodi(j++, "Jelfej", csvCellState.texString);
+                    csv.Cellamodi(j++, "Szla ese dátuma", csvCellState.texString);
+                    csv.Cellamodi(j++, "Sz fiz", csvCellState.texString);
 
                     csv.Write(true);
                 }

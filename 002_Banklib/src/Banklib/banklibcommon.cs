@@ -160,7 +160,7 @@ namespace banklib
                 {
                     String t = bbcsv.ReadCell(i, 3);
                     t = t.Replace(@",", ".").AllTrim();
-                    decimal tt = (decimal)Decimal.Parse(t, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture);
+                    decimal tt = Decimal.Parse(t, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture);
                     if (tt > 0) osszpluszium += tt; else osszminuszium += tt;
                     sor = i;
                 }
@@ -176,7 +176,7 @@ namespace banklib
                 {
                     String t = bbcsv.ReadCell(i, 3);
                     t = t.Replace(@",", ".").AllTrim();
-                    decimal tt = (decimal)Decimal.Parse(t, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture);
+                    decimal tt = Decimal.Parse(t, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture);
                     ReportEntry2 Ntry = new ReportEntry2();
                     Ntry.NtryRef = i2.ToString().strzero(7); i2++;
                     Ntry.Amt = new ActiveOrHistoricCurrencyAndAmount();
@@ -330,7 +330,7 @@ namespace banklib
                 {
                     String t = bbcsv.ReadCell(i, 8);
                     t = t.Replace(@",", ".").AllTrim();
-                    decimal tt = (decimal)Decimal.Parse(t, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture);
+                    decimal tt = Decimal.Parse(t, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture);
                     if (tt > 0) osszpluszium += tt; else osszminuszium += tt;
                     sor = i;
                 }
@@ -346,7 +346,7 @@ namespace banklib
                 {
                     String t = bbcsv.ReadCell(i, 8);
                     t = t.Replace(@",", ".").AllTrim();
-                    decimal tt = (decimal)Decimal.Parse(t, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture);
+                    decimal tt = Decimal.Parse(t, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture);
                     ReportEntry2 Ntry = new ReportEntry2();
                     Ntry.NtryRef = i2.ToString().strzero(7); i2++;
                     Ntry.Amt = new ActiveOrHistoricCurrencyAndAmount();

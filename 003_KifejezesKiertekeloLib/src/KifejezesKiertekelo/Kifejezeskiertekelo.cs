@@ -30,7 +30,7 @@ public class Ertek
 
 	public override string ToString()
 	{
-		if (ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ) return ((int)EgeszErtek).ToString();
+		if (ErtekTipus == Ertek.ERTEK_TIPUS_EGESZ) return EgeszErtek.ToString();
 		if (ErtekTipus == Ertek.ERTEK_TIPUS_LEBEGOPONTOS) return LebegopontosErtek.ToString();
 		if (ErtekTipus == Ertek.ERTEK_TIPUS_LOGIKAI) return LogikaiErtek.ToString();
 		if (ErtekTipus == Ertek.ERTEK_TIPUS_STRING) return SzovegErtek;

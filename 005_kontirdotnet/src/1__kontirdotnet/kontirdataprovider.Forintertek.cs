@@ -253,7 +253,7 @@ namespace kontirdotnet
                                  }
                               }
                               reszlegesforint = strproc.mker((hozinkezdetforint * fa.arfolyam).GetValueOrDefault(), 0);
-                              hozinkezdetbe = strproc.mker((decimal)reszlegesforint, 0);
+                              hozinkezdetbe = strproc.mker(reszlegesforint, 0);
                               elozojelleg = 1;
                            }
                            if (hozinkezdetforint < 0) elozojelleg = 0;// még csak keletkezil

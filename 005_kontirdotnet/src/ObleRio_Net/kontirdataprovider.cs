@@ -31,7 +31,7 @@ namespace kontirdotnet
                     hz104 = kadat.bizonylatid;
                     if ((strproc.Eleme_e((int)kadat.programkod, 502, 600, 700)))
                     {
-                        EgykontirsavTorol(dc, (int)kadat.kulcs);
+                        EgykontirsavTorol(dc, kadat.kulcs);
                     }
                     else
                     {
@@ -40,12 +40,12 @@ namespace kontirdotnet
                             var qkadat = dc.kontirsav.Where(u => u.sorazonosito == kadat.sorazonosito && (u.programkod == 503 || u.programkod == 504));
                             foreach (var ur in qkadat)
                             {
-                                EgykontirsavTorol(dc, (int) ur.kulcs);
+                                EgykontirsavTorol(dc, ur.kulcs);
                             }
                             var qkadatkulcs = dc.kontirsav.Where(u => u.kulcs == kadat.sorazonosito);
                             foreach (var ur in qkadatkulcs)
                             {
-                                EgykontirsavTorol(dc, (int) ur.kulcs);
+                                EgykontirsavTorol(dc, ur.kulcs);
                             }
 
                         }
@@ -56,7 +56,7 @@ namespace kontirdotnet
                                 var qkadat = dc.kontirsav.Where(u => u.s90 == kadat.s90 && u.programkod == kadat.programkod && u.konyvtip == 6);
                                 foreach (var ur in qkadat)
                                 {
-                                    EgykontirsavTorol(dc, (int)ur.kulcs);
+                                    EgykontirsavTorol(dc, ur.kulcs);
                                 }
                             };
                             if ((((kadat.programkod ?? 0) == 0)) || (((kadat.programkod ?? 0) == 3)))
@@ -64,9 +64,9 @@ namespace kontirdotnet
                             var qkadat = dc.kontirsav.Where(u => u.sorazonosito == kadat.kulcs);
                             foreach (var ur in qkadat)
                             {
-                                EgykontirsavTorol(dc, (int)ur.kulcs);
+                                EgykontirsavTorol(dc, ur.kulcs);
                             }
-                                EgykontirsavTorol(dc, (int) kadat.kulcs);
+                                EgykontirsavTorol(dc, kadat.kulcs);
                             }
                         }
                     }

@@ -171,7 +171,7 @@ namespace kontirdotnet
                       }
                       ks.idoszak_azonosito = id3.idoszak_azonosito;
                       ks.konyvtip = (invoice.invoiceHead.invoiceDetail.paymentMethod == (navonline30.PaymentMethodType.CASH)) ? (short)1 : (short)4;
-                      ks.fiokkod = (short)fiokkod;
+                      ks.fiokkod = fiokkod;
                       ks.programkod = 0;
                       ks.sorazonosito = 0;
                       ks.s05 = Convert.ToDateTime(rvp.biz.bizonylat_datuma);
@@ -277,7 +277,7 @@ namespace kontirdotnet
 
                     }
                   }
-                  foreach (var item in (object[])invoice.invoiceSummary.Items)
+                  foreach (var item in invoice.invoiceSummary.Items)
                   {
                     var ss = item as navonline30.SummaryNormalType;
                     List<navonline30.SummaryByVatRateType> bla = ss.summaryByVatRate.ToList();
@@ -294,7 +294,7 @@ namespace kontirdotnet
                         }
                         ks.idoszak_azonosito = id3.idoszak_azonosito;
                         ks.konyvtip = (invoice.invoiceHead.invoiceDetail.paymentMethod == (navonline30.PaymentMethodType.CASH)) ? (short)1 : (short)4;
-                        ks.fiokkod = (short)fiokkod;
+                        ks.fiokkod = fiokkod;
                         ks.programkod = 0;
                         ks.sorazonosito = 0;
                         ks.s05 = Convert.ToDateTime(rvp.biz.bizonylat_datuma);
@@ -411,7 +411,7 @@ namespace kontirdotnet
                       }
                       else
                       {
-                        foreach (var item2 in (object[])invoice.invoiceSummary.Items)
+                        foreach (var item2 in invoice.invoiceSummary.Items)
                         {
                           var its = item2 as navonline30.SummaryNormalType;
                           foa2 = foa2 + its.invoiceNetAmountHUF + its.invoiceVatAmountHUF;
@@ -432,7 +432,7 @@ namespace kontirdotnet
                         }
                         ks.idoszak_azonosito = id2.idoszak_azonosito;
                         ks.konyvtip = (invoice.invoiceHead.invoiceDetail.paymentMethod == (navonline30.PaymentMethodType.CASH)) ? (short)1 : (short)4;
-                        ks.fiokkod = (short)fiokkod;
+                        ks.fiokkod = fiokkod;
                         ks.programkod = 0;
                         ks.sorazonosito = 0;
                         ks.s05 = Convert.ToDateTime(rvp.biz.bizonylat_datuma);
@@ -516,7 +516,7 @@ namespace kontirdotnet
                     if (item.advanceData?.advanceIndicator??false)
                     {
                       var ff = (item.Item as navonline30.LineAmountsSimplifiedType);
-                      foreach(var it in (object[])invoice.invoiceSummary.Items)
+                      foreach(var it in invoice.invoiceSummary.Items)
                       {
                         var focs = ff.lineVatRate.ItemElementName == navonline30.ItemChoiceType2.vatContent ? Convert.ToDecimal(ff.lineVatRate.Item) : 0;
                         if (((it as navonline30.SummarySimplifiedType).vatRate.ItemElementName == navonline30.ItemChoiceType2.vatContent ? Convert.ToDecimal((it as navonline30.SummarySimplifiedType).vatRate.Item) : 0) == focs)
@@ -533,7 +533,7 @@ namespace kontirdotnet
                       }
                       ks.idoszak_azonosito = id3.idoszak_azonosito;
                       ks.konyvtip = (invoice.invoiceHead.invoiceDetail.paymentMethod == (navonline30.PaymentMethodType.CASH)) ? (short)1 : (short)4;
-                      ks.fiokkod = (short)fiokkod;
+                      ks.fiokkod = fiokkod;
                       ks.programkod = 0;
                       ks.sorazonosito = 0;
                       ks.s05 = Convert.ToDateTime(rvp.biz.bizonylat_datuma);
@@ -595,7 +595,7 @@ namespace kontirdotnet
                       ent.kontirsavr.Add(ks);
                     }
                   }
-                  foreach (var item in (object[])invoice.invoiceSummary.Items)
+                  foreach (var item in invoice.invoiceSummary.Items)
                   {
                     var ss = item as navonline30.SummarySimplifiedType;
                     decimal focshuf = Convert.ToDecimal(ss.vatContentGrossAmountHUF.ToString().Replace(".", ","));
@@ -611,7 +611,7 @@ namespace kontirdotnet
                       }
                       ks.idoszak_azonosito = id3.idoszak_azonosito;
                       ks.konyvtip = (invoice.invoiceHead.invoiceDetail.paymentMethod == (navonline30.PaymentMethodType.CASH)) ? (short)1 : (short)4;
-                      ks.fiokkod = (short)fiokkod;
+                      ks.fiokkod = fiokkod;
                       ks.programkod = 0;
                       ks.sorazonosito = 0;
                       ks.s05 = Convert.ToDateTime(rvp.biz.bizonylat_datuma);
@@ -791,7 +791,7 @@ namespace kontirdotnet
                     if (item.advanceIndicator)
                     {
                       var ff = item.Item as navonline.LineAmountsNormalType;
-                      foreach (var it in (object[])invoice.invoiceSummary.Items)
+                      foreach (var it in invoice.invoiceSummary.Items)
                       {
                         foreach (var itt in (it as navonline.SummaryNormalType).summaryByVatRate)
                         {
@@ -827,7 +827,7 @@ namespace kontirdotnet
                       var id3 = GetIdoszak((DateTime)rvp.biz.bizonylat_datuma);
                       ks.idoszak_azonosito = id3.idoszak_azonosito;
                       ks.konyvtip = (invoice.invoiceHead.invoiceDetail.paymentMethod == navonline.PaymentMethodType.CASH) ? (short)1 : (short)4;
-                      ks.fiokkod = (short)fiokkod;
+                      ks.fiokkod = fiokkod;
                       ks.programkod = 0;
                       ks.sorazonosito = 0;
                       ks.s05 = Convert.ToDateTime(rvp.biz.bizonylat_datuma);
@@ -921,7 +921,7 @@ namespace kontirdotnet
 
                     }
                   }
-                  foreach (var item in (object[])invoice.invoiceSummary.Items)
+                  foreach (var item in invoice.invoiceSummary.Items)
                   {
                     var ss = item as navonline.SummaryNormalType;
                     List<navonline.SummaryByVatRateType> bla = ss.summaryByVatRate.ToList();
@@ -934,7 +934,7 @@ namespace kontirdotnet
                         var id3 = GetIdoszak((DateTime)rvp.biz.bizonylat_datuma);
                         ks.idoszak_azonosito = id3.idoszak_azonosito;
                         ks.konyvtip = (invoice.invoiceHead.invoiceDetail.paymentMethod == navonline.PaymentMethodType.CASH) ? (short)1 : (short)4;
-                        ks.fiokkod = (short)fiokkod;
+                        ks.fiokkod = fiokkod;
                         ks.programkod = 0;
                         ks.sorazonosito = 0;
                         ks.s05 = Convert.ToDateTime(rvp.biz.bizonylat_datuma);
@@ -1039,7 +1039,7 @@ namespace kontirdotnet
                       }
                       else
                       {
-                        foreach (var item2 in (object[])invoice.invoiceSummary.Items)
+                        foreach (var item2 in invoice.invoiceSummary.Items)
                         {
                           var its = item2 as navonline.SummaryNormalType;
                           foa2 = foa2 + its.invoiceNetAmountHUF + its.invoiceVatAmountHUF;
@@ -1056,7 +1056,7 @@ namespace kontirdotnet
                         var id2 = GetIdoszak((DateTime)rvp.biz.bizonylat_datuma);
                         ks.idoszak_azonosito = id2.idoszak_azonosito;
                         ks.konyvtip = (invoice.invoiceHead.invoiceDetail.paymentMethod == navonline.PaymentMethodType.CASH) ? (short)1 : (short)4;
-                        ks.fiokkod = (short)fiokkod;
+                        ks.fiokkod = fiokkod;
                         ks.programkod = 0;
                         ks.sorazonosito = 0;
                         ks.s05 = Convert.ToDateTime(rvp.biz.bizonylat_datuma);
@@ -1128,7 +1128,7 @@ namespace kontirdotnet
                     if (item.advanceIndicator)
                     {
                       var ff = (item.Item as navonline.LineAmountsSimplifiedType);
-                      foreach (var it in (object[])invoice.invoiceSummary.Items)
+                      foreach (var it in invoice.invoiceSummary.Items)
                       {
                         decimal focs = ff.lineVatContentSpecified ? ff.lineVatContent : 0;
                         if ((it as navonline.SummarySimplifiedType).vatContent == focs)
@@ -1141,7 +1141,7 @@ namespace kontirdotnet
                       var id3 = GetIdoszak((DateTime)rvp.biz.bizonylat_datuma);
                       ks.idoszak_azonosito = id3.idoszak_azonosito;
                       ks.konyvtip = (invoice.invoiceHead.invoiceDetail.paymentMethod == navonline.PaymentMethodType.CASH) ? (short)1 : (short)4;
-                      ks.fiokkod = (short)fiokkod;
+                      ks.fiokkod = fiokkod;
                       ks.programkod = 0;
                       ks.sorazonosito = 0;
                       ks.s05 = Convert.ToDateTime(rvp.biz.bizonylat_datuma);
@@ -1192,7 +1192,7 @@ namespace kontirdotnet
 
                     }
                   }
-                  foreach (var item in (object[])invoice.invoiceSummary.Items)
+                  foreach (var item in invoice.invoiceSummary.Items)
                   {
                     var ss = item as navonline.SummarySimplifiedType;
                     decimal focshuf = Convert.ToDecimal(ss.vatContentGrossAmountHUF.ToString().Replace(".", ","));
@@ -1204,7 +1204,7 @@ namespace kontirdotnet
                       var id3 = GetIdoszak((DateTime)rvp.biz.bizonylat_datuma);
                       ks.idoszak_azonosito = id3.idoszak_azonosito;
                       ks.konyvtip = (invoice.invoiceHead.invoiceDetail.paymentMethod == navonline.PaymentMethodType.CASH) ? (short)1 : (short)4;
-                      ks.fiokkod = (short)fiokkod;
+                      ks.fiokkod = fiokkod;
                       ks.programkod = 0;
                       ks.sorazonosito = 0;
                       ks.s05 = Convert.ToDateTime(rvp.biz.bizonylat_datuma);

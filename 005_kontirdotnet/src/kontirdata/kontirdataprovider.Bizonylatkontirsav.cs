@@ -150,7 +150,7 @@ namespace kontirdotnet
             // (a forint pénztárnak, banknak nincs dev_raszam_ beállítása: üres Dev is forint)
             bool huf = string.IsNullOrEmpty(egyi.Dev) || egyi.Dev == "HUF";
             var sorok = wkdc.kontirsav.Where(k => k.idoszak_azonosito == iid && (k.s25 == fsz || k.s27 == fsz))
-                .Select(k => new { k.s20, ertek = huf ? (decimal?)k.s60 : (decimal?)k.devertek }).ToList();
+                .Select(k => new { k.s20, ertek = huf ? k.s60 : k.devertek }).ToList();
             egyi.T = sorok.Where(k => k.s20 == "T").Sum(k => k.ertek ?? 0);
             egyi.K = sorok.Where(k => k.s20 == "K").Sum(k => k.ertek ?? 0);
         }
@@ -160,7 +160,7 @@ namespace kontirdotnet
             bool huf = string.IsNullOrEmpty(egyi.Dev) || egyi.Dev == "HUF";
             int user = prgvar.Aktuseradat.kruserid;
             var sorok = wkdc.kontirsavr.Where(k => k.idoszak_azonosito == iid && k.kruserid == user && (k.s25 == fsz || k.s27 == fsz))
-                .Select(k => new { k.s20, ertek = huf ? (decimal?)k.s60 : (decimal?)k.devertek }).ToList();
+                .Select(k => new { k.s20, ertek = huf ? k.s60 : k.devertek }).ToList();
             egyi.T += sorok.Where(k => k.s20 == "T").Sum(k => k.ertek ?? 0);
             egyi.K += sorok.Where(k => k.s20 == "K").Sum(k => k.ertek ?? 0);
         }

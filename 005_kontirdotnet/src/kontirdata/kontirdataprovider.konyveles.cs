@@ -76,9 +76,9 @@ namespace kontirdotnet
         private static decimal Egyenlegnapig(kontirdataEntities ctx, string fsz, short iid, DateTime datum)
         {
             decimal t = (ctx.kontirsav.Where(k => k.idoszak_azonosito == iid && k.s05 <= datum && k.s25.StartsWith(fsz)).Sum(k => k.s60) ?? 0)
-                      + (ctx.kontirsavr.Where(k => k.idoszak_azonosito == iid && k.s05 <= datum && k.s25.StartsWith(fsz)).Sum(k => (decimal?)k.s60) ?? 0);
+                      + (ctx.kontirsavr.Where(k => k.idoszak_azonosito == iid && k.s05 <= datum && k.s25.StartsWith(fsz)).Sum(k => k.s60) ?? 0);
             decimal kv = (ctx.kontirsav.Where(k => k.idoszak_azonosito == iid && k.s05 <= datum && k.s27.StartsWith(fsz)).Sum(k => k.s60) ?? 0)
-                       + (ctx.kontirsavr.Where(k => k.idoszak_azonosito == iid && k.s05 <= datum && k.s27.StartsWith(fsz)).Sum(k => (decimal?)k.s60) ?? 0);
+                       + (ctx.kontirsavr.Where(k => k.idoszak_azonosito == iid && k.s05 <= datum && k.s27.StartsWith(fsz)).Sum(k => k.s60) ?? 0);
             return t - kv;
         }
 

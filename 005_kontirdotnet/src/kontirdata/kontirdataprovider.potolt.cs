@@ -297,7 +297,7 @@ namespace kontirdotnet
                         from k in ks.DefaultIfEmpty()
                         where d.ev == ev && d.biztipid == biztipid && d.bszam == bszam && (partnerid == 0 || d.partnerid == partnerid)
                         orderby d.doknev
-                        select new { d, kategoriaid = (int?)dk.kategoriaid, k.kategorianev, kategoria_szulo = (int?)k.kategoria_szulo };
+                        select new { d, kategoriaid = (int?)dk.kategoriaid, k.kategorianev, kategoria_szulo = k.kategoria_szulo };
                 List<dokdisplayseged> lista = new List<dokdisplayseged>();
                 foreach (var i in q.ToList())
                 {

@@ -53,13 +53,13 @@ namespace kontirdotnet
                             }
                             break;
                         case 3: // vevon√∂vekm√©nytartozik
-                            if (strproc.Vevovagyszallito_e((String)item.s25, "V", item.idoszak_azonosito, ""))
+                            if (strproc.Vevovagyszallito_e(item.s25, "V", item.idoszak_azonosito, ""))
                                 egyi.T = egyi.T + (egyi.Dev=="EUR"? item.s60.GetValueOrDefault():item.devertek.GetValueOrDefault());
                             else
                                 egyi.T = egyi.T - (egyi.Dev == "EUR" ? item.s60.GetValueOrDefault() : item.devertek.GetValueOrDefault());
                             break;
                         case 4: // szalit√≥ √∂vekm√©nytartozik
-                            if (strproc.Vevovagyszallito_e((String)item.s27, "S", item.idoszak_azonosito, ""))
+                            if (strproc.Vevovagyszallito_e(item.s27, "S", item.idoszak_azonosito, ""))
                                 egyi.T = egyi.T + (egyi.Dev == "EUR" ? item.s60.GetValueOrDefault() : item.devertek.GetValueOrDefault());
                             else
                                 egyi.T = egyi.T - (egyi.Dev == "EUR" ? item.s60.GetValueOrDefault() : item.devertek.GetValueOrDefault());
@@ -123,13 +123,13 @@ namespace kontirdotnet
                             }
                             break;
                         case 3: // vev√∂ √∂vekm√©nytartozik
-                            if (strproc.Vevovagyszallito_e((String)item.s25,"V",item.idoszak_azonosito,""))
+                            if (strproc.Vevovagyszallito_e(item.s25,"V",item.idoszak_azonosito,""))
                                 egyi.T = egyi.T + (egyi.Dev == "EUR" ? item.s60.GetValueOrDefault() : item.devertek.GetValueOrDefault());
                             else
                                 egyi.T = egyi.T - (egyi.Dev == "EUR" ? item.s60.GetValueOrDefault() : item.devertek.GetValueOrDefault());
                             break;
                         case 4: // szalit√≥ √∂vekm√©nytartozik
-                            if (strproc.Vevovagyszallito_e((String)item.s27, "S", item.idoszak_azonosito, ""))
+                            if (strproc.Vevovagyszallito_e(item.s27, "S", item.idoszak_azonosito, ""))
                                 egyi.T = egyi.T + (egyi.Dev == "EUR" ? item.s60.GetValueOrDefault() : item.devertek.GetValueOrDefault());
                             else
                                 egyi.T = egyi.T - (egyi.Dev == "EUR" ? item.s60.GetValueOrDefault() : item.devertek.GetValueOrDefault());

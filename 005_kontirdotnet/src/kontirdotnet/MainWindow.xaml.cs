@@ -124,7 +124,7 @@ namespace kontirdotnet
                     {
                         if (prgvar.Updatedate < DateTime.Today)
                             textBlock3.Foreground = Brushes.Red;
-                        if ((int)(prgvar.Updatedate - DateTime.Today).Days <= 15)
+                        if ((prgvar.Updatedate - DateTime.Today).Days <= 15)
                         {
                             textBlock3.Foreground = Brushes.Red;
                             textBlock3.Text = "Verziófrissítés esedékes: " + prgvar.Updatedate.ToString("yyyy.MM.dd");
@@ -470,12 +470,12 @@ namespace kontirdotnet
 
             comboBoxidoszak.Visibility = strproc.ConverToVisibility(prgvar.IsOpenCeg);
 
-            btn_parameterek.IsEnabled = (prgvar.IsOpenCeg && ujogok.JogaVan((short)Parameteres));
-            btn_torzs.IsEnabled = (prgvar.IsOpenCeg && ujogok.JogaVan((short)Torzsek));
-            btn_konyvel.IsEnabled = (prgvar.IsOpenCeg && ujogok.JogaVan((short)Konyveles) && prgvar.Aktidoszak_id!=0);
-            btn_archiv.IsEnabled = (prgvar.IsOpenCeg && ujogok.JogaVan((short)Archiv) && prgvar.Aktidoszak_id != 0);
-            btn_lista.IsEnabled = (prgvar.IsOpenCeg && ujogok.JogaVan((short)Lista) && prgvar.Aktidoszak_id != 0);
-            btn_muvelet.IsEnabled = (prgvar.IsOpenCeg && ujogok.JogaVan((short)Muveletek) && prgvar.Aktidoszak_id != 0);
+            btn_parameterek.IsEnabled = (prgvar.IsOpenCeg && ujogok.JogaVan(Parameteres));
+            btn_torzs.IsEnabled = (prgvar.IsOpenCeg && ujogok.JogaVan(Torzsek));
+            btn_konyvel.IsEnabled = (prgvar.IsOpenCeg && ujogok.JogaVan(Konyveles) && prgvar.Aktidoszak_id!=0);
+            btn_archiv.IsEnabled = (prgvar.IsOpenCeg && ujogok.JogaVan(Archiv) && prgvar.Aktidoszak_id != 0);
+            btn_lista.IsEnabled = (prgvar.IsOpenCeg && ujogok.JogaVan(Lista) && prgvar.Aktidoszak_id != 0);
+            btn_muvelet.IsEnabled = (prgvar.IsOpenCeg && ujogok.JogaVan(Muveletek) && prgvar.Aktidoszak_id != 0);
         }
 
         private void Mindenablakbezar()

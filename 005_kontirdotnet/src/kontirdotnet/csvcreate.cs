@@ -63,7 +63,7 @@ namespace kontirdotnet
                 {
                     oWB = new Workbook();
                     oWB.Version = Spire.Xls.ExcelVersion.Version2010;
-                    oSheet = (Spire.Xls.Worksheet)oWB.Worksheets[0];
+                    oSheet = oWB.Worksheets[0];
                     oSheet.DefaultColumnWidth = 12;
                 }
                 catch
@@ -97,7 +97,7 @@ namespace kontirdotnet
                         oWB.LoadFromFile(xltname);
                         betolt = true;
                     }
-                    oSheet = (Spire.Xls.Worksheet)oWB.Worksheets[0];
+                    oSheet = oWB.Worksheets[0];
                     oSheetname = oSheet.Name;
                     maxsor = oSheet.LastDataRow;
                 }
@@ -132,7 +132,7 @@ namespace kontirdotnet
                         oWB.LoadFromFile(xltname, separator);
                         betolt = true;
                     }
-                    oSheet = (Spire.Xls.Worksheet)oWB.Worksheets[0];
+                    oSheet = oWB.Worksheets[0];
                     oSheetname = oSheet.Name;
                     maxsor = oSheet.LastDataRow;
                 }
@@ -167,7 +167,7 @@ namespace kontirdotnet
                         oWB.LoadFromFile(xltname, separator, row, col, Spire.Xls.ExcelVersion.Version2007, Encoding.UTF8);
                         betolt = true;
                     }
-                    oSheet = (Spire.Xls.Worksheet)oWB.Worksheets[0];
+                    oSheet = oWB.Worksheets[0];
                     oSheetname = oSheet.Name;
                     maxsor = oSheet.LastDataRow;
                 }
@@ -576,7 +576,7 @@ namespace kontirdotnet
 
         public void Sheetcsere(int id)
         {
-            oSheet = (Spire.Xls.Worksheet)oWB.Worksheets[id];
+            oSheet = oWB.Worksheets[id];
             maxsor = oSheet.LastDataRow;
         }
         public bool SheetExsit(int id)
@@ -585,13 +585,13 @@ namespace kontirdotnet
         }
         public void Sheetnamecsere(int id, string name)
         {
-            oSheet = (Spire.Xls.Worksheet)oWB.Worksheets[id];
+            oSheet = oWB.Worksheets[id];
             oSheet.Name = name;
 
         }
         public void SheetAdd(string name)
         {
-            oSheet = (Spire.Xls.Worksheet)oWB.Worksheets.Add(name);
+            oSheet = oWB.Worksheets.Add(name);
 
         }
         public void SetColumnwidth(int col, double width)

@@ -180,7 +180,7 @@ namespace kontirdotnet
             iktat ot = ent.iktat.FirstOrDefault(x => x.iktatev == ev && x.iktatho == ho && x.iktatnaplo == konyvtip && x.iktatbetu == betu);
             if (ot != null)
             {
-                iktatoszam = (int)ot.iktatsorszam + 1;
+                iktatoszam = ot.iktatsorszam + 1;
                 ot.iktatsorszam = iktatoszam;
                 ent.Entry(ot).State = System.Data.Entity.EntityState.Modified;
             }

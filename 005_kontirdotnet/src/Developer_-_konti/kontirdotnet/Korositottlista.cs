@@ -191,7 +191,7 @@ namespace kontirdotnet
                     {
                         telities = new Telities();
                         if (par.lista100sz)
-                            szazalek = (int)(row * 100 / jx);
+                            szazalek = row * 100 / jx;
                         worker.ReportProgress(szazalek);
                         telities.szoveg1 = string.Format("{0} %-a feldolgozva", szazalek);
                         telities.jx = jx;

@@ -81,7 +81,7 @@ namespace TextBox
         {
             get
             {
-                return (string)_textbox.Text;
+                return _textbox.Text;
             }
             set
             {

@@ -54,7 +54,7 @@ namespace kontirdotnet
                     PartnerDisplay dsp;
                     for (int i = 0; i < source.Count; i++)
                     {
-                        dsp = source[i] as PartnerDisplay;
+                        dsp = source[i];
                         if (dsp.partnerid == partnerid)
                         {
                             dgItems.SelectedItem = dsp;
@@ -528,7 +528,7 @@ namespace kontirdotnet
                         }
 
                         item += 1;
-                        if (ProgressDialog.ProgressDialog.ReportWithCancellationCheck(bw, we, (int)(100 * item / jx), "{0}% feldolgozva. ({1} / {2})", item, jx)) break;
+                        if (ProgressDialog.ProgressDialog.ReportWithCancellationCheck(bw, we, 100 * item / jx, "{0}% feldolgozva. ({1} / {2})", item, jx)) break;
                     }
                 }, new ProgressDialog.ProgressDialogSettings(true, false, false));
                 if (res.Error != null) throw res.Error;

@@ -28,7 +28,7 @@ namespace kontirdotnet
 
         private void btOk_Click(object sender, RoutedEventArgs e)
         {
-            Button button = (Button)sender as Button;
+            Button button = (Button)sender;
             UIElement focusedItem = null;
             bool ok = true;
             error = String.Empty;
@@ -68,7 +68,7 @@ namespace kontirdotnet
             if (ok == false)
             {
                 MessageBox.Show(this, error, "Probléma", MessageBoxButton.OK, MessageBoxImage.Error);
-                ((UIElement)focusedItem).Focus();
+                focusedItem.Focus();
             }
             if (ok)
             {

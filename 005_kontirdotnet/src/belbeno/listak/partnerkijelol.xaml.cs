@@ -10,7 +10,7 @@ namespace kontirdotnet.listak
 {
     public partial class partnerkijelol : Window
     {
-        List<PartnerDisplay> save = null as List<PartnerDisplay>;
+        List<PartnerDisplay> save = null;
         kontirdataprovider dbclient = new kontirdataprovider();
         public int listakod = 0; // tartalom, új tétel felvitelhez
 

@@ -105,7 +105,7 @@ namespace kontirdotnet
 				{
 					return   Convert.ToInt32( wretval)  ;
 				}
-				return (int) adat.krusergroupid;
+				return adat.krusergroupid;
 			}
 			catch
 			{
@@ -287,7 +287,7 @@ namespace kontirdotnet
 				{
 					return   Convert.ToInt32( wretval)  ;
 				}
-				return (int) adat.kruserid;
+				return adat.kruserid;
 			}
 			catch
 			{

@@ -107,8 +107,8 @@ namespace kontirdotnet.listak
             bool okEntitas = false;
             using (new StackedCursorOverride(Cursors.Wait))
             {
-                if (this.listakod == 118) okEntitas = (bool)dbclient.keszpenzlista(ref par);
-                if (this.listakod == 119) okEntitas = (bool)dbclient.keszpenz15lista(ref par);
+                if (this.listakod == 118) okEntitas = dbclient.keszpenzlista(ref par);
+                if (this.listakod == 119) okEntitas = dbclient.keszpenz15lista(ref par);
             }
             if (okEntitas)
             {

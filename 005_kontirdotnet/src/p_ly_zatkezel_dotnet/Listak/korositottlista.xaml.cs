@@ -93,12 +93,12 @@ namespace kontirdotnet.listak
         {
             par.listakod = 110;
             par.output = (short)cbListatip.SelectedIndex;
-            par.pdfoldaltip = (Int)cbOldaltip.SelectedIndex;
-            par.pdffont = (Int)betutipcombo.SelectedIndex;
+            par.pdfoldaltip = cbOldaltip.SelectedIndex;
+            par.pdffont = betutipcombo.SelectedIndex;
             par.datumtol = (DateTime)(datumtol.SelectedDate != null ? datumtol.SelectedDate : System.DateTime.Today);
             par.datumig = (DateTime)(datumig.SelectedDate != null ? datumig.SelectedDate : System.DateTime.Today);
             par.datumviszony = (DateTime)(datumviszony.SelectedDate != null ? datumviszony.SelectedDate : System.DateTime.Today);
-            par.idoszak_azonosito = dbclient.GetIdoszak((DateTime)par.datumtol).idoszak_azonosito;
+            par.idoszak_azonosito = dbclient.GetIdoszak(par.datumtol).idoszak_azonosito;
             par.vevok = cbvevok.SelectedIndex == 0;
             par.fokonyviszamtol = fokszamtol.Text;
             par.partnerek = (short)cbpartnerek.SelectedIndex;

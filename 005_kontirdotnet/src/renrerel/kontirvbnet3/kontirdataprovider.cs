@@ -76,23 +76,23 @@ namespace kontirdotnet
                     if (item.f00 == "SZÁMLASZINT")
                     {
                         item.tart =
-                            list1.FindAll((Predicate<fokonyvitorzsertek>)(x => 
-                                string.Compare(x.fksz, 0, item.fksz, 0, item.fksz.Length, StringComparison.Ordinal) == 0))
+                            list1.FindAll(x =>
+                                string.Compare(x.fksz, 0, item.fksz, 0, item.fksz.Length, StringComparison.Ordinal) == 0)
                                 .Sum(a => a.tart);
                         item.kov =
-                            list1.FindAll((Predicate<fokonyvitorzsertek>)(x => 
-                                string.Compare(x.fksz, 0, item.fksz, 0, item.fksz.Length, StringComparison.Ordinal) == 0))
+                            list1.FindAll(x =>
+                                string.Compare(x.fksz, 0, item.fksz, 0, item.fksz.Length, StringComparison.Ordinal) == 0)
                                 .Sum(a => a.kov);
                     }
                     else
                     {
                         item.tart =
-                            list1.FindAll((Predicate<fokonyvitorzsertek>)(x => 
-                                string.Compare(x.fksz, item.fksz, StringComparison.Ordinal) == 0))
+                            list1.FindAll(x =>
+                                string.Compare(x.fksz, item.fksz, StringComparison.Ordinal) == 0)
                                 .Sum(a => a.tart);
                         item.kov =
-                            list1.FindAll((Predicate<fokonyvitorzsertek>)(x => 
-                                string.Compare(x.fksz, item.fksz, StringComparison.Ordinal) == 0))
+                            list1.FindAll(x =>
+                                string.Compare(x.fksz, item.fksz, StringComparison.Ordinal) == 0)
                                 .Sum(a => a.kov);
                     }
                     item.egy = item.egyenleg == 1 ? item.tart - item.kov : item.kov - item.tart;
@@ -132,8 +132,8 @@ namespace kontirdotnet
                     int betusize = 0;
 
                     if (par.pdfoldaltip == 0) //0=fekvő(bekezdés a nagyoknak) 1=álló
-                        betusize = (int) 8;
-                    else betusize = (int) 9;
+                        betusize = 8;
+                    else betusize = 9;
 
                     PDFReport.r[1].fontsize = betusize;
                     PDFReport.r[1].fejfontstyle = 2; // Arial félkövér

@@ -94,7 +94,7 @@ namespace kontirdotnet.listak {
           p.pdffont = (short)this.betutipcombo.SelectedIndex;
           p.datumtol = datumtol;
           p.datumig = datumig;
-          p.idoszak_azonosito = (short)prgvar.Aktidoszak.idoszak_azonosito;
+          p.idoszak_azonosito = prgvar.Aktidoszak.idoszak_azonosito;
           p.vevok = (this.cbvevok.SelectedIndex == 0) ? true : false;
           p.fokonyviszamtol = this.fokszamtol.Text;
           p.partnerek =(short) this.cbpartnerek.SelectedIndex;

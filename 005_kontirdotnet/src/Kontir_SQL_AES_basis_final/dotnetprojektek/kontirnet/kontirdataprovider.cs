@@ -341,7 +341,7 @@ namespace kontirdotnet
                                 if (up.partnerid == 0)
                                 {
                                     UjPartnerLetrehozas(_wkdc, up, pcst);
-                                    pcst.Add(up as partner);
+                                    pcst.Add(up);
                                 }
                             }
                         }));

@@ -272,7 +272,7 @@ namespace kontirdotnet.muveletek
 														ke.konyvtip = 2;
 														ke.programkod = 0;
 														ke.sorazonosito = 0;
-														ke.s05 = (DateTime)maxdat;
+														ke.s05 = maxdat;
 														ke.s20 = cbvevok.SelectedIndex == 0 ? "T" : "K";
 														ke.s25 = fokszam(cbi);
 														ke.s27 = (cbbankok.SelectedItem as szamlatukor).f01;
@@ -314,7 +314,7 @@ namespace kontirdotnet.muveletek
 										ke1.konyvtip = 2;
 										ke1.programkod = 0;
 										ke1.sorazonosito = 0;
-										ke1.s05 = (DateTime)maxdat;
+										ke1.s05 = maxdat;
 										ke1.s20 = cbvevok.SelectedIndex == 0 ? "K" : "T";
 										ke1.s25 = kti.fksz;
 										ke1.s27 = (cbbankok.SelectedItem as szamlatukor).f01;

@@ -16,7 +16,7 @@ namespace TextBox
     {
         public static readonly DependencyProperty ValueProperty =
             DependencyProperty.Register("Value", typeof(double), typeof(NumericTextBox)
-        , new PropertyMetadata((double)Convert.ToDouble(0), new PropertyChangedCallback(ValueChanged)));
+        , new PropertyMetadata(Convert.ToDouble(0), new PropertyChangedCallback(ValueChanged)));
 
         public static readonly DependencyProperty MaxValueProperty =
             DependencyProperty.Register("MaxValue", typeof(double), typeof(NumericTextBox)

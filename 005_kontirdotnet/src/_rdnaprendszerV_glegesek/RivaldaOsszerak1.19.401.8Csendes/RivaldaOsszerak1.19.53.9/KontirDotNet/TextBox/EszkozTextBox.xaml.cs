@@ -347,7 +347,7 @@ namespace TextBox
             get { return this._textbox.Text; }
             set
             {
-                var value1 = (string)value;
+                var value1 = value;
                 SetValue(TextProperty, value1);
                 if (!string.IsNullOrEmpty(value1))
                 {
