@@ -33,9 +33,9 @@ namespace kontirdotnet.listak
         {
             using (new StackedCursorOverride(Cursors.Wait))
             {
-                fszamok = strproc.FindStringParam(prgvar.Aktidoszak.hpparam, h.oe16a8e156e9780df4f24e8be11e9b9b7, "") + "," +
-                    strproc.FindStringParam(prgvar.Aktidoszak.hpparam, h.o980395885b1be53fe311f2d183d1130d0, "") + "," +
-                    strproc.FindStringParam(prgvar.Aktidoszak.hpparam, h.ob63e59b9f6b5e2386577d6c9aadec1764, "");
+                fszamok = strproc.FindStringParam(prgvar.Aktidoszak.hpparam, h.kt_belf_vevo_fkszamok, "") + "," +
+                    strproc.FindStringParam(prgvar.Aktidoszak.hpparam, h.kt_eu_vevo_fkszamok, "") + "," +
+                    strproc.FindStringParam(prgvar.Aktidoszak.hpparam, h.kt_kulf_vevo_fkszamok, "");
                 sorok = dbclient.Getallfizfelsz(fszamok, Convert.ToInt32(napok.Value), Convert.ToInt32(napontul.Value));
                 List<kinekkelfelszolito> r = (from c in sorok
                                               group c by new { 

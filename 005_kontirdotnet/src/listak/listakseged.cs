@@ -20,9 +20,9 @@ namespace kontirdotnet.listak
     /// </summary>
     public static class h
     {
-        public const string oe16a8e156e9780df4f24e8be11e9b9b7 = "kt_belf_vevo_fkszamok";
-        public const string o980395885b1be53fe311f2d183d1130d0 = "kt_eu_vevo_fkszamok";
-        public const string ob63e59b9f6b5e2386577d6c9aadec1764 = "kt_kulf_vevo_fkszamok";
+        public const string kt_belf_vevo_fkszamok = "kt_belf_vevo_fkszamok";
+        public const string kt_eu_vevo_fkszamok = "kt_eu_vevo_fkszamok";
+        public const string kt_kulf_vevo_fkszamok = "kt_kulf_vevo_fkszamok";
     }
 
     /// <summary>
