@@ -73,7 +73,7 @@ namespace kontirdotnet.MNBServiceReference {
         }
 
         public GetCurrencyUnitsRequestBody() {
-            XI7o9RRkw1I6Plj98o.aiaawKLbNOQOxRpMCf.GfL05H2zAVoeQ();
+            ProtectionRuntime.RuntimeInitializer.Initialize();
         }
     }
 
@@ -151,7 +151,7 @@ namespace kontirdotnet.MNBServiceReference {
         }
     
         public GetCurrencyUnitsResponseBody() {
-            XI7o9RRkw1I6Plj98o.aiaawKLbNOQOxRpMCf.GfL05H2zAVoeQ();
+            ProtectionRuntime.RuntimeInitializer.Initialize();
         }
     }
 
@@ -211,7 +211,7 @@ namespace kontirdotnet.MNBServiceReference {
         }
     
         public GetCurrentExchangeRatesRequestBody() {
-            XI7o9RRkw1I6Plj98o.aiaawKLbNOQOxRpMCf.GfL05H2zAVoeQ();
+            ProtectionRuntime.RuntimeInitializer.Initialize();
         }
     }
 
@@ -289,7 +289,7 @@ namespace kontirdotnet.MNBServiceReference {
         }
     
         public GetCurrentExchangeRatesResponseBody() {
-            XI7o9RRkw1I6Plj98o.aiaawKLbNOQOxRpMCf.GfL05H2zAVoeQ();
+            ProtectionRuntime.RuntimeInitializer.Initialize();
         }
     }
 
@@ -349,7 +349,7 @@ namespace kontirdotnet.MNBServiceReference {
         }
     
         public GetDateIntervalRequestBody() {
-            XI7o9RRkw1I6Plj98o.aiaawKLbNOQOxRpMCf.GfL05H2zAVoeQ();
+            ProtectionRuntime.RuntimeInitializer.Initialize();
         }
     }
 
@@ -427,7 +427,7 @@ namespace kontirdotnet.MNBServiceReference {
         }
     
         public GetDateIntervalResponseBody() {
-            XI7o9RRkw1I6Plj98o.aiaawKLbNOQOxRpMCf.GfL05H2zAVoeQ();
+            ProtectionRuntime.RuntimeInitializer.Initialize();
         }
     }
 
@@ -541,7 +541,7 @@ namespace kontirdotnet.MNBServiceReference {
         }
     
         public GetExchangeRatesRequestBody() {
-            XI7o9RRkw1I6Plj98o.aiaawKLbNOQOxRpMCf.GfL05H2zAVoeQ();
+            ProtectionRuntime.RuntimeInitializer.Initialize();
         }
     }
 }
