@@ -7,7 +7,7 @@ namespace kontirdotnet.usercontrols
     // cynodor MainForm.cs: TetelDevComboSelect, S20toCombo)
     public partial class MComboBox
     {
-        public void its(List<devizatip> lista)
+        public void Devizakbetolt(List<devizatip> lista)
         {
             combo.ItemsSource = lista;
             combo.DisplayMemberPath = "devrovnev";

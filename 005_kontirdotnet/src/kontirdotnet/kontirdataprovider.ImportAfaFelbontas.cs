@@ -12,7 +12,7 @@ namespace kontirdotnet
 {
     public partial class kontirdataprovider
     {
-        private sealed class ki
+        private sealed class FelbontasKodok
         {
             public string kh_kod;
             public string kv_kod;
@@ -124,7 +124,7 @@ namespace kontirdotnet
 
             while (fbreader.Read())
             {
-                ki felbkodok = new ki();
+                FelbontasKodok felbkodok = new FelbontasKodok();
                 felbkodok.kh_kod = (fbreader.IsDBNull(fbreader.GetOrdinal("ntk"))) ? "" : fbreader["ntk"].ToString().Trim();
                 var kh_fbi = 0;
 

@@ -10,7 +10,7 @@ namespace kontirdotnet
 {
     public partial class kontirdataprovider
     {
-        private sealed partial class uk
+        private sealed partial class EszkozNyilvListaMunka
         {
             public Listaparams par;
             public bool bbreak;
@@ -22,7 +22,7 @@ namespace kontirdotnet
             public string sql2;
             public string sql3;
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal void czf(BackgroundWorker bw, DoWorkEventArgs we)
+            internal void Futtat(BackgroundWorker bw, DoWorkEventArgs we)
             {
                 var i = 0;
                 foreach (var item in observable)

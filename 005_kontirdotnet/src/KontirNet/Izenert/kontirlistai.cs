@@ -12,14 +12,14 @@ namespace kontirdotnet
 {
     public partial class kontirdataprovider
     {
-        private sealed class ui
+        private sealed class EszkozKijeloltKornyezet
         {
             public int listakod;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool eszkozKijeloltSave(List<eszkozdisplay> adatok, int listakod)
         {
-            ui wui = new ui();
+            EszkozKijeloltKornyezet wui = new EszkozKijeloltKornyezet();
             wui.listakod = listakod;
             kontirdataEntities _wkdc = new kontirdataEntities(ConnString);
             DbContextTransaction transaction = null;
@@ -175,7 +175,7 @@ namespace kontirdotnet
         {
             try
             {
-                uk wui = new uk();
+                EszkozNyilvListaMunka wui = new EszkozNyilvListaMunka();
                 wui.par = parx;
                 wui.bbreak = false;
                 wui._wkdc = new kontirdataEntities(ConnString);
@@ -260,7 +260,7 @@ namespace kontirdotnet
                     );
                 wui.observable = new ObservableCollection<eszkoznylap>(teljeslista1);
                 wui.jx = wui.observable.Count();
-                ProgressDialog.ProgressDialogResult result = ProgressDialog.ProgressDialog.Execute(Application.Current.MainWindow, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(78256), wui.czf, new ProgressDialog.ProgressDialogSettings(true, true, false));
+                ProgressDialog.ProgressDialogResult result = ProgressDialog.ProgressDialog.Execute(Application.Current.MainWindow, fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(78256), wui.Futtat, new ProgressDialog.ProgressDialogSettings(true, true, false));
                 wui.PDFReport.Vonalrajzol(0, 100);
                 wui.PDFReport.Veglegesit();
                 wui.PDFReport.kellsave = true;

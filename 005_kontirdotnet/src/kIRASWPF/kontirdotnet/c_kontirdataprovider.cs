@@ -26,7 +26,7 @@ namespace kontirdotnet
 {
     public partial class kontirdataprovider
     {
-        private sealed class uo
+        private sealed class SelejtListaMunka
         {
             public TPDFReport PDFReport;
             public bool b1;
@@ -35,7 +35,7 @@ namespace kontirdotnet
             public ObservableCollection<eszkozleltar> observable;
             public eszkozleltar sumi;
             // az eselejtlista háttérmunkája: eszközönként egy sor, összesítés a sumi-ba
-            internal void czi(System.ComponentModel.BackgroundWorker bw, System.ComponentModel.DoWorkEventArgs we)
+            internal void Futtat(System.ComponentModel.BackgroundWorker bw, System.ComponentModel.DoWorkEventArgs we)
             {
                 int a = 0;
                 foreach (eszkozleltar c in observable)
@@ -88,11 +88,11 @@ namespace kontirdotnet
         {
             try
             {
-                uo uo = new uo();
+                SelejtListaMunka munka = new SelejtListaMunka();
                 int colsize = 0;
 
             Listaparams par = parx;
-                uo.bbreak = false;
+                munka.bbreak = false;
 
                 kontirdataEntities ds = new kontirdataEntities(ConnString);
 
@@ -101,10 +101,10 @@ namespace kontirdotnet
 
                 string idoszaktol = GetIdoszakParam((int)parx.idoszak_azonosito);
 
-                uo.PDFReport = new TPDFReport(strproc.PdfDllPath(), false);
-                pdflistafejlecekkitolt(ds, ref uo.PDFReport, par, idoszaktol);
+                munka.PDFReport = new TPDFReport(strproc.PdfDllPath(), false);
+                pdflistafejlecekkitolt(ds, ref munka.PDFReport, par, idoszaktol);
 
-                par.pdffilename = uo.PDFReport.fname;
+                par.pdffilename = munka.PDFReport.fname;
 
                 if (par.pdfoldaltip == 0) //álló/fekvő
                 {
@@ -115,196 +115,196 @@ namespace kontirdotnet
                     colsize = 9;
                 }
 
-                uo.PDFReport.r[1].fontsize = colsize;                
-                uo.PDFReport.r[1].fejfontstyle = 2;
-                uo.PDFReport.r[1].fejfontsize = 8;
-                uo.PDFReport.r[1].fejlecalavonal = true;
-                uo.PDFReport.r[1].oszlopokszama = 6;
-                uo.PDFReport.r[1].tablaszelesseg = 100;
-                uo.PDFReport.r[1].balmargo = 0;
-                uo.PDFReport.r[1].fejlecadat[0] = "Csoport/Út./Ccs";
-                uo.PDFReport.r[1].fejlecadat[1] = "Azonosító";
-                uo.PDFReport.r[1].fejlecadat[2] = "Név";
-                uo.PDFReport.r[1].fejlecadat[3] = "Brutto";
-                uo.PDFReport.r[1].fejlecadat[4] = "Kiadás ÁFA nélkül";
-                uo.PDFReport.r[1].fejlecadat[5] = "Bizonylatkelt";
-                uo.PDFReport.r[1].szelesseg[0] = 12;
-                uo.PDFReport.r[1].szelesseg[1] = 12;
-                uo.PDFReport.r[1].szelesseg[2] = 30;
-                uo.PDFReport.r[1].szelesseg[3] = 12;
-                uo.PDFReport.r[1].szelesseg[4] = 12;
-                uo.PDFReport.r[1].szelesseg[5] = 22;
-                uo.PDFReport.r[1].igazitas[3] = 2;
-                uo.PDFReport.r[1].igazitas[4] = 2;
+                munka.PDFReport.r[1].fontsize = colsize;                
+                munka.PDFReport.r[1].fejfontstyle = 2;
+                munka.PDFReport.r[1].fejfontsize = 8;
+                munka.PDFReport.r[1].fejlecalavonal = true;
+                munka.PDFReport.r[1].oszlopokszama = 6;
+                munka.PDFReport.r[1].tablaszelesseg = 100;
+                munka.PDFReport.r[1].balmargo = 0;
+                munka.PDFReport.r[1].fejlecadat[0] = "Csoport/Út./Ccs";
+                munka.PDFReport.r[1].fejlecadat[1] = "Azonosító";
+                munka.PDFReport.r[1].fejlecadat[2] = "Név";
+                munka.PDFReport.r[1].fejlecadat[3] = "Brutto";
+                munka.PDFReport.r[1].fejlecadat[4] = "Kiadás ÁFA nélkül";
+                munka.PDFReport.r[1].fejlecadat[5] = "Bizonylatkelt";
+                munka.PDFReport.r[1].szelesseg[0] = 12;
+                munka.PDFReport.r[1].szelesseg[1] = 12;
+                munka.PDFReport.r[1].szelesseg[2] = 30;
+                munka.PDFReport.r[1].szelesseg[3] = 12;
+                munka.PDFReport.r[1].szelesseg[4] = 12;
+                munka.PDFReport.r[1].szelesseg[5] = 22;
+                munka.PDFReport.r[1].igazitas[3] = 2;
+                munka.PDFReport.r[1].igazitas[4] = 2;
 
                 string sql = this.EszkozselejtListasqlosszeallit(par);
 
-                uo.b1 = true;
+                munka.b1 = true;
 
                 var kimenet = ds.Database.SqlQuery<eszkozleltar>(sql
                     , new SqlParameter("@datumig", par.datumig));
                 
-                uo.observable = new ObservableCollection<eszkozleltar>(kimenet);
-                uo.jx = uo.observable.Count();
-                uo.sumi = new eszkozleltar();
-                uo.sumi.brutto = 0;
-                uo.sumi.elszecs = 0;
+                munka.observable = new ObservableCollection<eszkozleltar>(kimenet);
+                munka.jx = munka.observable.Count();
+                munka.sumi = new eszkozleltar();
+                munka.sumi.brutto = 0;
+                munka.sumi.elszecs = 0;
 
 
                 kontirdotnet.ProgressDialog.ProgressDialogResult res = kontirdotnet.ProgressDialog.ProgressDialog.Execute(Application.Current.MainWindow, "Listázás ...",
-                            uo.czi,
+                            munka.Futtat,
                         new kontirdotnet.ProgressDialog.ProgressDialogSettings(true, true, false));
 
-                uo.PDFReport.Vonalrajzol(0, 100);
-                for (int r = 0; r <= uo.PDFReport.r[1].oszlopokszama; r++)
+                munka.PDFReport.Vonalrajzol(0, 100);
+                for (int r = 0; r <= munka.PDFReport.r[1].oszlopokszama; r++)
                 {
-                    uo.PDFReport.r[1].adat[r] = string.Empty;
+                    munka.PDFReport.r[1].adat[r] = string.Empty;
                 }
-                uo.PDFReport.r[1].adat[3] = String.Format(prgvar.numformat, uo.sumi.brutto);
-                uo.PDFReport.r[1].adat[4] = String.Format(prgvar.numformat, uo.sumi.brutto - uo.sumi.elszecs);
-                uo.PDFReport.r[1].fontstyle = 2;
-                uo.PDFReport.TablazatSorRajzol(1, uo.b1);
+                munka.PDFReport.r[1].adat[3] = String.Format(prgvar.numformat, munka.sumi.brutto);
+                munka.PDFReport.r[1].adat[4] = String.Format(prgvar.numformat, munka.sumi.brutto - munka.sumi.elszecs);
+                munka.PDFReport.r[1].fontstyle = 2;
+                munka.PDFReport.TablazatSorRajzol(1, munka.b1);
 
-                uo.PDFReport.Ujoldal();
+                munka.PDFReport.Ujoldal();
 
-                uo.PDFReport.r[1].fontsize = colsize;
-                uo.PDFReport.r[1].oszlopokszama = 1;
-                uo.PDFReport.r[1].tablaszelesseg = 100;
-                uo.PDFReport.r[1].balmargo = 0;
-                uo.PDFReport.r[1].szelesseg[0] = 100;
-                uo.PDFReport.Soremeles(30);
-                uo.PDFReport.r[1].igazitas[0] = 1;
-                uo.PDFReport.r[1].fontstyle = 2;
-                uo.PDFReport.r[1].adat[0] = "ELEINTÉZÉSI KIMUTATÁS";
-                uo.PDFReport.TablazatSorRajzol(1, false);
-                uo.PDFReport.r[1].adat[0] = "a 4/2016 (VI.30) NGM rendelet a készletgazdálkodási szabályok II.számú mellékletében leírtak alapján";
-                uo.PDFReport.TablazatSorRajzol(1, false);
+                munka.PDFReport.r[1].fontsize = colsize;
+                munka.PDFReport.r[1].oszlopokszama = 1;
+                munka.PDFReport.r[1].tablaszelesseg = 100;
+                munka.PDFReport.r[1].balmargo = 0;
+                munka.PDFReport.r[1].szelesseg[0] = 100;
+                munka.PDFReport.Soremeles(30);
+                munka.PDFReport.r[1].igazitas[0] = 1;
+                munka.PDFReport.r[1].fontstyle = 2;
+                munka.PDFReport.r[1].adat[0] = "ELEINTÉZÉSI KIMUTATÁS";
+                munka.PDFReport.TablazatSorRajzol(1, false);
+                munka.PDFReport.r[1].adat[0] = "a 4/2016 (VI.30) NGM rendelet a készletgazdálkodási szabályok II.számú mellékletében leírtak alapján";
+                munka.PDFReport.TablazatSorRajzol(1, false);
 
-                uo.PDFReport.Soremeles(10);
-                uo.PDFReport.r[1].igazitas[0] = 0;
-                uo.PDFReport.r[1].fontstyle = 0;
-                uo.PDFReport.r[1].adat[0] = String.Format("A ……………………………… Gazdasági Társaság ezúton tájékoztatja a kedves Partnert, hogy a gazdálkodási formájából adódóan időközönként felül kell vizsgáltatni a Vagyontárgyak állapotát, használhatóságát. A {0}-ig elvégzett helyszíni fizikai leltár alapján, könyv szerinti állításunkat ellenőriztük. A leltárral kapcsolatos tapasztalatok alapján arról tájékoztatjuk, hogy a felül nem vizsgált vagyontárgyak selejtezése a Vonatkozó jogszabályoknak và a belső szabályzatnak megfelelő-en {1} során megtörténik. Adóalapot csökkentő bizonylatként első számlánkban érvényesítjük."
+                munka.PDFReport.Soremeles(10);
+                munka.PDFReport.r[1].igazitas[0] = 0;
+                munka.PDFReport.r[1].fontstyle = 0;
+                munka.PDFReport.r[1].adat[0] = String.Format("A ……………………………… Gazdasági Társaság ezúton tájékoztatja a kedves Partnert, hogy a gazdálkodási formájából adódóan időközönként felül kell vizsgáltatni a Vagyontárgyak állapotát, használhatóságát. A {0}-ig elvégzett helyszíni fizikai leltár alapján, könyv szerinti állításunkat ellenőriztük. A leltárral kapcsolatos tapasztalatok alapján arról tájékoztatjuk, hogy a felül nem vizsgált vagyontárgyak selejtezése a Vonatkozó jogszabályoknak và a belső szabályzatnak megfelelő-en {1} során megtörténik. Adóalapot csökkentő bizonylatként első számlánkban érvényesítjük."
                 , par.datumig.ToShortDateString(), par.cegnev);
-                uo.PDFReport.TablazatSorRajzol(1, false);
-                uo.PDFReport.Soremeles(1);
-                uo.PDFReport.r[1].igazitas[0] = 0;
-                uo.PDFReport.r[1].fontstyle = 0;
-                uo.PDFReport.r[1].adat[0] = "(Az adóalapot csökkentő bizonylat a selejtezés forintszámláján jelenik meg.)";
-                uo.PDFReport.TablazatSorRajzol(1, false);
+                munka.PDFReport.TablazatSorRajzol(1, false);
+                munka.PDFReport.Soremeles(1);
+                munka.PDFReport.r[1].igazitas[0] = 0;
+                munka.PDFReport.r[1].fontstyle = 0;
+                munka.PDFReport.r[1].adat[0] = "(Az adóalapot csökkentő bizonylat a selejtezés forintszámláján jelenik meg.)";
+                munka.PDFReport.TablazatSorRajzol(1, false);
 
-                uo.PDFReport.Soremeles(1);
-                uo.PDFReport.r[1].igazitas[0] = 0;
-                uo.PDFReport.r[1].fontstyle = 0;
-                uo.PDFReport.r[1].adat[0] = "Az a vagyontárgy, amelynek az a√ญ 12 hónapig´ tartó üzembehelyezési adatot nem rögzítjük és nem koordináljuk – és a selejtezésre az engedélyt a csak a 13. hónap végétől kapjuk meg – előzetesen számított értékcsökkenés adt CSOPORT szerint " ;
-                uo.PDFReport.TablazatSorRajzol(1, false);
+                munka.PDFReport.Soremeles(1);
+                munka.PDFReport.r[1].igazitas[0] = 0;
+                munka.PDFReport.r[1].fontstyle = 0;
+                munka.PDFReport.r[1].adat[0] = "Az a vagyontárgy, amelynek az a√ญ 12 hónapig´ tartó üzembehelyezési adatot nem rögzítjük és nem koordináljuk – és a selejtezésre az engedélyt a csak a 13. hónap végétől kapjuk meg – előzetesen számított értékcsökkenés adt CSOPORT szerint " ;
+                munka.PDFReport.TablazatSorRajzol(1, false);
 
-                uo.PDFReport.Soremeles(10);
-                uo.PDFReport.r[1].igazitas[0] = 0;
-                uo.PDFReport.r[1].fontstyle = 0;
-                uo.PDFReport.r[1].adat[0] = "A nem üzembe helyezett vagyontelemet önmagában nem tekintjük mesterige készletnek" + par.elnok;
-                uo.PDFReport.TablazatSorRajzol(1, false);                      
-                uo.PDFReport.Soremeles(1);
-                uo.PDFReport.r[1].igazitas[0] = 0;
-                uo.PDFReport.r[1].fontstyle = 0;
-                uo.PDFReport.r[1].adat[0] = "Az üzembe helyezhetetlen, kiselejtezett vagyontárgy napvégi maradványértéke: " + par.tag1;
-                uo.PDFReport.TablazatSorRajzol(1, false);
-                    uo.PDFReport.Soremeles(1);
-                uo.PDFReport.r[1].igazitas[0] = 0;
-                uo.PDFReport.r[1].fontstyle = 0;
-                uo.PDFReport.r[1].adat[0] = "Az üzembe helyezhetetlen, kiselejtezett vagyontárgy napvégi maradványértéke: " + par.tag2;
-                uo.PDFReport.TablazatSorRajzol(1, false);
+                munka.PDFReport.Soremeles(10);
+                munka.PDFReport.r[1].igazitas[0] = 0;
+                munka.PDFReport.r[1].fontstyle = 0;
+                munka.PDFReport.r[1].adat[0] = "A nem üzembe helyezett vagyontelemet önmagában nem tekintjük mesterige készletnek" + par.elnok;
+                munka.PDFReport.TablazatSorRajzol(1, false);                      
+                munka.PDFReport.Soremeles(1);
+                munka.PDFReport.r[1].igazitas[0] = 0;
+                munka.PDFReport.r[1].fontstyle = 0;
+                munka.PDFReport.r[1].adat[0] = "Az üzembe helyezhetetlen, kiselejtezett vagyontárgy napvégi maradványértéke: " + par.tag1;
+                munka.PDFReport.TablazatSorRajzol(1, false);
+                    munka.PDFReport.Soremeles(1);
+                munka.PDFReport.r[1].igazitas[0] = 0;
+                munka.PDFReport.r[1].fontstyle = 0;
+                munka.PDFReport.r[1].adat[0] = "Az üzembe helyezhetetlen, kiselejtezett vagyontárgy napvégi maradványértéke: " + par.tag2;
+                munka.PDFReport.TablazatSorRajzol(1, false);
 
-                uo.PDFReport.Soremeles(10);
-                uo.PDFReport.r[1].igazitas[0] = 0;
-                uo.PDFReport.r[1].fontstyle = 2;
-                uo.PDFReport.r[1].adat[0] = "Kiselejtezett eszközök teljes listáját melléklet tartalmazza.";
-                uo.PDFReport.TablazatSorRajzol(1, false);
+                munka.PDFReport.Soremeles(10);
+                munka.PDFReport.r[1].igazitas[0] = 0;
+                munka.PDFReport.r[1].fontstyle = 2;
+                munka.PDFReport.r[1].adat[0] = "Kiselejtezett eszközök teljes listáját melléklet tartalmazza.";
+                munka.PDFReport.TablazatSorRajzol(1, false);
 
-                uo.PDFReport.Soremeles(1);
-                uo.PDFReport.r[1].igazitas[0] = 3;
-                uo.PDFReport.r[1].fontstyle = 0;
-                uo.PDFReport.r[1].adat[0] = "Elkonyvelt eszkozok";
-                uo.PDFReport.TablazatSorRajzol(1, false);
+                munka.PDFReport.Soremeles(1);
+                munka.PDFReport.r[1].igazitas[0] = 3;
+                munka.PDFReport.r[1].fontstyle = 0;
+                munka.PDFReport.r[1].adat[0] = "Elkonyvelt eszkozok";
+                munka.PDFReport.TablazatSorRajzol(1, false);
                 
-                uo.PDFReport.Soremeles(10);
-                uo.PDFReport.r[1].igazitas[0]= 0;
-                uo.PDFReport.r[1].fontstyle = 0;
-                uo.PDFReport.r[1].adat[0] = "" + 
+                munka.PDFReport.Soremeles(10);
+                munka.PDFReport.r[1].igazitas[0]= 0;
+                munka.PDFReport.r[1].fontstyle = 0;
+                munka.PDFReport.r[1].adat[0] = "" + 
                 "A Selejtezési eljárásokhoz kapcsolódó okmányok biztonságos tárolásáról a Gazdálkodó szervezet gondoskodik.";
-                uo.PDFReport.TablazatSorRajzol(1, false);
+                munka.PDFReport.TablazatSorRajzol(1, false);
 
-                uo.PDFReport.Soremeles(10);
-                uo.PDFReport.r[1].igazitas[0] = 3;
-                uo.PDFReport.r[1].fontstyle = 0;
-                uo.PDFReport.r[1].adat[0] = "Ezúton tájékoztatjuk a kedves ügyfelünket, hogy amennyiben nem ért egyet a selejtezési kimutatásunkban szereplő adatokkal, bizonylattal, számlával kapcsolatos adatokkal, vagyontárgyakkal, civil szervezet, oktatási intézmény, képzési intézmény, nevelési intézmény perceptuális véleményéving" +
+                munka.PDFReport.Soremeles(10);
+                munka.PDFReport.r[1].igazitas[0] = 3;
+                munka.PDFReport.r[1].fontstyle = 0;
+                munka.PDFReport.r[1].adat[0] = "Ezúton tájékoztatjuk a kedves ügyfelünket, hogy amennyiben nem ért egyet a selejtezési kimutatásunkban szereplő adatokkal, bizonylattal, számlával kapcsolatos adatokkal, vagyontárgyakkal, civil szervezet, oktatási intézmény, képzési intézmény, nevelési intézmény perceptuális véleményéving" +
                     " – Amennyiben nem ért egyet azzal, hogy a selejtezésre váró vagyonelemhez kapcsolódó számlán az egyszerűsített selejtezés szerint önkényesen egy összegű számlaként bekönyveltük, hanem egyenként lebontásban igényli, a benyújtott leltárról a sorszámot felírva, a sorszámhoz tartozó forintértéket, a sorszámhoz tartozó nevesítés, a készletként nem kezelt háztartási állomány névsoron feltüntetve 20-5 munkanapig szíveskedjen velünk kapcsolatba lépni, amennyiben 20 munkanap alatt jelzést nem kap tőlünk, akkor a kibocsátott számla a megosztott forintösszegében is az„egyszerűsített” selejtezési”-kimutatás szerint kerül megjelenítésre. Selejtezhetetlen, kifutó, jó állapotú hadi álláspontján készletek esetében a gyártó által közzétett gyárilag tényleges rögzített – és ez egyben jogi szabályozáshoz kapcsolódó kérdéskör is –maradványértéke a napvégi maradványérték – árhoz tipikusan hosszabb üzemelhetőségi időszak lehetséges.";
-                uo.PDFReport.TablazatSorRajzol(1, false);
+                munka.PDFReport.TablazatSorRajzol(1, false);
 
-                uo.PDFReport.Soremeles(10);
-                uo.PDFReport.r[1].igazitas[0] = 0;
-                uo.PDFReport.r[1].fontstyle = 0;
-                uo.PDFReport.r[1].adat[0] = "" +
+                munka.PDFReport.Soremeles(10);
+                munka.PDFReport.r[1].igazitas[0] = 0;
+                munka.PDFReport.r[1].fontstyle = 0;
+                munka.PDFReport.r[1].adat[0] = "" +
                 "A negatív selejtezési tételek összege:";
-                uo.PDFReport.TablazatSorRajzol(1, false);
-                uo.PDFReport.Soremeles(1);
-                uo.PDFReport.r[1].igazitas[0] = 0;
-                uo.PDFReport.r[1].fontstyle = 0;
-                uo.PDFReport.r[1].adat[0] = "" +
+                munka.PDFReport.TablazatSorRajzol(1, false);
+                munka.PDFReport.Soremeles(1);
+                munka.PDFReport.r[1].igazitas[0] = 0;
+                munka.PDFReport.r[1].fontstyle = 0;
+                munka.PDFReport.r[1].adat[0] = "" +
                 "A selejtezési tételek összege: " +
-                String.Format(prgvar.numformat, uo.sumi.brutto - uo.sumi.elszecs);
-                uo.PDFReport.TablazatSorRajzol(1, false);
+                String.Format(prgvar.numformat, munka.sumi.brutto - munka.sumi.elszecs);
+                munka.PDFReport.TablazatSorRajzol(1, false);
 
-                uo.PDFReport.Soremeles(1);
-                uo.PDFReport.r[1].igazitas[0] = 0;
-                uo.PDFReport.r[1].fontstyle = 0;
-                uo.PDFReport.r[1].adat[0] = "" +
+                munka.PDFReport.Soremeles(1);
+                munka.PDFReport.r[1].igazitas[0] = 0;
+                munka.PDFReport.r[1].fontstyle = 0;
+                munka.PDFReport.r[1].adat[0] = "" +
                 "A kiselejtezésre kerülő vagyontárgyak – eszközök maradványértéke maradványértéke: " +
-                string.Format(prgvar.numformat, uo.sumi.brutto);
-                uo.PDFReport.TablazatSorRajzol(1, false);
+                string.Format(prgvar.numformat, munka.sumi.brutto);
+                munka.PDFReport.TablazatSorRajzol(1, false);
 
-                uo.PDFReport.Soremeles(10);
-                uo.PDFReport.r[1].igazitas[0] = 0;
-                uo.PDFReport.r[1].fontstyle = 2;
-                uo.PDFReport.r[1].adat[0] = "" +
+                munka.PDFReport.Soremeles(10);
+                munka.PDFReport.r[1].igazitas[0] = 0;
+                munka.PDFReport.r[1].fontstyle = 2;
+                munka.PDFReport.r[1].adat[0] = "" +
                 "A kiselejtezési csoportosítási –átvételi listák aljára kerülnek az összesítők.";
-                uo.PDFReport.TablazatSorRajzol(1, false);
+                munka.PDFReport.TablazatSorRajzol(1, false);
 
-                uo.PDFReport.Soremeles(1);
-                uo.PDFReport.r[1].igazitas[0] = 3;
-                uo.PDFReport.r[1].fontstyle = 0;
-                uo.PDFReport.r[1].adat[0] = "Napvégi marading érték nem minášľ készlet maradvány nélkül";
-                uo.PDFReport.TablazatSorRajzol(1, false);
+                munka.PDFReport.Soremeles(1);
+                munka.PDFReport.r[1].igazitas[0] = 3;
+                munka.PDFReport.r[1].fontstyle = 0;
+                munka.PDFReport.r[1].adat[0] = "Napvégi marading érték nem minášľ készlet maradvány nélkül";
+                munka.PDFReport.TablazatSorRajzol(1, false);
 
-                uo.PDFReport.Soremeles(30);
+                munka.PDFReport.Soremeles(30);
 
-                uo.PDFReport.r[1].fontsize = colsize;
-                uo.PDFReport.r[1].oszlopokszama = 3;
-                uo.PDFReport.r[1].tablaszelesseg = 100;
-                uo.PDFReport.r[1].balmargo = 0;
-                uo.PDFReport.r[1].szelesseg[0] = 33.33;
-                uo.PDFReport.r[1].szelesseg[1] = 33.33;
-                uo.PDFReport.r[1].szelesseg[2] = 33.33;
-                uo.PDFReport.r[1].igazitas[0] = 1;
-                uo.PDFReport.r[1].igazitas[1] = 1;
-                uo.PDFReport.r[1].igazitas[2] = 1;
-                uo.PDFReport.r[1].adat[0] = "Dr. Minta Péter";
-                uo.PDFReport.r[1].adat[1] = "Dr. Minta Péter";
-                uo.PDFReport.r[1].adat[2] = "Dr. Minta Péter";
-                uo.PDFReport.TablazatSorRajzol(1, false);
+                munka.PDFReport.r[1].fontsize = colsize;
+                munka.PDFReport.r[1].oszlopokszama = 3;
+                munka.PDFReport.r[1].tablaszelesseg = 100;
+                munka.PDFReport.r[1].balmargo = 0;
+                munka.PDFReport.r[1].szelesseg[0] = 33.33;
+                munka.PDFReport.r[1].szelesseg[1] = 33.33;
+                munka.PDFReport.r[1].szelesseg[2] = 33.33;
+                munka.PDFReport.r[1].igazitas[0] = 1;
+                munka.PDFReport.r[1].igazitas[1] = 1;
+                munka.PDFReport.r[1].igazitas[2] = 1;
+                munka.PDFReport.r[1].adat[0] = "Dr. Minta Péter";
+                munka.PDFReport.r[1].adat[1] = "Dr. Minta Péter";
+                munka.PDFReport.r[1].adat[2] = "Dr. Minta Péter";
+                munka.PDFReport.TablazatSorRajzol(1, false);
 
-                uo.PDFReport.r[1].adat[0] = "...................................";
-                uo.PDFReport.r[1].adat[1] = "...................................";
-                uo.PDFReport.r[1].adat[2] = "...................................";
-                uo.PDFReport.TablazatSorRajzol(1, false);
+                munka.PDFReport.r[1].adat[0] = "...................................";
+                munka.PDFReport.r[1].adat[1] = "...................................";
+                munka.PDFReport.r[1].adat[2] = "...................................";
+                munka.PDFReport.TablazatSorRajzol(1, false);
                 
-                uo.PDFReport.Veglegesit();
-                uo.PDFReport.kellsave = true;
+                munka.PDFReport.Veglegesit();
+                munka.PDFReport.kellsave = true;
                 byte[] upl = new byte[1];
-                uo.PDFReport.pdfSave(ref upl);
+                munka.PDFReport.pdfSave(ref upl);
 
-                par.pdffilename = uo.PDFReport.fname;
+                par.pdffilename = munka.PDFReport.fname;
 
-                return ret && !(uo.bbreak);
+                return ret && !(munka.bbreak);
 
             }
             catch

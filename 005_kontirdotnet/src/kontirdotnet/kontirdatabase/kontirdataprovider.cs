@@ -15,13 +15,13 @@ namespace kontirdotnet
 {
     public partial class kontirdataprovider
     {
-        private sealed partial class tb
+        private sealed partial class NaplolistaMunka
         {
             public ObservableCollection<kontirsavdisplay> observable;
             public Listaparams par;
             public string vizsgalt;
             public int szamlallo;
-            public kontirdataprovider cye;
+            public kontirdataprovider provider;
             public TPDFReport PDFReport;
             public decimal reszosszeg;
             public decimal vegosszeg;
@@ -41,7 +41,7 @@ namespace kontirdotnet
                         if (vizsgalt.ToUpper() != c.s35.ToUpper())
                         {
                             if (szamlallo > 1)
-                                cye.naplolistabizosszir(PDFReport, vizsgalt, reszosszeg, ref b1);
+                                provider.naplolistabizosszir(PDFReport, vizsgalt, reszosszeg, ref b1);
                             vizsgalt = c.s35;
                             reszosszeg = 0;
                             szamlallo = 0;
@@ -99,7 +99,7 @@ namespace kontirdotnet
                         }
                         if (par.mkell || par.khkell || par.kvkell)
                         {
-                            List<felbontasdisplay> felbontasok = cye.GetAllFelbontas(_wkdc, c.kulcs, true, 0);
+                            List<felbontasdisplay> felbontasok = provider.GetAllFelbontas(_wkdc, c.kulcs, true, 0);
                             b2 = true;
                             foreach (felbontasdisplay felbontas in felbontasok)
                             {
@@ -188,10 +188,10 @@ namespace kontirdotnet
         }
 
 
-        private sealed class te
+        private sealed class SzallitoPartnerSzuro
         {
             public bs<int, string, string, string, string> item;
-            public te() {
+            public SzallitoPartnerSzuro() {
             }
 
             internal bool PartnerEgyezik(szallitoianalclass c)
@@ -200,10 +200,10 @@ namespace kontirdotnet
             }
         }
 
-        private sealed class tf
+        private sealed class AfatipSzuro
         {
             public afaanalclass aktsor;
-            public tf() {
+            public AfatipSzuro() {
             }
 
             internal bool AfatipEgyezik(afaanalclass c)
@@ -217,14 +217,14 @@ namespace kontirdotnet
             }
         }
 
-        private sealed class fb
+        private sealed class AfatipCsoportositas
         {
-            public static readonly fb bza = new fb();
-            internal object coh(afaanalclass z) { return z.afatipid; }
-            internal afaanalclass coi(IGrouping<object, afaanalclass> g) { return g.First(); }
+            public static readonly AfatipCsoportositas Peldany = new AfatipCsoportositas();
+            internal object Afatipid(afaanalclass z) { return z.afatipid; }
+            internal afaanalclass Elso(IGrouping<object, afaanalclass> g) { return g.First(); }
         }
 
-        private sealed class tg
+        private sealed class AfaanallistaMunka
         {
             public List<afaanalclass> alsorok;
             public afaanalclass sumi;
@@ -236,8 +236,8 @@ namespace kontirdotnet
             public int jx;
             public bool bbreak;
             public csvcreate csv;
-            public kontirdataprovider cyj;
-            public tg() {
+            public kontirdataprovider provider;
+            public AfaanallistaMunka() {
             }
 
             internal void AfaanallistaKeszites(BackgroundWorker bw, DoWorkEventArgs we)
@@ -245,7 +245,7 @@ namespace kontirdotnet
                 int a = 0;
                 foreach (afaanalclass sor in alsorok)
                 {
-                    th c = new th();
+                    GyujtoSzuro c = new GyujtoSzuro();
                     c.item = sor;
                     sumi.alap += c.item.alap;
                     sumi.s70 += c.item.s70;
@@ -260,7 +260,7 @@ namespace kontirdotnet
                         PDFReport.TablazatSorRajzol(1, b1);
                         b1 = false;
                         if (par.reszletes)
-                            cyj.afaanallistareszletes(PDFReport, observable, par, c.item);
+                            provider.afaanallistareszletes(PDFReport, observable, par, c.item);
                     }
                     if (par.teteltipus == 1)
                     {
@@ -274,15 +274,15 @@ namespace kontirdotnet
                         b1 = false;
                         List<afaanalclass> n = observable
                             .Where(c.GyujtoEgyezik)
-                            .GroupBy(fb.bza.coh)
-                            .Select(fb.bza.coi)
+                            .GroupBy(AfatipCsoportositas.Peldany.Afatipid)
+                            .Select(AfatipCsoportositas.Peldany.Elso)
                             .ToList();
                         PDFReport.r[1].szelesseg[0] = 10d;
                         PDFReport.r[1].szelesseg[1] = 48d;
                         PDFReport.r[1].fontstyle = par.reszletes ? 2 : 0;
                         foreach (afaanalclass alsor in n)
                         {
-                            ti p = new ti();
+                            AfaanalAlsor p = new AfaanalAlsor();
                             p.aitem = alsor;
                             string r = _wkdc.afatip.Where(x => x.afatipid == p.aitem.afatipid).FirstOrDefault().afabiznev;
                             PDFReport.r[1].adat[1] = r;
@@ -294,7 +294,7 @@ namespace kontirdotnet
                             if (par.reszletes)
                             {
                                 p.aitem.afagyujt = c.item.afagyujt;
-                                cyj.afaanallistareszletes(PDFReport, observable, par, p.aitem);
+                                provider.afaanallistareszletes(PDFReport, observable, par, p.aitem);
                             }
                         }
                         PDFReport.r[1].fontstyle = par.reszletes ? 2 : par.teteltipus == 1 ? 2 : 0;
@@ -354,10 +354,10 @@ namespace kontirdotnet
             }
         }
 
-        private sealed class th
+        private sealed class GyujtoSzuro
         {
             public afaanalclass item;
-            public th() {
+            public GyujtoSzuro() {
             }
 
             internal bool GyujtoEgyezik(afaanalclass c)
@@ -366,17 +366,17 @@ namespace kontirdotnet
             }
         }
 
-        private sealed class ti
+        private sealed class AfaanalAlsor
         {
             public afaanalclass aitem;
-            public ti() {
+            public AfaanalAlsor() {
             }
         }
 
-        private sealed class tj
+        private sealed class VsPartnerSzuro
         {
             public vsafaanalclass aktsor;
-            public tj() {
+            public VsPartnerSzuro() {
             }
 
             internal bool PartnerEgyezik(vsafaanalclass c)
@@ -385,7 +385,7 @@ namespace kontirdotnet
             }
         }
 
-        private sealed partial class tk
+        private sealed partial class VsAfaanallistaMunka
         {
             public List<vsafaanalclass> alsorok;
             public vsafaanalclass sumi;
@@ -396,8 +396,8 @@ namespace kontirdotnet
             public int jx;
             public bool bbreak;
             public csvcreate csv;
-            public kontirdataprovider cyo;
-            public tk() {
+            public kontirdataprovider provider;
+            public VsAfaanallistaMunka() {
             }
         }
     }

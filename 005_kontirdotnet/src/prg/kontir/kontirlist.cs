@@ -14,7 +14,7 @@ namespace kontirdotnet
     bool statlistareturn = true;
     try
     { 
-      tx a = new tx();
+      StatListaMunka a = new StatListaMunka();
       a.par = parx;
       a.bbreak = false;
       a._wkdc = new kontirdataEntities(ConnString);
@@ -130,7 +130,7 @@ namespace kontirdotnet
         a.jx = a.par.userek.Count();
 
         x = kontirdotnet.ProgressDialog.ProgressDialog.Execute(System.Windows.Application.Current.MainWindow, "Statisztika lista",
-            new System.Action<System.ComponentModel.BackgroundWorker, System.ComponentModel.DoWorkEventArgs>(a.cza),
+            new System.Action<System.ComponentModel.BackgroundWorker, System.ComponentModel.DoWorkEventArgs>(a.Futtat),
             new kontirdotnet.ProgressDialog.ProgressDialogSettings(true, true, false));
 
         if (a.par.output == 0)

@@ -9,7 +9,7 @@ namespace kontirdotnet
     {
         // a statlista háttérmunkája: a kijelölt felhasználónként lefuttatja a lista sql-jét (@kruserid, @datumtol, @datumig, @idoszak_azonosito),
         // és a sorok oszlopait sorban a PDF 1. sordefiníciójába (az első, rejtett oszlop a felhasználó) vagy a CSV-be írja
-        private sealed class tx
+        private sealed class StatListaMunka
         {
             public Listaparams par;
             public bool bbreak;
@@ -20,7 +20,7 @@ namespace kontirdotnet
             public bool b1;
             public int jx;
 
-            internal void cza(BackgroundWorker bw, DoWorkEventArgs we)
+            internal void Futtat(BackgroundWorker bw, DoWorkEventArgs we)
             {
                 int a = 0;
                 DbConnection cn = _wkdc.Database.Connection;

@@ -18,9 +18,9 @@ namespace kontirdotnet
 {
     public partial class kontirdataprovider
     {
-        private sealed partial class us
+        private sealed partial class NavfolyolistaMunka
         {
-            public kontirdataprovider.ur czm;
+            public kontirdataprovider.NavfolyolistaKornyezet kornyezet;
             public string listaparam;
             public string s0;
             public string tobbiadonem;
@@ -32,7 +32,7 @@ namespace kontirdotnet
             public bool bbreak;
             public int jx;
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal void czn(BackgroundWorker bw, DoWorkEventArgs we)
+            internal void Futtat(BackgroundWorker bw, DoWorkEventArgs we)
             {
                 int adonemszamlalo = 0;
                 int sorokszama = 0;
@@ -41,7 +41,7 @@ namespace kontirdotnet
                 decimal osszeg2;
                 osszeg2 = default(decimal);
                 int lapindex = 0;
-                foreach (fszlaKivonatV0_16TablazatAdonem adonem in czm.fk.tablazat.adonemek)
+                foreach (fszlaKivonatV0_16TablazatAdonem adonem in kornyezet.fk.tablazat.adonemek)
                 {
                     string szamlak = string.Empty;
                     s0 = strproc.FindStringParam(this.listaparam, string.Concat(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(52994), adonem.kod.ToString()), "");
@@ -53,9 +53,9 @@ namespace kontirdotnet
                     List<NAVfolyosqlhez> lista2 = new List<NAVfolyosqlhez>();
                     if (!string.IsNullOrWhiteSpace(szamlak))
                     {
-                        string sql1 = czm.czl.Navfolyolistasql(szamlak, tobbiadonem, szures, false);
+                        string sql1 = kornyezet.provider.Navfolyolistasql(szamlak, tobbiadonem, szures, false);
                         lista1 = _wkdc.Database.SqlQuery<NAVfolyosqlhez>(sql1, new System.Data.SqlClient.SqlParameter(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(48244), par.datumtol), new System.Data.SqlClient.SqlParameter(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(48264), par.datumig)).ToList();
-                        string sql2 = czm.czl.Navfolyolistasql(szamlak, tobbiadonem, false, true);
+                        string sql2 = kornyezet.provider.Navfolyolistasql(szamlak, tobbiadonem, false, true);
                         lista2 = _wkdc.Database.SqlQuery<NAVfolyosqlhez>(sql2, new System.Data.SqlClient.SqlParameter(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(48244), par.datumtol), new System.Data.SqlClient.SqlParameter(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(48264), par.datumig)).ToList();
                     }
                     sorokszama = Math.Max(adonem.tetel.Count(), lista1.Count());
@@ -241,10 +241,10 @@ namespace kontirdotnet
             }
         }
 
-        private sealed class ur
+        private sealed class NavfolyolistaKornyezet
         {
             public fszlaKivonatV0_16 fk;
-            public kontirdataprovider czl;
+            public kontirdataprovider provider;
         }
 
         private sealed class ut

@@ -266,7 +266,7 @@ namespace kontirdotnetplugin
             bankfsz.tukor = bankok;
 
             // a kontírsor jellege: jóváírás (f_szamla_kr) vagy terhelés (s_szamla_ar) oldala, ahogy az Egysorkontiroz és a Folyokoniroz írja
-            banks20.its(new List<devizatip> { new devizatip { devrovnev = prgvar.f_szamla_kr }, new devizatip { devrovnev = prgvar.s_szamla_ar } });
+            banks20.Devizakbetolt(new List<devizatip> { new devizatip { devrovnev = prgvar.f_szamla_kr }, new devizatip { devrovnev = prgvar.s_szamla_ar } });
             banks40.dbclient = dbclient;
 
             bankpartneridt.dbclient = dbclient;
@@ -280,7 +280,7 @@ namespace kontirdotnetplugin
             devizatip dd = new devizatip();
             dd.devrovnev = prgvar.Penznemhaza;
             devizak.Insert(0, dd);
-            bankdevrovnev.its(devizak);
+            bankdevrovnev.Devizakbetolt(devizak);
             bankarfolyam.dbclient = dbclient;
             int hp = strproc.FindIntegerParam(prgvar.Aktidoszak.hpparam, "ARFORRAS", 1);
             bankarfolyam.Bank = hp;

@@ -126,8 +126,8 @@ namespace kontirdotnet
                 }
                 b1 = true;
                 int j = fk.tablazat.adonemek.Count();
-                var cl = new us { czm = new ur { fk = fk, czl = this }, listaparam = listaparam, tobbiadonem = tobbiadonem, _wkdc = _wkdc, par = par, PDFReport = PDFReport, csv = csv1, b1 = b1, jx = j };
-                var pResult = ProgressDialog.ProgressDialog.Execute(Application.Current.MainWindow, "", cl.czn, new ProgressDialog.ProgressDialogSettings(true, true, false));
+                var cl = new NavfolyolistaMunka { kornyezet = new NavfolyolistaKornyezet { fk = fk, provider = this }, listaparam = listaparam, tobbiadonem = tobbiadonem, _wkdc = _wkdc, par = par, PDFReport = PDFReport, csv = csv1, b1 = b1, jx = j };
+                var pResult = ProgressDialog.ProgressDialog.Execute(Application.Current.MainWindow, "", cl.Futtat, new ProgressDialog.ProgressDialogSettings(true, true, false));
                 bbreak = cl.bbreak;
                 if (par.output == 0)
                 {
