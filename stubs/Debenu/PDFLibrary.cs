@@ -1,5 +1,5 @@
 // Stand-in for the commercial Debenu Quick PDF Library 10.14 (DebenuPDFLibraryDLL1014.PDFLibrary), which is not served.
-// Only the members TPDFReport (005_kontirdotnet/src/AltalanosReporterek/TPdfReport.cs) and egyenlegkozlo's merge call; the work is handed on to PDFsharp 6.2.4.
+// Only the members TPDFReport (005_kontirdotnet/src/TPdfReport.cs) and egyenlegkozlo's merge call; the work is handed on to PDFsharp 6.2.4.
 // Coordinates as the Debenu API gives them: measurement units 0 = points, 1 = millimetres, 2 = inches; origin at the bottom left
 // of the page, y grows upwards. DrawText places the baseline at y; wrapped text, HTML text and images hang below their top y.
 // Text alignment 0 left, 1 centre, 2 right. Text size is in points. Colours are 0..1.

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace kontirdotnet.Tests
 {
-    // 005 kontirdatanet/dataprovider.cs: the list rules that run without a database
+    // 005 dataprovider.cs: the list rules that run without a database
     public class DataproviderTests
     {
         // Alaplista, formula column (table version 206 on): the item's formula goes through the evaluator with the

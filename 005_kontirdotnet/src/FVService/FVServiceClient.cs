@@ -1,6 +1,6 @@
 namespace kontirdotnet.FVService {
     // The client and the remaining message types of the FVService reference
-    // (the contract is in Connected_Services/FVService/Reference.cs, the other types in Reference.cs).
+    // (the contract is in IFVService.cs, the other types in Reference.cs).
     // The endpoint (BasicHttpBinding_IFVService) is read from the application's configuration file.
     
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]

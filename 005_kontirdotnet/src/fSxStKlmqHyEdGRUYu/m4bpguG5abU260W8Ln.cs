@@ -382,7 +382,7 @@ namespace fSxStKlmqHyEdGRUYu
             { 299500, "A cégadatokban nincs érvényes HUF pénztár főkönyvi szám!" }, // from use
             { 332498, "#,0.00" }, // from use
             { 332514, "### ### ##0" }, // from use
-            { 332540, "fordított volt" }, // afabais choice 1: the read side (cynodor MainForm.cs)
+            { 332540, "fordított volt" }, // afabais choice 1: the read side (konyveles/MainForm.cs)
             { 336048, "Xsl/navszla.xslt" }, // NAV invoice view (005_kontirdotnet/Xsl), 16 letters by spacing
             { 336084, "3.0" }, // navonlineszla.version (originalRequestVersion)
             { 336094, "Xsl/navszla30.xslt" }, // 18 letters by spacing
