@@ -7,7 +7,7 @@ using System.Xml;
 using System.Xml.Serialization;
 
 // NAV Online Számla 3.0 REST kliens: a számlakivonat (queryInvoiceDigest) és a számlaadat (queryInvoiceData) lekérdezése.
-// Hívói: parameterek/tavszamla (kapcsolatteszt), kontirdataprovider.NavonlineDigest, Simple_NAV_Connector EgyNavInvFeldolgoz.
+// Hívói: parameterek/tavszamla (kapcsolatteszt), kontirdataprovider.NavonlineDigest, kontirdataprovider.EgyNavInvFeldolgoz.
 namespace navonline
 {
 	public class onlineinvoice

@@ -19,7 +19,7 @@ namespace kontirdotnet.Tests
             Assert.Equal("nincsilyen + 1", strproc.GetFormulaVariableString(tetel, null, provider.FormulaCallBack, null));
         }
 
-        // kontirdata/kontirdataprovider.cs, company modify: the connection string read back (SQL login) is written again unchanged
+        // kontirdataprovider.Cegek.cs, company modify: the connection string read back (SQL login) is written again unchanged
         [Fact]
         public void Ceg_connection_string_sql_loginnal_visszaolvashato()
         {
