@@ -329,7 +329,10 @@ namespace kontirdotnet
 
                 server.ConnectionContext.Disconnect();
             }
-            catch { }
+            catch (Exception e)
+            {
+                MessageBox.Show(e.Message + (e.InnerException != null ? Environment.NewLine + e.InnerException.Message : string.Empty));
+            }
             Mouse.OverrideCursor = null;
         }
 
