@@ -17,6 +17,7 @@ namespace navonline
 		
 		private QueryInvoiceDataResponseInvoiceDataResult invoiceDataResultField;
 		
+		[System.Xml.Serialization.XmlElementAttribute(Namespace="http://schemas.nav.gov.hu/NTCA/1.0/common")]
 		public QueryInvoiceDataResponseHeader header
 		{
 			get
@@ -29,6 +30,7 @@ namespace navonline
 			}
 		}
 		
+		[System.Xml.Serialization.XmlElementAttribute(Namespace="http://schemas.nav.gov.hu/NTCA/1.0/common")]
 		public QueryInvoiceDataResponseResult result
 		{
 			get
@@ -68,7 +70,7 @@ namespace navonline
 
 	[System.SerializableAttribute()]
 	[System.ComponentModel.DesignerCategoryAttribute("code")]
-	[System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://schemas.nav.gov.hu/OSA/3.0/api")]
+	[System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://schemas.nav.gov.hu/NTCA/1.0/common")]
 	public class QueryInvoiceDataResponseHeader
 	{
 		

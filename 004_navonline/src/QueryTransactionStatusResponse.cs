@@ -16,6 +16,7 @@ namespace navonline
         
         private QueryTransactionStatusResponseProcessingResults processingResultsField;
         
+        [System.Xml.Serialization.XmlElementAttribute(Namespace="http://schemas.nav.gov.hu/NTCA/1.0/common")]
         public QueryTransactionStatusResponseHeader header {
             get {
                 return this.headerField;
@@ -25,6 +26,7 @@ namespace navonline
             }
         }
         
+        [System.Xml.Serialization.XmlElementAttribute(Namespace="http://schemas.nav.gov.hu/NTCA/1.0/common")]
         public QueryTransactionStatusResponseResult result {
             get {
                 return this.resultField;
@@ -55,7 +57,7 @@ namespace navonline
     
     [System.SerializableAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://schemas.nav.gov.hu/OSA/3.0/api")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://schemas.nav.gov.hu/NTCA/1.0/common")]
     public partial class QueryTransactionStatusResponseHeader {
         
         private string requestIdField;

@@ -20,6 +20,7 @@ namespace navonline
         
         private System.DateTime tokenValidityToField;
         
+        [System.Xml.Serialization.XmlElementAttribute(Namespace="http://schemas.nav.gov.hu/NTCA/1.0/common")]
         public TokenExchangeResponseHeader header {
             get {
                 return this.headerField;
@@ -29,6 +30,7 @@ namespace navonline
             }
         }
         
+        [System.Xml.Serialization.XmlElementAttribute(Namespace="http://schemas.nav.gov.hu/NTCA/1.0/common")]
         public TokenExchangeResponseResult result {
             get {
                 return this.resultField;
@@ -77,7 +79,7 @@ namespace navonline
     
     [System.SerializableAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://schemas.nav.gov.hu/OSA/3.0/api")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://schemas.nav.gov.hu/NTCA/1.0/common")]
     public partial class TokenExchangeResponseHeader {
         
         private string requestIdField;
@@ -135,6 +137,7 @@ namespace navonline
         
         private GeneralErrorResponseSchemaValidationMessages schemaValidationMessagesField;
         
+        [System.Xml.Serialization.XmlElementAttribute(Namespace="http://schemas.nav.gov.hu/NTCA/1.0/common")]
         public GeneralErrorResponseResult result {
             get {
                 return this.resultField;
@@ -156,7 +159,7 @@ namespace navonline
     
     [System.SerializableAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://schemas.nav.gov.hu/OSA/3.0/api")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://schemas.nav.gov.hu/NTCA/1.0/common")]
     public partial class GeneralErrorResponseResult {
         
         private string funcCodeField;

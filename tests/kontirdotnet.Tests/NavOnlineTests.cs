@@ -86,6 +86,8 @@ namespace kontirdotnet.Tests
 			Assert.True(on.v3);
 			Assert.Contains("paymentMethod", on.Invoicexml);
 			Assert.Equal("3.0", on.invoice.invoiceDataResult.auditData.originalRequestVersion);
+			Assert.Equal("OK", on.invoice.result.funcCode);
+			Assert.StartsWith("RID", on.invoice.header.requestId);
 			var d30 = on.InvoiceData30;
 			Assert.Equal(new DateTime(2026, 3, 5), d30.invoiceIssueDate);
 			var inv = (navonline30.InvoiceType)((navonline30.InvoiceDataType)d30).invoiceMain.Items[0];
@@ -112,6 +114,32 @@ namespace kontirdotnet.Tests
 			Assert.True(((LineAmountsSimplifiedType)inv20.invoiceLines[0].Item).lineVatContentSpecified);
 
 			Assert.False(on.GetInv("NINCS-1", "11111111"));
+		}
+
+		// NAV 3.0 válaszai: a header és a result a common névtérben, a többi az api-ban
+		static T Valasz<T>(string nev, string torzs)
+		{
+			string xml = "<" + nev + @" xmlns=""http://schemas.nav.gov.hu/OSA/3.0/api"" xmlns:common=""http://schemas.nav.gov.hu/NTCA/1.0/common"">
+<common:header><common:requestId>RID1</common:requestId><common:timestamp>2026-03-05T10:00:00.000Z</common:timestamp><common:requestVersion>3.0</common:requestVersion><common:headerVersion>1.0</common:headerVersion></common:header>
+<common:result><common:funcCode>ERROR</common:funcCode><common:errorCode>INVALID_REQUEST</common:errorCode><common:message>Hibás kérés</common:message></common:result>" + torzs + "</" + nev + ">";
+			return (T)new System.Xml.Serialization.XmlSerializer(typeof(T)).Deserialize(new System.IO.StringReader(xml));
+		}
+
+		[Fact]
+		public void Valaszok_fejlece_es_eredmenye_a_common_nevterbol()
+		{
+			var st = Valasz<QueryTransactionStatusResponse>("QueryTransactionStatusResponse", "<processingResults><processingResult><index>1</index><invoiceStatus>DONE</invoiceStatus><compressedContentIndicator>false</compressedContentIndicator></processingResult></processingResults>");
+			Assert.Equal("RID1", st.header.requestId);
+			Assert.Equal("ERROR", st.result.funcCode);
+			Assert.Equal("DONE", st.processingResults.processingResult.Single().invoiceStatus);
+			var tk = Valasz<TokenExchangeResponse>("TokenExchangeResponse", "<encodedExchangeToken>ABC</encodedExchangeToken>");
+			Assert.Equal("RID1", tk.header.requestId);
+			Assert.Equal("INVALID_REQUEST", tk.result.errorCode);
+			Assert.Equal("ABC", tk.encodedExchangeToken);
+			var mi = Valasz<ManageInvoiceResponse>("ManageInvoiceResponse", "<transactionId>T1</transactionId>");
+			Assert.Equal("RID1", mi.header.requestId);
+			Assert.Equal("Hibás kérés", mi.result.message);
+			Assert.Equal("ERROR", Valasz<GeneralErrorResponse>("GeneralErrorResponse", "").result.funcCode);
 		}
 	}
 }
