@@ -48,7 +48,7 @@ namespace banklib
                         if (item.osszeg < 0) partnerfols.Add(item);
                 }
 
-                var sorted = partnerfols.Where(item => item.nev != null && item.bszamstr != null).OrderBy(p => p.esedat).OrderByDescending(p => p.osszeg).ToList();
+                var sorted = partnerfols.Where(item => item.nev != null && item.bszamstr != null).OrderBy(p => p.esedat).ThenByDescending(p => p.osszeg).ToList();
                 decimal adatErtek = adat.ertek ?? 0;
                 var hozzaadott = new List<kivonattetelkontiroz>();
 
@@ -254,7 +254,7 @@ namespace banklib
                             temp++;
                         }
 
-                        var orderedmypartnerek = folyoTetelSegedsList.Where(a => arrayOfpid.Any(a2 => a2 == a.partnerid)).OrderBy(a => a.esedat).OrderByDescending(a => a.osszeg).ToList();
+                        var orderedmypartnerek = folyoTetelSegedsList.Where(a => arrayOfpid.Any(a2 => a2 == a.partnerid)).OrderBy(a => a.esedat).ThenByDescending(a => a.osszeg).ToList();
 
                         #region FiFO
                         if (fifo)
@@ -581,7 +581,7 @@ namespace banklib
                 // Nincs ellenszámla: a közlemény és a bizonylatszám pontos egyezése alapján
                 else
                 {
-                    var sortedpartnerek = folyoTetelSegedsList.Where(item => item.nev != null && item.bszamstr != null).OrderBy(p => p.esedat).OrderByDescending(p => p.osszeg).ToList();
+                    var sortedpartnerek = folyoTetelSegedsList.Where(item => item.nev != null && item.bszamstr != null).OrderBy(p => p.esedat).ThenByDescending(p => p.osszeg).ToList();
                     decimal adatErtek = adat.ertek ?? default(decimal);
                     foreach (var item in sortedpartnerek)
                     {
