@@ -268,7 +268,7 @@ namespace kontirdotnet
                     if (dist != null)
                     {
                         // a csoportok sorai szintenként, a lista típusa szerinti bontással (PDF és Excel)
-                        Reszletes2Alszint(DateTime.Today, sorok, sumt, sumk, _wkdc, PDFReport, csv, par, szint, oszik.ToList(), dist, true);
+                        Reszletes2Alszint(DateTime.Today, sorok, ref sumt, ref sumk, _wkdc, PDFReport, csv, par, szint, oszik.ToList(), dist, true);
                     }
                 }
 

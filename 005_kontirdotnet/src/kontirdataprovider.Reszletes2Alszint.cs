@@ -16,10 +16,11 @@ namespace kontirdotnet
     public partial class kontirdataprovider
     {
 
-        public void Reszletes2Alszint(DateTime actdat, List<munkaszamlistaclass> sorok, decimal sumt, decimal sumk, kontirdataEntities _wkdc, TPDFReport PDFReport, csvcreate csv, Listaparams par, int szint, List<string> oszik, List<int> dist, bool b1)
+        public void Reszletes2Alszint(DateTime actdat, List<munkaszamlistaclass> sorok, ref decimal sumt, ref decimal sumk, kontirdataEntities _wkdc, TPDFReport PDFReport, csvcreate csv, Listaparams par, int szint, List<string> oszik, List<int> dist, bool b1)
         {
             int jx = dist.Count;
             bool bbreak = false;
+            decimal st = sumt, sk = sumk;
             string mi = oszik[0].Trim();
             List<munkaszamlistaclass> alsorok = null;
             var dialog = new ProgressDialog.ProgressDialog
@@ -80,8 +81,8 @@ namespace kontirdotnet
                         }
                         PDFReport.TablazatSorRajzol(k, true);
 
-                        sumt = sumt + t;
-                        sumk = sumk + kk;
+                        st = st + t;
+                        sk = sk + kk;
 
 
                         if (szint >= 2)
@@ -93,7 +94,7 @@ namespace kontirdotnet
 
                             if (par.tipus == 2) PdfReszletes2AlszintFokonyviszamok(_wkdc, PDFReport, par, alsorok, k + 1);
                             if (par.tipus == 4) PdfReszletes2AlszintNaplo(_wkdc, PDFReport, par, alsorok, k + 1);
-                            if (par.tipus == 5) PdfReszletes2AlszintKarton(_wkdc, PDFReport, par, alsorok, ref sumt, ref sumk, k + 1);
+                            if (par.tipus == 5) PdfReszletes2AlszintKarton(_wkdc, PDFReport, par, alsorok, ref st, ref sk, k + 1);
                         }
                         PDFReport.Vonalrajzol(0, 100);
                         PDFReport.Soremeles(2);
@@ -158,7 +159,7 @@ namespace kontirdotnet
                                 }
 
                                 if (par.tipus == 4) CsvReszletes2AlszintNaplo(_wkdc, csv, par, alsorok, celloszlop);
-                                if (par.tipus == 5) CsvReszletes2AlszintKarton(_wkdc, csv, par, alsorok, ref sumt, ref sumk, celloszlop);
+                                if (par.tipus == 5) CsvReszletes2AlszintKarton(_wkdc, csv, par, alsorok, ref st, ref sk, celloszlop);
 
                             }
                             else
@@ -181,6 +182,8 @@ namespace kontirdotnet
 
             };
             dialog.Execute();
+            sumt = st;
+            sumk = sk;
 
 
         }
