@@ -266,7 +266,7 @@ namespace kontirdotnet
 
                             PDFReport.r[1].fontstyle = 2;
 
-                            PDFReport.r[1].adat[1] = strproc.KonyvtipToString(alsorok[t - 1].konyvtip);
+                            PDFReport.r[1].adat[1] = par.teteltipus == 0 ? Convert.ToString(alsorok[t - 1].fizmod) : strproc.KonyvtipToString(alsorok[t - 1].konyvtip);
                             PDFReport.r[1].adat[2] = string.Format(prgvar.numformat, alsorok[t - 1].alap);
                             PDFReport.r[1].adat[3] = string.Empty;
                             PDFReport.r[1].adat[4] = string.Format(prgvar.numformat, alsorok[t - 1].s70);
