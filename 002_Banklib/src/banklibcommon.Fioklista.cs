@@ -532,6 +532,13 @@ namespace banklib
           }
         }
 
+        for (int i = 0; i < pr.r[1].oszlopokszama; i++) pr.r[1].adat[i] = string.Empty;
+        pr.r[1].adat[0] = "ÖSSZESEN ";
+        pr.r[1].szelesseg[5] = 0;
+        pr.r[1].szelesseg[6] = 18.0;
+        pr.r[1].adat[6] = string.Format(prgvar.numformat, vserr);
+        pr.Vonalrajzol(0, 100);
+        pr.TablazatSorRajzol(1, false);
         pr.Vonalrajzol(0, 100);
         pr.Veglegesit();
         pr.kellsave = true;
