@@ -94,6 +94,9 @@ namespace kontirdotnet
             dsql = dsql + "case(" + prgvar.folyammegnev + "u.s11f) when 'X' then unix_timestamp(concat(" + prgvar.folyammegnev + "u.s83,'.01.01')) * 1000 else folyoelsz.s83*1000 end <= '" + _actmunkaszam.IdStamp.ToString() + "' And " + prgvar.folyammegnev + "u.s64=" + prgvar.munid + ") V ";
             dsql = dsql + "Order by partnerid,szlevkod, fajta, datum,valnem,sorszam";
             List<Folyoszamlalistadetailclass> adatlista;
+            observable = new ObservableCollection<Folyoszamlalistaclass>(_wkdc.Database.SqlQuery<Folyoszamlalistaclass>(Folyolistasqlmaster(par),
+                new SqlParameter("@DevisoID", par.devvevoszallitoe), new SqlParameter("@PrcspId", par.pcsopid), new SqlParameter("@KrUserid", prgvar.Aktuseradat.kruserid),
+                new SqlParameter("@ListaKod", par.listakod), new SqlParameter("@mettol", par.datumtol), new SqlParameter("@medig", par.datumig)));
             int jx = observable.Count;
             int rekord = 0;
             int jj = 0;
