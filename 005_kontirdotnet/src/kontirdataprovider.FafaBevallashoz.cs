@@ -44,7 +44,10 @@ namespace kontirdotnet
         // 65A07: fordított adózású értékesítés (gyűjtőkódjai: fordafaberj_kod<év>)
         public List<bevallas65A07ertekesites> GetAllFAFAErtekesitBevallashoz(kontirdataEntities _wkdc, DateTime datumtol, DateTime datumig)
         {
-            return FAFAtetelekBevallashoz(_wkdc, datumtol, datumig, "fordafaberj_kod").Select(x => new bevallas65A07ertekesites { gyk = x.gyk }).ToList();
+            return FAFAtetelekBevallashoz(_wkdc, datumtol, datumig, "fordafaberj_kod").Select(x => new bevallas65A07ertekesites
+            {
+                partnerid = x.partnerid, ertadosz = x.beszadosz, ertalap = x.beszalap, ertmegn = x.beszmegn, ertmenny = x.beszmenny, erttelj = x.besztelj, ertvtsz = x.beszvtsz, gyk = x.gyk
+            }).ToList();
         }
 
         // 65A08: fordított adózású beszerzés (gyűjtőkódjai: fordafaszj_kod<év>, a szállítói kódok)
