@@ -24,7 +24,7 @@ namespace kontirdotnet
             _wkdc.Database.ExecuteSqlCommand("DELETE FROM afatiphist");
             _wkdc.Database.ExecuteSqlCommand("DELETE FROM afatipusok");
             string sql = "INSERT INTO afatipusok (afatipus_nev, afakod, afakulcsstr, akt_tol, mod_dat) VALUES (@afatipus_nev, @afakod, @afakulcsstr, @akt_tol, @mod_dat)";
-            string fbsql = "SELECT afakod, std, dtk FROM afa";
+            string fbsql = "SELECT afakod, std, dtk, akt_tol, dtn FROM afa";
             FbCommand fbcom = new FbCommand(fbsql, fbkontir);
             FbDataReader fbreader = fbcom.ExecuteReader();
             afatipusok projafatip = new afatipusok();
@@ -67,7 +67,7 @@ namespace kontirdotnet
                             break;
                     }
                 }
-                _wkdc.Database.ExecuteSqlCommand(sql, new SqlParameter("afakod", (fbreader.IsDBNull(fbreader.GetOrdinal("afakod"))) ? Convert.DBNull : fbreader["afakod"].ToString()), new SqlParameter("afatipus_nev",vafakod),new SqlParameter("std", (fbreader.IsDBNull(fbreader.GetOrdinal("std"))) ? Convert.DBNull : Convert.ToDecimal(fbreader["std"])), new SqlParameter("dtk", (fbreader.IsDBNull(fbreader.GetOrdinal("dtk"))) ? Convert.DBNull : fbreader["dtk"].ToString()), new SqlParameter("akt_tol", (fbreader.IsDBNull(fbreader.GetOrdinal("akt_tol"))) ? Convert.DBNull : fbreader["akt_tol"].ToString()),new SqlParameter("mod_dat", dt), new SqlParameter("mod_kto", DateTime.Now),new SqlParameter("dtn", (fbreader.IsDBNull(fbreader.GetOrdinal("dtn"))) ? Convert.DBNull : fbreader["dtn"].ToString()));
+                _wkdc.Database.ExecuteSqlCommand(sql, new SqlParameter("afakod", (fbreader.IsDBNull(fbreader.GetOrdinal("afakod"))) ? Convert.DBNull : fbreader["afakod"].ToString()), new SqlParameter("afatipus_nev",vafakod),new SqlParameter("afakulcsstr", (fbreader.IsDBNull(fbreader.GetOrdinal("std"))) ? Convert.DBNull : Convert.ToDecimal(fbreader["std"])), new SqlParameter("dtk", (fbreader.IsDBNull(fbreader.GetOrdinal("dtk"))) ? Convert.DBNull : fbreader["dtk"].ToString()), new SqlParameter("akt_tol", (fbreader.IsDBNull(fbreader.GetOrdinal("akt_tol"))) ? Convert.DBNull : fbreader["akt_tol"].ToString()),new SqlParameter("mod_dat", dt), new SqlParameter("mod_kto", DateTime.Now),new SqlParameter("dtn", (fbreader.IsDBNull(fbreader.GetOrdinal("dtn"))) ? Convert.DBNull : fbreader["dtn"].ToString()));
 
             }
 
