@@ -176,7 +176,7 @@ namespace kontirdotnet
 
 
             string sql = "INSERT INTO id_idoszak_tol (id_tol, id_tol_url,dolg_tol, dolg_ig) VALUES (@id_tol, @id_tol_url, @dolg_tol, @dolg_ig)";
-            string fbsql = "SELECT b2666_1_5, b2666_2_6, b2666_3_8 FROM kont";
+            string fbsql = "SELECT b2666_1_5, b2666_2_6, b2666_3_8, id_tol, id_tol_url, dolg_tol, dolg_ig, dtn FROM kont";
             FbCommand fbcom = new FbCommand(fbsql, fbkontir);
             FbDataReader fbreader = fbcom.ExecuteReader();
 
