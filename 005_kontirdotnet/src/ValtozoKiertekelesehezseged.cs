@@ -494,7 +494,7 @@ namespace kontirdotnet
             sqlstr += @"b.s05 between @datumtol and @datumig and b.s70>0";
             sqlstr += Environment.NewLine;
 
-            sqlstr += @"select PartnerId, MAX(tartozik) as Tartozik, MAX(Kovetelni) as Kovetelni, MAX(fragyszuros) as FAGySzurKov, min(dt) as kezdodat from #csop4";
+            sqlstr += @"select PartnerId, (select p.adoszam from partner p where p.partnerid = #csop4.PartnerId) as adoszam, MAX(tartozik) as Tartozik, MAX(Kovetelni) as Kovetelni, MAX(fragyszuros) as FAGySzurKov, min(dt) as kezdodat from #csop4";
             sqlstr += Environment.NewLine;
             sqlstr += @"group by PartnerId";
             sqlstr += Environment.NewLine;
@@ -587,7 +587,7 @@ namespace kontirdotnet
             sqlstr += Environment.NewLine;
             sqlstr += @"b.s05 between @datumtol and @datumig and b.s70>0";
             sqlstr += Environment.NewLine;
-            sqlstr += @"select PartnerId, MAX(tartozik) as Tartozik, MAX(Kovetelni) as Kovetelni, MAX(fragyszuros) as FAGySzurKov from #csop4";
+            sqlstr += @"select PartnerId, (select p.adoszam from partner p where p.partnerid = #csop4.PartnerId) as adoszam, MAX(tartozik) as Tartozik, MAX(Kovetelni) as Kovetelni, MAX(fragyszuros) as FAGySzurKov from #csop4";
             sqlstr += Environment.NewLine;
             sqlstr += @"group by PartnerId";
             sqlstr += Environment.NewLine;
