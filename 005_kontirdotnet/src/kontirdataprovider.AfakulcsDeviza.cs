@@ -10,7 +10,7 @@ namespace kontirdotnet
         {
             return Convert.ToDouble(wkdcx.afatip.Where(a =>
                  a.afatipusid == afatipusid
-              && a.ervkezd <= Convert.ToDateTime(mikor)).OrderByDescending(j => j.afa ?? (decimal?)0).FirstOrDefault().afa);
+              && a.ervkezd <= mikor).OrderByDescending(j => j.ervkezd).FirstOrDefault().afa);
         }
         public int ervenyes_afakulcs_afatipidje(kontirdataEntities wkdcx, int afatipusid, DateTime mikor)
         {
