@@ -257,14 +257,14 @@ namespace kontirdotnet
                     eltT.Add(domAttrib2);
                 }
 
-                var filist1 = eltT.Elements("ADATLAP").Where(p => p.Element("dnemarfolyam").Value != "1");
+                var filist1 = eltT.Elements("adatlap").Where(p => p.Element("dnemarfolyam").Value != "1");
 
                 if (filist1 != null)
                 {
-                    var filist2 = from el in filist1.Elements("FEJLEC") select el;
+                    var filist2 = from el in filist1.Elements("fejlec") select el;
                     foreach (var fej in filist2)
                     {
-                        var filist3 = from el in fej.Elements("DNEM") where el.Value != "1" select el;
+                        var filist3 = from el in fej.Elements("dnem") where el.Value != "1" select el;
                         foreach (XElement devr in filist3)
                         {
                             string s1 = devr.Value;

@@ -1,4 +1,7 @@
+using System.IO;
+using System.Linq;
 using System.Runtime.Serialization;
+using System.Xml.Linq;
 using Xunit;
 
 namespace kontirdotnet.Tests
@@ -28,6 +31,23 @@ namespace kontirdotnet.Tests
             var vissza = new CegadatokXmlbol { connectionString = provider.ConnStringCreate(ceg) };
             provider.Connectionstringszetszed(ref vissza);
             Assert.Equal(provider.ConnStringCreate(ceg), provider.ConnStringCreate(vissza));
+        }
+
+        // Időszak nyitás, old Kontír .kix (KixConvert): the tags come lowercased, and a currency field (dnem) of an
+        // ADATLAP whose dnemarfolyam is not 1 turns from its DEV=..|.. text into a params element (NAV 2.0)
+        [Fact]
+        public void Kix_konverzio_a_devizanem_parametereit_xml_be_irja()
+        {
+            var provider = (kontirdataprovider)FormatterServices.GetUninitializedObject(typeof(kontirdataprovider));
+            string kix = Path.Combine(Path.GetTempPath(), "h43teszt.kix");
+            File.WriteAllText(kix, "<NYOMTATVANY><ADATLAP><DNEMARFOLYAM>0</DNEMARFOLYAM><FEJLEC><DNEM>DEV=EUR|ARF=400</DNEM></FEJLEC></ADATLAP></NYOMTATVANY>");
+            provider.KixConvert(kix);
+            XNamespace api = "http://schemas.nav.gov.hu/OSA/1.0/api";
+            XElement dnem = XElement.Load(kix + ".nav20").Descendants(api + "dnem").Single();
+            File.Delete(kix);
+            File.Delete(kix + ".nav20");
+            Assert.Equal("EUR", dnem.Element(api + "params").Element(api + "dev").Value);
+            Assert.Equal("400", dnem.Element(api + "params").Element(api + "arf").Value);
         }
     }
 }
