@@ -36,14 +36,14 @@ namespace kontirdotnet.Tests
             Encoding cp852 = Encoding.GetEncoding(852);
             var c = new banklibcommon();
             Assert.True(c.statocamsber(Fajl("sber1.stat", cp852,
-                ":20:S1", ":25:40702810000000012345", ":28C:7/1", ":60F:C240101HUF1000,00",
-                ":61:C/A/B/240105/500,00", ":NS::32:ÁRVÍZTŰRŐ KFT", ":NS::38:11773016-11111111", ":NS::21:számla 12",
+                ":20:S1", ":25:40702810000000012345", ":28C:7/1", "86:PÉLDA KFT", ":60F:C240101HUF1000,00",
+                ":61:C/A/B/240105/500,00", ":NS::32:ÁRVÍZTŰRŐ KFT", ":NS::38:11773016-11111111", ":NS::21:számla 12", "22:január",
                 ":61:D/A/B/240106/200,50", ":NS::32:BETA BT", ":NS::34:jutalék",
                 ":62F:C240131HUF1299,50")));
             var s = c.cam.BkToCstmrStmt.Stmt.Single();
-            Assert.Equal(new object[] { "40702810000000012345", "HUF", 1000m, 1299.5m, 500m, 200.5m },
-                new object[] { s.Acct.Id.Item, s.Acct.Ccy, s.Bal[0].Amt.Value, s.Bal[1].Amt.Value, s.TxsSummry.TtlCdtNtries.Sum, s.TxsSummry.TtlDbtNtries.Sum });
-            Assert.Equal(new object[] { 500m, CreditDebitCode.CRDT, new DateTime(2024, 1, 5), "ÁRVÍZTŰRŐ KFT", "11773016-11111111", "számla 12" }, Tetel(s.Ntry[0]));
+            Assert.Equal(new object[] { "PÉLDA KFT", "40702810000000012345", "HUF", 1000m, 1299.5m, 500m, 200.5m },
+                new object[] { c.cam.BkToCstmrStmt.GrpHdr.MsgRcpt.Nm, s.Acct.Id.Item, s.Acct.Ccy, s.Bal[0].Amt.Value, s.Bal[1].Amt.Value, s.TxsSummry.TtlCdtNtries.Sum, s.TxsSummry.TtlDbtNtries.Sum });
+            Assert.Equal(new object[] { 500m, CreditDebitCode.CRDT, new DateTime(2024, 1, 5), "ÁRVÍZTŰRŐ KFT", "11773016-11111111", "számla 12|január" }, Tetel(s.Ntry[0]));
             Assert.Equal(new object[] { 200.5m, CreditDebitCode.DBIT, new DateTime(2024, 1, 6) }, Tetel(s.Ntry[1]).Take(3).ToArray());
             // a kivonat azonosítója a fájlé: a számla következő kivonata másik azonosítót kap (kivonatkeres nem utasítja el)
             string id1 = c.cam.BkToCstmrStmt.GrpHdr.MsgId;

@@ -73,7 +73,7 @@ namespace kontirdotnetplugin.mt940.Sberbank
                 }
                 else
                 {
-                    Match match = Regex.Match(s, @"^\:([0-9a-zA-Z]+)\:(.*)");
+                    Match match = Regex.Match(s, @"^\:?([0-9a-zA-Z]+)\:(.*)");
                     string name = match.Groups[1].Value;
                     string value = match.Groups[2].Value;
                     switch (name)
@@ -105,7 +105,7 @@ namespace kontirdotnetplugin.mt940.Sberbank
 
         private void nskitolt(String line, navxmlimport.cibfsag c)
         {
-            Match match = Regex.Match(line, @"^\:([0-9a-zA-Z]+)\:(.*)");
+            Match match = Regex.Match(line, @"^\:?([0-9a-zA-Z]+)\:(.*)");
             string name = match.Groups[1].Value;
             string value = match.Groups[2].Value;
             if (String.IsNullOrWhiteSpace(line) || name=="86") return;
